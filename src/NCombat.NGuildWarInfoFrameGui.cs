@@ -1,0 +1,21 @@
+using UnityEngine;
+using ClientCommon;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class NGuildWarInfoFrameGui : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Its values and numbers match NInvadeLeague one for one, so casts between the two keep the same
+/// value.
+/// </summary>
+public enum NInvadeLeagueGroup
+{
+	NInvadeLeague_None = 0,
+	NInvadeLeague_Bronz = 1,
+	NInvadeLeague_Silver = 2,
+	NInvadeLeague_Gold = 3,
+	NInvadeLeague_Platinum = 4,
+	NInvadeLeague_Master = 5,
+	NInvadeLeague_Diamond = 6,
+	NInvadeLeague_Champion = 7,
+	NInvadeLeague_Legend = 8,
+	NInvadeLeague_BlackList = 10
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// State hook with no behaviour of its own.
+/// </summary>
+public class NMecanimProjectileBehaviour : StateMachineBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using GameDefine;
+using GameMessage;
+using GameMessage.Private;
+
+public class NPanelEnhanceDlg : NGuiBase
+{
+    /// <summary>
+    /// Has no body; clicking does nothing.
+    /// </summary>
+    public void OnClick_Enhance()
+    {
+    }
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial step handler that sends the player to adventure world 1, chapter 1 on step 2.
+/// </summary>
+public class NTutoEle_ToAdv25 : NTutoElementGui
+{
+	public NTutoEle_ToAdv25()
+	{
+	}
+
+	protected override void Start()
+	{
+		base.Start();
+	}
+
+	protected override void Update()
+	{
+		base.Update();
+
+		switch (m_TutoStepGui.TutoElementIndex)
+		{
+		case 0:
+			break;
+		}
+	}
+
+	public override void BeginTutoElement(NTutoStepGui prentTutoStepGui)
+	{
+		base.BeginTutoElement(prentTutoStepGui);
+
+		if (m_TutoStepGui != null)
+		{
+			switch (m_TutoStepGui.TutoElementIndex)
+			{
+			case 0:
+				break;
+			}
+		}
+		else
+		{
+
+		}
+	}
+
+	public override void EndTutoElement()
+	{
+		base.EndTutoElement();
+	}
+
+	public override void OnFinishTutorial()
+	{
+
+	}
+
+	public override void OnFinishTalk()
+	{
+
+	}
+
+	public override bool DoNextTutoElement()
+	{
+		switch (m_TutoStepGui.TutoElementIndex)
+		{
+		case 2:
+		{
+			// Setting these before the scene change makes the adventure screen open on world 1,
+			// chapter 1.
+			NUserInstance.sm_Instance.LastAdvWorld = 1;
+			NUserInstance.sm_Instance.LastChapter = 1;
+			if (NLobbyManager.sm_Instance)
+			{
+				NLobbyManager.sm_Instance.ChangeToAventure();
+			}
+		}
+		break;
+		}
+
+		return true;
+	}
+}
