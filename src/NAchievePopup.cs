@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 
-using TABLE = AchievementParser.Table;
 
 /// <summary>
 /// Lists the daily achievements in a scroll view; sm_Instance points at the live popup and is

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using TABLE = AchievementParser.Table;
 
 /// <summary>
 /// Training-course dialog: one toggle per tier from Beginning to Professional, a grid of steps, a

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using TABLE = AchievementParser.Table;
 
 /// <summary>
 /// One course step; State is derived by comparing the unit's current step with this row's step.

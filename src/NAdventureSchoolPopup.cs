@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using TABLE = AchievementParser.Table;
 
 public class NAdventureSchoolPopup : NGuiBase {
     public static NAdventureSchoolPopup sm_Instance = null;

@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ObscuredString = Obscured.String;
-using ObscuredInt = Obscured.Int;
-using ObscuredFloat = Obscured.Float;
-using ObscuredBool = Obscured.Bool;
-using ObscuredDouble = Obscured.Double;
-using ObscuredDateTime = Obscured.DateTime;
-using ObscuredVector2 = Obscured.Vector2;
-using ObscuredVector3 = Obscured.Vector3;
-using ObscuredQuaternion = Obscured.Quaternion;
 
 /// <summary>
 /// Records detected tampering and clock drift, reports each kind to the server once, and sends the

@@ -1,15 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using ObscuredString = Obscured.String;
-using ObscuredInt = Obscured.Int;
-using ObscuredFloat = Obscured.Float;
-using ObscuredBool = Obscured.Bool;
-using ObscuredDouble = Obscured.Double;
-using ObscuredDateTime = Obscured.DateTime;
-using ObscuredVector2 = Obscured.Vector2;
-using ObscuredVector3 = Obscured.Vector3;
-using ObscuredQuaternion = Obscured.Quaternion;
 
 /// <summary>
 /// Daily check-in screen: shows one week of days, days left, the weekly and full-month rewards, a

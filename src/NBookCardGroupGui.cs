@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ClientCommon;
 
 /// <summary>
 /// Lists the cards of several kinds in one grid, ordered by kind and then by initial grade, and

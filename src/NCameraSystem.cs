@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIExtensions;
 
 public class NCameraSystem : NMainCamera
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using prinerix;
 
 /// <summary>
 /// Per-stat growth factors for a card, one float per stat.

@@ -34,6 +34,8 @@ public class NCardTroopInven : MonoBehaviour
 	public	int										m_CardComposeDiretionType;
 
 	public	static NCardTroopInven					sm_Instance				= null;
+	public static bool IsValid() { return sm_Instance != null; }
+	public static NCardTroopInven Instance() { return sm_Instance; }
 
 	//--------------------------------------------------------------------------------
 

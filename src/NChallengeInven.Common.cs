@@ -201,6 +201,7 @@ public class NChallengeInven : MonoBehaviour
 	};
 
 	public static NChallengeInven sm_Instance;
+	public static bool IsValid() { return sm_Instance != null; }
 
 	protected NChallengeFlag m_DirtyFlag = NChallengeFlag.DirtyClear;
 	/// <summary>

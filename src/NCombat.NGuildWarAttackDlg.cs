@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ClientCommon;
 
 /// <summary>
 /// Guild war attack dialog for one enemy castle gate: troop selection, power comparison and the

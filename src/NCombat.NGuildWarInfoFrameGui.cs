@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Has no behaviour of its own.

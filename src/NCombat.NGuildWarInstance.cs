@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 // 길드 전쟁
 

@@ -19,7 +19,7 @@ public class NGuildWarMemberRankGui : NAddScrollViewItem
     /// Rebuilds the rank rows; a null list leaves the old rows in place while still emptying
     /// m_RankInfo.
     /// </summary>
-    public void UpdateRankList(List<ClientCommon.NetGuildWarMember> member_list)
+    public void UpdateRankList(List<NetGuildWarMember> member_list)
     {        
         m_RankInfo.Clear ();
         if(member_list != null)

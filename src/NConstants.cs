@@ -1,8 +1,7 @@
 using UnityEngine;
 
-using SEC;
 
-using NConstantsCS;
+using static NConstantsCS;
 
 public class NConstants : MonoBehaviour
 {

@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Xml;
-using Network;
-using Logger = Log.Logger;
 using Log4NetTags;
-using NLibCS;
-using NConstantsCS;
+using static NConstantsCS;
 
 
 public partial class NDataManager : MonoBehaviour

@@ -6,13 +6,14 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Linq;
 
-using PROUD;
 
 public partial class NDataManager : MonoBehaviour
 {
     #region public static NDataManager sm_Instance = null;
 
     public static NDataManager sm_Instance = null;
+    public static bool IsValid() { return sm_Instance != null; }
+    public static NDataManager Instance() { return sm_Instance; }
 
     #endregion
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using AccountModeType;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

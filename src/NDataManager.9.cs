@@ -2,13 +2,11 @@ using System.Collections; //IEnumerator
 using System.Collections.Generic;   //Dictionary
 using System.Xml;
 using System.IO;
-using ContentsItem = NContents.ContentsItem;
 
 using System;
 
 using System.Runtime.Serialization.Formatters.Binary;
 
-using DashFire;
 
 
 using UnityEngine;

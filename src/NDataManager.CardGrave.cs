@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Xml;
-using Network;
-using Logger = Log.Logger;
 using Log4NetTags;
-using NLibCS;
 
 public partial class NDataManager : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using NConstantsCS;
+using static NConstantsCS;
 using System;
 using System.Collections.Generic;
 using System.IO;

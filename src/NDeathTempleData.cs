@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using PlayerInfo;
-using Protocol;
 
 //생존모드 관련 NetData
 public class NDeathTempleInfo

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NetServiceFunction;
 
 /// <summary>
 /// Debug list of item table entries, filtered to all items, items with no name, or items whose

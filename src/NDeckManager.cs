@@ -2,7 +2,6 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections;
 using System.Collections.Generic;
-using PartyQuest.Battle.Data;
 
 public class NDeckManager : NCardManager
 {

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using NetServiceFunction;
-using NetServiceEnum;
 using UnityEngine;
 
 /// <summary>

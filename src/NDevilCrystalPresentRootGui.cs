@@ -43,7 +43,7 @@ public class NDevilCrystalPresentRootGui : NSceneRootGuiBase
 
 			if (cardInst != null)
 			{
-				devilCrystal = cardInst.GetEquipItem(NDefine.NItemType.DevilCrystal);
+				devilCrystal = cardInst.GetEquipItem(NItemType.DevilCrystal);
 			}
 		}
 

@@ -10,4 +10,6 @@ public enum NFormationType
 	FormationType_41 = 3,
 	FormationType_14 = 4,
 	FormationType_Max = 5,
+	// Other names for no camp and for the count.
+	FormationType_00 = 0, FormationType_NONE = 0, NoneFormation = 0, None = 0, FormationType_Base = 0, Max = 5,
 }

@@ -12,6 +12,7 @@ public class NGameManager : NManagerBase
 	//  Static Variables ...
 
 	public static NGameManager sm_GameManager = null;	
+	public static bool IsValid() { return sm_GameManager != null; }
 
 	///////////////////////////
 	//  Public Variables ...

@@ -23,4 +23,6 @@ public enum NGameState
 	NGameState_GameReward = 16,
 	NGameState_WaitFor = 17,
 	NGameState_GameEnd = 18,
+	// Other names for points in the same order: start, battle, end of battle, result and exit.
+	NGameState_Ready = 1, NGameState_Start = 7, NGameState_WinLose_Title = 10, State_1010_CutScene_Intertitle = 10, NGameState_GameResult = 10, NGameState_PostGame = 15, NGameState_End = 18, NGameState_ExitGame = 18,
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Plugins.BillingService;
 
 //------------------------------------------------------------------------------
 public class NGuiMaker

@@ -1889,6 +1889,7 @@ public class NGuildInven : UnityEngine.MonoBehaviour {
 
 
 	public static NGuildInven sm_Instance = null;
+	public static bool IsValid() { return sm_Instance != null; }
 
 
 	private float m_ProcTime;

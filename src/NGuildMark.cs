@@ -8,6 +8,7 @@ using UnityEngine;
 public class NGuildMark : MonoBehaviour {
 
     public UISprite[] m_GuildMarkLayerList = null;
+    public enum GuildMark { GuildFrame = 0, GuildSymbol = 1 }
 
 	// Use this for initialization
 	void Start () {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ClientDataTable;
-using Spine.Unity;
 
 
 /// <summary>

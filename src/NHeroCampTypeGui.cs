@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientDataTable;
 
 /// <summary>
 /// Card for one formation (camp type): shows its level and the two team buffs it grants at that

@@ -15,6 +15,7 @@ public class NHeroDeckInfoGui : MonoBehaviour
 	protected System.Collections.Generic.List<GameObject> m_TroopInGuiList;
 	
 	public static NHeroDeckInfoGui sm_Instance = null;
+	public static NHeroDeckInfoGui Instance() { return sm_Instance; }
    
 	public TweenAlpha m_twAlpha;
 	public TweenPosition m_twPos;

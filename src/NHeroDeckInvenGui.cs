@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using Protocol;
 using System.Collections.Generic;
 
 public class NHeroDeckInvenGui : NAddScrollViewItem
 {
 	public static NHeroDeckInvenGui sm_Instance = null;
+	public static NHeroDeckInvenGui Instance() { return sm_Instance; }
 
 	public UILabel m_lbEmptyMessage;
 	public UILabel m_txTitle;

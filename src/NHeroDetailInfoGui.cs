@@ -132,15 +132,15 @@ public class NHeroDetailInfoGui : NGuiBase
 	    if (m_Grid != null)
         {
             // TroopDic 카드체크
-            NetCardTroopInfo baseInfo = m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_Base);
+            NetCardTroopInfo baseInfo = m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Base);
             // Each troop badge shows whether the card's own troop list names that troop type, not
             // whether it sits in the troop now being edited.
             bool baseEquiped = (baseInfo != null) ? true : false;
-            bool pvpEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_Pvp) != null) ? true : false;
-            bool invadeEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_Invade) != null) ? true : false;
-            bool raidEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_Raid) != null) ? true : false;
-            bool guildEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_Guild) != null) ? true : false;
-            bool roadEquibed = (m_CardInst.BaseInfo.FindCardTroopInfo(Protocol.TroopType.Troop_RoadTrial) != null) ? true : false;
+            bool pvpEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Pvp) != null) ? true : false;
+            bool invadeEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Invade) != null) ? true : false;
+            bool raidEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Raid) != null) ? true : false;
+            bool guildEquiped = (m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Guild) != null) ? true : false;
+            bool roadEquibed = (m_CardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_RoadTrial) != null) ? true : false;
 
             if (m_Troop_Base != null) m_Troop_Base.gameObject.SetActive(baseEquiped);
             if (m_Troop_Pvp != null) m_Troop_Pvp.SetActive(pvpEquiped);

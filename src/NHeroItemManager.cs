@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using ClientCommon;
 using System.Collections.Generic;
-using SnsLibrary;
 public class NHeroItemManager : NManagerBase
 {
     public static NHeroItemManager sm_Instance = null;

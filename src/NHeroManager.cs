@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using CinemaDirector;
-using GameDataEditor;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +13,7 @@ public class NHeroManager : NManagerBase
 	/// Set in Awake and cleared in OnDestroy, so it is null whenever no hero scene is loaded.
 	/// </summary>
 	public static NHeroManager			sm_Instance				= null;
+	public static NHeroManager Instance() { return sm_Instance; }
 
 	public void							SetCameraForDirectDetail()
 	{

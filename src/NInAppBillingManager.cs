@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SA.Common.Pattern;
-using ClientCommon;
-using SnsLibrary;
 using System;
 using Facebook.Unity.Canvas;
 using Facebook.Unity;

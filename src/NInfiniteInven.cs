@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 using System;
 
 public class NInfiniteInven : MonoBehaviour 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ProtocolBuffer;
 
 /// <summary>
 /// Scene manager for tower selection. It registers the scene on the session stack, positions the

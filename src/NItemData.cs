@@ -1,5 +1,4 @@
 using UnityEngine;
-using TsBundle;
 
 using System.Collections.Generic;
 using System;

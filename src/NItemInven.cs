@@ -243,6 +243,7 @@ public class NItemInven : MonoBehaviour {
   //----------------------------------------------------------
 
   public static NItemInven sm_Instance = null;
+  public static NItemInven Instance() { return sm_Instance; }
 
   [HideInInspector]
   public List<NItemInstance> m_ItemMap;

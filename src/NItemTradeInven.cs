@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using AssetBundles;
-using ClientCommon;
 using System.Collections.Generic;
-using Protocol;
 
 /// <summary>
 /// Client-side cache of the player's own trade offers and of the listed trade products. The dirty

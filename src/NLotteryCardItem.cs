@@ -1,6 +1,3 @@
-using ClientCommon;
-using GameMessage;
-using GameMessage.Private;
 using UnityEngine;
 using HedgehogTeam.EasyTouch;
 

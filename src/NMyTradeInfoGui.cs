@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Welritor;
 
 /// <summary>
 /// Tab page for registering one's own item. It holds the chosen item, price, listing length and fee

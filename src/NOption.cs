@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityConfig;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -1,6 +1,3 @@
-using EasyAttribute;
-using Helper;
-using Shared;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using EasyAttribute;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using GameDefine;
-using GameMessage;
-using GameMessage.Private;
 
 public class NPanelEnhanceDlg : NGuiBase
 {

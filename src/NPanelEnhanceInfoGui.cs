@@ -4,9 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameDefine;
-using GameMessage;
-using GameMessage.Private;
 
 /// <summary>
 /// Shows the selected material cards for the chosen card, along with the gold cost, success chance

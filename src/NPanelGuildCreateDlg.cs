@@ -1,6 +1,4 @@
 using System;
-using GameEvent;
-using GameMessage;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Obrodex.MessageIdentifier;
-using Obrodex.ProtocolIdentifier;
 
 /// <summary>
 /// Guild settings screen with three tabs chosen by m_TgFrameList and shown through m_FrameList: one

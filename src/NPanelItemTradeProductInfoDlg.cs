@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using Welritor;
 
 /// <summary>
 /// Confirmation dialog for buying one listed product. sm_Instance points at the open dialog and is

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Welritor;
 
 /// <summary>
 /// Final confirmation before registering a listing. It keeps the chosen item, price and length

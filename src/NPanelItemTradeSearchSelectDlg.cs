@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using System;
-using Welritor;
 
 /// <summary>
 /// Lists every item definition whose name contains the search text. sm_Instance lets the scene root

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Welritor;
 
 public class NPanelMyItemTradeListGui : NAddScrollViewItem 
 {	

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GameData;
-using NSessionCS;
 
 /// <summary>
 /// Dialog offering to skip the tutorial. It shows and grants the rewards from the current step up

@@ -125,13 +125,13 @@ public class NPlatformLoginManager : MonoBehaviour {
 	/// </summary>
 	protected void OnDestroy(){
 		sm_Instance = null;
-		if(!Singleton<GooglePlayConnection>.IsDestroyed){
+		if(!SA.Common.Pattern.Singleton<GooglePlayConnection>.IsDestroyed){
 			GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
 			GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
 			GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;			
 		}
 
-		if(!Singleton<GooglePlayManager>.IsDestroyed){
+		if(!SA.Common.Pattern.Singleton<GooglePlayManager>.IsDestroyed){
 			GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
 			GooglePlayManager.ActionScoreSubmited -= OnScoreSubmited;
 			GooglePlayManager.ActionScoresListLoaded -= OnScoreUpdated;

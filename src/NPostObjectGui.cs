@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using GameLoad;
 
 using UnityEngine;
-using UI.AnchorAnimator;
 
-using NTemporaryObjData;
 
 /// <summary>
 /// One mailbox entry: shows a single post's sender, title, reward and expiry countdown, and routes

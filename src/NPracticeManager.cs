@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class NPracticeManager : NRealTurnGameManager {
 
 	 public static NPracticeManager sm_Instance = null;
+	 public static new bool IsValid() { return sm_Instance != null; }
 
 	public GameObject m_PracticeTargetPickPreFab;
 	/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using prinerix;
 
 /// <summary>
 /// One shop product row. Each currency has its own price field, and only gold and jewel prices take

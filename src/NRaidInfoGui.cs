@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
 
 /// <summary>
 /// Switches between the detail view and the ranking view for the selected raid and decides whether

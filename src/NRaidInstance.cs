@@ -1,4 +1,3 @@
-using Protocol;
 
 /// <summary>
 /// Client-side wrapper around a server raid record, holding the "new reward" flag and the remaining

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 public partial class NRealTurnBuffInstance : NBuffInstance {
-    protected Coroutine m_Coroutine = null;
-    protected NBuffLine m_BuffLine = null;
 
     // 턴형 버프들은 상속하여 지정하거나 적절히 구현해야 함.
     public override void BuffEnd () {

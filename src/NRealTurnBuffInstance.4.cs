@@ -5,7 +5,7 @@ using System.Collections.Generic;
 // Turn 버프 인스턴스.(20150203 추가)
 // 버프의 종류에 따라 처리를 다르게 하고 싶다면 여기.
 //--------------------------------------------------------------
-public class NRealTurnBuffInstance : NBuffInstance
+public partial class NRealTurnBuffInstance : NBuffInstance
 {
     /// <summary>
     /// Runs every frame for a turn buff and branches on its buff type; each case keeps its own

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 #region NBuff
-public class NRealTurnBuffInstance : NBuffInstance
+public partial class NRealTurnBuffInstance : NBuffInstance
 {
     /// <summary>
     /// Called before a hit lands on the holder; the three out values start as the incoming values

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// type to split the work: basic attacks (NSkillType.Base) feed counters and procs, while other
 /// skills feed mana, lifesteal and debuffs.
 /// </summary>
-public class NRealTurnBuffInstance : NBuffInstance {
+public partial class NRealTurnBuffInstance : NBuffInstance {
     // OnBuffNotify_HitDamage: NTurnAbility가 스킬로 상대방에게 데미지를 준 직후 호출
     //	tarPlayer: 공격 대상
     //	skillInst: 데미지를 준 스킬

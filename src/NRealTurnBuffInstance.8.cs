@@ -7,7 +7,6 @@ using System.Collections.Generic;
 public partial class NRealTurnBuffInstance : NBuffInstance
 {
 	//-------------------------
-	protected	NBuffLine				m_BuffLine;
 	//-------------------------
 
 	//--------------------------------------------

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using FrameWork.NodeCS;
-using NCalc;
 
 public class NRealTurnGameManager : NGameManager
 {

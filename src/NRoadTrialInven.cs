@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class NRoadTrialInven : MonoBehaviour
 {
 	public static NRoadTrialInven sm_Instance = null;
+	public static bool IsValid() { return sm_Instance != null; }
 
 	protected NetRoadTrialInfo m_RoadTrialInfo;
 

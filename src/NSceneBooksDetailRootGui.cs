@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClassDefines;
 
 /// <summary>
 /// Root GUI of the book detail scene; it only reflects and forwards input to

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mode.ChallengeMode;
 
 /// <summary>
 /// Root GUI of the challenge deck scene. It opens the sell and seal dialogs and the sell reward

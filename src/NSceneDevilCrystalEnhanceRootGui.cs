@@ -1,5 +1,4 @@
 using UnityEngine;
-using NDefine;
 
 /// <summary>
 /// Root GUI of the crystal enhance screen: the owner crystal comes from the enhance manager, and

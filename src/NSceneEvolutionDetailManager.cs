@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ClassDefines;
 
 /// <summary>
 /// Builds the three-slot promotion chain preview: slot 0 is the lowest card, then higher cards, and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using NCommon;
 
 /// <summary>
 /// Root of the friend scene. The m_FriendListGuis index must equal the FriendListType value: 0

@@ -6,6 +6,7 @@ using UnityEngine;
 public class NSceneGameRootGui : NSceneRootGuiBase
 {
     public static NSceneGameRootGui sm_Instance = null;
+    public static bool IsValid() { return sm_Instance != null; }
     public GameObject m_GameGuiGroup;
     public GameObject m_GameGuiGroupRight;
     public GameObject m_GameDragTacticalGroup;

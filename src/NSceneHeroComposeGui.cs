@@ -1,5 +1,3 @@
-using GameEvent;
-using GameMessage;
 using GameSort;
 using System;
 using System.Collections;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientCommon;
-using SnsLibrary;
 
 public class NSceneHeroItemRootGui : NSceneRootGuiBase {
 

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class NSceneHeroSpecialComposeGui : NSceneRootGuiBase
 {
 	public static NSceneHeroSpecialComposeGui sm_Instance = null;
+	public static NSceneHeroSpecialComposeGui Instance() { return sm_Instance; }
 
 	[HideInInspector]
 	public NUpdateCardInstInfo m_selectCardInfo;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Hero screen root with two modes: Deck, which shows the deck overview and hero list, and Detail,

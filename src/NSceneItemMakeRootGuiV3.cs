@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using UnityEngine;
-using AssetBundles;
-using ClientCommon;
 using CinemaDirector;
 
 /// <summary>

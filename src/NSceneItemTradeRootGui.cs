@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Welritor;
-using Welritor.Airstrike;
 
 /// <summary>
 /// Scene root of the trade screen. Tab 0 shows the market list, tab 1 the own trade page. Each

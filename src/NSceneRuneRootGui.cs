@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
-using Proud;
 
 /// <summary>
 /// Root of the rune scene: toggle index 0 shows hero equip, 1 combine and 2 conversion, and the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EZGUI;
-using PlayerInfo;
 
 /// <summary>
 /// Lobby root for survival mode; the static instance is set in Awake and cleared in OnDestroy, so

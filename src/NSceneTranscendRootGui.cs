@@ -4,8 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameData;
-using NSessionCS;
 
 /// <summary>
 /// Root GUI of the transcend scene. It owns the owner-card and material-card slots, the level and

@@ -1,9 +1,6 @@
-using Mod.Function.Entity;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using GameMessage;
-using ProudNetClient;
 
 
 /// <summary>

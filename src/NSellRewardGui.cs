@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtocolBuffer;
 
 /// <summary>
 /// Shows gold before and after a sale and the amount gained.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ProtocolBuffer;
 
 /// <summary>
 /// Lists game servers as toggles in a grid and checks the session's selected one.

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ProudNetClient;
 using WebPacket;
-using NetGame;
 using System.Linq;
 
 public partial class NSession : MonoBehaviour {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NPacket;
-using NConstantsCS;
+using static NConstantsCS;
 
 #region NSession
 public partial class NSession : MonoBehaviour

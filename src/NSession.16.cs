@@ -3,9 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Stage_Data;
-using Stage_Type;
-using Wave_Data;
 
 using Newtonsoft.Json;
 

@@ -6,27 +6,6 @@ using Facebook.Unity;
 
 public partial class NSession : MonoBehaviour
 {
-    public enum ServerList
-    {
-        UDW_RECV,
-        QA,
-        Dev,
-        Local
-    };
-
-    public enum UDWServerList
-    {
-        TEST,
-        LIVE
-    };
-
-    public delegate void EventSurvayDisplayDelegate(bool value);
-    public delegate void NoticeEventDisplayDelegate(bool value);
-
-    public delegate void EventDisplayDelegate(bool value);
-
-    public delegate void AdvSchoolDisplayDelegate(bool value);
-
     /// <summary>
     /// When Stage Clear!!
     /// </summary>

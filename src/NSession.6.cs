@@ -1,19 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using WebTool;
-using LitJson;
-using NetLoginRenewalData;
 using System;
 using System.Linq;
-using ClientCommon;
-using BestHTTP;
-using MP.ACTKWS;
 using Newtonsoft.Json;
 using Facebook.Unity;
-using RenewalMiddleProfit;
-using CommonRes;
-using TBasePetInfo;
 using SA.Common.Pattern;
 
 public partial class NSession : MonoBehaviour

@@ -1,10 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using ProudNetSrvClient;
-using ProudNetSrvClient.NetGroup;
-using ProudNetSrvClient.NetRmi;
 using UnityEngine;
 using WebPacket;
 
@@ -760,7 +756,7 @@ public partial class NSession : MonoBehaviour
         yield return null;
     }
 
-    public IEnumerator Process_InfinityClear(float waitTime, ClientCommon.NGameResult gameResult)
+    public IEnumerator Process_InfinityClear(float waitTime, NGameResult gameResult)
     {
         // The wait before reporting is skipped when the player exits, so leaving is reported
         // immediately.
@@ -810,7 +806,7 @@ public partial class NSession : MonoBehaviour
                      NStageInstance.sm_Instance.ResultGameData.Clear();
                      NStageInstance.sm_Instance.ResultGameData.Success = gameResult == NGameResult.CLEAR;
 
-                     if (gameResult == ClientCommon.NGameResult.CLEAR)
+                     if (gameResult == NGameResult.CLEAR)
                      {
                          if (NUserInstance.sm_Instance)
                          {

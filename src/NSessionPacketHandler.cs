@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameLoad;
 using WebPacket;
-using Network;
 
 public partial class NSession : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using ProtocolBuffer;
 
 /// <summary>
 /// Lists the item rewards of the product in sm_MileageProductIndex; that index must be set before

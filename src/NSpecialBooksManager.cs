@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ClassDefines;
 
 /// <summary>
 /// Scene manager for the special book; it registers its stage and routes to the other scenes.

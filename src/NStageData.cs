@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using prinerix;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -7,6 +7,7 @@ using System.Linq;
 public class NStageInstance : MonoBehaviour
 {
 	public static NStageInstance sm_Instance = null;
+	public static bool IsValid() { return sm_Instance != null; }
 	NetStageInfo	_baseStageInfo;
 	NTryGameData	_tryGameData;
 	int				_tryCrystalChapter = 0;

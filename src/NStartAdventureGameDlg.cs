@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 
 #if !SERVER_DRIVEN_PUBLISH_DATA
-using PublishDefine;
 #endif
 
 public class NStartAdventureGameDlg : NGuiBase

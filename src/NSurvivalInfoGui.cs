@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using EZGUI;
 
 /// <summary>
 /// Header panel showing rank, best wave, play time, points, tier, the chosen squad and the season

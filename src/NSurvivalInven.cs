@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PlayerInfo;
-using Protocol;
 
 public class NSurvivalInven : MonoBehaviour {
 

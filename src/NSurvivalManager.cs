@@ -1,12 +1,5 @@
 using UnityEngine;
-using PacketProtocols;
-using Protocol;
-using AchieveData;
-using GameData;
-using GameEvent;
-using GameStateTransition_Results;
 
-using PlayerInfo;
 using System.Xml.Serialization;
 
 

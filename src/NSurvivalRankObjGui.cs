@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using EZGUI;
 
 public class NSurvivalRankObjGui : MonoBehaviour {
     public UISprite m_SpTitleCard;

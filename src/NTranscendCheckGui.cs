@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameData;
-using NSessionCS;
 
 /// <summary>
 /// Popup showing which squads a card belongs to, with actions to unlock it or open its detail view.

@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameData;
-using NSessionCS;
-using GameFW;
 
 /// <summary>
 /// Scene manager for the transcend screen. It records the stage it came from so that Back can

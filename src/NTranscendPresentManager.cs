@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using NSessionCS;
-using GameFW;
-using GameData;
 /// <summary>
 /// Plays the post-transcend reveal scene with the upgraded hero and the consumed material hero.
 /// </summary>

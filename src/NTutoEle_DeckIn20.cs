@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// tuto_DeckIn_20 [DeckIn_20]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// tuto_Enhance_25 [Enhance_25]

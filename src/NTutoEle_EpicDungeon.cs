@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// tuto_Epic_9300[Epic_9300] 모험모드 에픽 던전 관련 튜토리얼

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// tuto_Infi_1[Infi_1] 무한의 첨탑 튜토리얼 입니다

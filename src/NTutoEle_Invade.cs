@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// tuto_Invade_1[Invade_1][침공전 입문 튜토리얼]

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using AssemblyCSharp;
 
 /// <summary>
 /// Battle tutorial: the player watches base skills being used, then uses skill m_SkillId of the

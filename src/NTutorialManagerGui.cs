@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Shared;
 using GameLoad;
 using UnityEngine;
 
@@ -12,6 +11,11 @@ using UnityEngine;
 public class NTutorialManagerGui : MonoBehaviour
 {
 	public static NTutorialManagerGui sm_Instance;
+	// Tutorial indexes as the server numbers them; below TUTORIAL_STEP_MIN_PROTOCOL are the guided steps.
+	public static class E_TUTORIAL_INDEX { public const int TUTORIAL_INDEX_NONE = 0, TUTORIAL_INDEX_MOVE_SCROLL = 1, TUTORIAL_INDEX_LONG_DRAG = 10, TUTORIAL_INDEX_ADV_LEVELOFDIFFICULTY = 15,
+		TUTORIAL_INDEX_DIRECT_MOVE = 20, TUTORIAL_INDEX_DIRECT_MOVE2 = 25, TUTORIAL_INDEX_INVASION = 35, TUTORIAL_INDEX_ITEM_COMBINE = 37, TUTORIAL_INDEX_GET_ITEM = 40, TUTORIAL_INDEX_COLLECTION = 45,
+		TUTORIAL_INDEX_INFINITE_TOWER = 50, TUTORIAL_INDEX_PVP = 55, TUTORIAL_INDEX_DAILY = 60, TUTORIAL_INDEX_RAID = 65, TUTORIAL_INDEX_ADVENTURE_ROAD = 70, TUTORIAL_INDEX_CONVADE = 75,
+		TUTORIAL_INDEX_SKILL_ENHANCE = 80, TUTORIAL_STEP_MIN_PROTOCOL = 9000; }
 
 	public string m_TutoGameKey;
 	public float m_TutoTalkUpdateTime;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SBGameDLL;
-using SBGameScene;
 
 // NPanelAwakenItemGui 인스턴스 인벤에서 각성에 들어갈때 item 정보 매니저
 public class NUpdateAwakenItemInfo : NUpdateItem

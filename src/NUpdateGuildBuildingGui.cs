@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// Guild building screen; the refresh steps run once, from Start.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// Fills the guild info widgets from _BaseInfo; each widget is optional and skipped when

@@ -454,6 +454,7 @@ public class NUserInstance : MonoBehaviour
 	public bool m_ContinueTuto;
 
 	public static NUserInstance sm_Instance = null;
+	public static NUserInstance Instance() { return sm_Instance; }
 
 	private NUserInfo _baseUserInfo;	
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Steps particles and animations with unscaled time times m_TimeScale, so effects keep moving

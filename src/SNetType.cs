@@ -198,6 +198,7 @@ public enum POST_GROUP : int
     /// MAX is the count of mail groups, 5, and sits last so it can bound loops.
     /// </summary>
     MAX,
+    COUNT = MAX,
 }
 
 [DefaultValue( NPostSender.Post_Sender_Ravi )]

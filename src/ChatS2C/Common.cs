@@ -13,6 +13,7 @@ namespace ChatS2C
 		public const RmiID ResponseChannelChange = (RmiID)4002;
 		public const RmiID ResponseChat = (RmiID)4003;
 		public const RmiID ResponseNotice = (RmiID)4004;
+		public const RmiID RmiID_ResponseLogon = ResponseLogon, RmiID_ResponseChannelChange = ResponseChannelChange, RmiID_ResponseChat = ResponseChat, RmiID_ResponseNotice = ResponseNotice;
 		
 		/// <summary>
 		/// The list covers the four app IDs plus the library's built-in IDs. It is returned from

@@ -1,4 +1,3 @@
-using ProudNetClient;
 
 namespace WebPacket
 {

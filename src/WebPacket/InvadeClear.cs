@@ -1,4 +1,3 @@
-using ProudNetClient;
 
 // InvadeClear
 

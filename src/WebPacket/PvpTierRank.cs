@@ -1,4 +1,3 @@
-using ProudNetClient;
 using System.Collections.Generic;
 
 // 250차 추가

@@ -1,4 +1,3 @@
-using ProudNetClient;
 using System.Collections.Generic;
 
 namespace WebPacket

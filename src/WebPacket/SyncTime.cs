@@ -1,4 +1,3 @@
-using ProudNetClient;
 
 // 지속시간 시퀀스 동기화
 

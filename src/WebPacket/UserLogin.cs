@@ -1,5 +1,4 @@
 using System;
-using ProudNetClient;
 using System.Collections.Generic;
 
 // UserLogin

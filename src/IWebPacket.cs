@@ -1,0 +1,4 @@
+/// <summary> Marks a web request/response pair sent through NetProxy. </summary>
+public interface IWebPacket
+{
+}

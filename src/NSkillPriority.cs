@@ -1,0 +1,5 @@
+/// <summary> Skill priority values (NSkillData.m_SkillPriority): None is no priority. </summary>
+public static class NSkillPriority
+{
+	public const int None = 0;
+}

@@ -1,0 +1,19 @@
+// Stands in for FXMaker's effect script base (this game's fork, NcEffectBase): gives effects their
+// clock. While a zero-time updater is attached (the game's NZeroTimeUpdater, which lives in the game's
+// own assembly and so is typed MonoBehaviour here) the clock is unscaled time, else game time.
+using UnityEngine;
+
+public class NcEffectBase : MonoBehaviour
+{
+	public MonoBehaviour ZeroTimeUpdater { get; set; }
+
+	protected float GetEngineTime()
+	{
+		return ZeroTimeUpdater != null ? Time.unscaledTime : Time.time;
+	}
+
+	protected float GetEngineDeltaTime()
+	{
+		return ZeroTimeUpdater != null ? Time.unscaledDeltaTime : Time.deltaTime;
+	}
+}

@@ -1,0 +1,28 @@
+// Stands in for the Facebook SDK for Unity (Facebook.Unity.FB). App events are accepted and logged;
+// nothing is sent.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+	public static class FB
+	{
+		public static void ActivateApp()
+		{
+			Debug.Log("FB.ActivateApp");
+		}
+
+		public static void LogPurchase(float logPurchase, string currency, Dictionary<string, object> parameters)
+		{
+			Debug.Log("FB.LogPurchase " + logPurchase + " " + currency);
+		}
+	}
+}
+
+namespace Facebook.Unity.Canvas
+{
+	// The game imports this namespace but takes nothing from it; this type only makes it exist.
+	public static class CanvasFB
+	{
+	}
+}

@@ -1,0 +1,44 @@
+// Stands in for Unity's editor/serialization attributes. They only mark fields and classes here; nothing reads them.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class MultilineAttribute : Attribute
+	{
+		public readonly int lines;
+		public MultilineAttribute() : this(3) { }
+		public MultilineAttribute(int lines) { this.lines = lines; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public readonly string componentMenu;
+		public AddComponentMenu(string menuName) { componentMenu = menuName; }
+		public AddComponentMenu(string menuName, int order) { componentMenu = menuName; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public readonly Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type t) { m_Type0 = t; }
+		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
+		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
+	}
+}
