@@ -118,7 +118,7 @@ public class NPickManagerBase : MonoBehaviour
                     if (tcInfo != null)
                     {
                         tcInfo.m_Touch          = inputTouch;
-                        tcInfo.m_TouchPhase     = inputTouch.phase;
+                        tcInfo.m_TouchPhase     = (NTouchPhase)inputTouch.phase;
 
                         DoRayCast(tcInfo, tcInfo.m_Touch.position);
                     }
