@@ -558,7 +558,7 @@ public class NAchieveObjectGui : MonoBehaviour
 				// Level locks are only checked for user types below NORMAL_END. A blocked stage
 				// returns after the stack was already reset to the lobby, so no scene change is
 				// sent.
-				if(NUserInstance.sm_Instance.m_UserType < USER_TYPE.NORMAL_END)
+				if(NUserInstance.sm_Instance.m_UserType < UserType.QA)
 				{
 					switch(stage)
 					{

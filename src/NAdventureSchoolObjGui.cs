@@ -58,7 +58,7 @@ public class NAdventureSchoolObjGui : NAchieveObjectGui {
             isActive = FALSE;
         }
 
-        if (NTargetScene.None == GetTargetSceneStage(FALSE)) {
+        if (NSceneStage.SceneStage_None == GetTargetSceneStage(FALSE)) {
             isTargetScene = FALSE;
         }
 

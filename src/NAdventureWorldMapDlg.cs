@@ -147,7 +147,7 @@ public class NAdventureWorldMapDlg : NGuiBase
             // Shows a wait message when no chapter was reached, or when the world is locked and
             // the user type is below UserType_Max.
             if (matchedChapter == 0 ||
-                (worldData.m_LockWorkd == true && NUserInstance.sm_Instance.m_UserType < NUserType.UserType_Max))
+                (worldData.m_LockWorkd == true && NUserInstance.sm_Instance.m_UserType < UserType.QA))
             {
                 NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Wait"), null, string.Empty);
                 return;

@@ -232,7 +232,7 @@ public class NApplication : MonoBehaviour {
 							}
 							return;
 						}
-						else if (NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)GameState.BattleOriginal) //게임끝났으면 뒤로가기 버튼 무효화
+						else if (NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) //게임끝났으면 뒤로가기 버튼 무효화
 						{
 							_isEndCut = false;
 						}

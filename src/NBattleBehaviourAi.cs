@@ -156,7 +156,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 				else if (gameMode == NGameMode.GameView && NUserInstance.sm_Instance != null)
 				{
 					// In GameView mode, ultimates are withheld from users below Normal.
-					if (NUserInstance.sm_Instance.m_UserType < InfoUserType.Normal)
+					if (NUserInstance.sm_Instance.m_UserType < UserType.Normal)
 						continue;
 				}
 			}

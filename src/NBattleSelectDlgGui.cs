@@ -211,7 +211,7 @@ public class NBattleSelectDlgGui : NGuiBase {
         {
             if(NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Infinity"), NConstantsCS.ContentsLock.infiTowerUserLevel))
                     {
@@ -242,7 +242,7 @@ public class NBattleSelectDlgGui : NGuiBase {
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_PvP"), NConstantsCS.ContentsLock.pvpUserLevel))
                     {
@@ -271,7 +271,7 @@ public class NBattleSelectDlgGui : NGuiBase {
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Daily"), NConstantsCS.ContentsLock.dailyUserLevel))
                     {
@@ -301,7 +301,7 @@ public class NBattleSelectDlgGui : NGuiBase {
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Invade"), NConstantsCS.ContentsLock.invadeUserLevel))
                     {
@@ -330,7 +330,7 @@ public class NBattleSelectDlgGui : NGuiBase {
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
                 {
                     // The level shown and checked here comes from deathTowerUserLevel, which is a
                     // different constant from the one used for the Survival lock.
@@ -361,7 +361,7 @@ public class NBattleSelectDlgGui : NGuiBase {
 		{
 			if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
 			{
-				if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+				if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
 				{
 					if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Raid"), NConstantsCS.ContentsLock.raidUserLevel))
 					{
@@ -390,7 +390,7 @@ public class NBattleSelectDlgGui : NGuiBase {
 		{
 			if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
 			{
-				if (NUserInstance.sm_Instance.m_UserType < USER_TYPE.MASTER)
+				if (NUserInstance.sm_Instance.m_UserType < UserType.QA)
 				{
 					if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_RoadTrial"), NConstantsCS.ContentsLock.roadTrialLevel))
 					{

@@ -473,7 +473,7 @@ public class NCardManager : MonoBehaviour
 	/// first, at most maxCount (0: all), dead ones only with includeDeath, skipping the objects in
 	/// exceptList. The team has no summoned monsters apart, so includeSummonMonster changes nothing.
 	/// </summary>
-	public void SearchPlayer(bool includeDeath, bool includeSummonMonster, Vector3 pos, float range, List<NPlayer> result, int maxCount, List<GameObject> exceptList = null)
+	public void SearchPlayer(bool includeDeath, bool includeSummonMonster, Vector3 pos, float range, List<NPlayer> result, int maxCount = 0, List<GameObject> exceptList = null)
 	{
 		if (result == null)
 			return;
@@ -659,6 +659,12 @@ public class NCardManager : MonoBehaviour
 		ShowDeckGauge(show);
 	}
 
+	/// <summary> Sets the rim colour of every living player. </summary>
+	public void SetRimColor(Color rimColor)
+	{
+		ForEachLive(p => p.SetRimColor(rimColor));
+	}
+
 	public void SetCollider(bool enable)
 	{
 		ForEachLive(p => p.SetCollider(enable));
@@ -674,7 +680,7 @@ public class NCardManager : MonoBehaviour
 		ForEachLive(p => { if (exceptList == null || !exceptList.Contains(p.gameObject)) p.RecoverShader(); });
 	}
 
-	public void SetPlayerObjectList(ref List<GameObject> objectList, bool liveOnly)
+	public void SetPlayerObjectList(ref List<GameObject> objectList, bool liveOnly = true)
 	{
 		if (objectList == null)
 			objectList = new List<GameObject>();
@@ -782,6 +788,11 @@ public class NCardManager : MonoBehaviour
 	#endregion
 
 	#region Vital gauges
+	public void CreateDeckGauge()
+	{
+		CreateDeckGauge(true);
+	}
+
 	/// <summary> A vital gauge over each living player of the team, under the UI camera. </summary>
 	public virtual void CreateDeckGauge(bool initActive)
 	{

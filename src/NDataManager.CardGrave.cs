@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml;
-using Log4NetTags;
 
 public partial class NDataManager : MonoBehaviour
 {

@@ -131,6 +131,7 @@ public enum NTeamFlag : int
     /// Npc is 0x3, which equals User | Enemy, so a bit test for either side also matches Npc.
     /// </summary>
     Npc     = 0x3,
+    Max,
 }
 
 [DefaultValue(UserTypeCode.Normal)]

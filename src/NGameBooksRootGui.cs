@@ -193,7 +193,7 @@ public class NGameBooksRootGui : NSceneRootGuiBase
         if (Application.isEditor == true)
             isVisible = true;
 
-        if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= NUserInstance.NUserType.CUSTOMER_SUPPORT)
+        if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= UserType.QA)
             isVisible = true;
 
         for (int i = 0  ; i < m_EditorVisible.Length ; ++i)

@@ -1586,7 +1586,7 @@ public class NGameManager : NManagerBase
 			{
 				// Only landed, idle heroes not casting a synced skill and enabled by their ability
 				// state are separated.
-				if ( NDeckManager.sm_Instance.m_PlayerList[i] != null && NDeckManager.sm_Instance.m_PlayerList[i].m_Player != null && NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayer.NPlayerState.Land &&
+				if ( NDeckManager.sm_Instance.m_PlayerList[i] != null && NDeckManager.sm_Instance.m_PlayerList[i].m_Player != null && NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.Land &&
 					 NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsRunning() == false && 
 					 NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsUltimateSkillSync() == false && 
 					 NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsActiveSkillSync() == false &&
@@ -1601,7 +1601,7 @@ public class NGameManager : NManagerBase
 		{
 			for ( int i = 0; i < NEnemyManager.sm_Instance.m_PlayerList.Count; ++i )
 			{
-				if ( NEnemyManager.sm_Instance.m_PlayerList[i] != null && NEnemyManager.sm_Instance.m_PlayerList[i].m_Player != null && NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayer.NPlayerState.Land &&
+				if ( NEnemyManager.sm_Instance.m_PlayerList[i] != null && NEnemyManager.sm_Instance.m_PlayerList[i].m_Player != null && NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.Land &&
 					 NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsRunning() == false && 
 					 NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsUltimateSkillSync() == false && 
 					 NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsActiveSkillSync() == false && 

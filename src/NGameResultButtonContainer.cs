@@ -776,7 +776,7 @@ public class NGameResultButtonContainer : MonoBehaviour
                 {
                     // Users below UserType_5 cannot go into a locked world or one with no world
                     // data. Either case ends in the "no next stage" message.
-                    if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < NUserType.UserType_5)
+                    if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < UserType.QA)
                     {
                         NWorldData nNextWorld = NDataManager.sm_Instance.FindWorldDataMap((int)NextData.m_World);
 

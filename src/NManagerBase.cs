@@ -1368,7 +1368,7 @@ public class NManagerBase : MonoBehaviour
         // A cut scene counts as a briefing only while no try-game is in progress.
         if (NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_CutScene 
 			&& NStageInstance.sm_Instance != null
-		    && NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.TryGameState.None)
+		    && NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.NTryGameState.TryGameState_None)
         {
             isBriefing = true;
         }

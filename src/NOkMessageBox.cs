@@ -50,6 +50,7 @@ public class NOkMessageBox : NGuiBase
 		yield return null;
 	}
 
+	[System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
 	public static void OpenMessageBox(string cationText, string contentText, MonoBehaviour callbackObj = null, string callbackFunc = "")
 	{
 		OpenMessageBox(cationText, contentText, NUtil.Localize("Label_Common_Confirm"), callbackObj, callbackFunc);

@@ -337,7 +337,7 @@ public class NPackageDlg : NGuiBase
 
 		// Sold out or unknown products give null, which hides the price and makes Buy only close
 		// the dialog.
-		if (findData == null || findData.m_SellingState == NProductSellingState.RunOut)
+		if (findData == null || findData.m_SellingState == NSellingState.SoldOut)
 			return null;
 
 		if (findData.m_ProductIndex == productIndex)

@@ -68,7 +68,7 @@ public class NPackageProductLimit : NPanelProductPurchaseGui
 	{
 		NProductData findData = NDataManager.sm_Instance.FindProductData(productIndex);
 
-		if (findData == null || findData.m_SellingState == NProductSellingState.RunOut)
+		if (findData == null || findData.m_SellingState == NSellingState.SoldOut)
 			return null;
 
 		if (findData.m_ProductIndex == productIndex)

@@ -46,7 +46,7 @@ public class NPanelGuildShopDlg : NGuiBase
         if (prodList != null) {
             foreach(NProductData cur in prodList) {
                 // Products with selling state NONE are skipped.
-                if (cur.m_SellingState == ProductSellingState.NONE) {
+                if (cur.m_SellingState == NSellingState.None) {
                     continue;
                 }
                 

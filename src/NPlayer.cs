@@ -2057,7 +2057,7 @@ public class NPlayer : MonoBehaviour {
 		}
 	}
 	
-	public void OnCineSignal_UnBuff(SetBuffEvent mgsEvent)
+	public void OnCineSignal_UnBuff(SetUnBuffEvent mgsEvent)
 	{
 		if(mgsEvent == null)
 		{

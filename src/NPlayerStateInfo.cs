@@ -75,7 +75,7 @@ public class NPlayerStateInfo
 
         // The gauge follows the unit only after it has appeared, and shows only while the game GUI
         // is visible. With no root GUI, the game GUI counts as visible.
-        if (m_Player.m_PlayerState == NPlayer.NPlayerState.Appear && m_VitalGauge != null && m_VitalGauge.gameObject.activeSelf != active)
+        if (m_Player.m_PlayerState == NPlayerState.Appear && m_VitalGauge != null && m_VitalGauge.gameObject.activeSelf != active)
         {
             bool bShowGameGui = true;
             if (NSceneGameRootGui.sm_Instance != null)
@@ -109,7 +109,7 @@ public class NPlayerStateInfo
         }
 
         // The same gauge rule as SetObjActivePlayer, driven by model visibility.
-        if (m_Player.m_PlayerState == NPlayer.NPlayerState.Appear && m_VitalGauge != null && m_VitalGauge.gameObject.activeSelf != show)
+        if (m_Player.m_PlayerState == NPlayerState.Appear && m_VitalGauge != null && m_VitalGauge.gameObject.activeSelf != show)
         {
             bool bShowGameGui = true;
             if (NSceneGameRootGui.sm_Instance != null)

@@ -141,7 +141,7 @@ public class NProjectile : MonoBehaviour
 		Vector3 		tar_pos		= Vector3.zero;
 		GameObject		col_obj		= null;
 
-		if(m_Target != null && m_Target.m_PlayerState == NPlayer.NPlayerState.Alive && m_Chase)
+		if(m_Target != null && m_Target.m_PlayerState == NPlayerState.Alive && m_Chase)
 		{
 			if(!m_ProcReturn && m_SkillInst != null && m_SkillInst.m_SkillData != null && m_SkillInst.m_SkillData.m_TargetingType == NTargetingType.ProjectileSpot)
 			{
@@ -437,7 +437,7 @@ public class NProjectile : MonoBehaviour
 				break;
 			case NApplyType.TeamDeath:
 			case NApplyType.TeamDeathAny:
-				if(onhitPlayer.m_PlayerState == NPlayer.NPlayerState.Alive ||
+				if(onhitPlayer.m_PlayerState == NPlayerState.Alive ||
 					GetOwerPlayer().GetTeamFlag() != onhitPlayer.GetTeamFlag())
 					return false;
 				break;

@@ -45,7 +45,7 @@ public class NRewardData
 		public abstract NRewardReposit Reposit { get; }
 
 		/// <summary> Min and None give the minimum count, Max the maximum. </summary>
-		public virtual int GetCount(CountType type)
+		public virtual int GetCount(CountType type = CountType.None)
 		{
 			return type == CountType.Max ? Math.Max(m_CountMin, m_CountMax) : m_CountMin;
 		}
@@ -136,7 +136,7 @@ public class NRewardData
 		public int m_Count;
 
 		public override NRewardReposit Reposit { get { return NRewardReposit.ItemInven; } }
-		public override int GetCount(CountType type) { return m_Count; }
+		public override int GetCount(CountType type = CountType.None) { return m_Count; }
 		public override NItemData[] GetItems() { return m_RewardChanceItem == null ? new NItemData[0] : new NItemData[] { m_RewardChanceItem }; }
 		public override int[] GetIndices() { return m_RewardChanceItem == null ? new int[0] : new int[] { m_RewardChanceItem.m_ItemIndex }; }
 	}

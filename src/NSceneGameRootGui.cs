@@ -326,7 +326,7 @@ public class NSceneGameRootGui : NSceneRootGuiBase
                 {
                     // Outside the editor the ability button is kept only for GameMaster or higher
                     // user types. This relies on the order of NUserType values.
-                    if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= NUserType.GameMaster)
+                    if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= UserType.GM)
                     {
                         m_BtnAbilityObj.SetActive(true);
                     }

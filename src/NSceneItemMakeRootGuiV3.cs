@@ -253,7 +253,7 @@ public class NSceneItemMakeRootGuiV3 : NSceneRootGuiBase
         // survive, so the screen can reopen on the same recipe.
         if (NSession.sm_Session != null && NItemInven.sm_Instance != null)
         {
-            if (NSession.sm_Session.SessionAction == SessionAction.Free)
+            if (NSession.sm_Session.SessionAction == NSessionAction.SessionAction_None)
             {
                 NItemInven.sm_Instance.SelectCombineData = null;
                 NItemInven.sm_Instance.TryCombinePage = NCombineCategory.Weapons;

@@ -751,7 +751,7 @@ public partial class NSession : MonoBehaviour
 						&& playerListInfo.m_Player.CardInst != null &&
 						playerListInfo.m_Player.CardInst.Card_Seq > 0 &&
 						playerListInfo.m_Player.CardInst.BaseInfo != null && 
-						playerListInfo.m_Player.m_PlayerState == PlayerStateType.nAlive)
+						playerListInfo.m_Player.m_PlayerState == NPlayerState.Alive)
 					{
 						sender.SendPacket.lives_deck.Add(playerListInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}

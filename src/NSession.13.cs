@@ -66,7 +66,7 @@ public partial class NSession : MonoBehaviour
 		if (NGameManager.sm_GameManager != null)
 		{
 			SendAction.SendPacket.monster_kill = NGameManager.sm_GameManager.GetKillCount();//몬스터 누적 킬 카운트.
-			SendAction.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((NPackUtil.UINT16)NMonsterCardType.BOSS);//몬스터 누적 보스몬스터 킬 카운트.
+			SendAction.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((ushort)NMonsterCardType.BOSS);//몬스터 누적 보스몬스터 킬 카운트.
 		}
 
 		//게임클리어시
@@ -101,7 +101,7 @@ public partial class NSession : MonoBehaviour
 					&& baseInfo.m_Player.CardInst != null
 					&& baseInfo.m_Player.CardInst.Card_Seq > 0
 					&& baseInfo.m_Player.CardInst.BaseInfo != null
-					&& baseInfo.m_Player.m_PlayerState == NCardState.Alive)
+					&& baseInfo.m_Player.m_PlayerState == NPlayerState.Alive)
 				{
 					SendAction.SendPacket.lives_deck.Add(baseInfo.m_Player.CardInst.BaseInfo.card_seq);
 				}

@@ -48,7 +48,7 @@ public partial class NSession : MonoBehaviour
 					// A card with Card_Seq 0 or a non-normal state fails this test. If it still
 					// has BaseInfo it falls into the death deck, so dead heroes are reported too.
 					if (player.m_Player != null && player.m_Player.CardInst != null && player.m_Player.CardInst.Card_Seq > 0
-						&& player.m_Player.CardInst.BaseInfo != null && player.m_Player.m_PlayerState == NCreature.CreatureState.NCreatureState_Normal)
+						&& player.m_Player.CardInst.BaseInfo != null && player.m_Player.m_PlayerState == NPlayerState.NPlayerState_Normal)
 					{
 						packet.SendPacket.lives_deck.Add((ulong)player.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -128,7 +128,7 @@ public partial class NSession : MonoBehaviour
 					{
 						if (player.m_Player.CardInst.BaseInfo != null)
 						{
-							if (player.m_Player.m_PlayerState == NCreature.CreatureState.NCreatureState_Normal)
+							if (player.m_Player.m_PlayerState == NPlayerState.NPlayerState_Normal)
 							{
 								packet.SendPacket.lives_deck.Add((ulong)player.m_Player.CardInst.BaseInfo.card_seq);
 							}
@@ -405,7 +405,7 @@ public partial class NSession : MonoBehaviour
 			foreach (NPlayerStateInfo player in NDeckManager.sm_Instance.m_PlayerList)
 			{
 				if (player.m_Player != null && player.m_Player.CardInst != null && player.m_Player.CardInst.Card_Seq > 0
-					&& player.m_Player.CardInst.BaseInfo != null && player.m_Player.m_PlayerState == NCreature.CreatureState.NCreatureState_Normal)
+					&& player.m_Player.CardInst.BaseInfo != null && player.m_Player.m_PlayerState == NPlayerState.NPlayerState_Normal)
 				{
 					packet.SendPacket.lives_deck.Add((ulong)player.m_Player.CardInst.BaseInfo.card_seq);
 				}
@@ -482,7 +482,7 @@ public partial class NSession : MonoBehaviour
 				{
 					if (player.m_Player.CardInst.BaseInfo != null)
 					{
-						if (player.m_Player.m_PlayerState == NCreature.CreatureState.NCreatureState_Normal)
+						if (player.m_Player.m_PlayerState == NPlayerState.NPlayerState_Normal)
 						{
 							packet.SendPacket.lives_deck.Add((ulong)player.m_Player.CardInst.BaseInfo.card_seq);
 						}
@@ -562,7 +562,7 @@ public partial class NSession : MonoBehaviour
 				{
 					if (player.m_Player.CardInst.BaseInfo != null)
 					{
-						if (player.m_Player.m_PlayerState == NCreature.CreatureState.NCreatureState_Normal)
+						if (player.m_Player.m_PlayerState == NPlayerState.NPlayerState_Normal)
 						{
 							packet.SendPacket.lives_deck.Add((ulong)player.m_Player.CardInst.BaseInfo.card_seq);
 						}

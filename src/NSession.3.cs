@@ -82,7 +82,7 @@ public partial class NSession : MonoBehaviour
 				}
 				else
 				{
-					if(find.m_Player.CardInst != null && find.m_Player.CardInst.BaseInfo != null && find.m_Player.m_PlayerState == QuaririaPlayerState.Living)
+					if(find.m_Player.CardInst != null && find.m_Player.CardInst.BaseInfo != null && find.m_Player.m_PlayerState == NPlayerState.Live)
 					{
 						sender.SendPacket.lives_deck.Add( (ulong)find.m_Player.CardInst.BaseInfo.card_seq );
 					}
@@ -371,7 +371,7 @@ public partial class NSession : MonoBehaviour
 				foreach(NPlayerStateInfo playerInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
 					// ������� ���� ���̿��� ���ؾ��� ī��� ������ ī�尡 ���ٸ� �켱�Ǵ� ī�带 ���ܽ�Ų��
-					if(playerInfo.m_Player != null && playerInfo.m_Player.CardInst != null && playerInfo.m_Player.CardInst.Card_Seq > 0 && playerInfo.m_Player.CardInst.BaseInfo != null && playerInfo.m_Player.m_PlayerState == QuaririaPlayerState.Living)
+					if(playerInfo.m_Player != null && playerInfo.m_Player.CardInst != null && playerInfo.m_Player.CardInst.Card_Seq > 0 && playerInfo.m_Player.CardInst.BaseInfo != null && playerInfo.m_Player.m_PlayerState == NPlayerState.Live)
 					{
 						sender.SendPacket.lives_deck.Add( (ulong)playerInfo.m_Player.CardInst.BaseInfo.card_seq );
 					}
@@ -710,7 +710,7 @@ public partial class NSession : MonoBehaviour
 				}
 				else
 				{
-					if(find.m_Player.CardInst != null && find.m_Player.CardInst.BaseInfo != null && find.m_Player.m_PlayerState == QuaririaPlayerState.Living)
+					if(find.m_Player.CardInst != null && find.m_Player.CardInst.BaseInfo != null && find.m_Player.m_PlayerState == NPlayerState.Live)
 					{
 						sender.SendPacket.lives_deck.Add( (ulong)find.m_Player.CardInst.BaseInfo.card_seq );
 					}

@@ -72,7 +72,7 @@ public partial class NSession : MonoBehaviour
                 // m_Player.CardInst.BaseInfo, so a slot without a player or card would throw
                 // there.
                 if (stateInfo.m_Player != null && stateInfo.m_Player.CardInst != null && stateInfo.m_Player.CardInst.Card_Seq > 0 && stateInfo.m_Player.CardInst.BaseInfo != null
-                    && stateInfo.m_Player.m_PlayerState == NBattleCardState.Live)
+                    && stateInfo.m_Player.m_PlayerState == NPlayerState.Live)
                     packet.SendPacket.lives_deck.Add((ulong)stateInfo.m_Player.CardInst.BaseInfo.card_seq);
                 else
                     packet.SendPacket.death_deck.Add((ulong)stateInfo.m_Player.CardInst.BaseInfo.card_seq);

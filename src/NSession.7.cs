@@ -780,7 +780,7 @@ public partial class NSession : MonoBehaviour
             
             req.SendPacket.lives_deck = new List<UInt64>();
 
-            for( int ii = 0; ii < NDeckManager.sm_Instance.m_PlayerList.Length; ++ii )
+            for( int ii = 0; ii < NDeckManager.sm_Instance.m_PlayerList.Count; ++ii )
             {
                 NPlayerStateInfo playerList = NDeckManager.sm_Instance.m_PlayerList[ii];
                 if( playerList.m_Player != null

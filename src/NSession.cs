@@ -106,6 +106,8 @@ public partial class NSession : MonoBehaviour
 			return _instance;
 		}
 	}
+	public static NSession Instance() { return sm_Session; }
+	public static bool IsValid() { return _instance != null; }
 
 	public void OnHackAppQuit()
 	{

@@ -444,7 +444,7 @@ public partial class NSession : MonoBehaviour
                                 }
                             }
 
-                            if (item.expireType != NPeriodType.NonePeriod)
+                            if (item.expireType != NItemExpireType.None)
                                 tempCard.SetPeriodTime(item.expireType, item.expireDate);
                         }
 
@@ -499,7 +499,7 @@ public partial class NSession : MonoBehaviour
 
                             // Prizes with a limited period get their expiry from the reply,
                             // because the instance found in the inventory may not carry it yet.
-                            if (item.expireType != NPeriodType.NonePeriod)
+                            if (item.expireType != NItemExpireType.None)
                                 tempItem.SetPeriodTime(item.expireType, item.expireDate);
                         }
                         break;

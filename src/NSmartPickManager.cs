@@ -544,7 +544,7 @@ public class NSmartPickManager : NPickManagerBase
                 {
                     // Only living heroes of the user team can be dragged; enemy or dead picks
                     // start no line.
-                    if (m_TouchDownPlayer.m_PlayerState == NPlayerStateType.NPlayerStateType_Alive &&
+                    if (m_TouchDownPlayer.m_PlayerState == NPlayerState.Alive &&
                         m_TouchDownPlayer.GetTeamFlag() == NTeamFlag.User)
                     {
                         if (NCameraDragGui.sm_Instance != null)

@@ -1045,7 +1045,7 @@ public class NStageInstance : MonoBehaviour
 							&& pInfo.m_Player.CardInst != null
 							&& pInfo.m_Player.CardInst.BaseInfo != null
 							&& pInfo.m_Player.CardInst.Card_Seq > 0 
-							&& pInfo.m_Player.m_PlayerState == NObjectState.State_Live)
+							&& pInfo.m_Player.m_PlayerState == NPlayerState.Live)
 						{
 							continue;
 						}
@@ -1368,7 +1368,7 @@ public class NStageInstance : MonoBehaviour
 							objRet.transform.parent = player.m_Player.transform;
 							objRet.transform.localPosition = Vector3.zero;
 							//생존 상태일 경우만 레벨업으로 체력 변경한다.
-							if(player.m_Player.m_PlayerState == NObjectState.State_Live)
+							if(player.m_Player.m_PlayerState == NPlayerState.Live)
 							{
 								player.m_Player.m_Ability.Hp = player.m_Player.m_Ability.GetTotalLifeMax();
 								player.m_Player.m_Ability.Mana = player.m_Player.m_Ability.GetTotalManaMax();

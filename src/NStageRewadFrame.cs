@@ -202,7 +202,7 @@ public class NStageRewadFrame : NGuiBase
 
             // The stage counts as first-cleared when its index is at or below the user's adventure
             // depth.
-            if (m_StageData.m_StageIndex <= (NStageIndex)dungeonDepth)
+            if (m_StageData.m_StageIndex <= dungeonDepth)
                 isClear = true;
 
             m_FirstClearComplete.SetActive(isClear);

@@ -18,6 +18,8 @@ public class NTryGameData
 	public class NDropInfo
 	{
 		public bool m_DropGold;
+		// Set once the gold drop has been handed to a monster.
+		public bool m_DropGoldFlag;
 		public bool m_DropRuby;
 		public int[] m_DropCardList;
 		public bool[] m_DropCardFlagList;

@@ -49,7 +49,7 @@ public class NTutoEle_BasicBattle1 : NTutoElementGui
 		// pending. Clearing the player makes sure the advance fires once.
 		case 7 :
 			if (m_TutoPlayer != null && m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 &&
-				m_TutoPlayer.m_Ai.AiState == PlayerAI.State.SKILL_ACT &&
+				m_TutoPlayer.m_Ai.AiState == NAiState.AiState_Skill &&
 				m_TutoPlayer.m_Ai.IsSkillSync() == false)
 			{
 				m_TutoPlayer	= null;
@@ -60,7 +60,7 @@ public class NTutoEle_BasicBattle1 : NTutoElementGui
 		case 9 :
 			// Any skill action by the player is enough here. The player is cleared so the advance
 			// does not repeat on later frames.
-			if (m_TutoPlayer != null && m_TutoPlayer.m_Ai.AiState == PlayerAI.State.SKILL_ACT)
+			if (m_TutoPlayer != null && m_TutoPlayer.m_Ai.AiState == NAiState.AiState_Skill)
 			{
 				m_TutoPlayer	= null;
 				m_TutoStepGui.NextTutoElement(1);

@@ -37,7 +37,7 @@ public class NTutoEle_UltiSkillBattle10 : NTutoElementGui
 
 		case 2:
 			// 지연 스킬 발동하고 AI State가 0 으로 돌아오면 Next
-			if(m_TutoPlayer != null && m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 && m_TutoPlayer.m_Ai.AiState == NPlayerAi.AiState.Idle && m_TutoPlayer.m_Ai.IsSkillSync() == false)
+			if(m_TutoPlayer != null && m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 && m_TutoPlayer.m_Ai.AiState == NAiState.AiState_None && m_TutoPlayer.m_Ai.IsSkillSync() == false)
 			{
 				m_TutoPlayer = null;
 				m_TutoStepGui.NextTutoElement(1);

@@ -560,7 +560,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		{
 			string spriteName = string.Format("flag_{0}", this.mCardData.m_Attribute);
 			this.SpAttributeFlag.spriteName = spriteName.ToLower();
-			if (this.mCardData != null && this.mCardData.m_Attribute != NAttributeType.ATTR_NONE)
+			if (this.mCardData != null && this.mCardData.m_Attribute != NAttribute.None)
 			{
 				this.SpAttributeFlag.gameObject.SetActive(true);
 			}
@@ -569,7 +569,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		{
 			string spriteName2 = string.Format("elemental_{0}", this.mCardData.m_Attribute);
 			this.SpAttributeIcon.spriteName = spriteName2;
-			if (this.mCardData != null && this.mCardData.m_Attribute != NAttributeType.ATTR_NONE)
+			if (this.mCardData != null && this.mCardData.m_Attribute != NAttribute.None)
 			{
 				this.SpAttributeIcon.gameObject.SetActive(true);
 			}

@@ -330,7 +330,7 @@ public class NUpdateItemInfo : MonoBehaviour
 			m_TxSellPrice.text = NUtil.GetMoneyString(NEncoder.Int32ToStr(iSellPrice));
 		}
 
-		if (m_spJobIcon && mItemData.m_JobType != EJob.ALL)
+		if (m_spJobIcon && mItemData.m_JobType != NJobType.None)
 		{
 			m_spJobIcon.gameObject.SetActive(true);
 			m_spJobIcon.spriteName	= mItemData.m_JobType.ToString() + "Small";

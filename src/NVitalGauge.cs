@@ -9,6 +9,7 @@ public class NVitalGauge : MonoBehaviour
 {
 	[HideInInspector]
 	public NPlayer m_AttachPlayer = null;
+	public NPlayer AttachPlayer { get { return m_AttachPlayer; } }
 
 	public GameObject m_ActiveBar;
 	public UIProgressBar m_HpBar;

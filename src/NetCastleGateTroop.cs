@@ -1,0 +1,6 @@
+/// <summary>
+/// The troop standing at a guild castle gate.
+/// </summary>
+public class NetCastleGateTroop
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Facebook sign-in token.
+/// </summary>
+public class NetFaceBookAuth
+{
+	public string OathToken;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Game Center sign-in proof.
+/// </summary>
+public class NetGameCenterAuth
+{
+	public string Salt;
+}

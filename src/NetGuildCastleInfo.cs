@@ -1,0 +1,6 @@
+/// <summary>
+/// A guild castle as the server describes it.
+/// </summary>
+public class NetGuildCastleInfo
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A guild skill and its level, as shown for a rival.
+/// </summary>
+public class NetGuildSkillSimpleInfo
+{
+}

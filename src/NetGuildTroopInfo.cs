@@ -1,0 +1,6 @@
+/// <summary>
+/// A card sent to or taken back from a guild troop.
+/// </summary>
+public class NetGuildTroopInfo
+{
+}
