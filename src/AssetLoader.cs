@@ -1574,7 +1574,7 @@ public class AssetLoader : MonoBehaviour
 		System.GC.Collect();
     }
 
-    static public void UnloadUnUsed(string[] usedKeyList)
+    static public void UnloadUnUsed(string[] usedKeyList = null)
     {
         ClearUnUsedResource(usedKeyList);
         Resources.UnloadUnusedAssets();

@@ -9,6 +9,7 @@ public enum AccountStateCode
 public enum ChatResultCode
 {
 	OK = 0,  
+	RESULT_SUCCESS = OK,
 	PacketError = 1,  
 	PacketBuildException = 2,  
 	TEMP = 3,  
@@ -294,7 +295,10 @@ public enum NAchieveState
 {
 	None = 0,  
 	Complete = 1,  
-	Rewarded = 2  
+	Rewarded = 2,
+	Reward_Wait = Complete,
+	Achieved = Complete,
+	Completed = Complete
 }
 public enum NAchieveType
 {
@@ -316,7 +320,10 @@ public enum NAchieveType
 	School = 15,  
 	AdventurePackage = 16,  
 	LevelPackage = 17,  
-	Max = 18  
+	Max = 18,
+	Evolution = Normal,
+	Rookie = Event_Mission,
+	Professional_Get = Professional
 }
 [System.ComponentModel.DefaultValue(NAdvStageDepth.None)]
 public enum NAdvStageDepth
@@ -339,7 +346,10 @@ public enum NAdvStageDepth
 	WorldNameBattleTest = 11,  
 	WorldStory1 = 12,  
 	WorldStoryMax = 13,  
-	Max = 14  
+	Max = 14,
+	NAdvStageDepth_Max = Max,
+	NAdvStageDepth_Normal10 = AdvMax,
+	NAdvStageDepth_DragonBalley = WorldStory1
 }
 public enum NAdventureWorld
 {
@@ -362,7 +372,8 @@ public enum NAiState
 	/// <summary>
 	/// AiState_Max counts states 0 to 7, so a new state goes before it and raises it.
 	/// </summary>
-	AiState_Max = 8  
+	AiState_Max = 8,
+	NAiState_None = AiState_None
 }
 public enum NApplyType
 {
@@ -426,7 +437,9 @@ public enum NBroadcastChatWay
 	Evolution = 7,  
 	Compose = 8,  
 	SpecialCompose = 9,  
-	Make = 10  
+	Make = 10,
+	Single = Shop,
+	Multi = ShopTen
 }
 public enum NBuffDescType
 {

@@ -908,7 +908,7 @@ public class NAbilityBase : MonoBehaviour
         return true;
     }
 
-    public virtual bool GetCommandEnableState(NSkillData skillData)
+    public virtual bool GetCommandEnableState(NSkillData skillData = null)
     {
         for (int i = 0; i < m_BuffInstList.Count; i++)
         {
@@ -1133,7 +1133,7 @@ public class NAbilityBase : MonoBehaviour
         return new NBuffInstance();
     }
 
-    public virtual NBuffInstance AddBuffInstance(NPlayer castPlayer, NPlayer tarPlayer, NBuffData buffData, NSkillInstance bySkill, NItemInstance byItem, Vector3 attackPos, bool buffActive = false, bool buffNoti = true)
+    public virtual NBuffInstance AddBuffInstance(NPlayer castPlayer, NPlayer tarPlayer, NBuffData buffData, NSkillInstance bySkill, NItemInstance byItem = null, Vector3 attackPos = default(Vector3), bool buffActive = false, bool buffNoti = true)
     {
         if (buffData == null || buffData.m_BuffTypeData == null)
             return null;

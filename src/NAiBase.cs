@@ -611,7 +611,7 @@ public class NAiBase : MonoBehaviour
         yield return null;
     }
 
-    public void AniState_Stand(int state)
+    public void AniState_Stand(int state = 0)
     {
         AniState_Integer("stand", state);
     }
@@ -1080,6 +1080,11 @@ public class NAiBase : MonoBehaviour
         }
 
         return NSkillPermission.SkillPermission_Success;
+    }
+
+    public NSkillPermission SetAiState_Skill(NSkillData skillData)
+    {
+        return SetAiState_Skill(skillData, null, false, m_Player.transform.position, m_Player.transform.rotation);
     }
 
     public virtual void OnPostSkill(NSkillData skillData)

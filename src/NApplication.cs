@@ -869,7 +869,7 @@ public class NApplication : MonoBehaviour {
 
 	public static MarketType GetMarketType()
 	{
-		return Application.platform == RuntimePlatform.IPhonePlayer ? MarketType.Apple : NConstants.sm_Instance.UDW_market;
+		return Application.platform == RuntimePlatform.IPhonePlayer ? MarketType.AppStore : NConstants.sm_Instance.UDW_market;
 	}
 
 	public static int GetZone()

@@ -177,8 +177,8 @@ public class NAttendanceObject : MonoBehaviour
                                 // Other items print name plus count when countable, otherwise name
                                 // plus stemma.
                                 m_RewardItem.m_NameType = (MakeItemInst.IsCountItem()) ?
-                                    NUpdateItemInfo.NamePrintType.Count | NUpdateItemInfo.NamePrintType.NameToo :
-                                    NUpdateItemInfo.NamePrintType.Stemma | NUpdateItemInfo.NamePrintType.NameToo ;                                    
+                                    NUpdateItemInfo.NamePrintType.NameCount :
+                                    NUpdateItemInfo.NamePrintType.GradeName ;                                    
                             }                            
                             break;
                     }

@@ -2257,7 +2257,7 @@ public class NBuffInstance
     /// 버프를 시전한 타겟에게 버프 메시지를 날려줌.
     /// CoT 텍스트 및 버프 틱 증가를 제외하고, 실제로 시전한 버프가 캐릭터에게 적용되었을때 버프 타입에 따라 텍스트를 출력해준다.
     /// </summary>
-    protected void OnApplyBuff(GameObject attachObj, NBuffData buffData, int buffValue, NVitalDealType dealType) { OnApplyBuff(this, attachObj, buffData, buffValue, dealType); }
+    protected void OnApplyBuff(GameObject attachObj, NBuffData buffData, int buffValue, NVitalDealType dealType, string postFix = "") { OnApplyBuff(this, attachObj, buffData, buffValue, dealType, postFix); }
     public static void OnApplyBuff(NBuffInstance buffInst, GameObject attachObj, NBuffData buffData, int buffValue = 0, NVitalDealType dealType = NVitalDealType.None, string postFix = "")
     {
         if (NSceneGameRootGui.sm_Instance != null && NSceneGameRootGui.sm_Instance.ShowGameGui == false)

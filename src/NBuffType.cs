@@ -479,9 +479,14 @@ public enum NBuffType
 	Formation_41_Back = 436,
 	Formation_14_Front = 437,
 	Formation_14_Back = 438,
+	ArmorOfGod_Phase1 = 439,
+	ArmorOfGod_Phase2 = 440,
+	SummonArmorUp = 441,
+	PS_First = 442,
+	PS_Last = 443,
 	/// <summary>
-	/// One past the last effect, so it equals the count of values 0..438; loops and array sizes use
+	/// One past the last effect, so it equals the count of values 0..443; loops and array sizes use
 	/// it as an exclusive bound.
 	/// </summary>
-	Max = 439,
+	Max = 444,
 }

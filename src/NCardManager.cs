@@ -680,14 +680,25 @@ public class NCardManager : MonoBehaviour
 		ForEachLive(p => { if (exceptList == null || !exceptList.Contains(p.gameObject)) p.RecoverShader(); });
 	}
 
-	public void SetPlayerObjectList(ref List<GameObject> objectList, bool liveOnly = true)
+	public void SetPlayerObjectList(ref List<GameObject> objectList, bool liveOnly = true, List<GameObject> exceptList = null)
 	{
 		if (objectList == null)
 			objectList = new List<GameObject>();
 		foreach (NPlayerStateInfo info in m_PlayerList)
 		{
-			if (info.m_Player != null && (!liveOnly || IsLive(info)))
+			if (info.m_Player != null && (!liveOnly || IsLive(info)) && (exceptList == null || !exceptList.Contains(info.m_Player.gameObject)))
 				objectList.Add(info.m_Player.gameObject);
+		}
+	}
+
+	public void SetPlayerObjectList(ref List<NPlayer> playerList, bool liveOnly = true)
+	{
+		if (playerList == null)
+			playerList = new List<NPlayer>();
+		foreach (NPlayerStateInfo info in m_PlayerList)
+		{
+			if (info.m_Player != null && (!liveOnly || IsLive(info)))
+				playerList.Add(info.m_Player);
 		}
 	}
 
@@ -791,6 +802,11 @@ public class NCardManager : MonoBehaviour
 	public void CreateDeckGauge()
 	{
 		CreateDeckGauge(true);
+	}
+
+	public void CreateDeckGauge(bool initActive, NPlayerStateInfo added)
+	{
+		CreateDeckGauge(initActive);
 	}
 
 	/// <summary> A vital gauge over each living player of the team, under the UI camera. </summary>

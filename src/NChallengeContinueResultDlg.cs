@@ -68,7 +68,7 @@ public class NChallengeContinueResultDlg : NGuiBase
 				}
 
 				// Any result other than WIN counts as a loss.
-				bool isWin = (repeatResults[i].result == (int)NGameResult.WIN);
+				bool isWin = (repeatResults[i].result == NGameResult.WIN);
 				if(isWin)
 				{
 					winCount++;

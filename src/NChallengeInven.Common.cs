@@ -127,19 +127,19 @@ public class NPvpInfo
 			group_sprite = "challenge_silver";
 			// Offset from the group's first tier. If Silver_3 sits two after Silver_1, the result
 			// is two after Tire_1. Each group's tiers must stay contiguous in the enum.
-			tireSprite = (TierSprite)(tier - Tier.Silver_1 + TierSprite.Tire_1);
+			tireSprite = (TierSprite)(tier - Tier.Silver_1 + TierSprite.tier_1);
 			break;
 		case TierGroup.Gold:
 			group_sprite = "challenge_gold";
-			tireSprite = (TierSprite)(tier - Tier.Gold_1 + TierSprite.Tire_1);
+			tireSprite = (TierSprite)(tier - Tier.Gold_1 + TierSprite.tier_1);
 			break;
 		case TierGroup.Platinum:
 			group_sprite = "challenge_platinum";
-			tireSprite = (TierSprite)(tier - Tier.Platinum_1 + TierSprite.Tire_1);
+			tireSprite = (TierSprite)(tier - Tier.Platinum_1 + TierSprite.tier_1);
 			break;
 		case TierGroup.Diamond:
 			group_sprite = "challenge_diamond";
-			tireSprite = (TierSprite)(tier - Tier.Diamond_1 + TierSprite.Tire_1);
+			tireSprite = (TierSprite)(tier - Tier.Diamond_1 + TierSprite.tier_1);
 			break;
 		case TierGroup.Champion:
 			// tireSprite stays None, so Champion gets no numeral sprite.
@@ -152,7 +152,7 @@ public class NPvpInfo
 
 		// 챔피언 티어 , 랭크 표시 X
 		// 언랭크 등급, 랭크 표시 X
-		tier_sprite = ((tireSprite != TierSprite.None) && (tireSprite < TierSprite.Tier_Count)) ? tireSprite.ToString() : string.Empty;
+		tier_sprite = ((tireSprite != TierSprite.None) && (tireSprite < TierSprite.Max)) ? tireSprite.ToString() : string.Empty;
 	}
 
 	/// <summary>
@@ -334,8 +334,8 @@ public class NChallengeInven : MonoBehaviour
 	{
 		if (recvData == null) { return; }
 
-		m_PvpInfo.m_PvpOverallRank = recvData.my_rank;
-		m_PvpInfo.m_PvpTireRank = recvData.tier_rank;
+		m_PvpInfo.m_PvpOverallRank = (long)recvData.my_rank;
+		m_PvpInfo.m_PvpTireRank = (long)recvData.tier_rank;
 		m_PvpInfo.m_WinCount = recvData.win_count;
 		m_PvpInfo.m_DrawCount = recvData.draw_count;
 		m_PvpInfo.m_LoseCount = recvData.lose_count;

@@ -198,7 +198,7 @@ public class NChallengeRankerListGui : MonoBehaviour
 		{
 			// AllType_Normal means no group has been picked yet, so the player's own group is
 			// used.
-			if( m_LastGroup == TierGroup.AllType_Normal )
+			if( m_LastGroup == TierGroup.None )
 			{
 				m_LastGroup = NChallengeInven.sm_Instance.m_PvpInfo.PvpTierGroup;	
 			}

@@ -49,9 +49,9 @@ public class NChatInput : MonoBehaviour
             if( NetManager.sm_Instance != null )
             {
                 if( NChatWindowGui.IsGuildChat() == true )
-                    NetManager.sm_Instance.Chat_Guild( szNickName, (int)(NChatManager.NChatChanel.CC_Guild), 0, szChat, 0, szSessionKey, (int)nCardIndex, szCallTime );
+                    NetManager.sm_Instance.Chat_Guild( szNickName, (int)(NChatType.Guild), 0, szChat, 0, szSessionKey, (int)nCardIndex, szCallTime );
                 else
-                    NetManager.sm_Instance.Chat( szNickName, (int)(NChatManager.NChatChanel.CC_All), 0, szChat, 0, szSessionKey, (int)nCardIndex, szCallTime );
+                    NetManager.sm_Instance.Chat( szNickName, (int)(NChatType.Normal), 0, szChat, 0, szSessionKey, (int)nCardIndex, szCallTime );
             }
         }
 

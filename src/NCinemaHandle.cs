@@ -102,6 +102,8 @@ public class NCinemaHandle : MonoBehaviour
         return false;
     }
 
+    public GameObject PlayCine(string syncResPath) { return PlayCine(syncResPath, Vector3.one); }
+
     public GameObject PlayCine(string syncResPath, Vector3 scale, float playbackRate = 1f, bool useTimeScale = true, bool spawnRootOut = false)
     {
         GameObject gameObj = AssetLoader.LoadAsset<GameObject>(syncResPath, true, GameLoad.CachingType.Mortality_LoadStep);

@@ -802,7 +802,7 @@ public class NConfigManager : MonoBehaviour
 		// Walks SLOT1 through SLOT4 inclusive by integer value, so the enum values between them
 		// must be contiguous. The keys are built from the enum member names, so renaming a member
 		// leaves its old saved values behind.
-		for ( int Data = ( int )( NSaveData.SLOT1 ); Data <= ( int )( NSaveData.SLOT4 ); Data++ )
+		for ( int Data = ( int )( NSaveData.LastPlayWorld ); Data <= ( int )( NSaveData.LastPlayDifficulty ); Data++ )
 		{
 			NSaveData Slot = ( NSaveData )( Data );
 			PlayerPrefs.SetInt( "Adv" + Slot.ToString(), 0 );

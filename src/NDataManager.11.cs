@@ -549,7 +549,7 @@ public partial class NDataManager : MonoBehaviour
 	
     public NItemData FindItemDataByType(NItemType type)
     {
-        if (type == NItemType.NONE)
+        if (type == NItemType.None)
         {
             return null;
         }

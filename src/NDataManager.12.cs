@@ -724,7 +724,7 @@ public partial class NDataManager : MonoBehaviour
 
     public static string GetWealthNs(WealthType wealthType)
     {
-        if (wealthType == WealthType.Basic)
+        if (wealthType == WealthType.None)
             return string.Empty;
 
         return NUtil.Localize(string.Format("WealthType_{0}", wealthType.ToString()));
@@ -738,7 +738,7 @@ public partial class NDataManager : MonoBehaviour
         int rubyCount = 0;
         switch (wealthType)
         {
-            case WealthType.Basic:
+            case WealthType.None:
                 break;
             case WealthType.Gold:
                 int ONE_RUBY_TO_GOLD = System.Convert.ToInt32(NConstantsCS.BasicExchangeRate.ONE_RUBY_TO_GOLD);
@@ -758,7 +758,7 @@ public partial class NDataManager : MonoBehaviour
         int gemOrGold = 0;
         switch (wealthType)
         {
-            case WealthType.Basic:
+            case WealthType.None:
                 break;
             case WealthType.Gold:
                 gemOrGold = Mathf.FloorToInt(rubyCount * (float)NConstantsCS.BasicExchangeRate.ONE_RUBY_TO_GOLD);

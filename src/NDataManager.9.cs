@@ -356,7 +356,7 @@ public partial class NDataManager : MonoBehaviour
                                         detailStep.m_DetailData = null;
                                         // NoTypeData leaves m_DetailData null, which drops the
                                         // whole step at the check below.
-                                        if (detailType != NAchieveDetailType.NoTypeData)
+                                        if (detailType != NAchieveDetailType.None)
                                         {
                                             detailStep.m_DetailData = FindAchieveDetailDataMap((int)detailType);
                                         }

@@ -409,7 +409,7 @@ public class NDeckInfoGui : NVitalGauge
 		if(skillData == null)
 			return;
 
-		if(skillData.m_SkillType != NSkillType.Skill_Type_Active)
+		if(skillData.m_SkillType != NSkillType.Use)
 		{
 			if(NGameManager.sm_GameManager != null)
 				NGameManager.sm_GameManager.AddGameLog("패시브 스킬입니다.");

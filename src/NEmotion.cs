@@ -11,4 +11,5 @@ public enum NEmotion
 	Go = 5,
 	Fear = 6,
 	Max = 7,
+	Default = None,
 }

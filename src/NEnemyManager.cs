@@ -1080,7 +1080,7 @@ public class NEnemyManager : NCardManager
 						{
 							// Card slots wrap every Troop_Member_Max entries, so a card list
 							// longer than that reuses earlier cards and deck slot positions.
-							int min = j % NConstantsCS.Troops.Troop_Member_Max;
+							int min = (int)(j % NConstantsCS.Troops.Troop_Member_Max);
 							int cardIndex = troopData.m_CardList[min];
 							if (cardIndex == 0) continue;
 							NCardData cardData = NDataManager.sm_Instance.FindCardData(cardIndex);

@@ -119,6 +119,7 @@ public enum NSaveData : int
     LastPlayChapter,
     LastPlayStage,
     LastPlayDifficulty,
+    Story_SkillCheck,
     Max,
 }
 

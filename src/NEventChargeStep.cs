@@ -49,7 +49,7 @@ public class NEventChargeStep : NEventPage
     {
         NProductData productData = NDataManager.sm_Instance.FindProductData(productIndex);
         if (productData != null &&
-            productData.m_SellingState != NSellingState.SELLING_NONE &&
+            productData.m_SellingState != NSellingState.None &&
             productData.m_ProductIndex == productIndex)
         {
             NProductInstance productInstance = new NProductInstance(productData);

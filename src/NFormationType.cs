@@ -12,4 +12,5 @@ public enum NFormationType
 	FormationType_Max = 5,
 	// Other names for no camp and for the count.
 	FormationType_00 = 0, FormationType_NONE = 0, NoneFormation = 0, None = 0, FormationType_Base = 0, Max = 5,
+	FormationType_22 = 1, FormationType_33 = 4,
 }

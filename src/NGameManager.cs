@@ -1185,7 +1185,7 @@ public class NGameManager : NManagerBase
 			isQueueAction = true;
 		}
 
-		if ( NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.None )
+		if ( NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.Select_None )
 		{
 			isQueueAction = true;
 		}
@@ -1444,7 +1444,7 @@ public class NGameManager : NManagerBase
 		}
 
 		// 스킬이 발동됨 표시 하자
-		if ( isSkillPresent && skillData.m_SkillType == NSkillType.ActiveSkill && 
+		if ( isSkillPresent && skillData.m_SkillType == NSkillType.Use && 
 			NSceneGameRootGui.sm_Instance != null && NSceneGameRootGui.sm_Instance.ShowGameGui && NSceneGameRootGui.sm_Instance.m_SkillPresentDlgPrefab != null )
 		{
 			GameObject skillPresentObj = PushDialog(NSceneGameRootGui.sm_Instance.m_SkillPresentDlgPrefab);

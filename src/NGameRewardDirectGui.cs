@@ -705,7 +705,7 @@ public class NGameRewardDirectGui : NGuiBase
             m_UpdateItemInfo = m_SpawnEffObj.GetComponent<NUpdateItemInfo>();
             if (m_UpdateItemInfo != null)
             {
-                if (item_data.GetItemGrade() == ItemGrade.DrawOn)
+                if (item_data.GetItemGrade() == NItemGradeName.None)
                 {
                     if (m_UpdateItemInfo.TxGrad != null)
                         m_TxItemCount = m_UpdateItemInfo.TxGrad;

@@ -188,7 +188,7 @@ public class NGuildInven : UnityEngine.MonoBehaviour {
 		get {
 			int nVal = 1;
 			if( MyGuildInst != null ) {
-				nVal = UnityEngine.Mathf.Clamp( MyGuildInst.Level, 1, NConstantsCS.Restriction.MaxGuildLevel );
+				nVal = UnityEngine.Mathf.Clamp( MyGuildInst.Level, 1, (int)NConstantsCS.Restriction.MaxGuildLevel );
 			}
 			return nVal;
 		}

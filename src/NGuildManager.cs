@@ -28,7 +28,7 @@ public class NGuildManager : NManagerBase
 
         // Top menu slot depends on guild membership: slot 5 for members, slot 2 otherwise. It is
         // set before base.Start, which may use it.
-        m_TopMenu = existGuild ? NTopMenu.SelectPos5 : NTopMenu.SelectPos2;
+        m_TopMenu = existGuild ? NTopMenu.TopMenu_GF_G_R_D__C : NTopMenu.TopMenu_G_R_D_H;
 
         base.Start();
 

@@ -202,7 +202,7 @@ public class NGuildSRObjectGui : MonoBehaviour
 
         uint tTroopBattle = 0;
         if (NSession.sm_Session != null && NCardTroopInven.sm_Instance.TroopDic != null)
-            tTroopBattle = NCardTroopInven.sm_Instance.TroopDic.GetBsetBattlePoint(null);
+            tTroopBattle = NCardTroopInven.sm_Instance.TroopDic.GetBsetBattlePoint();
         if (NSession.sm_Session != null)
             NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinPublic(m_GuildInfo.guild_seq, tTroopBattle));
     }
@@ -217,7 +217,7 @@ public class NGuildSRObjectGui : MonoBehaviour
 
         uint tTroopBattle = 0;
         if (NSession.sm_Session != null && NCardTroopInven.sm_Instance.TroopDic != null)
-            tTroopBattle = NCardTroopInven.sm_Instance.TroopDic.GetBsetBattlePoint(null);
+            tTroopBattle = NCardTroopInven.sm_Instance.TroopDic.GetBsetBattlePoint();
 
         if (NSession.sm_Session != null)
             NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinReq(m_GuildInfo, tTroopBattle));

@@ -7,5 +7,6 @@ public enum NGuildWarState
 	Matching = 1,
 	Ready = 2,
 	War = 3,
-	Rest = 4
+	Rest = 4,
+	Pre = Matching
 }

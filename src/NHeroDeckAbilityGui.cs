@@ -18,7 +18,7 @@ public class NHeroDeckAbilityGui : MonoBehaviour
 
     }
 
-    public void UpdateHeroDeckAbilityGui(TroopType troopType, bool emotion)
+    public void UpdateHeroDeckAbilityGui(TroopType troopType, bool emotion = false)
     {
         NTroopsNo eTroopIdx = NCardTroopInven.sm_Instance.GetTroopsNo();
 

@@ -18,7 +18,7 @@ public class NItemBookListGui : NGuiBase
 	public	string			m_Title		= string.Empty;
 	
 	[HideInInspector]
-	public	NItemType		m_Type		= NItemType.NONE;
+	public	NItemType		m_Type		= NItemType.None;
 	
 	List<string>			m_ItemInvenSortName	= new List<string>();
 	public UIPopupList		m_PopupSort			= null;			// 정렬 선택.
@@ -32,7 +32,7 @@ public class NItemBookListGui : NGuiBase
 	public	GameObject		m_ItemPrefab		= null;
 
 	List<NItemData>			m_List				= new List<NItemData>();
-	private NItemType		m_LastType			= NItemType.NONE;
+	private NItemType		m_LastType			= NItemType.None;
 	
 	public NUpdateItemInfo	m_SelectUpdateItemInfo	= null;
 	public GameObject		m_NoneData				= null;

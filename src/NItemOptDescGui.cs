@@ -57,7 +57,7 @@ public class NItemOptDescGui : MonoBehaviour
 		m_BuffData = buffInst;
 	}
 
-	public IEnumerator UpdateItemOptDescGuiCo(NBuffData buffInst, float randAmp, int enhance, int amplification, int flag = 0)
+	public IEnumerator UpdateItemOptDescGuiCo(NBuffData buffInst, float randAmp = 0.0f, int enhance = 0, int amplification = 0, int flag = 0)
 	{
 		m_BuffData = buffInst;
 

@@ -20,6 +20,8 @@ public enum NItemType
 	Ring = 5,
 	Necklace = 6,
 	DevilCrystal = 7,
+	EquipWeapon = Weapon,
+	EquipHammer = DevilCrystal,
 	/// <summary>
 	/// Lottery and box kinds occupy 8..22.
 	/// </summary>

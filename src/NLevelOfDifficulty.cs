@@ -6,6 +6,7 @@ public enum NLevelOfDifficulty
 	Easy = 0,
 	Normal = 1,
 	Epic = 2,
+	Hard = Epic,
 	Hell = 3,
 	Max = 4
 }

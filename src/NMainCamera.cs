@@ -870,7 +870,7 @@ public class NMainCamera : MonoBehaviour
 		m_MaxPan = maxPan;
 	}
 
-	public void SetCameraChase(bool camEyeChase, bool constrainX, bool matchTransform = false)
+	public void SetCameraChase(bool camEyeChase, bool constrainX = false, bool matchTransform = false)
 	{
 		m_CamEyeChase = camEyeChase;
 		m_CamEyeConstrainX = constrainX;
@@ -1213,7 +1213,7 @@ public class NMainCamera : MonoBehaviour
 
 		m_CamTarget = tm;
 	}
-	public	void	ApplyCamPosition(float camInterpolate)
+	public	void	ApplyCamPosition(float camInterpolate = 0f)
 	{
 		// A positive value blends by value*dt per frame. Zero or less snaps.
 		if(camInterpolate > 0f)

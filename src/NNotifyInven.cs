@@ -103,7 +103,7 @@ public class NNotifyInven : MonoBehaviour
 		return m_NotifyInfoList.Count;
 	}
 
-	public void AddNotify(NNotifyType notifyType, string str)
+	public void AddNotify(NNotifyType notifyType, string str = "")
 	{
 		// Achievement and combine notices are dropped before queuing when those features are
 		// disabled in config.

@@ -275,7 +275,7 @@ public class NPackage7DayRewardGui : MonoBehaviour
                                 break;
                             default:
                                 if (itemInstance.IsCountItem())
-                                    rewardItemInfoGui.m_NameType = NUpdateItemInfo.NamePrintType.CountName;
+                                    rewardItemInfoGui.m_NameType = NUpdateItemInfo.NamePrintType.NameCount;
                                 else
                                     rewardItemInfoGui.m_NameType = NUpdateItemInfo.NamePrintType.NameOnly;
                                 break;

@@ -85,7 +85,7 @@ public class NPackageAdvantureGui : MonoBehaviour
         if (productData == null)
             return;
 
-        if (productData.m_SellingState == NSellingState.NotSelling)
+        if (productData.m_SellingState == NSellingState.None)
             return;
 
         if (productData.m_ProductIndex != m_Index)

@@ -172,7 +172,7 @@ public class NPackageAttendanceGui : MonoBehaviour
         if (productData == null)
             return;
 
-        if (productData.m_SellingState == NSellingState.NotSelling)
+        if (productData.m_SellingState == NSellingState.None)
             return;
 
         if (productData.m_ProductIndex != m_Index)

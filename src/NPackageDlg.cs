@@ -318,7 +318,7 @@ public class NPackageDlg : NGuiBase
 			{
 				// Returns without closing so the player stays on the package after the store
 				// connection failure.
-				NOkMessageBoxV4.OpenMessageBox(NUtil.Localize(string.Empty), NUtil.Localize("Message_CashShop_GoogleStore_Connect_Failed"), null);
+				NOkMessageBoxV4.OpenMessageBox(NUtil.Localize(string.Empty), NUtil.Localize("Message_CashShop_GoogleStore_Connect_Failed"), (MonoBehaviour)null);
 				return;
 			}
 			

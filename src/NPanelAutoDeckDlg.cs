@@ -55,7 +55,7 @@ public class NPanelAutoDeckDlg : NGuiBase
     public NAutoDeckTroop[] m_AutoDeckInvadeTroopList = null;
     public GameObject m_CalcObj = null;
     protected List<NAutoRolType> m_AutoRolTypeList = null;
-    protected NTroopsNo m_SelectedTroopsNo = NTroopsNo.Team1;
+    protected NTroopsNo m_SelectedTroopsNo = NTroopsNo.TroopsNo_1;
     public NTroopsNo SelectedTroopsNo
     {
         get { return m_SelectedTroopsNo; }

@@ -145,7 +145,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 		{
 			// Below eSilver_5 the next tier's point threshold is looked up, and from eSilver_5
 			// upward a dash is shown instead.
-			if( (int)nTier < (int)Tier.eSilver_5)
+			if( (int)nTier < (int)Tier.Silver_5)
 			{
 				Tier tmpTier = nTier+1;
 				int nextLPPoint = NDataManager.sm_Instance.FindPvpLpPointForTier(tmpTier);
@@ -177,8 +177,8 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 			// tier's threshold, group Silver or higher, tier eBronze_3 or higher, and at least 4
 			// losses in a row.
 			if(	lastLP <= (uint)currentTierAccumulatePoint &&
-				nTierGroup >= TierGroup.eTierGroup_Silver &&
-				nTier >= Tier.eBronze_3 &&
+				nTierGroup >= TierGroup.Silver &&
+				nTier >= Tier.Brons_3 &&
 				NChallengeInven.sm_Instance.m_PvpInfo.m_SuccessiveLoseCount >= 4)
 			{
 				m_Degradation.SetActive(true);
@@ -220,7 +220,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 				else
 					tier_name = NUtil.Localize(string.Format("TierGroup_{0}",current_group));
 
-				if( current_group >= TierGroup.eTierGroup_Silver && (int)current_tier > 0 )
+				if( current_group >= TierGroup.Silver && (int)current_tier > 0 )
 				{
 					// The extra wait is used only when the tier changed during this match.
 					if( last_tier != current_tier )

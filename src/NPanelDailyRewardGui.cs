@@ -345,7 +345,7 @@ public class NPanelDailyRewardGui : NPanelRewardGui
 					if(update_info != null)
 					{
 						NItemInfo item_info = new NItemInfo();
-						item_info.item_index	= NConstants.GetWealthDataIndex(wt_type);
+						item_info.item_index	= (uint)NConstants.GetWealthDataIndex(wt_type);
 						item_info.item_count	= data.RewardCount;
 						
 						update_info.Item_Inst = new NItemInstance(item_info);

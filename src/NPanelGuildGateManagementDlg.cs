@@ -20,7 +20,7 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 	protected NGuildGateMode m_GuildGateMode = NGuildGateMode.GateEnhance;
 	public NGuildGateMode GuildGateMode { get { return m_GuildGateMode; } set { SetGuildGateMode (value); } }
 
-	protected NGuildGate m_GuildGate = NGuildGate.GateLeft;
+	protected NGuildGate m_GuildGate = NGuildGate.GateDoor;
 	public NGuildGate GuildGate { get { return m_GuildGate; } set { m_GuildGate = value; } }
 	
 	public UILabel m_TxGateName = null;

@@ -183,7 +183,7 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
             if (m_btnTroopSwapObj)
             {
                 // Swap is offered only when the hero sits in the last guild gate.
-                if (m_CardInst.GetTroopNo(TroopType.Troop_Guild) == (uint)NConfigManager.LastGuildGate)
+                if (m_CardInst.GetTroopNo(TroopType.Troop_Guild) == (NTroopsNo)NConfigManager.LastGuildGate)
                 {
                     m_btnTroopSwapObj.SetActive(true);
                 }

@@ -92,7 +92,7 @@ public class NPanelGuildMemberDlg : NGuiBase
     {
         // Closure is refused whenever the guild war state is anything other than Ord.
         if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null && 
-            NGuildInven.sm_Instance.MyGuildInst.War_State != NGuildWarState.Ord) {
+            NGuildInven.sm_Instance.MyGuildInst.War_State != NGuildWarState.None) {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), 
                 NUtil.Localize("Message_GuildWarIsNotClosure"));
             return;

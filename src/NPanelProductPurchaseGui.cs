@@ -210,7 +210,7 @@ public class NPanelProductPurchaseGui : NGuiBase
 	/// Must be called before Start, which reads these fields to build the view; the dialog has no
 	/// other way to receive its product.
 	/// </summary>
-	public void InitProductPurchaseGui(NProductInstance proInst, bool serialSale)
+	public void InitProductPurchaseGui(NProductInstance proInst, bool serialSale = false)
 	{
 		m_ProdectInst = proInst;
 		m_SerialSale = serialSale;

@@ -9,6 +9,7 @@ using CinemaDirector;
     NCardManager 를 통하여 직간접적으로 생성한다. \n
 */
 public class NPlayer : MonoBehaviour {
+	public static class AniState { public enum Stand { TalkDialog = 1 } }
 	// public
 	//! 카드 정보 관리자.
 	protected NCardInstance m_CardInstance = null;
@@ -960,7 +961,7 @@ public class NPlayer : MonoBehaviour {
 	/// A burn (death dissolve) already running takes priority, and fades are ignored until the
 	/// object is destroyed.
 	/// </summary>
-	public void SetFadeModel(bool fadeOut, float fadeDuraion, bool destroySelf = false)
+	public void SetFadeModel(bool fadeOut, float fadeDuraion = 0.0f, bool destroySelf = false)
 	{
 		if(m_BurnModelStep > 0)
 			return;
@@ -2427,8 +2428,8 @@ public class NPlayer : MonoBehaviour {
 	}
 	
 	// set damage
-	public void TakeDamage(NVitalDealType vitalDealType, int adDamage, int apDamage,
-						   NPlayer attPlayer, NSkillInstance skillInst,
+	public void TakeDamage(NVitalDealType vitalDealType, int adDamage, int apDamage = 0,
+						   NPlayer attPlayer = null, NSkillInstance skillInst = null,
 						   bool printDamage = true)
 	{
 		// Only Enable players take damage. Disabled or destroyed players ignore hits, including
@@ -2546,7 +2547,7 @@ public class NPlayer : MonoBehaviour {
 		}
 	}
 
-	public void SetFlash(Color flashColor, float flashTime)
+	public void SetFlash(Color flashColor, float flashTime = 0.2f)
 	{
 		if( NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.IsFadeScene() == true )
 			return;

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class NProductData
 {
+	public enum eReqLimitKind { ProductSellRestrict_MONTH = 1, ProductSellRestrict_WEEK = 2, ProductSellRestrict_DAY = 3, ProductSellRestrict_ACCOUNT = 4 }
+
 	public int m_ProductIndex;
 	public int m_productgroup;
 	public string m_ProductName;

@@ -630,7 +630,7 @@ public class NProjectile : MonoBehaviour
 		return false;
 	}
 
-	public static GameObject	SpawnProjectile(NPlayer owner_player, NPlayer tar_player, Vector3 spawn_pos, Quaternion spawn_rot, Vector3 spawn_scale, NSkillInstance skill_inst, Vector3 tar_spot, bool re_act = false, float buff_param = 0.0f)
+	public static GameObject	SpawnProjectile(NPlayer owner_player, NPlayer tar_player, Vector3 spawn_pos, Quaternion spawn_rot, Vector3 spawn_scale, NSkillInstance skill_inst, Vector3 tar_spot = default(Vector3), bool re_act = false, float buff_param = 0.0f)
 	{
 		if(skill_inst == null)
 			return null;

@@ -203,7 +203,7 @@ public class NRealTurnAi : NAiBase
 				{
 					m_TurnQueueProcTime = 0;
 				}
-				if (skillData != null && skillData.m_SkillType == NSkillType.Active && m_Player != null && m_Player.m_Ability != null)
+				if (skillData != null && skillData.m_SkillType == NSkillType.Use && m_Player != null && m_Player.m_Ability != null)
 				{
 					m_TurnQueueProcTime = m_Player.m_Ability.GetTotalAttSecMax();
 				}
@@ -1070,7 +1070,7 @@ public class NRealTurnAi : NAiBase
 			// The attack timer only advances during battle with tactical mode active. At
 			// GetTotalAttSecMax, or 5 seconds by default, a base attack is queued.
 			if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin &&
-				NTacticalSystemGui.sm_Instance.TacticalMode == NTacticalMode.Activated)
+				NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.Select_None)
 				m_TurnQueueProcTime += NUtil.GameDeltaTime();
 				
 			if (m_TurnQueueProcTime >= maxVal)

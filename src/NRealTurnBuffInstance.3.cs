@@ -243,7 +243,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance {
 
         // 반응버프의 경우 버프값이 스킬인스턴스내에 없음. 
         if (skillInst.m_SkillData.m_SelfBuffData != null &&
-            skillInst.m_SkillData.m_TargetingType == NSkillTargetType.Self) {
+            skillInst.m_SkillData.m_TargetingType == NTargetingType.None) {
             DoOnReActBuff (skillInst.m_SkillData.m_SelfBuffData.m_BuffTypeData.m_BuffType, attPlayer, onHitPlayer, skillInst, buffParam, pos);
         }
         else if (skillInst.m_SkillData.m_TarBuffData != null) {

@@ -16,7 +16,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 		for(int i=0; i<tarList.Count; ++i)
 		{
 			// Checked again on every pass because the owner can die during the wait between shots.
-			if( nPlayer.m_PlayerState != NPlayer.State.Live )
+			if( nPlayer.m_PlayerState != NPlayerState.Live )
 				yield break;
 			
 			NPlayer tarPlayer = tarList[i];

@@ -89,7 +89,7 @@ public class NRealTurnGameManager : NGameManager
         // AI thinking pauses while the tactical screen or a tutorial is up. Queued actions still
         // run then, because only ThinkAi is gated by think.
         bool think = true;
-        if (NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalMode.None)
+        if (NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.Select_None)
         {
             think = false;
         }

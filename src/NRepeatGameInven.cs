@@ -96,6 +96,11 @@ public class NRepeatGameInven : MonoBehaviour
 		m_RepeatPvpResults.Clear();
 	}
 
+	public void AddStopOption(RepeatStopOption.StopOption opt, uint target)
+	{
+		AddStopOption(opt, (int)target);
+	}
+
 	public void AddStopOption(RepeatStopOption.StopOption opt, int target, int current = 0, string seq = "")
 	{
 		if(opt <= RepeatStopOption.StopOption.None ||

@@ -44,6 +44,9 @@ public enum NTroopsNo : int
 	/// TroopsNo_Max is 5, one past TroopsNo_4, and bounds the real troop numbers 1 through 4.
 	/// </summary>
 	TroopsNo_Max,
+	None = TroopsNo_None,
+	Invalid = TroopsNo_None,
+	TroopsNo_0 = TroopsNo_None,
 }
 
 public enum NStatusResponse
@@ -202,6 +205,7 @@ public enum NStageDepth : int
 	DeathTower,
 	Story,
 	Max,
+	NStageDepth_Max = Max,
 }
 
 public enum NEnhanceState : int
@@ -259,6 +263,8 @@ public enum TierGroup : int
 	Platinum,
 	Diamond,
 	Champion,
+	High,
+	Diamond_Platinum,
 }
 
 public enum TierSprite : int

@@ -403,7 +403,7 @@ public class NSceneInvadeRootGui : NSceneRootGuiBase
 	/// deckSlot is not used; the whole troop row is refreshed. m_InvadeTroopGuiList must not be
 	/// null here.
 	/// </summary>
-	public void SetDeckInfoGui(NTroopsNo troopsNo, int deckSlot)
+	public void SetDeckInfoGui(NTroopsNo troopsNo, int deckSlot = 0)
 	{
 		int troopIndex = (int)troopsNo - 1;
 		if (troopIndex >= 0 && troopIndex < this.m_InvadeTroopGuiList.Length)

@@ -8,6 +8,7 @@ using UnityEngine;
 public class NSceneItemTradeRootGui : NSceneRootGuiBase 
 {
 	public static NSceneItemTradeRootGui	sm_Instance = null;
+	public enum TabPage { MarketTradePage, MyTradePage }
     
 	public int				m_TabPage = 0;
     

@@ -28,6 +28,8 @@ public class NSceneRootGuiBase : MonoBehaviour
 		sm_BaseInstance = null;
 	}
 
+	protected static GameObject AddChild(GameObject parents, GameObject resObj, bool forceBringForward = false) { return NGuiBase.AddChild(parents, resObj, forceBringForward); }
+
 	/// <summary>
 	/// Global click lock: returns false while a wait is still running; otherwise starts a new wait
 	/// (0.2 s by default) and allows this click.

@@ -45,7 +45,7 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 			else
 			{
 				if (NUserInstance.sm_Instance != null &&
-					NUserInstance.sm_Instance.m_UserType >= NUserInstance.UserType.UT_Editer)
+					NUserInstance.sm_Instance.m_UserType >= UserType.QA)
 				{
 					m_BtnChanceObj.SetActive(true);
 				}
@@ -285,7 +285,7 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 
 			foreach (NProductData prodData in prodDataList)
 			{
-				if (prodData.m_SellingState == NProductData.eSellingState.ProductSellingState_Hide)
+				if (prodData.m_SellingState == NSellingState.None)
 					continue;
 
 				if (prodData.m_needProduct > 0)
@@ -323,7 +323,7 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 
 			foreach (NProductData prodData in needremoveProductuData)
 			{
-				if (prodData.m_SellingState == NProductData.eSellingState.ProductSellingState_Hide)
+				if (prodData.m_SellingState == NSellingState.None)
 					continue;
 
 				NProductInstance prodInst = NShopInven.sm_Instance.FindProductInst(prodData.m_ProductIndex);

@@ -142,7 +142,7 @@ public class NSceneTranscendRootGui : NSceneRootGuiBase
 				NRewardData rewardData = null;
 				// Looks for the reward of the next step. For example, a card at transcendence 2
 				// matches achievements whose conditions contain 3.
-				uint tranc = m_CardInst.m_CardTranscendence+1;
+				uint tranc = (uint)(m_CardInst.m_CardTranscendence+1);
 				if(datas != null)
 				{
 					for(int i = 0; i < datas.Length; ++i)

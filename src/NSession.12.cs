@@ -11,7 +11,7 @@ public partial class NSession : MonoBehaviour
     /// then refreshes any open wealth and package panels. The coroutine yields once right after
     /// queuing the request, so callers must not treat its completion as the purchase being done.
     /// </summary>
-    public virtual IEnumerator Process_ShopPurchase(NProductInstance productInst, bool bSerialSale, NetPurchaseInfo purchaseInfo, bool isScreenCover = true)
+    public virtual IEnumerator Process_ShopPurchase(NProductInstance productInst, bool bSerialSale, NetPurchaseInfo purchaseInfo = null, bool isScreenCover = true)
     {
         WebPacket.ShopPurchase sender = new WebPacket.ShopPurchase();
         sender.IsScreenCover = isScreenCover;
@@ -367,7 +367,7 @@ public partial class NSession : MonoBehaviour
             if (NEventDlg.sm_Instance)
                 NEventDlg.sm_Instance.UpdateGui();
         },
-        errorCase: () =>
+        RecvFailHandler: () =>
         {
             // On failure the reply is still read for its result code and pricing fields.
             WebPacket.ShopPurchase.Response recvPacket = sender.RecvPacket;

@@ -538,9 +538,9 @@ public partial class NSession : MonoBehaviour
 
             NUserInstance.sm_Instance.m_UserType = result.user_type;
             NUserInstance.sm_Instance.BaseInfo = NUserInfo.ConverToNUserInfo(result.user_info);
-            NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, (int)result.user_info.highest_clear_advstage_index, isCheckUpdate: true);
+            NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, (int)result.user_info.highest_clear_advstage_index, check_clear: true);
             NUserInstance.sm_Instance.LastStageIdx = (int)result.user_info.highest_clear_advstage_index;
-            NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Story, (int)result.user_info.highest_clear_story_index, isCheckUpdate: true);
+            NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Story, (int)result.user_info.highest_clear_story_index, check_clear: true);
             NGuildInven.sm_Instance.GuildSeq = Convert.ToUInt64(result.guild_seq);
             NGuildInven.sm_Instance.GuildGrade = (NGuildGrade)result.guild_grade;
             NUserInstance.sm_Instance.BuildAttendenceInstance(result.attendInfoList);//Ãâ¼®

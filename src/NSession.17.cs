@@ -86,7 +86,7 @@ public partial class NSession : MonoBehaviour
                         item.m_Player.CardInst != null &&
                         item.m_Player.CardInst.Card_Seq > 0 &&
                         item.m_Player.CardInst.BaseInfo != null &&
-                        (int)item.m_Player.m_PlayerState == (int)NPlayer.PlayerState.e_Normal)
+                        (int)item.m_Player.m_PlayerState == (int)NPlayerState.Enable)
                     {
                         sender.SendPacket.lives_deck.Add(item.m_Player.CardInst.BaseInfo.card_seq);
                     }

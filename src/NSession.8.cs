@@ -525,7 +525,7 @@ public partial class NSession : MonoBehaviour
                 // The rank tab shows values that depend on gathered ore, so it is refreshed only
                 // while that tab is open; 0 is passed as the rank type.
                 if (NSceneInvadeRootGui.sm_Instance != null &&
-                    NSceneInvadeRootGui.sm_Instance.TabIndex == (int)NSceneInvadeRootGui.eInvadeTabState.Rank &&
+                    NSceneInvadeRootGui.sm_Instance.TabIndex == (int)NSceneInvadeRootGui.ToggleEnum.Rank &&
                     sm_Session != null)
                 {
                     sm_Session.StartCoroutine(sm_Session.Process_InvadeRatingRankList(0));

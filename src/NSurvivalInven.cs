@@ -154,7 +154,7 @@ public class NSurvivalInven : MonoBehaviour {
         }
     }
 
-    public void OnRecv_PvpRankingLists(RankingsType flag, NetDeathTempleRankingInfo[] net_infos) {
+    public void OnRecv_PvpRankingLists(RankingsType flag, NetDeathTempleRankingInfo[] net_infos = null) {
         CreateRankingList();
         if (flag == RankingsType.None) {
             return;

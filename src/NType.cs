@@ -23,6 +23,8 @@ public enum UserType : int
 	GM = (int)UserTypeCode.GM,
 	Admin = (int)UserTypeCode.Operator,
 	Bot = (int)UserTypeCode.Bot,
+	UserType_General = Normal,
+	MANAGER = QA,
 }
 
 [Flags]

@@ -821,11 +821,11 @@ public class NUpdateAwakenItemInfo : NUpdateItem
             // Awaken gold is (buffCnt + 2) * factor. With 1 ability held and a factor of 100, that
             // is 3 * 100 = 300. Stone uses buffCnt + 1 instead, so the same item costs 2 * factor
             // in stones.
-            case AWAKEN_ITME_STATE.AIS_AWAKEN: cost = ((1 + (buffCnt + 1)) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAKE_FACTOR_GOLD); break;
+            case AWAKEN_ITME_STATE.AIS_AWAKEN: cost = (int)((1 + (buffCnt + 1)) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAKE_FACTOR_GOLD); break;
             // Convert cost scales with the number of abilities held and is 0 when there are none.
-            case AWAKEN_ITME_STATE.AIS_ABILITYCONVERT: cost = (buffCnt * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_CHANGE_FACTOR_GOLD); break;
+            case AWAKEN_ITME_STATE.AIS_ABILITYCONVERT: cost = (int)(buffCnt * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_CHANGE_FACTOR_GOLD); break;
             // Amplify cost grows with the current level: at level 2 it is 3 * factor.
-            case AWAKEN_ITME_STATE.AIS_AMPLIFY: cost = ((1 + amplifyLevel) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_AMPLIFY_LEVEL_UP_GOLD); break;
+            case AWAKEN_ITME_STATE.AIS_AMPLIFY: cost = (int)((1 + amplifyLevel) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_AMPLIFY_LEVEL_UP_GOLD); break;
         }
 
         // A negative product, from a negative count or factor, is shown and checked as a cost of
@@ -843,9 +843,9 @@ public class NUpdateAwakenItemInfo : NUpdateItem
         switch (state)
         {
             // At buffCnt 0 the first awaken costs 1 * factor stones.
-            case AWAKEN_ITME_STATE.AIS_AWAKEN: cost = ((1 + buffCnt) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAKE_FACTOR_STONE); break;
-            case AWAKEN_ITME_STATE.AIS_ABILITYCONVERT: cost = (buffCnt * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_CHANGE_FACTOR_STONE); break;
-            case AWAKEN_ITME_STATE.AIS_AMPLIFY: cost = ((1 + amplifyLevel) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_AMPLIFY_LEVEL_UP_STONE); break;
+            case AWAKEN_ITME_STATE.AIS_AWAKEN: cost = (int)((1 + buffCnt) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAKE_FACTOR_STONE); break;
+            case AWAKEN_ITME_STATE.AIS_ABILITYCONVERT: cost = (int)(buffCnt * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_CHANGE_FACTOR_STONE); break;
+            case AWAKEN_ITME_STATE.AIS_AMPLIFY: cost = (int)((1 + amplifyLevel) * NConstantsCS.ItemBuffAwaken.ITEM_BUFF_AMPLIFY_LEVEL_UP_STONE); break;
         }
 
         if (cost < 0)

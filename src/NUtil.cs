@@ -329,7 +329,7 @@ public class NUtil
         return null;
     }
 
-    public static void StrTrim(string str, char cha)
+    public static void StrTrim(string str, char cha = ' ')
     {
         if (str == null) return;
         str.Replace(cha, '\x00');

@@ -6,9 +6,9 @@ public class NetCardTroopInfo
 	public TroopType troop_type;
 	public NTroopsNo troop_no;
 	public byte troop_slot;
-	
+
 	public NetCardTroopInfo() { }
-	
+
 	public NetCardTroopInfo(NetCardTroopInfo src)
 	{
 		troop_type = src.troop_type;

@@ -4,9 +4,9 @@
 public class NetItemBuffInfo
 {
 	public int buffIdx;
-	
+
 	public NetItemBuffInfo() { }
-	
+
 	public NetItemBuffInfo(NetItemBuffInfo src)
 	{
 		buffIdx = src.buffIdx;

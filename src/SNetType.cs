@@ -301,6 +301,7 @@ public enum NSellingState : int
     SoldOut,
     Ready,
     Max,
+    SellingState_None = None,
 }
 
 public enum UniWebViewTransitionEdge

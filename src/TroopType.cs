@@ -15,4 +15,5 @@ public enum TroopType : int
 	/// </summary>
 	Troop_Max = 7,
 	Troop_Guild = 8,        // 길드 배틀
+	Troop_Spot_Boss = 9,
 }

@@ -18,6 +18,8 @@ public enum WebResultCode
     /// as success.
     /// </summary>
     OK = 0,  // 성공
+    SUCCESS = OK,
+    NONE = OK,
     /// <summary>
     /// Codes 1 to 4 are below every six-digit range, so a range check on the six-digit blocks will
     /// not catch them.

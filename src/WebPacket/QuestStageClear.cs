@@ -31,6 +31,7 @@ namespace WebPacket
             /// </summary>
             public List<NetCardInfo> talk_reward_item_list = new List<NetCardInfo>();
             public List<NetItemInfo> talk_reward_card_list = new List<NetItemInfo>();
+            public List<NetCardInfo> cardInfoList = new List<NetCardInfo>();
         }
     }
 }
