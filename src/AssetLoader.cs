@@ -1547,7 +1547,7 @@ public class AssetLoader : MonoBehaviour
     public virtual IEnumerator StartDownloadAndLoad()
     {
         if (UseBundleSystem == true)
-            yield return sm_Instance.StartCoroutine(sm_Instance.AssetDownloadAndLoad(NLoadingBase.sm_Instance.m_DownLoadBundleTag.ToArray(), NLoadingBase.sm_Instance.m_DownLoadBundleTag.ToArray(), sm_Instance.GetUsageList(), NLoadingBase.sm_Instance.CleanUpUnUsedResource()));
+            yield return sm_Instance.StartCoroutine(sm_Instance.AssetDownloadAndLoad(NLoadingBase.sm_Instance.m_DownLoadBundleTag.ToArray(), NLoadingBase.sm_Instance.m_LoadBundleTag.ToArray(), sm_Instance.GetUsageList(), NLoadingBase.sm_Instance.CleanUpUnUsedResource()));
         else
         {
             if (NLoadingBase.sm_Instance.CleanUpUnUsedResource() == true)

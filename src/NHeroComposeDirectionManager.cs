@@ -90,13 +90,4 @@ public class NHeroComposeDirectionManager : NManagerBase
 		NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_ComposeDirection;
 		LoadToSceneStage();
 	}
-
-	public void ChangeToPreSceneStage()
-	{
-		if (IsScreenFadePresent())
-			return;
-
-		NSession.sm_Session.ToSceneStage = NSession.sm_Session.PopSceneStage();
-		LoadToSceneStage();
-	}
 }

@@ -558,9 +558,7 @@ public partial class NSession : MonoBehaviour
 						}
 						else
 						{
-							// Existing cards are refreshed from their own base info, not from the
-							// received card info.
-							CardInst.AppendNetCardInfo(CardInst.BaseInfo);
+							CardInst.AppendNetCardInfo(NCardInfo.ConverToNCardInfo(CardInfo));
 						}
 
 						if (CardInst != null

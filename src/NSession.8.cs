@@ -43,8 +43,8 @@ public partial class NSession : MonoBehaviour
 
                 if (NUserInstance.sm_Instance != null)
                 {
-                    NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Infinity, infinityStage);
-                    NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Dragon, dragonStage);
+                    NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Infinity, infinityStage, false);
+                    NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Dragon, dragonStage, false);
                 }
 
                 if (NSceneInfiniteSelectRootGui.sm_Instance != null)

@@ -642,8 +642,7 @@ public class NTroopDic
     public bool EmptyTroop(TroopType troopType)
     {
         int troopList = 1;
-        // The loop reads list 1 on every pass, because troopList is never advanced.
-        for (int i = 1; i < 5; i++)
+        for (; troopList < 5; troopList++)
         {
             if (troopList < m_TroopInfoList.Length && m_TroopInfoList[troopList].Count > 0)
             {

@@ -17,12 +17,6 @@ public class UIButtonColor : MonoBehaviour
 
 	public State state { get { return mState; } set { SetState(value, false); } }
 
-	public Color defaultColor
-	{
-		get { Init(); return mDefaultColor; }
-		set { Init(); mDefaultColor = value; }
-	}
-
 	UIWidget targetWidget
 	{
 		get { return (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>(); }

@@ -12,19 +12,14 @@ public class UICamera : MonoBehaviour
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public GameObject current;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}
 
 	public static List<UICamera> list = new List<UICamera>();
-	public static UICamera current;
 	public static MouseOrTouch currentTouch;
 	public static ControlScheme currentScheme = ControlScheme.Touch;
 	public static Vector2 lastEventPosition;
 	public static RaycastHit lastHit;
-	public static GameObject hoveredObject;
-	public static GameObject selectedObject;
 	public static GameObject tooltipObject;
 
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }

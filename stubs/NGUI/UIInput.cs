@@ -1,5 +1,5 @@
 // Stands in for NGUI's UIInput: a text field. Here the value (cut to characterLimit) is shown on its label
-// (defaultText when empty), changes run onChange and Submit runs onSubmit, with UIInput.current set.
+// (defaultText when empty), changes run onChange, with UIInput.current set.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +10,6 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public int characterLimit;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	string mValue = "";
 	string mDefaultText = "";
@@ -34,8 +33,6 @@ public class UIInput : MonoBehaviour
 			Run(onChange);
 		}
 	}
-
-	public void Submit() { Run(onSubmit); }
 
 	void UpdateLabel()
 	{

@@ -48,8 +48,6 @@ public class UIRect : MonoBehaviour
 		if (isAnchored) OnAnchor();
 	}
 
-	public void ResetAndUpdateAnchors() { ResetAnchors(); UpdateAnchors(); }
-
 	protected virtual void OnAnchor() { }
 	protected virtual void OnStart() { }
 	protected virtual void Awake() { }

@@ -15,8 +15,6 @@ public class UITable : MonoBehaviour
 
 	bool mReposition;
 
-	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
-
 	public List<Transform> GetChildList()
 	{
 		Transform t = transform;

@@ -76,7 +76,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	public void Play(bool forward)
 	{

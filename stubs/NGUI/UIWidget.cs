@@ -86,7 +86,6 @@ public class UIWidget : UIRect
 
 	public void ResizeCollider() { NGUITools.UpdateWidgetCollider(gameObject); }
 	public void RemoveFromPanel() { panel = null; }
-	public virtual void MarkAsChanged() { }
 	public virtual void MakePixelPerfect()
 	{
 		Vector3 p = transform.localPosition;

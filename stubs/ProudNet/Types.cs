@@ -65,7 +65,6 @@ namespace Nettention.Proud
 	// Reply bytes a server may attach to a join; this protocol sends none, so it stays empty.
 	public class ByteArray
 	{
-		public byte[] data = new byte[0];
 	}
 
 	public class RmiContext

@@ -21,6 +21,8 @@ public static class Frames
 	public static void Reset()
 	{
 		EngineLoop.Reset();
+		// the session's send queue is static: a request left over from another test would hold this one up
+		((System.Collections.IList)typeof(NSession).GetField("m_SendOpers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		Application.DataRoot = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	}
 
@@ -83,18 +85,24 @@ public sealed class GameServerFake : IDisposable
 			HttpListenerContext ctx;
 			try { ctx = m_Listener.GetContext(); }
 			catch { return; }
-			string packet = ctx.Request.Url.AbsolutePath.Substring("/api/".Length);
-			string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-			JObject request = JObject.Parse(AES256Cipher.AES_decrypt(body));
-			Requests.Enqueue(new KeyValuePair<string, JObject>(packet, request));
-			Func<JObject, object> reply;
-			JObject answer = m_Replies.TryGetValue(packet, out reply) ? JObject.FromObject(reply(request)) : new JObject();
-			if (answer["ret_code"] == null)
-				answer["ret_code"] = 0;
-			byte[] data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = AES256Cipher.AES_encrypt(answer.ToString(Formatting.None)) }));
-			ctx.Response.OutputStream.Write(data, 0, data.Length);
-			ctx.Response.Close();
+			try { Answer(ctx); }
+			catch (Exception) { }	// the test ended while a request was in flight
 		}
+	}
+
+	void Answer(HttpListenerContext ctx)
+	{
+		string packet = ctx.Request.Url.AbsolutePath.Substring("/api/".Length);
+		string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+		JObject request = JObject.Parse(AES256Cipher.AES_decrypt(body));
+		Requests.Enqueue(new KeyValuePair<string, JObject>(packet, request));
+		Func<JObject, object> reply;
+		JObject answer = m_Replies.TryGetValue(packet, out reply) ? JObject.FromObject(reply(request)) : new JObject();
+		if (answer["ret_code"] == null)
+			answer["ret_code"] = 0;
+		byte[] data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = AES256Cipher.AES_encrypt(answer.ToString(Formatting.None)) }));
+		ctx.Response.OutputStream.Write(data, 0, data.Length);
+		ctx.Response.Close();
 	}
 
 	public void Dispose() { m_Listener.Close(); }

@@ -1,5 +1,5 @@
 // Stands in for Anti-Cheat Toolkit's ObscuredSByte: holds its sbyte value XOR-ed with a random key, so the plain
-// value is never in memory; converts to and from sbyte implicitly and prints like it.
+// value is never in memory; converts to sbyte implicitly and prints like it.
 using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -10,13 +10,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private sbyte m_Key;
 		private sbyte m_Hidden;
 
-		private ObscuredSByte(sbyte value)
-		{
-			m_Key = (sbyte)Random.Shared.NextInt64();
-			m_Hidden = (sbyte)(value ^ m_Key);
-		}
-
-		public static implicit operator ObscuredSByte(sbyte value) { return new ObscuredSByte(value); }
 		public static implicit operator sbyte(ObscuredSByte value) { return (sbyte)(value.m_Hidden ^ value.m_Key); }
 
 		public override bool Equals(object obj) { return obj is ObscuredSByte o ? ((sbyte)this).Equals((sbyte)o) : obj is sbyte v && ((sbyte)this).Equals(v); }

@@ -59,12 +59,6 @@ namespace CinemaDirector
 			state = CutsceneState.Playing;
 		}
 
-		public void Pause()
-		{
-			if (state == CutsceneState.Playing)
-				state = CutsceneState.Paused;
-		}
-
 		/// <summary>Stops every group (ending running actions), puts the time back to 0.</summary>
 		public void Stop()
 		{

@@ -29,11 +29,6 @@ namespace FlatBuffers
 			m_data = bigger;
 		}
 
-		public byte[] ToArray(int pos, int len)
-		{
-			return m_data.AsSpan(pos, len).ToArray();
-		}
-
 		public byte Get(int index) { return m_data[index]; }
 		public sbyte GetSbyte(int index) { return (sbyte)m_data[index]; }
 		public short GetShort(int index) { return BinaryPrimitives.ReadInt16LittleEndian(m_data.AsSpan(index)); }

@@ -23,8 +23,6 @@ namespace FlatBuffers
 			m_space = m_bb.Length;
 		}
 
-		public ByteBuffer DataBuffer { get { return m_bb; } }
-
 		// Bytes written so far, i.e. the offset of the last thing written.
 		public int Offset { get { return m_bb.Length - m_space; } }
 
@@ -105,22 +103,6 @@ namespace FlatBuffers
 			Prep(alignment, elemSize * count);
 		}
 
-		public int EndVector()
-		{
-			PutInt(m_vectorCount);
-			return Offset;
-		}
-
-		public int CreateString(string s)
-		{
-			byte[] utf8 = Encoding.UTF8.GetBytes(s);
-			AddByte(0);
-			StartVector(1, utf8.Length, 1);
-			m_space -= utf8.Length;
-			Buffer.BlockCopy(utf8, 0, m_bb.Data, m_space, utf8.Length);
-			return EndVector();
-		}
-
 		public void Finish(int rootTable)
 		{
 			Prep(m_minAlign, 4);
@@ -134,12 +116,6 @@ namespace FlatBuffers
 			for (int i = 3; i >= 0; i--)
 				AddByte((byte)fileIdentifier[i]);
 			Finish(rootTable);
-		}
-
-		// The finished buffer, from Position to the end.
-		public byte[] SizedByteArray()
-		{
-			return m_bb.ToArray(m_bb.Position, m_bb.Length - m_bb.Position);
 		}
 	}
 }

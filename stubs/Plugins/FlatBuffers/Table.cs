@@ -10,8 +10,6 @@ namespace FlatBuffers
 		protected int bb_pos;
 		protected ByteBuffer bb;
 
-		public ByteBuffer ByteBuffer { get { return bb; } }
-
 		// Offset of a field from the table start, or 0 when the vtable has no entry for it.
 		protected int __offset(int vtableOffset)
 		{

@@ -32,8 +32,6 @@ namespace UnityEngine
 			set { s_Root = value; }
 		}
 		public static string persistentDataPath { get { return Dir("persistent"); } }
-		public static string dataPath { get { return Dir("data"); } }
-		public static string streamingAssetsPath { get { return Dir("streamingassets"); } }
 		public static string temporaryCachePath { get { return Dir("cache"); } }
 		static string Dir(string name) { string d = Path.Combine(DataRoot, name); Directory.CreateDirectory(d); return d; }
 

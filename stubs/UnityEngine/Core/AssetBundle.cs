@@ -36,7 +36,6 @@ namespace UnityEngine
 		public bool Contains(string name) { return m_Entries.ContainsKey(Resources.Key(name)) || Resources.Registered(name) != null; }
 
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type)
 		{
 			byte[] data;

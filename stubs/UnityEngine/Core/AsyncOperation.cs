@@ -9,7 +9,6 @@ namespace UnityEngine
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : m_Progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		internal void Complete() { m_Progress = 1f; m_Done = true; }
 	}
 

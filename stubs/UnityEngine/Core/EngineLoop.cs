@@ -96,11 +96,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new Invocation { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
-		}
-
 		internal static void DestroyLater(Object o, float t) { s_DestroyLater.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
 
 		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)

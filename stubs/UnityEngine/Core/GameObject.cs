@@ -80,20 +80,14 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { foreach (Component c in m_Components) if (c is T t) return t; return default(T); }
 		public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) return c; return null; }
-		public Component GetComponent(string type) { foreach (Component c in m_Components) if (c.GetType().Name == type) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); Collect(l, false, false); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { return ToArray(type, Gather(type, false, true, false)); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(l, true, includeInactive); return l.Count > 0 ? l[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { List<Component> l = Gather(type, true, false, false); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(l, true, includeInactive); return l.ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); Collect(result, true, includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return ToArray(type, Gather(type, true, includeInactive, false)); }
 
 		public T GetComponentInParent<T>() { T[] a = GetComponentsInParent<T>(false); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInParent(Type type) { List<Component> l = Gather(type, false, false, true); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)
 		{
 			List<T> l = new List<T>();
@@ -108,25 +102,10 @@ namespace UnityEngine
 			foreach (Component c in m_Components) if (c is T t) into.Add(t);
 			if (children) foreach (Transform ch in m_Transform.m_Children) ch.m_GameObject.Collect(into, true, includeInactive);
 		}
-		List<Component> Gather(Type type, bool children, bool includeInactive, bool parents)
-		{
-			List<Component> l = new List<Component>();
-			if (parents) { for (Transform t = m_Transform; t != null; t = t.m_Parent) if (t.m_GameObject.activeInHierarchy) t.m_GameObject.Collect(l, false, true); }
-			else Collect(l, children, includeInactive);
-			l.RemoveAll(c => !type.IsInstanceOfType(c));
-			return l;
-		}
-		static Component[] ToArray(Type type, List<Component> l)
-		{
-			Array a = Array.CreateInstance(type.IsSubclassOf(typeof(Component)) ? type : typeof(Component), l.Count);
-			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
-			return (Component[])a;
-		}
 
 		// ---- messages ----
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -176,8 +155,6 @@ namespace UnityEngine
 		{
 			return s_All.FindAll(g => !g.m_Destroyed && g.m_Tag == tag && g.activeInHierarchy).ToArray();
 		}
-		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		// ---- destruction ----
 		internal void DestroyGameObject()

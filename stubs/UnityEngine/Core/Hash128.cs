@@ -9,12 +9,9 @@ namespace UnityEngine
 		Hash128(string hex) { m_Hex = hex; }
 
 		public static Hash128 Parse(string hashString) { return new Hash128((hashString ?? "").Trim().ToLowerInvariant().PadLeft(32, '0')); }
-		public bool isValid { get { return m_Hex != null && m_Hex.Trim('0').Length > 0; } }
 		public override string ToString() { return m_Hex ?? new string('0', 32); }
 		public bool Equals(Hash128 other) { return ToString() == other.ToString(); }
 		public override bool Equals(object obj) { return obj is Hash128 h && Equals(h); }
 		public override int GetHashCode() { return ToString().GetHashCode(); }
-		public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-		public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
 	}
 }

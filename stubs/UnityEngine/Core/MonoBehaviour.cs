@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.MonoBehaviour: the base of the game's scripts. Here it raises Awake, OnEnable,
 // OnDisable and OnDestroy as its object's activity changes (Start/Update/LateUpdate come from EngineLoop),
-// runs coroutines and timed Invoke calls.
+// runs coroutines.
 using System;
 using System.Collections;
 
@@ -65,12 +65,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
 		// ---- Invoke ----
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
 		public void CancelInvoke(string methodName) { EngineLoop.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == methodName); }
-		public bool IsInvoking(string methodName) { return EngineLoop.s_Invokes.Exists(i => ReferenceEquals(i.Owner, this) && i.Method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

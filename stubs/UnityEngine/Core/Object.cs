@@ -19,7 +19,6 @@ namespace UnityEngine
 			set { if (this is Component c && !ReferenceEquals(c.m_GameObject, null)) c.m_GameObject.m_Name = value; else m_Name = value ?? ""; }
 		}
 
-		public int GetInstanceID() { return m_Id; }
 		public override int GetHashCode() { return m_Id; }
 		public override bool Equals(object o) { return o is Object u ? this == u : (o == null && !IsAlive(this)); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -35,16 +34,8 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return IsAlive(o); }
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Clone(original, parent, instantiateInWorldSpace, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
 
 		static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
 		{
@@ -76,9 +67,7 @@ namespace UnityEngine
 			EngineLoop.s_ToDestroy.Add(obj);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyNow(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{

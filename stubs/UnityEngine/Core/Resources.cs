@@ -42,8 +42,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object o = Registered(path);

@@ -20,9 +20,7 @@ namespace UnityEngine
 		bool m_BundleRead;
 
 		public WWW(string url) : this(url, null, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers, null) { }
 
 		WWW(string url, byte[] postData, Dictionary<string, string> headers, string cacheFile)
 		{
@@ -31,7 +29,6 @@ namespace UnityEngine
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, null, null, Caching.CacheFile(url, hash.ToString())); }
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, null, null, Caching.CacheFile(url, version.ToString())); }
 
 		async Task Fetch(byte[] postData, Dictionary<string, string> headers, string cacheFile)
 		{

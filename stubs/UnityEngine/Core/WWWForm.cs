@@ -14,12 +14,7 @@ namespace UnityEngine
 			if (m_Body.Length > 0) m_Body.Append('&');
 			m_Body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
 		public byte[] data { get { return Encoding.UTF8.GetBytes(m_Body.ToString()); } }
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
 	}
 }

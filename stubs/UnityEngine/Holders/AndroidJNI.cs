@@ -33,11 +33,9 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 
-		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public IntPtr GetRawObject() { return IntPtr.Zero; }
 		public IntPtr GetRawClass() { return IntPtr.Zero; }

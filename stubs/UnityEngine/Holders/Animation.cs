@@ -15,7 +15,6 @@ namespace UnityEngine
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float time { get; set; }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public float speed { get; set; } = 1f;
 	}
 
 	public class Animation : Behaviour

@@ -13,8 +13,6 @@ namespace UnityEngine
 	{
 		public int shortNameHash { get; internal set; }
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool IsName(string name) { return shortNameHash == Animator.StringToHash(name); }
 	}
 
 	public abstract class StateMachineBehaviour : Object
@@ -46,20 +44,12 @@ namespace UnityEngine
 		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
 
-		public void Play(string stateName) { Play(stateName, 0, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			info.shortNameHash = StringToHash(stateName);
 			info.normalizedTime = normalizedTime;
 			m_States[layer < 0 ? 0 : layer] = info;
-		}
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-		{
-			AnimatorStateInfo info;
-			m_States.TryGetValue(layer, out info);
-			return info;
 		}
 		public void Update(float deltaTime) { }
 	}

@@ -21,7 +21,6 @@ namespace UnityEngine
 	public sealed class MultilineAttribute : Attribute
 	{
 		public readonly int lines;
-		public MultilineAttribute() : this(3) { }
 		public MultilineAttribute(int lines) { this.lines = lines; }
 	}
 
@@ -30,15 +29,12 @@ namespace UnityEngine
 	{
 		public readonly string componentMenu;
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
-		public AddComponentMenu(string menuName, int order) { componentMenu = menuName; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type m_Type0, m_Type1, m_Type2;
+		public readonly Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
-		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 }

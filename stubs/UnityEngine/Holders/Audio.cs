@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float length { get; set; }
 		public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Unloaded;
 		public bool LoadAudioData() { loadState = AudioDataLoadState.Loaded; return true; }
-		public bool UnloadAudioData() { loadState = AudioDataLoadState.Unloaded; return true; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -18,15 +17,12 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
 	public sealed class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = Color.black;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -35,7 +34,6 @@ namespace UnityEngine
 			set { m_Projection = value; }
 		}
 		public void ResetProjectionMatrix() { m_Projection = null; }
-		public void ResetAspect() { m_Aspect = null; }
 
 		static Camera[] Live()
 		{
@@ -46,7 +44,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera main { get { foreach (Camera c in Live()) if (c.CompareTag("MainCamera")) return c; return null; } }
-		public static Camera[] allCameras { get { return Live(); } }
 		public static int allCamerasCount { get { return Live().Length; } }
 		public static int GetAllCameras(Camera[] cameras)
 		{

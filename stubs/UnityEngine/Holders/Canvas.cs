@@ -6,8 +6,6 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
-		public int sortingOrder { get; set; }
-		public Camera worldCamera { get; set; }
 	}
 }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static Color color { get; set; } = Color.white;
-		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 	}
 }

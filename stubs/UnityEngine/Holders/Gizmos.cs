@@ -6,8 +6,6 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
 }

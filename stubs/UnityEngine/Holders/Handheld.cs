@@ -11,6 +11,5 @@ namespace UnityEngine
 			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
 			return true;
 		}
-		public static void Vibrate() { }
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
 
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
 			shader = source.shader; renderQueue = source.renderQueue; name = source.name;
@@ -25,6 +24,5 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture t) { m_Props[name] = t; }
 		public Texture GetTexture(string name) { object v; return m_Props.TryGetValue(name, out v) ? v as Texture : null; }
 		public void SetFloat(string name, float f) { m_Props[name] = f; }
-		public float GetFloat(string name) { object v; return m_Props.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 	}
 }

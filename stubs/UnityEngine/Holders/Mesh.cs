@@ -33,8 +33,6 @@ namespace UnityEngine
 		public void SetColors(List<Color> c) { colors = c.ToArray(); }
 		public void SetUVs(int channel, List<Vector2> u) { if (channel == 0) uv = u.ToArray(); }
 		public void SetTriangles(List<int> t, int submesh) { if (submesh >= subMeshCount) subMeshCount = submesh + 1; m_SubMeshes[submesh] = new List<int>(t); }
-		public void SetTriangles(int[] t, int submesh) { SetTriangles(new List<int>(t), submesh); }
-		public int[] GetTriangles(int submesh) { return m_SubMeshes[submesh].ToArray(); }
 		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
 		public void RecalculateBounds()
 		{

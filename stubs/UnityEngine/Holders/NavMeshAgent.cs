@@ -8,9 +8,7 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public sealed class NavMeshAgent : Behaviour
@@ -35,7 +33,6 @@ namespace UnityEngine.AI
 			get { return m_Destination; }
 			set { m_Destination = value; m_HasPath = true; m_LastStep = Time.time; Step(); }
 		}
-		public bool SetDestination(Vector3 target) { destination = target; return true; }
 		public bool hasPath { get { Step(); return m_HasPath; } }
 		public float remainingDistance { get { Step(); return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 		public void Stop() { m_HasPath = false; }

@@ -8,14 +8,11 @@ namespace UnityEngine
 		public float time { get; set; }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Simulate(float t) { Simulate(t, true, true); }
 		public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; isPlaying = false; }
 	}
 
 	public class ParticleEmitter : Component
 	{
-		public bool enabled { get; set; } = true;
 		public float minEmission { get; set; }
 		public float maxEmission { get; set; }
 		public void Simulate(float deltaTime) { }

@@ -6,7 +6,5 @@ namespace UnityEngine
 		public Ping(string address) { ip = address; }
 		public string ip { get; private set; }
 		public bool isDone { get { return true; } }
-		public int time { get { return 0; } }
-		public void DestroyPing() { }
 	}
 }

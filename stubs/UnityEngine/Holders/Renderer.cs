@@ -8,9 +8,7 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-		public Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
 
 		public Material sharedMaterial
 		{
@@ -43,7 +41,7 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+	public class SkinnedMeshRenderer : Renderer { }
 	public class ParticleSystemRenderer : Renderer { }
 
 	public class SpriteRenderer : Renderer

@@ -5,12 +5,10 @@ namespace UnityEngine
 	{
 		public static int qualityLevel { get; private set; }
 		public static void SetQualityLevel(int index) { qualityLevel = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { qualityLevel = index; }
 	}
 
 	public static class RenderSettings
 	{
-		public static bool fog { get; set; }
 		public static Color fogColor { get; set; } = Color.gray;
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; } = 300f;

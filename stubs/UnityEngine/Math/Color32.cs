@@ -1,4 +1,4 @@
-// Stands in for Unity's Color32: an RGBA byte colour, convertible to and from Color.
+// Stands in for Unity's Color32: an RGBA byte colour.
 using System;
 
 namespace UnityEngine
@@ -7,11 +7,6 @@ namespace UnityEngine
 	{
 		public byte r, g, b, a;
 
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
-		public static implicit operator Color32(Color c) { return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a)); }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 }

@@ -7,24 +7,10 @@ namespace UnityEngine
 	{
 		static System.Random sm_Rng = new System.Random();
 
-		public static void InitState(int seed) { sm_Rng = new System.Random(seed); }
 		public static float value { get { return (float)sm_Rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : sm_Rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int RandomRange(int min, int max) { return Range(min, max); }
 		public static float RandomRange(float min, float max) { return Range(min, max); }
-		public static Vector2 insideUnitCircle
-		{
-			get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-		}
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
 	}
 }

@@ -11,17 +11,10 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
-		public float this[int i]
-		{
-			get { switch (i) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException(); } }
-			set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException(); } }
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
@@ -30,14 +23,12 @@ namespace UnityEngine
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { return Normalize(this); } }
 		public void Normalize() { this = Normalize(this); }
-		public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 
 		public static Vector3 Normalize(Vector3 v)
 		{
 			float m = v.magnitude;
 			return m > 1e-5f ? v / m : zero;
 		}
-		public static float Magnitude(Vector3 v) { return v.magnitude; }
 		public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -53,34 +44,8 @@ namespace UnityEngine
 			float m = d.magnitude;
 			return m <= maxDelta || m == 0f ? target : cur + d / m * maxDelta;
 		}
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float ma = a.magnitude, mb = b.magnitude;
-			if (ma < 1e-5f || mb < 1e-5f) return Lerp(a, b, t);
-			float ang = Angle(a, b) * Mathf.Deg2Rad;
-			Vector3 axis = Cross(a, b);
-			if (axis.sqrMagnitude < 1e-10f) return Lerp(a, b, t);
-			return Quaternion.AngleAxis(ang * t * Mathf.Rad2Deg, axis) * (a / ma) * Mathf.LerpUnclamped(ma, mb, t);
-		}
-		public static float Angle(Vector3 a, Vector3 b)
-		{
-			float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-			if (d < 1e-15f) return 0f;
-			return (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
-		public static Vector3 Project(Vector3 v, Vector3 n)
-		{
-			float s = Dot(n, n);
-			return s < Mathf.Epsilon ? zero : n * (Dot(v, n) / s);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) { return v - Project(v, n); }
-		public static Vector3 ClampMagnitude(Vector3 v, float max)
-		{
-			return v.sqrMagnitude > max * max ? v.normalized * max : v;
-		}
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
@@ -98,9 +63,5 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 && Equals((Vector3)o); }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-		public string ToString(string fmt)
-		{
-			return "(" + x.ToString(fmt, CultureInfo.InvariantCulture) + ", " + y.ToString(fmt, CultureInfo.InvariantCulture) + ", " + z.ToString(fmt, CultureInfo.InvariantCulture) + ")";
-		}
 	}
 }

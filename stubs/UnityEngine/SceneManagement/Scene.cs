@@ -12,11 +12,7 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return m_Name; } }
 		public int buildIndex { get { return m_Name == null ? -1 : m_BuildIndex; } }
-		public bool isLoaded { get { return m_Name != null; } }
-		public bool IsValid() { return m_Name != null; }
 		public override bool Equals(object other) { return other is Scene s && s.handle == handle; }
 		public override int GetHashCode() { return handle; }
-		public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
 	}
 }

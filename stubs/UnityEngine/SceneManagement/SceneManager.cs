@@ -18,7 +18,6 @@ namespace UnityEngine.SceneManagement
 		static Scene s_Active;
 
 		// The public registry: scene name -> code that builds its objects. The build index is the order of registration.
-		public static IReadOnlyDictionary<string, Action> Builders { get { return s_Builders; } }
 		public static void RegisterScene(string name, Action build)
 		{
 			if (!s_Order.Contains(name)) s_Order.Add(name);
@@ -31,7 +30,6 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
 
 		static AsyncOperation Queue(string name, LoadSceneMode mode)
@@ -49,7 +47,6 @@ namespace UnityEngine.SceneManagement
 
 		public static bool UnloadScene(string sceneName) { return Unload(s_Loaded.FindIndex(s => s.name == sceneName)); }
 		public static bool UnloadScene(int sceneBuildIndex) { return Unload(s_Loaded.FindIndex(s => s.buildIndex == sceneBuildIndex)); }
-		public static bool UnloadScene(Scene scene) { return Unload(s_Loaded.IndexOf(scene)); }
 		static bool Unload(int i)
 		{
 			if (i < 0) return false;
