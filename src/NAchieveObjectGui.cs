@@ -555,7 +555,7 @@ public class NAchieveObjectGui : MonoBehaviour
 					NSession.sm_Session.SelectCardGuid = null;
 				}
 
-				// Level locks are only checked for user types below NORMAL_END. A blocked stage
+				// Level locks are only checked for user types below QA. A blocked stage
 				// returns after the stack was already reset to the lobby, so no scene change is
 				// sent.
 				if(NUserInstance.sm_Instance.m_UserType < UserType.QA)

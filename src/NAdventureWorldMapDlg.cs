@@ -145,7 +145,7 @@ public class NAdventureWorldMapDlg : NGuiBase
             }
 
             // Shows a wait message when no chapter was reached, or when the world is locked and
-            // the user type is below UserType_Max.
+            // the user type is below QA.
             if (matchedChapter == 0 ||
                 (worldData.m_LockWorkd == true && NUserInstance.sm_Instance.m_UserType < UserType.QA))
             {

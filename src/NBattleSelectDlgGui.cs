@@ -203,7 +203,7 @@ public class NBattleSelectDlgGui : NGuiBase {
 
     /// <summary>
     /// In the editor every mode opens with no level check. On a device, users below
-    /// USER_TYPE.MASTER are checked, and a true result from UserLevelMessage stops the change.
+    /// UserType.QA are checked, and a true result from UserLevelMessage stops the change.
     /// </summary>
     public void OnClick_Infinity()
     {

@@ -126,7 +126,7 @@ public class NPvpInfo
 		case TierGroup.Silver:
 			group_sprite = "challenge_silver";
 			// Offset from the group's first tier. If Silver_3 sits two after Silver_1, the result
-			// is two after Tire_1. Each group's tiers must stay contiguous in the enum.
+			// is two after tier_1. Each group's tiers must stay contiguous in the enum.
 			tireSprite = (TierSprite)(tier - Tier.Silver_1 + TierSprite.tier_1);
 			break;
 		case TierGroup.Gold:

@@ -196,7 +196,7 @@ public class NChallengeRankerListGui : MonoBehaviour
 		bool bReq = false;		
 		if( NChallengeInven.sm_Instance != null )
 		{
-			// AllType_Normal means no group has been picked yet, so the player's own group is
+			// None means no group has been picked yet, so the player's own group is
 			// used.
 			if( m_LastGroup == TierGroup.None )
 			{

@@ -799,7 +799,7 @@ public class NConfigManager : MonoBehaviour
 		LoginPlatformCode = 0;
 		LinkedPlatformCode = 0;
 		LastDeck = 1;
-		// Walks SLOT1 through SLOT4 inclusive by integer value, so the enum values between them
+		// Walks LastPlayWorld through LastPlayDifficulty inclusive by integer value, so the enum values between them
 		// must be contiguous. The keys are built from the enum member names, so renaming a member
 		// leaves its old saved values behind.
 		for ( int Data = ( int )( NSaveData.LastPlayWorld ); Data <= ( int )( NSaveData.LastPlayDifficulty ); Data++ )

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Xml;
-using static NConstantsCS;
 
 
 public partial class NDataManager : MonoBehaviour

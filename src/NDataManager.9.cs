@@ -354,7 +354,7 @@ public partial class NDataManager : MonoBehaviour
                                     case "detailType":
                                         NAchieveDetailType detailType = NAchieveDetailData.StrToAchieveDetailType(subNode.InnerText);
                                         detailStep.m_DetailData = null;
-                                        // NoTypeData leaves m_DetailData null, which drops the
+                                        // None leaves m_DetailData null, which drops the
                                         // whole step at the check below.
                                         if (detailType != NAchieveDetailType.None)
                                         {

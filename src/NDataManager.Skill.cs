@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Xml;
-using static NConstantsCS;
 
 
 public partial class NDataManager : MonoBehaviour

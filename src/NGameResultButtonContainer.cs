@@ -774,7 +774,7 @@ public class NGameResultButtonContainer : MonoBehaviour
 
                 if (NextData != null)
                 {
-                    // Users below UserType_5 cannot go into a locked world or one with no world
+                    // Users below QA cannot go into a locked world or one with no world
                     // data. Either case ends in the "no next stage" message.
                     if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < UserType.QA)
                     {

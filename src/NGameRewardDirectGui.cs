@@ -691,7 +691,7 @@ public class NGameRewardDirectGui : NGuiBase
 
     /// <summary>
     /// Chooses the count label from the spawned effect's NUpdateItemInfo when there is one. For
-    /// DrawOn grade the grade label is used to show the count instead. The chosen label stays in
+    /// None grade the grade label is used to show the count instead. The chosen label stays in
     /// m_TxItemCount for later items.
     /// </summary>
     protected virtual IEnumerator BuildItem(NetRewardData reward_data)

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using static NConstantsCS;
 
 /// <summary>
 /// Drives the enhance screen: the enhance level labels, the point and gold labels, and sliders that

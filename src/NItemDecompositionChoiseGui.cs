@@ -105,7 +105,7 @@ public class NItemDecompositionChoiseGui : NGuiBase
     
     public void OnClick_GoldDecomposition()
     {
-        // Any item at Item_RED or above triggers one yes/no confirmation for the whole selection.
+        // Any item at ItemGrade_5 or above triggers one yes/no confirmation for the whole selection.
         bool isOverGrade = false;
         for (int count = 0; count < m_itemList.Count; count++)
         {

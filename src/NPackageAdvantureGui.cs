@@ -78,7 +78,7 @@ public class NPackageAdvantureGui : MonoBehaviour
 
     /// <summary>
     /// Fills the panel for a product that is on sale and matches m_Index; a product marked
-    /// NotSelling leaves the panel untouched.
+    /// None leaves the panel untouched.
     /// </summary>
     private void UpdateProduct(NProductData productData)
     {

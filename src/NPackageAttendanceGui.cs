@@ -164,7 +164,7 @@ public class NPackageAttendanceGui : MonoBehaviour
     NetAttendenceInfo m_NetAttendenceInfo = null;
 
     /// <summary>
-    /// Sets the price or bought label for 80101 only; a product NotSelling or not matching m_Index
+    /// Sets the price or bought label for 80101 only; a product with selling state None or not matching m_Index
     /// leaves the panel as it is.
     /// </summary>
     private void UpdateProduct(NProductData productData)

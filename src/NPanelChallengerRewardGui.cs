@@ -143,7 +143,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 		// 다음 등급 까지 남은 LP 점수
 		if(m_NextGradeRemainPoint!=null)
 		{
-			// Below eSilver_5 the next tier's point threshold is looked up, and from eSilver_5
+			// Below Silver_5 the next tier's point threshold is looked up, and from Silver_5
 			// upward a dash is shown instead.
 			if( (int)nTier < (int)Tier.Silver_5)
 			{
@@ -174,7 +174,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 			m_Degradation.SetActive(false);
 			int currentTierAccumulatePoint = NDataManager.sm_Instance.FindPvpLpPointForTier( nTier );
 			// The demotion hint shows only when all four hold: points at or below the current
-			// tier's threshold, group Silver or higher, tier eBronze_3 or higher, and at least 4
+			// tier's threshold, group Silver or higher, tier Brons_3 or higher, and at least 4
 			// losses in a row.
 			if(	lastLP <= (uint)currentTierAccumulatePoint &&
 				nTierGroup >= TierGroup.Silver &&

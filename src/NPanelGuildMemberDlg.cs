@@ -90,7 +90,7 @@ public class NPanelGuildMemberDlg : NGuiBase
     // 길드 폐쇄
     public void OnClick_Closure()
     {
-        // Closure is refused whenever the guild war state is anything other than Ord.
+        // Closure is refused whenever the guild war state is anything other than None.
         if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null && 
             NGuildInven.sm_Instance.MyGuildInst.War_State != NGuildWarState.None) {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), 

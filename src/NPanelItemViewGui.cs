@@ -12,7 +12,7 @@ public class NPanelItemViewGui : MonoBehaviour
     public NItemInvenGui[] m_ItemInvens;
     public NAddScrollViewItem m_ScrollView;
 
-    private NTroopsNo m_RestoreTroopNo = NTroopsNo.TroopsNo_None;
+    private NTroopsNo m_RestoreTroopNo = NTroopsNo.None;
     public static NPanelItemViewGui sm_Instance = null;
 
     public enum ItemViewAction
@@ -92,7 +92,7 @@ public class NPanelItemViewGui : MonoBehaviour
             if (m_Toggles[idx].value)
             {
                 NTroopsNo aNoTroop = (NTroopsNo)TroopNo;
-                if (aNoTroop == NTroopsNo.TroopsNo_None)
+                if (aNoTroop == NTroopsNo.None)
                     aNoTroop = NTroopsNo.TroopsNo_1;
 
                 if (aNoTroop > NTroopsNo.TroopsNo_3)

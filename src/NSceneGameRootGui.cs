@@ -324,8 +324,8 @@ public class NSceneGameRootGui : NSceneRootGuiBase
                 }
                 else
                 {
-                    // Outside the editor the ability button is kept only for GameMaster or higher
-                    // user types. This relies on the order of NUserType values.
+                    // Outside the editor the ability button is kept only for GM or higher
+                    // user types. This relies on the order of UserType values.
                     if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= UserType.GM)
                     {
                         m_BtnAbilityObj.SetActive(true);

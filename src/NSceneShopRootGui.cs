@@ -37,7 +37,7 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 		if (m_BtnChanceObj != null)
 		{
 			// The odds-table button is always shown in the editor. In builds it is shown only to
-			// users at UT_Editer level or above.
+			// users at QA level or above.
 			if (Application.isEditor)
 			{
 				m_BtnChanceObj.SetActive(true);

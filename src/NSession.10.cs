@@ -743,7 +743,7 @@ public partial class NSession : MonoBehaviour
 			if (NDeckManager.sm_Instance != null)
 			{
 				// lives_deck is set only on CLEAR and only when NDeckManager exists. A card counts
-				// only when its state is nAlive.
+				// only when its state is Alive.
 				sender.SendPacket.lives_deck = new List<ulong>();
 				foreach (NPlayerStateInfo playerListInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
