@@ -61,13 +61,13 @@ public class NCardManager : MonoBehaviour
 	}
 
 	#region Waves
-	/// <summary> A new game: first wave, no damage or kills yet. </summary>
+	/// <summary> A new game: first wave, no damage or kills yet; the wave counts as pending until its spawner has placed it. </summary>
 	public void Init()
 	{
 		m_WaveIndex = 0;
 		m_ProcTime = 0.0f;
 		m_ProcEnable = false;
-		m_SpawnPending = false;
+		m_SpawnPending = true;
 		m_DeckTotalDamage = 0;
 		m_DeckTotalKill = 0;
 		m_WaveTotalDamage = 0;
@@ -230,7 +230,8 @@ public class NCardManager : MonoBehaviour
 		if (slot == 0)
 			slot = (byte)Mathf.Clamp(m_PlayerList.Count + 1, 1, 5);
 
-		Vector3 pos = GetBattlePosition(m_PrepareWaveIndex, slot);
+		// The prepared spot itself (a deck's camp), not the wave's battle place GetBattlePosition gives.
+		Vector3 pos = GetBattlePositionFromSpot(GetSpotPos(m_PrepareWaveIndex), GetSpotRot(m_PrepareWaveIndex), slot, m_PrepareTroopType, m_PrepareFormationType, m_PrepareXNeg);
 		Quaternion rot = GetSpotRot(m_PrepareWaveIndex);
 		if (m_PrepareXNeg)
 			rot = rot * Quaternion.Euler(0.0f, 180.0f, 0.0f);
