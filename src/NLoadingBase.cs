@@ -28,6 +28,9 @@ public class NLoadingBase : NPreloadManager
 
 		if (sm_Instance == this)
 			sm_Instance = null;
+
+		// The next scene only activates once its preloads are done: the load is over (the back key waits on None).
+		AssetLoader.CurrentStep = GameLoad.LoadAndDownloadStep.None;
 	}
 
 	/// <summary> Starts from empty download and preload lists, so nothing carries over from the last load. </summary>

@@ -326,7 +326,7 @@ public class NPanelRewardGui : NPanelGuiBase
 				m_RewardDeck[i].m_fWaitTime = 1.0f;
 
 				if (NStageInstance.sm_Instance != null && NStageInstance.sm_Instance.Deck_Lives != null)
-					m_RewardDeck[i].m_isLive = !string.IsNullOrEmpty(Array.Find(NStageInstance.sm_Instance.Deck_Lives, (p) => { return object.Equals(p, deck_exps[i].m_Guid); }));
+					m_RewardDeck[i].m_isLive = !string.IsNullOrEmpty(Array.Find(NStageInstance.sm_Instance.Deck_Lives, (p) => { return object.Equals(p, deck_exps[i].m_Guid.ToString()); }));
 
 				// 차이 만큼 카운팅 후
 				if (m_RewardDeck[i].m_AddExpCounter != null)
