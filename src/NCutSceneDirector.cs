@@ -19,6 +19,14 @@ public class NCutSceneDirector : MonoBehaviour
 		sm_Instance = this;
 	}
 
+	// In the cut scene stage nothing else plays the stage's start cut scene (the game manager skips it).
+	void Start()
+	{
+		NTryGameData tryGame = NStageInstance.sm_Instance != null ? NStageInstance.sm_Instance.TryGameData : null;
+		if (tryGame != null && tryGame.TryStageData != null && tryGame.m_TryGameState == NTryGameData.NTryGameState.TryGameState_StartCutScene)
+			PlayCutScene(tryGame.TryStageData.m_StartCutScene);
+	}
+
 	void OnDestroy()
 	{
 		sm_Instance = null;
@@ -36,6 +44,15 @@ public class NCutSceneDirector : MonoBehaviour
 
 		m_CutSceneData = cutSceneData;
 		StartCoroutine(PlayCutSceneCo());
+	}
+
+	// The cut scene is skipped: play is handed back as at its normal end.
+	public void EndCut()
+	{
+		if (IsPlaying() == false)
+			return;
+		StopAllCoroutines();
+		EndCutScene();
 	}
 
 	// The talk was clicked: a step that waits for it (duration 0) moves on.
@@ -81,7 +98,7 @@ public class NCutSceneDirector : MonoBehaviour
 
 	void ShowStepGui(NCutSceneData.NCutStep step)
 	{
-		if (step.m_CutGuiPath < 0 || NDataManager.sm_Instance == null || NManagerBase.sm_BaseInstance == null)
+		if (step.m_CutGuiPath <= 0 || NDataManager.sm_Instance == null || NManagerBase.sm_BaseInstance == null)
 			return;
 
 		if (m_StepGui != null)
@@ -104,6 +121,13 @@ public class NCutSceneDirector : MonoBehaviour
 				NDeckManager.sm_Instance.ShowDeck(true);
 			if (NEnemyManager.sm_Instance != null)
 				NEnemyManager.sm_Instance.ShowDeck(true);
+		}
+
+		// After the start cut scene the stage starts again, now straight into the game.
+		if (NStageInstance.sm_Instance != null && NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.NTryGameState.TryGameState_StartCutScene)
+		{
+			NStageInstance.sm_Instance.StageStart();
+			return;
 		}
 
 		NGameManager gm = NGameManager.sm_GameManager;

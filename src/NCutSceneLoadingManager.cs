@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene manager of the cut scene loading scene: picks the stage's start or clear cut scene from the
-/// try-game state, preloads its talk GUIs, and moves on to the cut scene; the screen fade then loads
-/// the cut scene's own scene (m_CutScenePath).
+/// try-game state, preloads its talk GUIs, and loads the cut scene's own scene (m_CutScenePath; with
+/// synchronous scene loads the screen fade loads it).
 /// </summary>
 public class NCutSceneLoadingManager : NPreloadManager
 {
@@ -36,11 +36,16 @@ public class NCutSceneLoadingManager : NPreloadManager
 			NSession.sm_Session.CurrentStage = NSceneStage.SceneStage_CutSceneLoading;
 		base.Start();
 
-		// Without a cut scene the game is entered directly.
+		// Without a cut scene the game is entered directly (as a game, or it would wait in the cut scene state).
 		NSession.sm_Session.ToSceneStage = string.IsNullOrEmpty(m_CutScenePath) ? NSceneStage.SceneStage_GameLoading : NSceneStage.SceneStage_CutScene;
 		if (string.IsNullOrEmpty(m_CutScenePath))
+		{
 			sm_Instance = null;
-		LoadToSceneStage();
+			if (NStageInstance.sm_Instance != null && NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.NTryGameState.TryGameState_StartCutScene)
+				NStageInstance.sm_Instance.TryGameData.m_TryGameState = NTryGameData.NTryGameState.TryGameState_Game;
+		}
+		// The talk GUIs are preloaded; the cut scene's scene has no stage of its own and loads by its path (stage None).
+		AssetLoader.sm_Instance.StartCoroutine(AssetLoader.sm_Instance.OnPre_Load(string.IsNullOrEmpty(m_CutScenePath) ? NSceneStage.SceneStage_GameLoading : NSceneStage.SceneStage_None, m_CutScenePath));
 	}
 
 	protected override void OnDestroy()
@@ -55,7 +60,7 @@ public class NCutSceneLoadingManager : NPreloadManager
 			return;
 		foreach (NCutSceneData.NCutStep step in m_CutSceneData.m_CutStepList)
 		{
-			if (step.m_CutGuiPath >= 0)
+			if (step.m_CutGuiPath > 0)
 				AddPreload(step.m_CutGuiPath, true);
 		}
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Scene manager of the compose result: plays the direction, then shows the hero the server gave
 /// (NSession.SelectCardGuid). The player may pay diamonds to compose again (CardComposeRetry), which
-/// replays this scene, or go back.
+/// replays the direction, or go back.
 /// </summary>
 public class NHeroComposeDirectionManager : NManagerBase
 {
@@ -24,8 +24,15 @@ public class NHeroComposeDirectionManager : NManagerBase
 	{
 		base.Start();
 		if (NSession.sm_Session)
+		{
 			NSession.sm_Session.CurrentStage = NSceneStage.SceneStage_ComposeDirection;
+			NSession.sm_Session.PushSceneStage(NSession.sm_Session.CurrentStage);
+		}
+		PlayDirection();
+	}
 
+	void PlayDirection()
+	{
 		if (m_BtnRetry != null)
 			m_BtnRetry.SetActive(false);
 		StartCoroutine(ComposePresent(m_CutScene != null ? m_CutScene.Duration : 3f));
@@ -84,10 +91,22 @@ public class NHeroComposeDirectionManager : NManagerBase
 		NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_CardComposeRetry(card));
 	}
 
-	// The server answered the retry: the scene plays again for the new hero.
+	// The server answered the retry: the direction plays again here for the new hero
+	// (ChangeStage does not reload the stage it is on).
 	public void ChangeToCardComposeReTry()
 	{
-		NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_ComposeDirection;
+		if (m_CutScene != null)
+			m_CutScene.Play();
+		PlayDirection();
+	}
+
+	// Back to the compose screen the player came from.
+	public void ChangeToPreSceneStage()
+	{
+		if (IsScreenFadePresent())
+			return;
+
+		NSession.sm_Session.ToSceneStage = NSession.sm_Session.PopSceneStage();
 		LoadToSceneStage();
 	}
 }

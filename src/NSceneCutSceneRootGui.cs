@@ -57,12 +57,8 @@ public class NSceneCutSceneRootGui : NSceneRootGuiBase
 	/// </summary>
 	public void EndCut()
 	{
-		NCutSceneDirector director = NCutSceneDirector.sm_Instance;
-		if (director != null && director.IsPlaying())
-		{
-			director.StopAllCoroutines();
-			director.SendMessage("EndCutScene");
-		}
+		if (NCutSceneDirector.sm_Instance != null)
+			NCutSceneDirector.sm_Instance.EndCut();
 	}
 
 	// The prologue is left for the nickname registration scene.
