@@ -111,14 +111,14 @@ public class NPostInven : MonoBehaviour
 			m_Send_TakeInstance = null;
 	}
 
-	// Mail past its expiry time is dropped.
+	// Mail past its expiry time is dropped; DateTime.MinValue marks mail that never expires.
 	public void UpdateExpire()
 	{
 		DateTime now = NSession.sm_Session != null ? NSession.sm_Session.GetServerTimeNow() : DateTime.Now;
 		List<ulong> expired = new List<ulong>();
 		foreach (KeyValuePair<ulong, NPostInstance> pair in PostMap)
 		{
-			if (pair.Value.m_PostExpireTime < now)
+			if (pair.Value.m_PostExpireTime != DateTime.MinValue && pair.Value.m_PostExpireTime < now)
 				expired.Add(pair.Key);
 		}
 		foreach (ulong guid in expired)
@@ -181,10 +181,17 @@ public class NPostInven : MonoBehaviour
 		TryPostGuidList.Clear();
 	}
 
+	// A lottery box is drawn by PostTakeLottery and shown through the lottery presentation.
 	public void SendPacket_TakePost(NPostInstance inst)
 	{
 		if (inst == null)
 			return;
+		if (GetPostGroup(inst) == POST_GROUP.LOTTERY && NSession.sm_Session != null)
+		{
+			m_Send_TakeInstance = inst;
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_PostTakelottery(inst));
+			return;
+		}
 		SendPacket_TakePost(new NPostInstance[] { inst }, false);
 	}
 

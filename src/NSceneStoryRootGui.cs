@@ -74,10 +74,7 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 
 		int chapter = Mathf.Max(1, NUserInstance.sm_Instance.LastStoryChapter);
 		NLevelOfDifficulty lod = (NLevelOfDifficulty)NUserInstance.sm_Instance.LastStoryLevelOfDifficulty;
-		BuildChapterMap(chapter);
-
-		if (m_StoryWorldMap != null)
-			m_StoryWorldMap.UpdateStoryWorldMap((NAdvStageDepth)NUserInstance.sm_Instance.LastStoryWorld, lod);
+		BuildChapterMap(chapter, lod);
 
 		if (m_WorldChapterChangePresentGu != null)
 		{
@@ -86,7 +83,7 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 		}
 	}
 
-	void BuildChapterMap(int chapter)
+	void BuildChapterMap(int chapter, NLevelOfDifficulty lod)
 	{
 		foreach (NStorySlotSelectGui gui in m_SlotSelectGuiList)
 		{
@@ -104,7 +101,11 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 		GameObject res = AssetLoader.LoadAsset<GameObject>(m_ChapterPathList[chapter - 1], true, GameLoad.CachingType.Mortality_LoadStep);
 		GameObject map = res != null ? Instantiate(res) as GameObject : null;
 		m_StoryWorldMap = map != null ? map.GetComponent<NStoryWorldMap>() : null;
-		if (m_StoryWorldMap == null || m_StoryWorldMap.m_StorySlotList == null || m_SlotSelectGuiPrefab == null)
+		if (m_StoryWorldMap == null || m_StoryWorldMap.m_StorySlotList == null)
+			return;
+		// The slots learn their chapter, slot and stage here; the slot buttons read them.
+		m_StoryWorldMap.UpdateStoryWorldMap((NAdvStageDepth)NUserInstance.sm_Instance.LastStoryWorld, lod);
+		if (m_SlotSelectGuiPrefab == null)
 			return;
 
 		foreach (NStorySlot slot in m_StoryWorldMap.m_StorySlotList)

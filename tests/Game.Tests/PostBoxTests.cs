@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 53: the post box as the lobby opens it: NPostBoxGui lists NPostInven's mail in rows, a row's take
+// claims it, the reply's rewards reach NUserInstance and the row leaves the box.
+public class PostBoxTests
+{
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// The box prefab: one toggle per tab (wired to OnChange_PostGroup as in the prefab), a grid and its pool.
+	static void RegisterBox()
+	{
+		Resources.Register("bundle/gui/post/NPostBoxPrefab", () =>
+		{
+			GameObject row = new GameObject("PostRow");
+			row.AddComponent<NPostObjectGui>().m_txtHeader = Child(row, "Header").AddComponent<UILabel>();
+			GameObject box = new GameObject("NPostBox");
+			NPostBoxGui gui = box.AddComponent<NPostBoxGui>();
+			gui.m_BtnReceiveAllPost = Child(box, "TakeAll").AddComponent<UIButton>();
+			gui.m_PostButtonList = new UIToggle[(int)POST_GROUP.MAX];
+			for (int i = 0; i < gui.m_PostButtonList.Length; ++i)
+			{
+				int tab = i;
+				UIToggle toggle = gui.m_PostButtonList[i] = Child(box, "Tab" + i).AddComponent<UIToggle>();
+				toggle.group = 1;
+				EventDelegate.Add(toggle.onChange, () => NPostBoxGui.sm_NPostBoxGui.OnChange_PostGroup(tab));
+			}
+			gui.m_Grid = Child(box, "Grid").AddComponent<UIGrid>();
+			gui.m_HideGrid = Child(box, "Hide").transform;
+			gui.m_Prefab = row;
+			return box;
+		});
+	}
+
+	static NPostObjectGui[] Rows() { return NPostBoxGui.sm_NPostBoxGui.m_Grid.GetComponentsInChildren<NPostObjectGui>(); }
+
+	[Fact]
+	public void OpeningTheBoxListsTheMailAndClaimingPaysThePlayerAndEmptiesTheRow()
+	{
+		Frames.Reset();
+		using (GameServerFake server = new GameServerFake())
+		{
+			NSession session = Frames.Spawn<NSession>();
+			session.Set_UDW_Gameserver(server.Url);
+			DialogShell.Open();
+			RegisterBox();
+			Frames.Spawn<NDataManager>();
+			NDataManager.sm_Instance.DATA_ITEM_MAP[9001] = new NItemData { m_ItemIndex = 9001, m_ItemType = NItemType.Gold };
+			NDataManager.sm_Instance.DATA_ITEM_MAP[9002] = new NItemData { m_ItemIndex = 9002, m_ItemType = NItemType.HighItemLottery };
+			NUserInstance user = Frames.Spawn<NUserInstance>();
+			NPostInven inven = Frames.Spawn<NPostInven>();
+			// gold that never expires (DateTime.MinValue) and a lottery box
+			server.On("GetPostList", req => new { postList = new object[] {
+				new { post_seq = 5, post_title = "Gold", expire_date = DateTime.MinValue, item_index = 9001, item_count = 500 },
+				new { post_seq = 6, post_title = "Box", expire_date = DateTime.Now.AddDays(3), item_index = 9002, item_count = 1 } } });
+			server.On("PostTake", req => new { takeSeqList = new[] { 5 }, packages = new[] { new { RewardReposit = (int)NRewardReposit.GoldInven, FinalCount = 1500 } } });
+			server.On("PostTakeLottery", req => new { packages = new[] { new { RewardReposit = (int)NRewardReposit.RubyInven, FinalCount = 30 } } });
+
+			Frames.Spawn<NSceneLobbyRootGui>().OnClick_OpenPostDlg();
+			Frames.RunUntil(() => Rows().Any(r => r.m_txtHeader.text == "Gold"));
+			Assert.Single(Rows());
+
+			Rows()[0].OnClick_Take();
+			Frames.RunUntil(() => user.Gold == 1500);
+			Assert.Equal(new[] { 5 }, server.Request("PostTake")["postSeqList"].Select(t => (int)t));
+			Assert.Empty(Rows());
+			Assert.Equal(new ulong[] { 6 }, inven.PostMap.Keys);
+
+			// the lottery tab: its box is drawn through PostTakeLottery
+			NPostBoxGui.sm_NPostBoxGui.m_PostButtonList[(int)POST_GROUP.LOTTERY].value = true;
+			Assert.Equal("Box", Rows().Single().m_txtHeader.text);
+			Rows()[0].OnClick_Take();
+			Frames.RunUntil(() => user.Ruby == 30);
+			Assert.Equal(6, (int)server.Request("PostTakeLottery")["postSeq"]);
+			Assert.Empty(inven.PostMap);
+		}
+	}
+}
