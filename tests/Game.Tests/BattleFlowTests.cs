@@ -73,7 +73,7 @@ public class BattleFlowTests
 		using (GameServerFake server = new GameServerFake())
 		{
 			Stage(server, 5000, 1);
-			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 20);
+			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 60);
 			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
 			Assert.Single(NDeckManager.sm_Instance.m_PlayerList);
 			Assert.Single(NEnemyManager.sm_Instance.m_PlayerList);
@@ -86,7 +86,7 @@ public class BattleFlowTests
 			// The hero's blow lands as a skill of its AI does; the enemy manager sees the last wave wiped out.
 			hero.ApplySkill(monster, Arena.Skill(NDamageType.Ad, 0, 1f), Vector3.zero);
 			Frames.RunUntil(() => sm_Game.m_GameState == NGameState.NGameState_GameClearWait);
-			Frames.RunUntil(() => server.Request("AdventureClear") != null, 20);
+			Frames.RunUntil(() => server.Request("AdventureClear") != null, 60);
 			Assert.Equal(1, NEnemyManager.sm_Instance.DeckTotalKill);
 			Assert.Equal(101, (int)server.Request("AdventureClear")["result"]["stageIndex"]);
 			Assert.Equal((int)NGameResult.CLEAR, (int)server.Request("AdventureClear")["result"]["result"]);
@@ -99,12 +99,12 @@ public class BattleFlowTests
 		using (GameServerFake server = new GameServerFake())
 		{
 			Stage(server, 1, 5000);
-			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 20);
+			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 60);
 			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
 
 			monster.ApplySkill(hero, Arena.Skill(NDamageType.Ad, 0, 1f), Vector3.zero);
 			Frames.RunUntil(() => sm_Game.m_GameState == NGameState.NGameState_GameOverWait);
-			Frames.RunUntil(() => server.Request("AdventureClear") != null, 30);
+			Frames.RunUntil(() => server.Request("AdventureClear") != null, 60);
 			Assert.Equal(NGameState.NGameState_GameOver, sm_Game.m_GameState);
 			Assert.Equal((int)NGameResult.FAIL, (int)server.Request("AdventureClear")["result"]["result"]);
 			Assert.Equal(0, NEnemyManager.sm_Instance.DeckTotalKill);

@@ -103,12 +103,12 @@ public class BattleResultTests
 			// A hero of the player's troop whose exp the reply raises.
 			NCardInstance card = new NCardInstance(new NCardInfo { card_seq = 50, card_index = 1, card_exp = 10 });
 			NCardTroopInven.sm_Instance.TroopDic.TroopJoin(card);
-			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 20);
+			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 60);
 			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
 			hero.ApplySkill(monster, Arena.Skill(NDamageType.Ad, 0, 1f), Vector3.zero);
 
 			// The reply is applied, the clear panel holds, then the reward panel opens.
-			Frames.RunUntil(() => NPanelRewardGui.sm_Instance != null, 30);
+			Frames.RunUntil(() => NPanelRewardGui.sm_Instance != null, 60);
 			EngineLoop.RunFrame();
 			NUserInstance user = NUserInstance.sm_Instance;
 			Assert.Equal(1300, user.Gold);

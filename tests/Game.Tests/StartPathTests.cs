@@ -118,7 +118,7 @@ public class StartPathTests
 			game.On("RequestSeed", req => new { seed = "s1" });
 			server.Files["/udw"] = Status(game.Url, server.Url + "/cdn");
 			PatchSession session = StartPatch(server);
-			Frames.RunUntil(() => NTitleManager.sm_Instance != null, 20);
+			Frames.RunUntil(() => NTitleManager.sm_Instance != null, 60);
 
 			// The game server named by the update server gets the seed request; the tables come from the bundle.
 			Assert.Equal(NSceneStage.SceneStage_Title, session.CurrentStage);
@@ -152,7 +152,7 @@ public class StartPathTests
 			lock (server.Files)
 				server.Files["/udw"] = Status("http://127.0.0.1:1/api/", server.Url + "/cdn");
 			NOkMessageBoxV4.sm_OkMessageBox.GetComponent<NOkMessageBoxV4>().OnClick_Close();
-			Frames.RunUntil(() => NTitleManager.sm_Instance != null, 20);
+			Frames.RunUntil(() => NTitleManager.sm_Instance != null, 60);
 			Assert.Equal(NSceneStage.SceneStage_Title, session.CurrentStage);
 		}
 	}

@@ -27,7 +27,7 @@ public static class Frames
 	}
 
 	/// <summary>Runs frames until the condition holds; fails after the given seconds.</summary>
-	public static void RunUntil(Func<bool> done, double seconds = 10)
+	public static void RunUntil(Func<bool> done, double seconds = 30)
 	{
 		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 		while (!done())

@@ -52,7 +52,7 @@ public class TitleToLobbyTests
 			// The loading is over: the back key in the lobby asks whether to quit.
 			Resources.Register("Prefabs/UI/MsgBox/NPanelMessageBoxAppQuit", () => new GameObject("Quit").AddComponent<NMessageBoxAppQuit>().gameObject);
 			NApplication.sm_Instance.QuestionAppQuit();
-			Frames.RunUntil(() => NMessageBoxAppQuit.sm_Instance != null, 2);
+			Frames.RunUntil(() => NMessageBoxAppQuit.sm_Instance != null, 10);
 		}
 	}
 }

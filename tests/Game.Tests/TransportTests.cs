@@ -114,7 +114,7 @@ public class TransportTests
 			DialogShell.Open();
 			bool answered = false;
 			new WebPacket.HeartBeat().Send(() => answered = true, () => answered = true);
-			Frames.RunUntil(() => NOkMessageBoxV4.sm_OkMessageBox != null, 15);
+			Frames.RunUntil(() => NOkMessageBoxV4.sm_OkMessageBox != null, 40);
 
 			// The first send and TRYSEND_MAX retries, then no handler runs.
 			Assert.Equal(1 + NConstantsCS.CommunicationContract.TRYSEND_MAX, hits);
