@@ -60,11 +60,16 @@ public class NDailyDungeonManager : NManagerBase
 		sm_Instance = null;
 	}
 
-	// The server's answer on whether today's free run is still open; the screen locks the days while it is.
+	// The server's answer on whether today's free run is still open; the screen locks the days while it is,
+	// and picks today's dungeon unless a day was already chosen (the popup back from a run).
 	public void RemainTimer(bool canFreeStart)
 	{
 		CanFreeStart = canFreeStart;
-		if (NSceneDailyDungeonRootGui.sm_Instance != null)
+		if (NSceneDailyDungeonRootGui.sm_Instance == null)
+			return;
+		if (SendData.m_selectDaily == null)
+			NSceneDailyDungeonRootGui.sm_Instance.Init_DailyObject();
+		else
 			NSceneDailyDungeonRootGui.sm_Instance.UpdateDailyObject();
 	}
 
