@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A label that counts up from 0 to a number over m_Duration seconds (game speed independent),
 /// drawn as m_Prefix + the number with thousands separators, in brackets when m_Bracket is set.
-/// The count starts when Number is set.
+/// The count starts when Number is set, or when m_Number is assigned directly (as the invade results do).
 /// </summary>
 public class NUINumberCounter : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class NUINumberCounter : MonoBehaviour
 	private float m_Time;
 	private long m_Shown = -1;
 	private bool m_Counting = false;
+	private long m_Target = 0;
 
 	public UILabel Label
 	{
@@ -34,6 +35,7 @@ public class NUINumberCounter : MonoBehaviour
 		set
 		{
 			m_Number = value;
+			m_Target = value;
 			m_Time = 0f;
 			m_Shown = -1;
 			m_Counting = true;
@@ -49,6 +51,8 @@ public class NUINumberCounter : MonoBehaviour
 
 	void Update()
 	{
+		if (m_Number != m_Target)
+			Number = m_Number;
 		if (m_Counting == false || Label == null)
 			return;
 
