@@ -15,7 +15,6 @@ public class NStartDailyGameDlg : NGuiBase
 	public UIToggle[] m_TogglesDeckSelect;
 
 	protected NTroopsNo m_SelectTroop = NTroopsNo.TroopsNo_1;
-	protected bool m_WaitForServer = false;
 
 	void Awake()
 	{
@@ -45,7 +44,7 @@ public class NStartDailyGameDlg : NGuiBase
 
 	public void OnChange_Troop(int troopNo)
 	{
-		if (m_WaitForServer || troopNo < (int)NTroopsNo.TroopsNo_1 || troopNo > (int)NTroopsNo.TroopsNo_3)
+		if (troopNo < (int)NTroopsNo.TroopsNo_1 || troopNo > (int)NTroopsNo.TroopsNo_3)
 			return;
 
 		m_SelectTroop = (NTroopsNo)troopNo;
@@ -76,11 +75,11 @@ public class NStartDailyGameDlg : NGuiBase
 
 	public void OnClick_StartDailyGame()
 	{
-		if (m_WaitForServer || sm_TryStageData == null || NStageInstance.sm_Instance == null || NCardTroopInven.sm_Instance == null)
+		if (sm_TryStageData == null || NStageInstance.sm_Instance == null || NCardTroopInven.sm_Instance == null)
 			return;
 
 		NCardTroopInven.sm_Instance.SelectedTroopsNo = m_SelectTroop;
 		NStageInstance.sm_Instance.TryGameData.TryStageData = sm_TryStageData;
-		m_WaitForServer = NStageInstance.sm_Instance.SendStartDailyDungeonGame();
+		NStageInstance.sm_Instance.SendStartDailyDungeonGame();
 	}
 }
