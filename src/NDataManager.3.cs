@@ -187,6 +187,7 @@ public partial class NDataManager : MonoBehaviour
 		LoadRewardDeathTempleData();
 		yield return null;
 
+		LoadDeathTempleMmrPointData();
 		yield return null;
 
 		LoadInvadeDefenceToolData();

@@ -1,5 +1,5 @@
 // Stands in for NGUI's UIPopupList: a drop-down list. Here it holds its items and the chosen value; a new
-// value runs onChange with UIPopupList.current set.
+// value runs onChange with UIPopupList.current set, and Start runs it once more for the value chosen before it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,6 +23,14 @@ public class UIPopupList : MonoBehaviour
 		current = this;
 		try { EventDelegate.Execute(onChange); }
 		finally { current = prev; }
+	}
+
+	protected void Start()
+	{
+		if (string.IsNullOrEmpty(mSelectedItem)) return;
+		string s = mSelectedItem;
+		mSelectedItem = null;
+		Set(s, true);
 	}
 
 	public void AddItem(string text) { items.Add(text); }

@@ -1,4 +1,5 @@
-// Replacement for ProudNet's NetClient: one TCP connection to the server. Connect starts it,
+// Replacement for ProudNet's NetClient: one TCP connection to the server. Connect starts it (to the server's
+// address and port as the host's UnityEngine.HostMap maps them),
 // FrameMove (called every frame by the game) reports the join result, reads the frames that arrived
 // and hands each to the attached stubs, and reports the end of the connection. A frame is an int32
 // little-endian payload length followed by the payload (a Message: RmiID, then the arguments).
@@ -45,8 +46,11 @@ namespace Nettention.Proud
 		{
 			if (m_tcp != null)
 				return false;
+			string ip = param.serverIP;
+			int port = param.serverPort;
+			UnityEngine.HostMap.Map(ref ip, ref port);
 			m_tcp = new TcpClient { NoDelay = true };
-			m_connecting = m_tcp.ConnectAsync(param.serverIP, param.serverPort);
+			m_connecting = m_tcp.ConnectAsync(ip, port);
 			return true;
 		}
 

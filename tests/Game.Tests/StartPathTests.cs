@@ -132,15 +132,7 @@ public class StartPathTests
 	public void FailedStatusQueryAsksToRetryAndTheRetryGoesOn()
 	{
 		Frames.Reset();
-		Resources.Register("Prefabs/UI/MsgBox/NOkMessageBoxV4PreFab", () =>
-		{
-			GameObject box = new GameObject("NOkMessageBoxV4");
-			box.AddComponent<NOkMessageBoxV4>();
-			GameObject text = new GameObject("spContentText");
-			text.transform.SetParent(box.transform, false);
-			text.AddComponent<UILabel>();
-			return box;
-		});
+		Resources.Folder = Path.Combine(PlayerStartTests.Root(), "Assets", "Resources");	// the message box prefab file
 		using (FileServer server = new FileServer())
 		{
 			PatchSession session = StartPatch(server);
@@ -155,5 +147,6 @@ public class StartPathTests
 			Frames.RunUntil(() => NTitleManager.sm_Instance != null, 60);
 			Assert.Equal(NSceneStage.SceneStage_Title, session.CurrentStage);
 		}
+		Resources.Folder = null;
 	}
 }

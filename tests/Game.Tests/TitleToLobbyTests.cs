@@ -24,7 +24,7 @@ public class TitleToLobbyTests
 			NSession session = keep.AddComponent<NSession>();
 			session.Set_UDW_Gameserver(server.Url);
 			new GameObject("UI Camera").AddComponent<NDontDestroy>();
-			Resources.Register("Prefabs/UI/Etc/NScreenFadeGuiPreFab", () => new GameObject("Fade").AddComponent<NScreenFadeGui>().gameObject);
+			Resources.Folder = System.IO.Path.Combine(PlayerStartTests.Root(), "Assets", "Resources");	// the fade and quit box prefab files
 			NConfigManager.UserGuid = "device-1";
 			EngineLoop.RunFrame();
 
@@ -34,7 +34,7 @@ public class TitleToLobbyTests
 				new GameObject("TitleGui").AddComponent<NSceneTitleRootGui>();
 			});
 			SceneManager.RegisterScene("sceneLobbyLoading", () => new GameObject("LobbyLoading").AddComponent<NLobbyLoading>());
-			SceneManager.RegisterScene("sceneLobbyLv1", () => new GameObject("Lobby").AddComponent<NRtLobbyManager>());
+			SceneManager.RegisterScene("sceneLobbyLv1", () => new GameObject("Lobby").AddComponent<NRtLobbyManager>().m_SpawnObjList = new NPlayer[0]);
 			SceneManager.LoadScene("sceneTitle");
 			Frames.RunUntil(() => NSceneTitleRootGui.sm_Instance != null);
 
@@ -50,9 +50,9 @@ public class TitleToLobbyTests
 			Assert.NotNull(server.Request("TutorialList"));
 
 			// The loading is over: the back key in the lobby asks whether to quit.
-			Resources.Register("Prefabs/UI/MsgBox/NPanelMessageBoxAppQuit", () => new GameObject("Quit").AddComponent<NMessageBoxAppQuit>().gameObject);
 			NApplication.sm_Instance.QuestionAppQuit();
 			Frames.RunUntil(() => NMessageBoxAppQuit.sm_Instance != null, 10);
+			Resources.Folder = null;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Caching: the bundle cache used by WWW.LoadFromCacheOrDownload, kept as files under
-// Application.temporaryCachePath (one file per url and version).
+// Application.temporaryCachePath, one file per bundle file name and version: as in the engine, a url that names
+// the same bundle file elsewhere (e.g. "file://<bundle>") finds the copy downloaded from the CDN.
 using System.IO;
 using System.Text;
 
@@ -14,8 +15,11 @@ namespace UnityEngine
 
 		internal static string CacheFile(string url, string version)
 		{
+			int q = url.IndexOf('?');
+			string file = (q < 0 ? url : url.Substring(0, q)).Replace('\\', '/');
+			file = file.Substring(file.LastIndexOf('/') + 1);
 			StringBuilder sb = new StringBuilder();
-			foreach (char c in url) sb.Append(char.IsLetterOrDigit(c) || c == '.' ? c : '_');
+			foreach (char c in file) sb.Append(char.IsLetterOrDigit(c) || c == '.' ? c : '_');
 			return Path.Combine(Application.temporaryCachePath, sb + "@" + version);
 		}
 	}

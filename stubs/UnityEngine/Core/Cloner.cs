@@ -1,6 +1,7 @@
 // Part of the Object stand-in (no Unity type of this name): Instantiate's copy of a GameObject hierarchy.
 // Fields of the components are copied by reflection; references into the copied hierarchy point at the copies;
-// arrays and lists are copied afresh. Awake/OnEnable run once the whole copy is in place.
+// arrays, lists and instances of [Serializable] classes of the global namespace are copied afresh (a code-set
+// callback delegate in them is shared). Awake/OnEnable run once the whole copy is in place.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
+		static int s_Depth;	// nesting of the copied [Serializable] instances (Unity's serializer stops at 7 too)
 
 		internal static GameObject CloneHierarchy(GameObject src, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
 		{
@@ -89,6 +91,21 @@ namespace UnityEngine
 			{
 				IList n = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object e in list) n.Add(CopyValue(e, map));
+				return n;
+			}
+			// an instance of the game's or a library's [Serializable] class (an EventDelegate...) is copied too
+			Type t = v != null ? v.GetType() : null;
+			if (t != null && t.Namespace == null && t.IsClass && t.IsSerializable && s_Depth < 7)
+			{
+				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				s_Depth++;
+				try
+				{
+					for (Type c = t; c != null && c != typeof(object); c = c.BaseType)
+						foreach (FieldInfo f in c.GetFields(Fields))
+							if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(n, typeof(Delegate).IsAssignableFrom(f.FieldType) ? f.GetValue(v) : CopyValue(f.GetValue(v), map));
+				}
+				finally { s_Depth--; }
 				return n;
 			}
 			return v;

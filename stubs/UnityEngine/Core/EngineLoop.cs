@@ -75,6 +75,7 @@ namespace UnityEngine
 			s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_ToDestroy.Clear(); s_DestroyLater.Clear();
 			s_QuitRequested = false;
 			GameObject.s_AssetMode = 0;
+			AssetBundle.s_Loaded.Clear();
 			SceneManager.Reset();
 			Time.Reset();
 		}

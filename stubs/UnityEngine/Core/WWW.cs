@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.WWW. Here a real request runs in the background with System.Net.Http: GET, or POST
-// when post data is given (with the given headers); file:// urls and plain paths are read from disk.
-// LoadFromCacheOrDownload keeps a copy per url and version (see Caching). A coroutine may yield it.
+// when post data is given (with the given headers), to the url's host and port as HostMap maps them;
+// file:// urls and plain paths are read from disk.
+// LoadFromCacheOrDownload keeps a copy per bundle file and version (see Caching). A coroutine may yield it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +40,7 @@ namespace UnityEngine
 					m_Bytes = File.ReadAllBytes(m_Url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(m_Url.Substring(7)) : m_Url);
 				else
 				{
-					HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, m_Url);
+					HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, HostMap.MapUrl(m_Url));
 					if (postData != null) req.Content = new ByteArrayContent(postData);
 					if (headers != null)
 						foreach (KeyValuePair<string, string> h in headers)
@@ -74,9 +75,16 @@ namespace UnityEngine
 			get
 			{
 				if (!m_Done || m_Error != null) return null;
-				if (!m_BundleRead) { m_BundleRead = true; m_Bundle = AssetBundle.FromBytes(Path.GetFileName(m_Url), m_Bytes); }
+				if (!m_BundleRead) { m_BundleRead = true; m_Bundle = AssetBundle.FromBytes(BundleName(m_Url), m_Bytes); }
 				return m_Bundle;
 			}
+		}
+		// The bundle's name for the log: its url without the scheme and host.
+		static string BundleName(string url)
+		{
+			Uri uri;
+			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return url.Substring(7);
+			return Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.AbsolutePath.TrimStart('/') : url;
 		}
 		public override bool keepWaiting { get { return !m_Done; } }
 		public void Dispose() { }

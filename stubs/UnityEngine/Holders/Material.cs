@@ -1,4 +1,5 @@
 // Stands in for Unity's Material: a shader and a table of named colours, textures and floats that the game sets.
+// (A missing material asset is a blank one, made by Resources.)
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +7,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+
+		internal Material() { }  // a missing material's placeholder
 
 		public Material(Material source)
 		{

@@ -1,0 +1,1 @@
+{"ImageURL":"","PageURL":"","LinkURL":""}

@@ -1,0 +1,1 @@
+{"Event":{"Count":"0","List":[]},"Notice":{"Count":"0","List":[]}}

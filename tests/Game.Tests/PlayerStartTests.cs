@@ -1,0 +1,85 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+// The start as a player runs it: the servers' stand-in and the Player (stubs/Player with its scene files), each its
+// own process on free local ports. The Player goes untouched from the first scene through logo and patch (status from
+// the update stand-in, bundles from the CDN stand-in, tables from Assets/bundle/xml) to the title; a tap logs in
+// "Hero"; lobby loading leads to the lobby, which shows the name and currencies of the replies and joins the chat;
+// the back key's quit box quits.
+public class PlayerStartTests
+{
+	internal static string Root()
+	{
+		DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!Directory.Exists(Path.Combine(d.FullName, "Assets")) || !Directory.Exists(Path.Combine(d.FullName, "stubs")))
+			d = d.Parent;
+		return d.FullName;
+	}
+
+	static Process Start(string root, string project, string args)
+	{
+		// the stand-ins' build output beside the tests' own (same configuration)
+		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		string dll = Path.Combine(root, "stubs", project, "bin", config, "net10.0", project + ".dll");
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args)
+		{
+			WorkingDirectory = root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
+		};
+		return Process.Start(psi);
+	}
+
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	[Fact]
+	public void PlayerGoesFromTheFirstSceneThroughPatchAndTitleToTheLobby()
+	{
+		string root = Root();
+		string dir = Path.Combine(Path.GetTempPath(), "player-start-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		// the Player's hosts, each local address on a free port
+		string hosts = Path.Combine(dir, "hosts");
+		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
+			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
+			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + FreePort()));
+
+		Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"");
+		try
+		{
+			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
+			Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
+			player.StandardInput.Write(string.Join("\n",
+				"wait 5", "NSceneTitleRootGui(Clone) TouchScreen", "type Nickname Hero", "NNicknameLoginDlg(Clone) OnClick_Login",
+				"NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 2", "?", "NApplication QuestionAppQuit", "wait 1", "?",
+				"NPanelMessageBoxAppQuit(Clone) AppQuit", "wait 5", ""));
+			player.StandardInput.Close();
+			string screen = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(120000));
+
+			Assert.DoesNotContain("player: no active object", screen);
+			Assert.Contains("NickName \"Hero\"", screen);
+			Assert.Contains("Gold\n        Count \"12,000\"", screen);
+			Assert.Contains("Ruby\n        Count \"300\"", screen);
+			Assert.Contains("NPanelMessageBoxAppQuit(Clone)", screen);
+			Assert.Contains("log: Application.Quit", screen);
+		}
+		finally
+		{
+			servers.Kill();
+		}
+		string log = servers.StandardOutput.ReadToEnd();
+		foreach (string line in new[] { "[udw] GET", "[cdn] GET Windows/assets/bundle/xml.abdf", "[game] UserLogin", "[game] CardInvenInfo", "logon user 77" })
+			Assert.Contains(line, log);
+	}
+}
