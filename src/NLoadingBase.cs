@@ -33,13 +33,10 @@ public class NLoadingBase : NPreloadManager
 		AssetLoader.CurrentStep = GameLoad.LoadAndDownloadStep.None;
 	}
 
-	/// <summary> Starts from empty download and preload lists, so nothing carries over from the last load. </summary>
+	/// <summary> Keeps the tags the scene gives; starts from empty preload lists, so nothing carries over from the last load. </summary>
 	protected override void RegistLoad()
 	{
 		AssetLoader.CurrentStep = GameLoad.LoadAndDownloadStep.RegistLoad;
-
-		m_DownLoadBundleTag.Clear();
-		m_LoadBundleTag.Clear();
 
 		if (null != AssetLoader.sm_Instance)
 		{

@@ -72,6 +72,10 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 			return;
 		}
 
+		// A player who has played no story yet has no saved story world; as the adventure screen takes World1
+		// for None, the story screen takes the first story world.
+		if (NUserInstance.sm_Instance.LastStoryWorld == (int)NAdvStageDepth.None)
+			NUserInstance.sm_Instance.LastStoryWorld = (int)NAdvStageDepth.WorldStory1;
 		int chapter = Mathf.Max(1, NUserInstance.sm_Instance.LastStoryChapter);
 		NLevelOfDifficulty lod = (NLevelOfDifficulty)NUserInstance.sm_Instance.LastStoryLevelOfDifficulty;
 		BuildChapterMap(chapter, lod);

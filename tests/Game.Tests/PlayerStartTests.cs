@@ -73,6 +73,7 @@ public class PlayerStartTests
 			Assert.Contains("Ruby\n        Count \"300\"", screen);
 			Assert.Contains("NPanelMessageBoxAppQuit(Clone)", screen);
 			Assert.Contains("log: Application.Quit", screen);
+			Assert.DoesNotContain("player: end of input", screen);	// the quit box's quit ended it, not the input
 		}
 		finally
 		{
