@@ -61,7 +61,9 @@ public class NLoadingBase : NPreloadManager
 
 	/// <summary>
 	/// Bundle manifest, then bundle infos (each fetched once per run), then the download and load
-	/// of the registered tags, which ends in OnNotify_OnDownLoadBundle.
+	/// of the registered tags, which ends in OnNotify_OnDownLoadBundle. The download list made in
+	/// RegistLoad guards only this download: it is dropped after it, so a bundle that a preload
+	/// loads and unloads again can load once more.
 	/// </summary>
 	protected IEnumerator DownloadAndLoadProcess()
 	{
@@ -77,5 +79,7 @@ public class NLoadingBase : NPreloadManager
 		yield return loader.StartCoroutine(loader.StartDownloadBundleInfo());
 
 		yield return loader.StartCoroutine(loader.StartDownloadAndLoad());
+
+		loader.Clear_WWW_DownLoadList();
 	}
 }

@@ -9,7 +9,8 @@
 //   ?                         prints the screen: active objects, labels' text, tap handlers (public On* methods)
 // Names holding spaces are written in double quotes.
 // Options: --hosts <file> (default stubs/Player/hosts), --data <dir> (PlayerPrefs, caches), --assets <dir>
-// (default the repo's Assets), --scenes <dir> (default stubs/Player/Scenes).
+// (default the repo's Assets), --scenes <dir> (default stubs/Player/Scenes), --language <SystemLanguage> (the device's
+// language, default English; the title asks for terms consent only on Korean devices).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -38,6 +39,7 @@ public static class Program
 			else if (args[i] == "--data") data = args[i + 1];
 			else if (args[i] == "--assets") assets = args[i + 1];
 			else if (args[i] == "--scenes") scenes = args[i + 1];
+			else if (args[i] == "--language") Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[i + 1]);
 			else { Console.Error.WriteLine("player: unknown option " + args[i]); return 2; }
 		}
 		if (root == null && (hosts == null || assets == null || scenes == null)) { Console.Error.WriteLine("player: repo root (the folder holding Assets and stubs) not found"); return 2; }

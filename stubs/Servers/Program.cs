@@ -2,7 +2,7 @@
 // server and the web pages. It listens on the local address of each line of the hosts file (stubs/Player/hosts):
 // names starting with "chat" are the chat server (ProudNet frames, ChatServer.cs), all others HTTP (HttpServer.cs),
 // where each request's role is told by its method and path. It holds no game rules.
-// Usage: Servers [--hosts <file>] [--replies <folder>]   (Ctrl-C stops it)
+// Usage: Servers [--hosts <file>] [--replies <folder>]...   (Ctrl-C stops it; several --replies folders are searched in order)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,11 +20,11 @@ public static class Program
 			return 1;
 		}
 		string hosts = Path.Combine(root, "stubs", "Player", "hosts");
-		string replies = null;
+		List<string> replyFolders = new List<string>();
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--hosts") hosts = Path.GetFullPath(args[i + 1]);
-			else if (args[i] == "--replies") replies = Path.GetFullPath(args[i + 1]);
+			else if (args[i] == "--replies") replyFolders.Add(Path.GetFullPath(args[i + 1]));
 			else { Console.Error.WriteLine("Servers: unknown setting " + args[i]); return 1; }
 		}
 		if (!File.Exists(hosts))
@@ -34,8 +34,6 @@ public static class Program
 		}
 
 		string servers = Path.Combine(root, "stubs", "Servers");
-		List<string> replyFolders = new List<string>();
-		if (replies != null) replyFolders.Add(replies);
 		replyFolders.Add(Path.Combine(servers, "replies"));
 
 		Cdn cdn = new Cdn(Path.Combine(root, "Assets", "bundle"));

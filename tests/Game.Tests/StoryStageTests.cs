@@ -36,7 +36,7 @@ public class StoryStageTests
 			// The gold and ruby caps the start checks the stage's wealth against.
 			NDataManager.sm_Instance.DATA_ITEM_MAP[1] = new NItemData { m_ItemIndex = 1, m_ItemType = NItemType.Gold, m_ItemCountMax = 1000 };
 			NDataManager.sm_Instance.DATA_ITEM_MAP[2] = new NItemData { m_ItemIndex = 2, m_ItemType = NItemType.Ruby, m_ItemCountMax = 1000 };
-			NUserInstance.sm_Instance.LastStoryWorld = world.m_WorldIndex;
+			// No story world saved yet (a first visit): the screen takes the first story world.
 			NUserInstance.sm_Instance.LastStoryChapter = 1;
 			NUserInstance.sm_Instance.LastStoryLevelOfDifficulty = (int)NLevelOfDifficulty.Normal;
 			NDataManager.sm_Instance.DATA_CARD_MAP[1] = new NCardData { m_CardIndex = 1, m_InitGrade = 1, m_EnhanceAmp = 1 };
