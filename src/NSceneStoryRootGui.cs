@@ -33,7 +33,9 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 	protected override void Start()
 	{
 		base.Start();
-		if (m_WorldChapterChangePresentGu != null)
+		// The manager's Start (the save data's chapter selection) runs before this Start when the screen is the
+		// manager's main GUI; a cover already running for that chapter change stays.
+		if (m_WorldChapterChangePresentGu != null && m_WorldChapterChangePresentGu.Covering == false)
 			m_WorldChapterChangePresentGu.gameObject.SetActive(false);
 	}
 

@@ -4,7 +4,7 @@
 // Application.Quit. Console commands (one a line, run between frames; the end of the input quits):
 //   <object> <method> [arg]   SendMessage on the active object of that name or path (waits up to 10 s for it);
 //                             <object>#<n> = the n-th such object in hierarchy order (list items of one prefab)
-//   type <object> <text>      sets that object's UIInput value
+//   type <object> <text>      sets that object's UIInput value (a slider's value, 0..1, on a UIProgressBar/UISlider)
 //   wait <seconds>            runs frames that long
 //   ?                         prints the screen: active objects, labels' text, tap handlers (public On* methods)
 // Names holding spaces are written in double quotes.
@@ -118,6 +118,8 @@ public static class Program
 				GameObject target = WaitFor(t[1]);
 				if (target == null) return;
 				UIInput input = target.GetComponent<UIInput>() ?? target.GetComponentInChildren<UIInput>();
+				UIProgressBar bar = input == null ? target.GetComponent<UIProgressBar>() : null;
+				if (bar != null) { bar.value = float.Parse(t.Count > 2 ? t[2] : "0", System.Globalization.CultureInfo.InvariantCulture); return; }
 				if (input == null) { Console.WriteLine("player: " + t[1] + " has no UIInput"); return; }
 				input.value = t.Count > 2 ? t[2] : "";
 				return;
