@@ -72,8 +72,12 @@ public class NCutSceneDirector : MonoBehaviour
 
 			float time = 0f;
 			int textIdx = 0;
+			int syncIdx = 0;
 			while (step.m_Duration > 0f ? time < step.m_Duration : m_SkipText == false || textIdx < step.m_CutTextList.Count)
 			{
+				// Each sync (a Cinema Director timeline prefab) starts at its start time on the object it names.
+				for (; syncIdx < step.m_CutSyncList.Count && time >= step.m_CutSyncList[syncIdx].m_StartTime; ++syncIdx)
+					PlaySync(step.m_CutSyncList[syncIdx]);
 				// Each text appears at its start time; a skip shows the next one at once.
 				if (textIdx < step.m_CutTextList.Count && (time >= step.m_CutTextList[textIdx].m_StartTime || m_SkipText))
 				{
@@ -94,6 +98,20 @@ public class NCutSceneDirector : MonoBehaviour
 			}
 		}
 		EndCutScene();
+	}
+
+	void PlaySync(NCutSceneData.NCutSync sync)
+	{
+		GameObject res = string.IsNullOrEmpty(sync.m_SyncPath) ? null : AssetLoader.LoadAsset<GameObject>(sync.m_SyncPath, true, GameLoad.CachingType.Mortality_LoadStep);
+		if (res == null)
+			return;
+		GameObject cine = Instantiate(res) as GameObject;
+		GameObject owner = string.IsNullOrEmpty(sync.m_ObjName) ? null : GameObject.Find(sync.m_ObjName);
+		if (owner != null)
+			cine.transform.parent = owner.transform;
+		CinemaDirector.Cutscene cutscene = cine.GetComponent<CinemaDirector.Cutscene>();
+		if (cutscene != null)
+			cutscene.Play();
 	}
 
 	void ShowStepGui(NCutSceneData.NCutStep step)

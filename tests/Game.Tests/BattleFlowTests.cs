@@ -26,19 +26,8 @@ public class BattleFlowTests
 		Keep<AssetLoader>().m_TotalPackage = true;
 		Keep<NUserInstance>();
 		Keep<NGameOption>();
-		Resources.Register("test/NPlayer", () =>
-		{
-			GameObject obj = new GameObject("NPlayer");
-			NRealTurnPlayer player = obj.AddComponent<NRealTurnPlayer>();
-			player.m_Ability = obj.AddComponent<NRealTurnAbility>();
-			player.m_Ability.m_Player = player;
-			player.m_SkillInven = obj.AddComponent<NRealTurnSkillInven>();
-			player.m_SkillInven.m_Player = player;
-			player.m_Ai = obj.AddComponent<NRealTurnAi>();
-			player.m_Ai.m_Player = player;
-			return obj;
-		});
-		Keep<NConstants>().NPlayerPrefab = (GameObject)Resources.Load("test/NPlayer", typeof(GameObject));
+		Frames.PrefabFiles("Prefabs/Game/NPlayerPreFab");
+		Keep<NConstants>().NPlayerPrefab = (GameObject)Resources.Load("Prefabs/Game/NPlayerPreFab", typeof(GameObject));
 
 		Arena.Unit(1, NTeamFlag.User, heroAd, 0);
 		Arena.Unit(2, NTeamFlag.Enemy, monsterAd, 0);

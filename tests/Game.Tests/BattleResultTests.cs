@@ -25,29 +25,9 @@ public class BattleResultTests
 		Keep<AssetLoader>().m_TotalPackage = true;
 		Keep<NUserInstance>();
 		Keep<NGameOption>();
-		Resources.Register("test/NPlayer", () =>
-		{
-			GameObject obj = new GameObject("NPlayer");
-			NRealTurnPlayer player = obj.AddComponent<NRealTurnPlayer>();
-			player.m_Ability = obj.AddComponent<NRealTurnAbility>();
-			player.m_Ability.m_Player = player;
-			player.m_SkillInven = obj.AddComponent<NRealTurnSkillInven>();
-			player.m_SkillInven.m_Player = player;
-			player.m_Ai = obj.AddComponent<NRealTurnAi>();
-			player.m_Ai.m_Player = player;
-			return obj;
-		});
-		Keep<NConstants>().NPlayerPrefab = (GameObject)Resources.Load("test/NPlayer", typeof(GameObject));
-		Resources.Register("bundle/gui/ingame/NPanelRewardGuiPreFab", () =>
-		{
-			GameObject obj = new GameObject("Reward");
-			NPanelRewardGui panel = obj.AddComponent<NPanelRewardGui>();
-			panel.m_InTotalGold = new GameObject("Gold").AddComponent<NUINumberCounter>();
-			panel.m_AddUserExp = new GameObject("Exp").AddComponent<NUINumberCounter>();
-			panel.m_RewardDeck = new NCardBattleRewardGui[0];
-			panel.m_ButtonContainer = new GameObject("Buttons").AddComponent<NGameResultButtonContainer>();
-			return obj;
-		});
+		Frames.PrefabFiles("Prefabs/Game/NPlayerPreFab");
+		Keep<NConstants>().NPlayerPrefab = (GameObject)Resources.Load("Prefabs/Game/NPlayerPreFab", typeof(GameObject));
+		Frames.PrefabFiles("bundle/gui/ingame/NPanelRewardGuiPreFab");
 
 		Arena.Unit(1, NTeamFlag.User, 5000, 0);
 		Arena.Unit(2, NTeamFlag.Enemy, 1, 0);

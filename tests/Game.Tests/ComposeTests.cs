@@ -16,8 +16,7 @@ public class ComposeTests
 		Frames.Spawn<NAchieveInven>();
 		foreach (Component c in new Component[] { NAchieveInven.sm_Instance, NSession.sm_Session, NDataManager.sm_Instance, NUserInstance.sm_Instance, NCardTroopInven.sm_Instance, NConstants.sm_Instance, AssetLoader.sm_Instance })
 			Object.DontDestroyOnLoad(c.gameObject);
-		Resources.Register("Prefabs/UI/MsgBox/NYNMessageBoxPreFab", () => new GameObject("yn").AddComponent<NYNMessageBox>().gameObject);
-		Resources.Register("Prefabs/UI/MsgBox/NOkMessageBoxPreFab", () => new GameObject("ok").AddComponent<NOkMessageBox>().gameObject);
+		Frames.PrefabFiles("Prefabs/UI/MsgBox/NYNMessageBoxPreFab", "Prefabs/UI/MsgBox/NOkMessageBoxPreFab");
 		SceneManager.RegisterScene("sceneHeroCompose", () => new GameObject("Compose").AddComponent<NHeroComposeManager>());
 		SceneManager.RegisterScene("sceneHeroComposeDirection", () =>
 		{

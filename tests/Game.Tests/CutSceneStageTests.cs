@@ -4,7 +4,7 @@ using Xunit;
 
 // Job 62: a stage with a start cut scene. Its start goes through the cut scene loading scene into the cut scene's own
 // scene, where the director plays the steps: the talk GUI shows each text at its time, a click on the talk shows the next at once, the
-// skip ends the cut scene, and the stage starts again, now into the game loading scene.
+// step's sync timeline runs, the skip ends the cut scene, and the stage starts again, now into the game loading scene.
 public class CutSceneStageTests
 {
 	static NCutSceneData.NCutText Text(string text, float start) { return new NCutSceneData.NCutText { m_Text = text, m_StartTime = start }; }
@@ -19,22 +19,15 @@ public class CutSceneStageTests
 		foreach (System.Type t in new[] { typeof(NConstants), typeof(NDataManager), typeof(NStageInstance), typeof(NCardTroopInven), typeof(NSession) })
 			keep.AddComponent(t);
 		new GameObject("UI Camera").AddComponent<NDontDestroy>();
-		Resources.Register("Prefabs/UI/Etc/NScreenFadeGuiPreFab", () => new GameObject("Fade").AddComponent<NScreenFadeGui>().gameObject);
-		Resources.Register("test/CutGui", () =>
-		{
-			NCutGuiStepGui gui = new GameObject("CutGui").AddComponent<NCutGuiStepGui>();
-			gui.m_Live3DObjList = new GameObject[0];
-			gui.m_Text = new GameObject("Text").AddComponent<UILabel>();
-			gui.m_Text.transform.SetParent(gui.transform, false);
-			return gui.gameObject;
-		});
+		Frames.PrefabFiles("Prefabs/UI/Etc/NScreenFadeGuiPreFab", "bundle/gui/cutscene/NCutGuiStepGui", "bundle/gui/cutscene/NCutCine01", "bundle/gui/cutscene/NCutTitleGui");
 		EngineLoop.RunFrame();
 
 		Arena.Table<string>("m_StringDataMap")[40] = "bundle/scene/cut/sceneCut01.unity";
-		Arena.Table<string>("m_StringDataMap")[41] = "test/CutGui";
+		Arena.Table<string>("m_StringDataMap")[41] = "bundle/gui/cutscene/NCutGuiStepGui.prefab";
 		NCutSceneData.NCutStep step = new NCutSceneData.NCutStep { m_GotoStepId = -1, m_CutGuiPath = 41 };
 		step.m_CutTextList.Add(Text("Wake up", 0f));
 		step.m_CutTextList.Add(Text("The gate is open", 60f));
+		step.m_CutSyncList.Add(new NCutSceneData.NCutSync { m_ObjName = "Director", m_SyncPath = "bundle/gui/cutscene/NCutCine01.prefab" });
 		NCutSceneData cut = new NCutSceneData { m_Index = 5, m_ScenePathId = 40 };
 		cut.m_CutStepList.Add(step);
 		Arena.Table<NCutSceneData>("m_CutSceneDataMap")[5] = cut;
@@ -63,6 +56,8 @@ public class CutSceneStageTests
 		NCutGuiStepGui talk = (NCutGuiStepGui)stepGui.GetValue(NCutSceneDirector.sm_Instance);
 		Frames.RunUntil(() => talk.m_Text.text == "Wake up ");
 		Assert.True(NCutSceneDirector.sm_Instance.IsPlaying());
+		// The step's sync is a Cinema Director timeline: its spawn event shows the title GUI one second in.
+		Frames.RunUntil(() => GameObject.Find("NCutTitleGui(Clone)") != null);
 		talk.OnClick_SkipText();
 		Frames.RunUntil(() => talk.m_Text.text == "The gate is open ");
 

@@ -22,7 +22,7 @@ public class DailyStageTests
 				keep.AddComponent(t);
 			new GameObject("UI Camera").AddComponent<NDontDestroy>();
 			NSession.sm_Session.Set_UDW_Gameserver(server.Url);
-			Resources.Register("Prefabs/UI/Etc/NScreenFadeGuiPreFab", () => new GameObject("Fade").AddComponent<NScreenFadeGui>().gameObject);
+			Frames.PrefabFiles("Prefabs/UI/Etc/NScreenFadeGuiPreFab");
 			EngineLoop.RunFrame();
 
 			// Today's dungeon and tomorrow's, each with an Easy and an Epic stage.
@@ -41,9 +41,9 @@ public class DailyStageTests
 			NetCardTroopInfo place = new NetCardTroopInfo { troop_type = TroopType.Troop_Base, troop_no = NTroopsNo.TroopsNo_1, troop_slot = 1 };
 			NCardTroopInven.sm_Instance.TroopDic.PlacementCard(new NetCardInfo { card_seq = 50, card_index = 1, card_troop_info = new List<NetCardTroopInfo> { place } });
 
-			// The daily scene as its prefab lays it out: two day objects, four difficulty toggles, and the start dialog.
+			// The daily scene as its prefab lays it out: two day objects, four difficulty toggles; the start dialog's file.
 			Func<string, GameObject> child = name => new GameObject(name);
-			Resources.Register("bundle/gui/daily/NStartDailyGameDlgPreFab.prefab", () => new GameObject("DailyDlg").AddComponent<NStartDailyGameDlg>().gameObject);
+			Frames.PrefabFiles("bundle/gui/daily/NStartDailyGameDlgPreFab");
 			bool battleLoading = false;
 			SceneManager.RegisterScene("sceneDailyDungeon", () =>
 			{

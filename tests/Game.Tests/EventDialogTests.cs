@@ -14,7 +14,7 @@ public class EventDialogTests
 		return go;
 	}
 
-	// The dialog prefab (a tab template wired to OnClick_Tab as in the prefab) and the two pages used here.
+	// The dialog prefab (a tab template wired to OnClick_Tab as in the prefab) and the prefab files of the two pages used here.
 	static void RegisterPrefabs()
 	{
 		Resources.Register("bundle/gui/event/NEventDlg.prefab", () =>
@@ -32,23 +32,7 @@ public class EventDialogTests
 			gui.m_TabPrefab = tabObj;
 			return dlg;
 		});
-		Resources.Register("bundle/gui/event/NEventCollection.prefab", () =>
-		{
-			GameObject page = new GameObject("Collection");
-			NEventCollection gui = page.AddComponent<NEventCollection>();
-			gui.m_TxEventItemCount = Child(page, "Count").AddComponent<UILabel>();
-			gui.m_GridItem = Child(page, "Grid").AddComponent<UIGrid>();
-			GameObject row = Child(page, "Row");
-			row.AddComponent<NEventCollectionItem>().m_BtnExchange = Child(row, "Exchange").AddComponent<UIButton>();
-			gui.m_CollectionItemPrefab = row;
-			return page;
-		});
-		Resources.Register("bundle/gui/event/NEventDiceGui.prefab", () =>
-		{
-			GameObject page = new GameObject("Dice");
-			page.AddComponent<NEventDiceGui>().m_TxDiceCount = Child(page, "Dice").AddComponent<UILabel>();
-			return page;
-		});
+		Frames.PrefabFiles("bundle/gui/event/NEventCollection", "bundle/gui/event/NEventDiceGui");
 	}
 
 	static NetEventInfo Event(NEventType type, uint num)

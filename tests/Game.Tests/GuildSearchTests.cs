@@ -20,9 +20,8 @@ public class GuildSearchTests
 			find.mGrid = new GameObject("Grid").AddComponent<UIGrid>();
 			find.mGrid.transform.SetParent(find.transform, false);
 			find.m_objNotFind = new GameObject("NotFind");
-			NGuildSRObjectGui rowPrefab = new GameObject("Row").AddComponent<NGuildSRObjectGui>();
-			rowPrefab.mGuildName = rowPrefab.gameObject.AddComponent<UILabel>();
-			find.mChildPrefab = rowPrefab.gameObject;
+			Frames.PrefabFiles("bundle/gui/guild/NGuildSRObject");
+			find.mChildPrefab = (GameObject)Resources.Load("bundle/gui/guild/NGuildSRObject", typeof(GameObject));
 			NGuildInfoGui info = Frames.Spawn<NGuildInfoGui>();
 			info.m_GuildMaster = info.gameObject.AddComponent<UILabel>();
 			Func<NGuildSRObjectGui[]> rows = () => find.mGrid.GetComponentsInChildren<NGuildSRObjectGui>();

@@ -41,15 +41,7 @@ public class ItemEnhanceStageTests
 			NUserInstance.sm_Instance.Gold = 1000000;
 			server.On("ItemEnhancePoint", req => new { enchance_point = 13, after_gold = 500 });
 
-			Resources.Register("bundle/gui/itemenhance/NItemEnhanceResultDlgPreFab.prefab", () =>
-			{
-				NItemEnhanceResultDlg dlg = new GameObject("Result").AddComponent<NItemEnhanceResultDlg>();
-				dlg.m_BaseEnhance = dlg.gameObject.AddComponent<UILabel>();
-				GameObject to = new GameObject("To");
-				to.transform.SetParent(dlg.transform, false);
-				dlg.m_ToEnhance = to.AddComponent<UILabel>();
-				return dlg.gameObject;
-			});
+			Frames.PrefabFiles("bundle/gui/itemenhance/NItemEnhanceResultDlgPreFab");
 			NSceneItemEnhanceRootGui gui = null;
 			SceneManager.RegisterScene("sceneItemEnhance", () =>
 			{

@@ -14,13 +14,13 @@ public class PostBoxTests
 		return go;
 	}
 
-	// The box prefab: one toggle per tab (wired to OnChange_PostGroup as in the prefab), a grid and its pool.
+	// The box prefab: one toggle per tab (wired to OnChange_PostGroup as in the prefab), a grid and its pool; the row's file.
 	static void RegisterBox()
 	{
+		Frames.PrefabFiles("bundle/gui/post/NPostObjectPrefab");
 		Resources.Register("bundle/gui/post/NPostBoxPrefab", () =>
 		{
-			GameObject row = new GameObject("PostRow");
-			row.AddComponent<NPostObjectGui>().m_txtHeader = Child(row, "Header").AddComponent<UILabel>();
+			GameObject row = (GameObject)Resources.Load("bundle/gui/post/NPostObjectPrefab", typeof(GameObject));
 			GameObject box = new GameObject("NPostBox");
 			NPostBoxGui gui = box.AddComponent<NPostBoxGui>();
 			gui.m_BtnReceiveAllPost = Child(box, "TakeAll").AddComponent<UIButton>();

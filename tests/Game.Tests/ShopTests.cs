@@ -107,9 +107,9 @@ public class ShopTests
 		{
 			AndroidInAppPurchaseManager.Client.Inventory.Purchases.Clear();
 			NInAppBillingManager.init();
-			// The error reply opens the game's message box, so its prefab is there to load.
+			// The error reply opens the game's message box, so its prefab file is there to load.
 			Frames.Spawn<AssetLoader>().m_TotalPackage = true;
-			UnityEngine.Resources.Register("Prefabs/UI/MsgBox/NOkMessageBoxPreFab", () => new UnityEngine.GameObject("box").AddComponent<NOkMessageBox>().gameObject);
+			Frames.PrefabFiles("Prefabs/UI/MsgBox/NOkMessageBoxPreFab");
 			Frames.Spawn<NShopManager>();
 			GooglePurchaseTemplate refused = new GooglePurchaseTemplate { SKU = "gem_a", DeveloperPayload = "5", OrderId = "order-a" };
 			GooglePurchaseTemplate held = new GooglePurchaseTemplate { SKU = "gem_b", DeveloperPayload = "6", OrderId = "order-b" };

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The scene manager and asset loader the game's dialogs open through, with the message-box prefabs
-/// (the boxes find their texts by child name).
+/// The scene manager and asset loader the game's dialogs open through, with the notice and message-box prefab
+/// files (the boxes find their texts by child name).
 /// </summary>
 static class DialogShell
 {
@@ -15,37 +15,9 @@ static class DialogShell
 		// A total package loads every asset, bundle paths too, from Resources.
 		Frames.Spawn<AssetLoader>().m_TotalPackage = true;
 		NManagerBase manager = Frames.Spawn<NManagerBase>();
-		Resources.Register("bundle/gui/notice/NPanelNoticePreFab", () =>
-		{
-			GameObject notice = new GameObject("NNotice");
-			GameObject text = new GameObject("Text");
-			text.transform.SetParent(notice.transform, false);
-			text.AddComponent<UISprite>();
-			notice.AddComponent<NNotice>().m_Text = text.AddComponent<UILabel>();
-			return notice;
-		});
-		Box<NOkMessageBox>("Prefabs/UI/MsgBox/NOkMessageBoxPreFab");
-		Box<NOkMessageBoxV4>("Prefabs/UI/MsgBox/NOkMessageBoxV4PreFab");
-		Resources.Register("Prefabs/UI/MsgBox/NPanelMessageBoxYesNo", () =>
-		{
-			GameObject box = new GameObject("NMessageBoxYesNo");
-			box.AddComponent<NMessageBoxYesNo>().m_TextMessage = box.AddComponent<UILabel>();
-			return box;
-		});
+		Frames.PrefabFiles("bundle/gui/notice/NPanelNoticePreFab", "Prefabs/UI/MsgBox/NOkMessageBoxPreFab",
+			"Prefabs/UI/MsgBox/NOkMessageBoxV4PreFab", "Prefabs/UI/MsgBox/NPanelMessageBoxYesNo");
 		return manager;
-	}
-
-	static void Box<T>(string path) where T : Component
-	{
-		Resources.Register(path, () =>
-		{
-			GameObject box = new GameObject(typeof(T).Name);
-			box.AddComponent<T>();
-			GameObject text = new GameObject("spContentText");
-			text.transform.SetParent(box.transform, false);
-			text.AddComponent<UILabel>();
-			return box;
-		});
 	}
 
 	/// <summary>The content text of an open box, or null when none is open.</summary>

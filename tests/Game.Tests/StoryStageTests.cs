@@ -21,7 +21,7 @@ public class StoryStageTests
 				keep.AddComponent(t);
 			new GameObject("UI Camera").AddComponent<NDontDestroy>();
 			NSession.sm_Session.Set_UDW_Gameserver(server.Url);
-			Resources.Register("Prefabs/UI/Etc/NScreenFadeGuiPreFab", () => new GameObject("Fade").AddComponent<NScreenFadeGui>().gameObject);
+			Frames.PrefabFiles("Prefabs/UI/Etc/NScreenFadeGuiPreFab");
 			EngineLoop.RunFrame();
 
 			// Story world 12, chapter 1: stage 81001 in slot 1 at the Normal difficulty, and its story.
@@ -43,29 +43,14 @@ public class StoryStageTests
 			NetCardTroopInfo place = new NetCardTroopInfo { troop_type = TroopType.Troop_Base, troop_no = NTroopsNo.TroopsNo_1, troop_slot = 1 };
 			NCardTroopInven.sm_Instance.TroopDic.PlacementCard(new NetCardInfo { card_seq = 50, card_index = 1, card_troop_info = new List<NetCardTroopInfo> { place } });
 
-			// The story scene as its prefabs lay it out: the chapter map with one slot, the slot button, the cover and the dialog.
-			Resources.Register("test/StoryMap1", () =>
-			{
-				NStoryWorldMap map = new GameObject("Map").AddComponent<NStoryWorldMap>();
-				map.m_Chapter = 1;
-				map.m_StorySlotList = new[] { new GameObject("Slot1").AddComponent<NStorySlot>() };
-				map.m_StorySlotList[0].transform.SetParent(map.transform, false);
-				return map.gameObject;
-			});
-			Resources.Register("test/StorySlotButton", () =>
-			{
-				NStorySlotSelectGui gui = new GameObject("SlotButton").AddComponent<NStorySlotSelectGui>();
-				gui.m_SlotName = new GameObject("Name").AddComponent<UILabel>();
-				gui.m_SlotName.transform.SetParent(gui.transform, false);
-				return gui.gameObject;
-			});
-			Resources.Register("bundle/gui/story/NStoryInfomationDlg.prefab", () => new GameObject("StoryDlg").AddComponent<NStoryInfomationDlg>().gameObject);
+			// The story scene as its prefabs lay it out: the chapter map, the slot button and the dialog from their files; the cover.
+			Frames.PrefabFiles("bundle/gui/story/NStoryChapterMap01", "bundle/gui/story/NStorySlotSelectGuiPreFab", "bundle/gui/story/NStoryInfomationDlg");
 			bool battleLoading = false;
 			SceneManager.RegisterScene("sceneStory", () =>
 			{
 				NSceneStoryRootGui root = new GameObject("StoryRoot").AddComponent<NSceneStoryRootGui>();
-				root.m_ChapterPathList = new[] { "test/StoryMap1" };
-				root.m_SlotSelectGuiPrefab = (GameObject)Resources.Load("test/StorySlotButton", typeof(GameObject));
+				root.m_ChapterPathList = new[] { "bundle/gui/story/NStoryChapterMap01.prefab" };
+				root.m_SlotSelectGuiPrefab = (GameObject)Resources.Load("bundle/gui/story/NStorySlotSelectGuiPreFab", typeof(GameObject));
 				root.m_WorldChapterChangePresentGu = new GameObject("Cover").AddComponent<NWorldChapterChangePresentGui>();
 				TweenAlpha fade = root.m_WorldChapterChangePresentGu.gameObject.AddComponent<TweenAlpha>();
 				fade.duration = 0.01f;

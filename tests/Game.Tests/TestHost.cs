@@ -24,6 +24,31 @@ public static class Frames
 		// the session's send queue is static: a request left over from another test would hold this one up
 		((System.Collections.IList)typeof(NSession).GetField("m_SendOpers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		Application.DataRoot = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Resources.Folder = null;
+		Resources.AssetsFolder = null;
+	}
+
+	/// <summary>
+	/// The app's prefab files from the repo's Assets, by the paths the game loads them by: each is linked into the
+	/// test's Resources folder ("Prefabs/UI/..." from Assets/Resources; "bundle/gui/..." from Assets/bundle, as a
+	/// total package loads bundle paths from Resources), and the prefab paths inside them resolve in the repo's Assets.
+	/// </summary>
+	public static void PrefabFiles(params string[] paths)
+	{
+		string assets = Path.Combine(PlayerStartTests.Root(), "Assets");
+		Resources.Folder = null;	// the test's own folder, never the repo's
+		Resources.AssetsFolder = assets;
+		foreach (string path in paths)
+		{
+			string file = path.EndsWith(".prefab") ? path : path + ".prefab";
+			string link = Path.Combine(Resources.Folder, file);
+			if (File.Exists(link))
+				continue;
+			string target = Path.Combine(assets, file.StartsWith("bundle/") ? "" : "Resources", file);
+			Assert.True(File.Exists(target), "no prefab file " + target);
+			Directory.CreateDirectory(Path.GetDirectoryName(link));
+			File.CreateSymbolicLink(link, target);
+		}
 	}
 
 	/// <summary>Runs frames until the condition holds; fails after the given seconds.</summary>
