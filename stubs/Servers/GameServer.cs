@@ -3,6 +3,7 @@
 // {"Data": AES_encrypt(reply JSON)}, the reply read from <Packet>.json in the replies folders (the one given on the
 // command line first), re-read on every request. ret_code is 0 unless the file sets one; a file holding a JSON
 // array answers successive requests in turn, the last repeating; a packet with no file gets {"ret_code":0}.
+// The string "$now" in a reply stands for this server's clock (e.g. a reply's server_time).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,7 +57,7 @@ public class GameServer
 			reply["ret_code"] = 0;
 
 		status = 200;
-		return Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = AES256Cipher.AES_encrypt(reply.ToString(Formatting.None)) }));
+		return Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = AES256Cipher.AES_encrypt(reply.ToString(Formatting.None).Replace("\"$now\"", "\"" + DateTime.Now.ToString("s") + "\"")) }));
 	}
 
 	JObject Read(string file)
