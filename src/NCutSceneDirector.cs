@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays an in-game cut scene (NCutSceneData): step by step it shows the step's talk GUI and texts,
-/// waits the step's duration (or, for 0, until the text is skipped), follows m_GotoStepId, and at
+/// starts the step's timelines at their start times, waits the step's duration (or, for 0, until the text is skipped), follows m_GotoStepId, and at
 /// the end hands play back to the game: the wave goes on, or after a clear the game leaves.
 /// </summary>
 public class NCutSceneDirector : MonoBehaviour
