@@ -89,7 +89,8 @@ public class NTutorialManagerGui : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		NTutorialManagerGui.sm_Instance = null;
+		if (NTutorialManagerGui.sm_Instance == this)
+			NTutorialManagerGui.sm_Instance = null;
 	}
 
 	void Update()
@@ -404,6 +405,8 @@ public class NTutorialManagerGui : MonoBehaviour
 	{
 		m_TutoStepIndex = 0;
 		m_TutoData = null;
+		// A tutorial played later in this frame (the skip's ProcessTutorial) gets a new manager.
+		sm_Instance = null;
 		
 		Destroy(this.gameObject);
 	}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 61: the tutorial step views of Tuto.xml, played by taps on their talk frame and buttons.
+public class TutorialViewTests
+{
+	// A new user, from the Player's start: tutorial 1's lobby step (its element starts the event stage 90001), its
+	// battle step, and the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
+	[Fact]
+	public void NewUserPlaysTutorialOneByTapsAndTheRewardDialogShowsItsReward()
+	{
+		string root = PlayerStartTests.Root();
+		string dir = Path.Combine(Path.GetTempPath(), "tuto-view-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		string hosts = Path.Combine(dir, "hosts");
+		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
+			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
+			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
+
+		Process servers = PlayerStartTests.Start(root, "Servers", "--hosts \"" + hosts + "\" --replies stubs/Servers/replies-newuser");
+		string screen;
+		try
+		{
+			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
+			Process player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
+			const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
+			List<string> taps = new List<string> { "NSceneTitleRootGui(Clone) TouchScreen", "NNicknameLoginDlg(Clone) OnClick_NewAccount",
+				"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg OnClick_TryRegist", "NYNMessageBox(Clone) OnClick_Yes", "wait 1", "?" };
+			taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 2 + 7).SelectMany(t => t));
+			taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1", "" });
+			player.StandardInput.Write(string.Join("\n", taps));
+			player.StandardInput.Close();
+			screen = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(120000));
+		}
+		finally
+		{
+			servers.Kill();
+		}
+		string log = servers.StandardOutput.ReadToEnd();
+
+		Assert.DoesNotContain("player: no active object", screen);
+		Assert.Contains("NTutoStep_1_2(Clone)", screen);
+		Assert.Contains("Balloon \"Welcome, commander! \"", screen);
+		Assert.Contains("[game] EventStageStart {\"stage_index\":90001", log);
+		Assert.Contains("[game] TutorialStart {\"TutorialIndex\":1,", log);
+		Assert.Contains("NTutoRewardDlg(Clone)", screen);
+		Assert.Contains("Name \"Ruby\"\n          Count \"x50\"", screen);
+		Assert.Contains("[game] TutorialClear {\"clearTutorialIndex\":1,", log);
+	}
+
+	// The skip dialog's Skip: the reply ends the tutorial (its manager is destroyed) and plays the next one at once,
+	// 9005 in the lobby for a player with a weapon; that tutorial gets a manager of its own and plays on.
+	[Fact]
+	public void AfterASkipTheNextTutorialPlaysOnItsOwnManager()
+	{
+		Frames.Reset();
+		using (GameServerFake server = new GameServerFake())
+		{
+			NSession session = Frames.Spawn<NSession>();
+			session.Set_UDW_Gameserver(server.Url);
+			session.CurrentStage = NSceneStage.SceneStage_Lobby;
+			DialogShell.Open();
+			Frames.PrefabFiles("bundle/gui/tutorial/NTutorialManagerGui", "bundle/gui/tutorial/NTutoTalkFrameGui", "bundle/gui/tutorial/NPanelSkipTutorialDlg",
+				"bundle/gui/tutorial/NTutoStep_15_2", "bundle/gui/tutorial/NTutoStep_9005_2");
+			string xml = Path.Combine(Resources.Folder, "bundle", "xml");
+			Directory.CreateDirectory(Path.GetDirectoryName(xml));
+			Directory.CreateSymbolicLink(xml, Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml"));
+			NDataManager data = Frames.Spawn<NDataManager>();
+			data.m_XmlLoadingPath = "bundle/xml/xmlLoadingList.xml";
+			data.StartCoroutine(data.LoadDataCo());
+			Frames.RunUntil(() => data.LoadComplete);
+			NUserInstance user = Frames.Spawn<NUserInstance>();
+			NTutorialState done = NTutorialState.TutorialStart | NTutorialState.TutorialClear;
+			user.m_Tutolist = new List<NetTutorialInfo> { new NetTutorialInfo { TutorialIndex = 1, TutorialState = done }, new NetTutorialInfo { TutorialIndex = 10, TutorialState = done } };
+			Frames.Spawn<NItemInven>().AddItemInst(new NItemInstance(new NItemInfo { item_seq = 1UL, item_index = 3001u, item_count = 1u }));
+
+			user.ProcessTutorial(); // the forced tutorial 15 in the lobby; its first element offers the skip
+			Frames.RunUntil(() => NPanelSkipTutorialDlg.sm_Instance != null);
+			NTutorialManagerGui skipped = NTutorialManagerGui.sm_Instance;
+			Assert.Equal(15, skipped.TutoIndex);
+			NPanelSkipTutorialDlg.sm_Instance.transform.Find("BtnSkip").gameObject.SendMessage("OnClick");
+
+			Frames.RunUntil(() => skipped == null && NTutorialManagerGui.sm_Instance != null && NTutorialManagerGui.sm_Instance.TutoStepGui != null, 5);
+			Assert.Equal(new[] { 15, 20, 25, 35, 37, 40, 45 }, server.Request("TutorialSkip")["skip_tuto_list"].Select(t => (int)t));
+			NTutorialManagerGui manager = NTutorialManagerGui.sm_Instance;
+			Assert.Equal(9005, manager.TutoIndex);
+			Assert.Equal("NTutoStep_9005_2(Clone)", manager.TutoStepGui.name);
+			for (int i = 0; i < 2; i++)
+			{
+				DateTime unlocked = DateTime.UtcNow.AddSeconds(0.6); // a step takes one tap each half second
+				Frames.RunUntil(() => DateTime.UtcNow > unlocked && manager.TutoStepGui.TutoTalkFrameGui != null);
+				manager.TutoStepGui.TutoTalkFrameGui.transform.Find("Next").gameObject.SendMessage("OnClick");
+				Frames.RunUntil(() => manager == null || manager.TutoStepGui.TutoElementIndex > i, 2);
+			}
+			Assert.True(manager == null); // the step's last tap ends the tutorial
+		}
+	}
+}
