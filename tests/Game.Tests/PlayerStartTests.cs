@@ -33,13 +33,20 @@ public class PlayerStartTests
 		return Process.Start(psi);
 	}
 
+	static readonly System.Collections.Generic.HashSet<int> s_Handed = new System.Collections.Generic.HashSet<int>();
+
+	// a free port not handed out before in this run (a probe's port may come back at the next probe)
 	internal static int FreePort()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
+		lock (s_Handed)
+			while (true)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				if (s_Handed.Add(port)) return port;
+			}
 	}
 
 	[Fact]
