@@ -16,6 +16,10 @@ public class NGuildInfoGui : NUpdateGuildInfoGui
 	protected override void Start()
 	{
 		base.Start();
+		// A member entering the guild scene holds only the guild's seq (from the login or
+		// GuildMyInfoUpdate): the guild itself is asked for here, and its reply redraws this panel.
+		if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.ExistGuild && NGuildInven.sm_Instance.MyGuildInst == null)
+			NGuildInven.sm_Instance.Request_GuildInfo(NGuildInven.sm_Instance.GuildSeq);
 		UpdateGui_GuildInfomation();
 	}
 

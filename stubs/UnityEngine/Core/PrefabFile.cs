@@ -143,6 +143,9 @@ namespace UnityEngine
 			if (under != null) { if (v.ValueKind == JsonValueKind.Null) return null; t = under; }
 			if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+			if (t == typeof(object))	// an EventDelegate parameter's value: the handler's int, float, string or bool argument
+				return v.ValueKind == JsonValueKind.Number ? (v.TryGetInt32(out int n) ? n : (object)v.GetSingle())
+					: v.ValueKind == JsonValueKind.String ? v.GetString() : (object)v.GetBoolean();
 			if (t.IsEnum)
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
 			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.String ? bool.Parse(v.GetString()) : v.GetBoolean();
