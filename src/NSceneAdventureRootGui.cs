@@ -480,11 +480,11 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 				if (worldData != null)
 				{
 					int chapterNo = 0;
-					// selectedChapter is a 1-based position in the world's chapter list. The map
-					// prefab is picked by that entry's m_Chapter, also 1-based, into
-					// m_ChapterPathList.
-					if ((selectedChapter - 1) >= 0 && (selectedChapter - 1) < worldData.m_ChapterList.Count)
-						chapterNo = worldData.m_ChapterList[selectedChapter - 1].m_Chapter;
+					// selectedChapter is the chapter number, counted across worlds. The map prefab
+					// is picked by that chapter's m_Chapter, 1-based, into m_ChapterPathList.
+					NChapterData selectedChapterData = worldData.FindContainChapter(selectedChapter);
+					if (selectedChapterData != null)
+						chapterNo = selectedChapterData.m_Chapter;
 
 					if ((chapterNo - 1) >= 0 && (chapterNo - 1) < m_ChapterPathList.Length)
 						chapterPath = m_ChapterPathList[chapterNo - 1];

@@ -46,6 +46,9 @@ public class NStartDailyGameDlg : NGuiBase
 	{
 		if (troopNo < (int)NTroopsNo.TroopsNo_1 || troopNo > (int)NTroopsNo.TroopsNo_3)
 			return;
+		// A deck toggle calls this both when it comes on and when it goes off: only the one that came on picks.
+		if (UIToggle.current != null && UIToggle.current.value == false)
+			return;
 
 		m_SelectTroop = (NTroopsNo)troopNo;
 		bool requestInfo = false;

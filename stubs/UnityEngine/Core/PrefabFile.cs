@@ -143,6 +143,9 @@ namespace UnityEngine
 			if (under != null) { if (v.ValueKind == JsonValueKind.Null) return null; t = under; }
 			if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+			// an object value (an EventDelegate parameter): the JSON number, text or bool as it is
+			if (t == typeof(object))
+				return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.True || v.ValueKind == JsonValueKind.False ? v.GetBoolean() : v.TryGetInt32(out int n) ? n : (object)v.GetDouble();
 			if (t.IsEnum)
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
 			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.String ? bool.Parse(v.GetString()) : v.GetBoolean();
@@ -186,9 +189,10 @@ namespace UnityEngine
 		static object Reference(Build b, GameObject at, string path, Type t)
 		{
 			if (path.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) return Resources.As(Resources.PrefabAt(path), t);
-			if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) return Resources.Load(path, t);
+			// a plain Object (an EventDelegate parameter's obj) is the object of the file at that path
+			if (t != typeof(GameObject) && t != typeof(Object) && !typeof(Component).IsAssignableFrom(t)) return Resources.Load(path, t);
 			GameObject go = PathIn(b, at, path);
-			if (t == typeof(GameObject)) return go;
+			if (t == typeof(GameObject) || t == typeof(Object)) return go;
 			Component c = go.GetComponent(t);
 			if (c == null && !t.IsAbstract) c = go.AddComponent(t);
 			return c;
