@@ -16,9 +16,12 @@ public class NAccountSkillData
 
 	public string NameNS { get { return NUtil.Localize(m_NameNs); } }
 
+	/// The description's {0} is the value of the skill's buff.
 	public string GetSkillDesc()
 	{
-		return NUtil.Localize(m_Desc);
+		string desc = NUtil.Localize(m_Desc);
+		NBuffData buffData = NDataManager.sm_Instance != null ? NDataManager.sm_Instance.FindBuffData(m_BuffIndex) : null;
+		return buffData != null ? string.Format(desc, (float)buffData.m_BuffValue) : desc;
 	}
 
 	/// Null when the data manager is missing or the atlas prefab has no UIAtlas.

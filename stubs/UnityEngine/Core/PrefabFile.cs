@@ -143,6 +143,9 @@ namespace UnityEngine
 			if (under != null) { if (v.ValueKind == JsonValueKind.Null) return null; t = under; }
 			if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+			if (t == typeof(object))
+				return v.ValueKind == JsonValueKind.Number ? (v.TryGetInt32(out int n) ? n : (object)v.GetDouble())
+					: v.ValueKind == JsonValueKind.True || v.ValueKind == JsonValueKind.False ? v.GetBoolean() : (object)v.GetString();
 			if (t.IsEnum)
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
 			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.String ? bool.Parse(v.GetString()) : v.GetBoolean();
@@ -186,6 +189,7 @@ namespace UnityEngine
 		static object Reference(Build b, GameObject at, string path, Type t)
 		{
 			if (path.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) return Resources.As(Resources.PrefabAt(path), t);
+			if (t == typeof(Object)) t = typeof(GameObject);	// an Object field (a link's parameter) given a path in the file
 			if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) return Resources.Load(path, t);
 			GameObject go = PathIn(b, at, path);
 			if (t == typeof(GameObject)) return go;

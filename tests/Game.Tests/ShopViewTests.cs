@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// One run of the servers' stand-in and the Player (as PlayerStartTests starts them) with the start's taps and then
+/// the given ones: Screens holds the output of each "?" in turn, Log the servers' log.
+/// </summary>
+public sealed class PlayerRun
+{
+	public readonly List<string> Screens = new List<string>();
+	public readonly string Log;
+
+	static Process Start(string root, string project, string args)
+	{
+		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		string dll = Path.Combine(root, "stubs", project, "bin", config, "net10.0", project + ".dll");
+		return Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args)
+		{
+			WorkingDirectory = root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
+		});
+	}
+
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	public PlayerRun(string replies, params string[] taps)
+	{
+		string root = PlayerStartTests.Root();
+		string dir = Path.Combine(Path.GetTempPath(), "player-run-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		string hosts = Path.Combine(dir, "hosts");
+		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
+			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
+			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + FreePort()));
+		Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"" + (replies != null ? " --replies stubs/Servers/" + replies : ""));
+		string screen;
+		try
+		{
+			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
+			Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
+			IEnumerable<string> start = File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Where(l => l != "?");
+			player.StandardInput.Write(string.Join("\n", start.Concat(taps)) + "\n");
+			player.StandardInput.Close();
+			screen = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(120000));
+		}
+		finally
+		{
+			servers.Kill();
+		}
+		Log = servers.StandardOutput.ReadToEnd();
+		Assert.DoesNotContain("player: no active object", screen);
+		string[] parts = screen.Split("\n> ?\n");
+		for (int i = 1; i < parts.Length; i++)
+			Screens.Add(parts[i].Split("\n> ")[0]);
+	}
+}
+
+// Issues 26-28 for the shop screens, from the Player's start with the taps a player makes: a shop tab shows its page,
+// the 7-day package is bought with rubies, the daily gold package's page shows its cash product (which ends unpaid
+// through the billing stand-in), a summon tab and its x10 button open that product's purchase, the account skill's description is filled; the gold exchange dialog sends ExchangeGold.
+public class ShopViewTests : IClassFixture<ShopViewTests.Run>
+{
+	public sealed class Run
+	{
+		public readonly PlayerRun P = new PlayerRun("replies-package7day",
+			"Menu/Package7Day OnClick", "NPackage7DayDlg(Clone)/Buy OnClick", "wait 2", "?", "NPackage7DayDlg(Clone)/Close OnClick",
+			"Menu/Shop OnClick", "NShopChoiceDlg(Clone)/CommonShop OnClick", "Tabs/Gold OnClick", "wait 1", "?",
+			"NSceneShopRootGui(Clone)/Back OnClick",
+			"Menu/PackageShop OnClick", "wait 2", "TabTemplate(Clone)#4 OnClick", "wait 1", "?",
+			"RubyPage(Clone)/Gold/Buy OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 2", "?",
+			"NSceneShopPackageRootGui(Clone)/Back OnClick",
+			"Menu/Shop OnClick", "NShopChoiceDlg(Clone)/SummonShop OnClick", "wait 2", "Tabs/Item OnClick", "Item/High_10 OnClick", "wait 1", "?",
+			"NPurchaseGuiPreFab(Clone)/Close OnClick", "NSceneSummonShopRootGui(Clone)/Back OnClick",
+			"Menu/AccountSkill OnClick", "wait 1", "?");
+	}
+
+	readonly PlayerRun m_Run;
+	public ShopViewTests(Run run) { m_Run = run.P; }
+
+	[Fact]
+	public void SevenDayPackageIsBoughtWithRubies()
+	{
+		Assert.Contains("[game] ShopPurchase {\"product_id\":80102", m_Run.Log);
+		Assert.Contains("Ruby\n        Count \"200\"", m_Run.Screens[0]);
+		Assert.Contains("Message_Shop_Purchase_Complete", m_Run.Screens[0]);
+	}
+
+	[Fact]
+	public void ShopTabTapShowsItsPage()
+	{
+		Assert.Contains("NShopProductItem(Clone) {OnClick_Purchase}\n          Name \"1,000 Gold\"", m_Run.Screens[1]);
+	}
+
+	[Fact]
+	public void DailyGoldPackagePageShowsItsCashProductWhichEndsUnpaid()
+	{
+		Assert.Contains("Gold\n          Buy\n            Price \"＄ 2.99\"", m_Run.Screens[2]);
+		Assert.Contains("Message_Shop_Buy_Google_Error", m_Run.Screens[3]);
+		Assert.Contains("[game] ShopRequestPurchaseID", m_Run.Log);
+		Assert.DoesNotContain("[game] ShopPurchase {\"product_id\":80121", m_Run.Log);
+	}
+
+	[Fact]
+	public void SummonShopTabAndTenSummonButtonOpenThePurchaseOfItsProduct()
+	{
+		Assert.Contains("Name \"Item Summon x10\"", m_Run.Screens[4]);
+		Assert.Contains("Ruby \"270\"", m_Run.Screens[4]);
+	}
+
+	[Fact]
+	public void AccountSkillDescriptionIsFilled()
+	{
+		Assert.Contains("Name \"Quick Hands\"\n          Desc \"10.\"", m_Run.Screens[5]);
+	}
+
+	[Fact]
+	public void ExchangeDialogSendsExchangeGold()
+	{
+		Frames.Reset();
+		using (GameServerFake server = new GameServerFake())
+		{
+			Frames.Spawn<NSession>().Set_UDW_Gameserver(server.Url);
+			Frames.Spawn<NUserInstance>();
+			NUserInstance.sm_Instance.Ruby = 100;
+			server.On("ExchangeGold", req => new { userRuby = 90, userGold = 1000 });
+			DialogShell.Open();
+			Frames.PrefabFiles("bundle/gui/shop/NExchangeWealthDlgPreFab");
+
+			NExchangeWealthDlg.OpenMessageBox(WealthType.Ruby, WealthType.Gold, 1000);
+			Frames.RunUntil(() => NExchangeWealthDlg.sm_Instance != null);
+			string rubies = NExchangeWealthDlg.sm_Instance.m_UseCount.text;
+			Assert.NotEqual("0", rubies);
+			NExchangeWealthDlg.sm_Instance.transform.Find("Exchange").gameObject.SendMessage("OnClick");
+			Frames.RunUntil(() => NUserInstance.sm_Instance.Gold == 1000);
+
+			Assert.Equal(rubies, server.Request("ExchangeGold")["spendRubyNum"].ToString());
+			Assert.Equal(90u, (uint)NUserInstance.sm_Instance.Ruby);
+		}
+	}
+}
