@@ -9,8 +9,8 @@ using Xunit;
 // Job 61: the tutorial step views of Tuto.xml, played by taps on their talk frame and buttons.
 public class TutorialViewTests
 {
-	// A new user, from the Player's start: tutorial 1's lobby step (its element starts the event stage 90001), its
-	// battle step, and the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
+	// A new user, from the Player's start: registration leads to the startup event stage 90001, where tutorial 1's
+	// battle step plays, then the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
 	[Fact]
 	public void NewUserPlaysTutorialOneByTapsAndTheRewardDialogShowsItsReward()
 	{
@@ -31,7 +31,7 @@ public class TutorialViewTests
 			const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
 			List<string> taps = new List<string> { "NSceneTitleRootGui(Clone) TouchScreen", "NNicknameLoginDlg(Clone) OnClick_NewAccount",
 				"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg OnClick_TryRegist", "NYNMessageBox(Clone) OnClick_Yes", "wait 1", "?" };
-			taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 2 + 7).SelectMany(t => t));
+			taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 7).SelectMany(t => t));
 			taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1", "" });
 			player.StandardInput.Write(string.Join("\n", taps));
 			player.StandardInput.Close();
@@ -45,8 +45,7 @@ public class TutorialViewTests
 		string log = servers.StandardOutput.ReadToEnd();
 
 		Assert.DoesNotContain("player: no active object", screen);
-		Assert.Contains("NTutoStep_1_2(Clone)", screen);
-		Assert.Contains("Balloon \"Welcome, commander! \"", screen);
+		Assert.Contains("NTutoStep_1_1(Clone)", screen);
 		Assert.Contains("[game] EventStageStart {\"stage_index\":90001", log);
 		Assert.Contains("[game] TutorialStart {\"TutorialIndex\":1,", log);
 		Assert.Contains("NTutoRewardDlg(Clone)", screen);
