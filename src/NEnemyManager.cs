@@ -1623,6 +1623,7 @@ public class NEnemyManager : NCardManager
 					// without any server report.
 					NStageInstance.sm_Instance.ResultGameData.Clear();
 					NStageInstance.sm_Instance.ResultGameData.Success = true;
+					NStageInstance.sm_Instance.ResultGameData.HonorLastPoint = NUserInstance.sm_Instance.Honor;
 
                     if (NSceneGameRootGui.IsValid())
                     {

@@ -1327,6 +1327,7 @@ public class NRealTurnGameManager : NGameManager
             // GameClear flow, which then shows the failure path.
             NStageInstance.sm_Instance.ResultGameData.Clear();
             NStageInstance.sm_Instance.ResultGameData.Success = false;
+            NStageInstance.sm_Instance.ResultGameData.HonorLastPoint = NUserInstance.sm_Instance.Honor;
             if (NGameManager.sm_GameManager)
             {
                 NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_GameClear);
@@ -1391,6 +1392,7 @@ public class NRealTurnGameManager : NGameManager
         case NGameMode.PvPFriend:
             NStageInstance.sm_Instance.ResultGameData.Clear();
             NStageInstance.sm_Instance.ResultGameData.Success = false;
+            NStageInstance.sm_Instance.ResultGameData.HonorLastPoint = NUserInstance.sm_Instance.Honor;
             SetGameState(NGameState.NGameState_GameClear);
             break;
         case NGameMode.Quest:

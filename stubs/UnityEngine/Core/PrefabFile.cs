@@ -1,7 +1,8 @@
 // Part of the Resources/AssetBundle stand-ins (no Unity type of this name): builds GameObjects from prefab and
 // scene files in plain JSON, {"name", "active", "components": {"<Type>": {"<field>": value}}, "children": [...]}
 // (a scene file: an array of root objects). Components are found by type name in the loaded assemblies; values
-// go to fields (any access level) or properties of that name: numbers, strings, bools, enums by name, vectors and
+// go to fields (any access level) or properties of that name: numbers, strings, bools (also into an object field, as an
+// EventDelegate parameter's value), enums by name, vectors and
 // colours as {"x":..}/{"r":..} or arrays, JSON arrays into arrays and lists, objects into [Serializable] classes;
 // a GameObject/component field takes a path in the file ("" the root, "A/B" a child; a path the file doesn't
 // declare makes a blank object there) or a ".prefab" path. The tree is built in asset mode and every field is set
@@ -143,6 +144,9 @@ namespace UnityEngine
 			if (under != null) { if (v.ValueKind == JsonValueKind.Null) return null; t = under; }
 			if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+			// a plain value (an EventDelegate parameter's): an int, a number, a string or a bool as written
+			if (t == typeof(object) && v.ValueKind != JsonValueKind.Object && v.ValueKind != JsonValueKind.Array)
+				return v.ValueKind == JsonValueKind.Number ? (v.TryGetInt32(out int n) ? n : (object)v.GetDouble()) : v.ValueKind == JsonValueKind.String ? v.GetString() : (object)v.GetBoolean();
 			if (t.IsEnum)
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
 			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.String ? bool.Parse(v.GetString()) : v.GetBoolean();
