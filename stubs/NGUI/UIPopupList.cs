@@ -34,5 +34,6 @@ public class UIPopupList : MonoBehaviour
 	}
 
 	public void AddItem(string text) { items.Add(text); }
-	public void Clear() { items.Clear(); }
+	// a cleared list has nothing chosen: the callers refill it and choose again, and that choice runs onChange
+	public void Clear() { items.Clear(); mSelectedItem = null; }
 }

@@ -21,7 +21,7 @@ public class PlayerStartTests
 		return d.FullName;
 	}
 
-	static Process Start(string root, string project, string args)
+	internal static Process Start(string root, string project, string args)
 	{
 		// the stand-ins' build output beside the tests' own (same configuration)
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
@@ -33,7 +33,7 @@ public class PlayerStartTests
 		return Process.Start(psi);
 	}
 
-	static int FreePort()
+	internal static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
