@@ -274,6 +274,8 @@ public class NCardManager : MonoBehaviour
 		playerObj.transform.rotation = rot;
 		player.SetTeamFlag(teamFlag);
 		player.BuildPlayer(cardInst, m_PrepareXNeg);
+		if (player.m_Ability != null)
+			player.m_Ability.Hp = player.m_Ability.GetTotalLifeMax(null);
 
 		NPlayerStateInfo info = new NPlayerStateInfo();
 		info.m_Player = player;

@@ -1,5 +1,5 @@
 // The engine's frame loop (no Unity type of this name: it is the public entry a host program drives).
-// Each frame: scene loads, Start, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then the
+// Each frame: scene loads, Start, Update, Invoke, coroutines, animators, LateUpdate, end-of-frame coroutines, then the
 // queued Destroy calls. Script messages are found by reflection (any access level) and cached per type.
 using System;
 using System.Collections;
@@ -47,6 +47,7 @@ namespace UnityEngine
 				if (mb.m_OnEnabled && mb.m_Started && !mb.m_Destroyed) Call(mb, Msg(mb.GetType()).Update);
 			RunInvokes();
 			StepCoroutines(false);
+			Animator.UpdateAll();
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_OnEnabled && mb.m_Started && !mb.m_Destroyed) Call(mb, Msg(mb.GetType()).LateUpdate);
 			s_InEndOfFrame = true;
@@ -72,7 +73,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in GameObject.s_All.ToArray()) if (go.transform.m_Parent == null) go.DestroyGameObject();
 			GameObject.s_All.Clear();
-			s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_ToDestroy.Clear(); s_DestroyLater.Clear();
+			s_Behaviours.Clear(); Animator.s_Live.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_ToDestroy.Clear(); s_DestroyLater.Clear();
 			s_QuitRequested = false;
 			GameObject.s_AssetMode = 0;
 			AssetBundle.s_Loaded.Clear();

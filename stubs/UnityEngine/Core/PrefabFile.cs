@@ -95,6 +95,14 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Sets the fields held in a JSON object on an asset that is no component (an animator controller's behaviour).
+		internal static void SetFields(string file, object target, JsonElement obj)
+		{
+			GameObject.s_AssetMode++;
+			try { SetMembers(new Build { File = file }, null, target, obj); }
+			finally { GameObject.s_AssetMode--; }
+		}
+
 		// ---- values ----
 		static void SetMembers(Build b, GameObject at, object target, JsonElement obj)
 		{

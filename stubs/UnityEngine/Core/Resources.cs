@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.Resources. Here assets come from objects a host registers by path (Resources.Register:
 // a builder run once; GameObjects built there stay out of the scene, as prefabs) and from the files of the
 // Resources folder (Folder; default Application.DataRoot/Resources), matched without extension and case:
-// a .prefab file builds its GameObject once as an asset (PrefabFile), other files read as TextAsset. A GameObject or
+// a .prefab file builds its GameObject once as an asset (PrefabFile), a RuntimeAnimatorController reads its file (also
+// by its path under AssetsFolder), other files read as TextAsset. A GameObject or
 // art asset (texture, material, sound, mesh, animation, NGUI atlas/font, ...) with no file gives a blank placeholder
 // named after the file and one log line; a missing TextAsset gives null.
 using System;
@@ -67,6 +68,12 @@ namespace UnityEngine
 			string file = FindFile(Folder, Key(path), wantsObject);
 			if (file != null && wantsObject && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
 				return As(Prefab(Key(path), file), systemTypeInstance);
+			if (systemTypeInstance == typeof(RuntimeAnimatorController))
+			{
+				// an animator controller file, in Resources or by its path under the assets folder (a bundle's source)
+				file = file ?? FindFile(AssetsFolder, Key(path), false);
+				if (file != null) return RuntimeAnimatorController.FromFile(file);
+			}
 			if (file != null && (systemTypeInstance == typeof(Object) || typeof(TextAsset).IsAssignableFrom(systemTypeInstance)))
 				return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 			return Missing(path, systemTypeInstance);

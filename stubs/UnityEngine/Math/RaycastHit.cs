@@ -1,4 +1,4 @@
-// Stands in for Unity's RaycastHit: what a ray struck. Physics here never hits, so it stays empty.
+// Stands in for Unity's RaycastHit: what a ray struck (Physics.Raycast fills it).
 namespace UnityEngine
 {
 	public struct RaycastHit
