@@ -67,7 +67,7 @@ public class HeroItemViewTests
 	public void DeckTabsFillTheSlotsOnOpeningAndPerDeck()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "?", "Deck2 OnClick", "wait 1", "?");
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "?", "Deck2 OnClick", "wait 1", "?");
 		string[] slots = Names(run.Last("Slots"));
 		Assert.Equal(new[] { "Borin the Guard", "Selene the Witch" }, slots);
 		string first = run.Screen.Substring(0, run.Screen.IndexOf("> Deck2 OnClick"));
@@ -82,7 +82,7 @@ public class HeroItemViewTests
 	public void AutoDeckFillsTheDeckThroughTroopsCardChangeAll()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "AutoTroop OnClick", "wait 1", "Tanker OnClick", "AutoDeckAll OnClick", "wait 2");
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "AutoTroop OnClick", "wait 1", "Tanker OnClick", "AutoDeckAll OnClick", "wait 2");
 		Assert.Contains("[game] TroopsCardChangeAll", run.Log);
 	}
 
@@ -92,7 +92,7 @@ public class HeroItemViewTests
 	public void CampEnhanceSendsFormationEnhance()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "CampSelect OnClick", "wait 1", "Camp32 OnClick", "wait 1",
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "CampSelect OnClick", "wait 1", "Camp32 OnClick", "wait 1",
 			"Plus OnClick", "?", "Enhance OnClick", "wait 2");
 		string dlg = run.Last("NPanelHeroCampEnhance(Clone)");
 		Assert.Contains("Price \"3,000\"", dlg);
@@ -105,7 +105,7 @@ public class HeroItemViewTests
 	public void HeroSellTotalCountsUpToTheChosenHeroes()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "BtnSell OnClick", "wait 1", "SelectGrade OnClick", "wait 1",
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "BtnSell OnClick", "wait 1", "SelectGrade OnClick", "wait 1",
 			"Grade1 OnClick", "OK OnClick", "wait 2", "?");
 		string sell = run.Last("NHeroSellInfoGui(Clone)");
 		Assert.Contains("Count \"2\"", sell);
@@ -117,7 +117,7 @@ public class HeroItemViewTests
 	public void ItemGridFillsOnEntryAndPerCategory()
 	{
 		Run run = Play(new[] { "replies-itemrich" },
-			"NSceneLobbyRootGui(Clone) ChangeToItem", "wait 3", "?", "Accessory OnClick", "wait 1", "?", "Etc OnClick", "wait 1", "?");
+			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "?", "Accessory OnClick", "wait 1", "?", "Etc OnClick", "wait 1", "?");
 		string[] parts = run.Screen.Split("> Accessory OnClick");
 		string gear = parts[0].Substring(parts[0].LastIndexOf("    Inven {"));
 		Assert.Contains("Name \"Long Bow\"", gear);
@@ -134,7 +134,7 @@ public class HeroItemViewTests
 	public void CombineOpensTheItemsRecipe()
 	{
 		Run run = Play(new[] { "replies-itemrich" },
-			"NSceneLobbyRootGui(Clone) ChangeToItem", "wait 3", "pfItemInfoInInven(Clone)#2 OnClick", "wait 1",
+			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "pfItemInfoInInven(Clone)#2 OnClick", "wait 1",
 			"NPanelItemInfoDlgGui(Clone)/Buttons/Combine OnClick", "wait 4", "?", "Armors OnClick", "wait 1", "?",
 			"NItemCombineRecipe(Clone)#1 OnClick", "CombineButton OnClick", "wait 2");
 		string[] parts = run.Screen.Split("> Armors OnClick");
@@ -153,7 +153,7 @@ public class HeroItemViewTests
 	public void ItemBookMakeInfoLeadsToTheRecipe()
 	{
 		Run run = Play(new[] { "replies-itemrich" },
-			"NSceneLobbyRootGui(Clone) ChangeToItemBook", "wait 3", "pfItemInfoInInven(Clone)#2 OnClick", "wait 1",
+			"NSceneLobbyRootGui(Clone)/Menu/Book OnClick", "NBookChoiceDlg(Clone)/ItemBook OnClick", "wait 3", "pfItemInfoInInven(Clone)#2 OnClick", "wait 1",
 			"MakeInfo OnClick", "wait 2", "?", "GotoItemMake OnClick", "wait 4", "?");
 		Assert.Contains("Name \"Iron Ore\"", run.Screen.Substring(run.Screen.IndexOf("NPanelItemMakeInfoDlg(Clone)")));
 		Assert.Contains("Name \"Oak Staff\"", run.Last("Detail"));
@@ -164,7 +164,7 @@ public class HeroItemViewTests
 	public void DevilSkillOpensSkillEnhanceOnTheDevilSlot()
 	{
 		Run run = Play(new[] { "replies-heroes-devil", "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2", "Skills/Devil OnClick", "wait 4", "?");
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2", "Skills/Devil OnClick", "wait 4", "?");
 		Assert.Contains("Sel", run.Last("Skill4"));
 		Assert.Contains("Name \"Devil Pact\"", run.Last("Skill4"));
 		Assert.Contains("Devil Pact", run.Last("Before"));
@@ -176,7 +176,7 @@ public class HeroItemViewTests
 	public void EmotionDialogListsPartnersAndEmotions()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone) ChangeToHero", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2", "BtnEmotion OnClick", "wait 2", "?");
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2", "BtnEmotion OnClick", "wait 2", "?");
 		string dlg = run.Last("NPanelCardEmotionDlg(Clone)");
 		Assert.Contains("Name \"Mira the Apprentice\"", dlg);
 		Assert.Contains("Chance \"50%\"", dlg);

@@ -67,9 +67,9 @@ public class PlayerStartTests
 			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
 			Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
 			player.StandardInput.Write(string.Join("\n",
-				"wait 5", "NSceneTitleRootGui(Clone) TouchScreen", "type Nickname Hero", "NNicknameLoginDlg(Clone) OnClick_Login",
+				"wait 5", "NSceneTitleRootGui(Clone)/Touch OnClick", "type Nickname Hero", "NNicknameLoginDlg(Clone)/Login OnClick",
 				"NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 2", "?", "NApplication QuestionAppQuit", "wait 1", "?",
-				"NPanelMessageBoxAppQuit(Clone) AppQuit", "wait 5", ""));
+				"NPanelMessageBoxAppQuit(Clone)/Quit OnClick", "wait 5", ""));
 			player.StandardInput.Close();
 			string screen = player.StandardOutput.ReadToEnd();
 			Assert.True(player.WaitForExit(120000));

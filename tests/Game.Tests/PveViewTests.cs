@@ -17,7 +17,7 @@ public class PveViewTests
 
 	static string Login()
 	{
-		return string.Join("\n", "NSceneTitleRootGui(Clone) TouchScreen", "type Nickname Hero", "NNicknameLoginDlg(Clone) OnClick_Login",
+		return string.Join("\n", "NSceneTitleRootGui(Clone)/Touch OnClick", "type Nickname Hero", "NNicknameLoginDlg(Clone)/Login OnClick",
 			"NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 2");
 	}
 
@@ -111,9 +111,9 @@ public class PveViewTests
 	[Fact]
 	public void ANewUsersRegistrationGoesOnIntoTheStartupEventStage()
 	{
-		string[] run = Run("newuser", new[] { "replies-newuser" }, string.Join("\n", "wait 5", "NSceneTitleRootGui(Clone) TouchScreen",
-			"NNicknameLoginDlg(Clone) OnClick_NewAccount", "type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg OnClick_TryRegist",
-			"NYNMessageBox(Clone) OnClick_Yes", "wait 5"), "?");
+		string[] run = Run("newuser", new[] { "replies-newuser" }, string.Join("\n", "wait 5", "NSceneTitleRootGui(Clone)/Touch OnClick",
+			"NNicknameLoginDlg(Clone)/NewAccount OnClick", "type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg/Regist OnClick",
+			"NYNMessageBox(Clone)/Yes OnClick", "wait 5"), "?");
 		Assert.Contains("[game] EventStageStart {\"stage_index\":90001", run[2]);
 		Assert.Contains("NSceneGameRootGui(Clone)", run[0]);
 	}

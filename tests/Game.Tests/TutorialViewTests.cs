@@ -29,8 +29,8 @@ public class TutorialViewTests
 			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
 			Process player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
 			const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
-			List<string> taps = new List<string> { "NSceneTitleRootGui(Clone) TouchScreen", "NNicknameLoginDlg(Clone) OnClick_NewAccount",
-				"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg OnClick_TryRegist", "NYNMessageBox(Clone) OnClick_Yes", "wait 1", "?" };
+			List<string> taps = new List<string> { "NSceneTitleRootGui(Clone)/Touch OnClick", "NNicknameLoginDlg(Clone)/NewAccount OnClick",
+				"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg/Regist OnClick", "NYNMessageBox(Clone)/Yes OnClick", "wait 1", "?" };
 			taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 7).SelectMany(t => t));
 			taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1", "" });
 			player.StandardInput.Write(string.Join("\n", taps));
