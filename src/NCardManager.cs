@@ -354,6 +354,11 @@ public class NCardManager : MonoBehaviour
 	/// <summary> Brings the fallen players of the team back with full hp (continue). </summary>
 	public IEnumerator RebirthDeckCo()
 	{
+		// the battle goes on: its state and buttons come back first, so the models built below are the game's own
+		if (NGameManager.sm_GameManager != null)
+			NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_BattleBegin);
+		if (NSceneGameRootGui.sm_Instance != null)
+			NSceneGameRootGui.sm_Instance.ShowGameGuiGroup(true);
 		foreach (NPlayerStateInfo info in m_PlayerList)
 		{
 			if (info.m_Player == null || info.m_Player.CardInst == null)

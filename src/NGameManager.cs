@@ -791,7 +791,7 @@ public class NGameManager : NManagerBase
 			int waveIndex = NEnemyManager.sm_Instance.m_WaveIndex;
 
 			// 죽음의 신전은 로딩 전에 웨이브 인덱스를 늘리므로 체크별도
-			if( stageData.m_GameMode == NGameMode.DeathTemple )
+			if( stageData != null && stageData.m_GameMode == NGameMode.DeathTemple )
 			{
 				waveIndex = 0;
 			}

@@ -1,0 +1,85 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// Issue 25: the adventure fight as a player taps it from the Player's start (base replies): the start dialog's Start,
+// the battle's auto-skill and x2 buttons; the fight itself decides the stage.
+public class BattleFlowPlayerTests
+{
+	static string[] Run(out string log, params string[] taps)
+	{
+		string root = PlayerStartTests.Root();
+		string dir = Path.Combine(Path.GetTempPath(), "battle-flow-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		string hosts = Path.Combine(dir, "hosts");
+		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
+			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
+			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
+		Process servers = PlayerStartTests.Start(root, "Servers", "--hosts \"" + hosts + "\"");
+		string screen;
+		try
+		{
+			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
+			Process player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
+			player.StandardInput.Write(string.Join("\n", new[] { "NSceneTitleRootGui(Clone) TouchScreen", "type Nickname Hero",
+				"NNicknameLoginDlg(Clone) OnClick_Login", "NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 1",
+				"NSceneLobbyRootGui(Clone)/Menu/Adventure OnClick", "wait 1" }.Concat(taps)) + "\n");
+			player.StandardInput.Close();
+			screen = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(120000));
+		}
+		finally
+		{
+			servers.Kill();
+		}
+		log = servers.StandardOutput.ReadToEnd();
+		Assert.DoesNotContain("player: no active object", screen);
+		Assert.DoesNotContain("Exception", screen);
+		return screen.Split("> ?\n").Skip(1).ToArray();
+	}
+
+	// Stage 1-1: the heroes' blows show damage numbers and kill the three enemies (their gauges go); AdventureClear
+	// sends the clear result, the reward panel shows, and its Statistic button opens the damage counted per hero.
+	[Fact]
+	public void AdventureOneOneIsWonByKillingEveryEnemy()
+	{
+		string log;
+		string[] screens = Run(out log, "NAdventureSlotSelectGui(Clone)#1 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
+			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 4", "?",
+			"wait 16", "NPanelRewardGui(Clone)/Statistic OnClick", "wait 1", "?");
+
+		Assert.Contains("NVitalNorDamage(Clone)\n    Damage \"", screens[0]);
+		Assert.Contains("BtnAuto\n        On\n", screens[0]);
+		Assert.Contains("NEnemyVitalGauge(Clone)", screens[0]);
+		Assert.Contains("\"monster_kill\":3,", log);
+		Assert.Contains("\"result\":{\"gameKey\":\"adv-1\",\"stageIndex\":1,\"result\":1,", log);
+		Assert.DoesNotContain("NEnemyVitalGauge(Clone)", screens[1]);
+		Assert.Contains("NPanelRewardGui(Clone)", screens[1]);
+		Assert.Contains("NPanelBattleStatisticDlg(Clone)", screens[1]);
+		Assert.Matches("Name \"Mira the Apprentice\"\n        Type \"BattleStatistic_Damage\"\n        Bar\n        Value \"[1-9][0-9]*\"", screens[1]);
+	}
+
+	// Stage 1-3's stronger troop wipes the deck: AdventureClear sends the fail result, the game-over panel stays with
+	// its continue offer; paying rubies sends GameContinue, the panel closes and the revived heroes fight on with the
+	// battle's buttons back.
+	[Fact]
+	public void ALostStageShowsTheGameOverPanelWhoseContinueSendsGameContinue()
+	{
+		string log;
+		string[] screens = Run(out log, "NAdventureSlotSelectGui(Clone)#3 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
+			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 14",
+			"NPanelGameOver(Clone)/Continue/ByRuby OnClick", "wait 1", "?", "NYSPriceDlg(Clone)/Yes OnClick", "wait 3", "?");
+
+		Assert.Contains("\"result\":{\"gameKey\":\"adv-1\",\"stageIndex\":3,\"result\":2,", log);
+		Assert.Contains("NPanelGameOver(Clone)", screens[0]);
+		Assert.Contains("Title \"Defeat\"", screens[0]);
+		Assert.Contains("NYSPriceDlg(Clone)", screens[0]);
+		Assert.Contains("[game] GameContinue {\"gameMode\":1,\"wealthType\":2,\"game_key\":\"adv-1\",\"stage_index\":3,", log);
+		Assert.DoesNotContain("NPanelGameOver(Clone)", screens[1]);
+		Assert.Contains("Damage \"", screens[1]);
+		Assert.Contains("NVitalGauge(Clone)", screens[1]);
+		Assert.Contains("GameGui\n      Time", screens[1]);
+	}
+}
