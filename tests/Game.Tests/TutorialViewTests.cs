@@ -100,4 +100,61 @@ public class TutorialViewTests
 			Assert.True(manager == null); // the step's last tap ends the tutorial
 		}
 	}
+	// Tutorial 25's second step highlights and turns on the hero detail menu's first tab (m_TgMenuList[0]); the menu's
+	// tabs switch its frames: the tab Start turns on shows its frame, a tap on another tab hides it.
+	[Fact]
+	public void TheHeroDetailMenuHasTheTabsTheEnhanceTutorialTaps()
+	{
+		Frames.Reset();
+		Frames.PrefabFiles("bundle/gui/hero/NHeroDetailMenuGuiPrefab");
+		NHeroDetailMenuGui menu = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("bundle/gui/hero/NHeroDetailMenuGuiPrefab", typeof(GameObject)))).GetComponent<NHeroDetailMenuGui>();
+		Frames.RunUntil(() => menu.m_TgMenuList[1].value, 2); // no hero manager: the item tab
+		Assert.Equal(3, menu.m_TgMenuList.Length);
+		Assert.True(menu.m_DetailFrameList[1].gameObject.activeSelf);
+		Assert.False(menu.m_DetailFrameList[2].gameObject.activeSelf);
+
+		menu.transform.Find("Tabs/Skill").gameObject.SendMessage("OnClick");
+		Assert.False(menu.m_TgMenuList[1].value);
+		Assert.False(menu.m_DetailFrameList[1].gameObject.activeSelf);
+		Assert.True(menu.m_DetailFrameList[2].gameObject.activeSelf);
+
+		menu.m_TgMenuList[0].value = true; // as the tutorial's tap on the highlighted tab does
+		Assert.False(menu.m_TgMenuList[2].value);
+		Assert.False(menu.m_DetailFrameList[2].gameObject.activeSelf);
+	}
+	// Tutorial 45 plays in the lobby once the school's achievement 80001 is done: its Achievement row keeps the unit the
+	// server sends, and the step that takes its reward opens.
+	[Fact]
+	public void TheSchoolAchievementStartsTutorialFortyFive()
+	{
+		Frames.Reset();
+		using (GameServerFake server = new GameServerFake())
+		{
+			NSession session = Frames.Spawn<NSession>();
+			session.Set_UDW_Gameserver(server.Url);
+			session.CurrentStage = NSceneStage.SceneStage_Lobby;
+			DialogShell.Open();
+			Frames.PrefabFiles("bundle/gui/tutorial/NTutorialManagerGui", "bundle/gui/tutorial/NTutoTalkFrameGui", "bundle/gui/tutorial/NTutoStep_45_1");
+			string xml = Path.Combine(Resources.Folder, "bundle", "xml");
+			Directory.CreateDirectory(Path.GetDirectoryName(xml));
+			Directory.CreateSymbolicLink(xml, Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml"));
+			NDataManager data = Frames.Spawn<NDataManager>();
+			data.m_XmlLoadingPath = "bundle/xml/xmlLoadingList.xml";
+			data.StartCoroutine(data.LoadDataCo());
+			Frames.RunUntil(() => data.LoadComplete);
+			NUserInstance user = Frames.Spawn<NUserInstance>();
+			NTutorialState done = NTutorialState.TutorialStart | NTutorialState.TutorialClear;
+			user.m_Tutolist = new[] { 1, 10, 15, 20, 25, 35, 37, 40 }.Select(i => new NetTutorialInfo { TutorialIndex = (uint)i, TutorialState = done }).ToList();
+			byte[] unit = new byte[13]; // id 80001, step 0, state Complete, count 1, no open conditions
+			BitConverter.GetBytes(80001u).CopyTo(unit, 0);
+			unit[6] = (byte)NAchieveState.Complete;
+			unit[7] = 1;
+			Frames.Spawn<NAchieveInven>().Recv_AchieveList(AchievementParser.Achievement.Parse(unit));
+
+			user.ProcessTutorial();
+			Frames.RunUntil(() => NTutorialManagerGui.sm_Instance != null && NTutorialManagerGui.sm_Instance.TutoStepGui != null, 5);
+			Assert.Equal(45, NTutorialManagerGui.sm_Instance.TutoIndex);
+			Assert.Equal("NTutoStep_45_1(Clone)", NTutorialManagerGui.sm_Instance.TutoStepGui.name);
+		}
+	}
 }
