@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -11,30 +10,8 @@ public class BattleFlowPlayerTests
 	static string[] Run(out string log, params string[] taps)
 	{
 		string root = PlayerStartTests.Root();
-		string dir = Path.Combine(Path.GetTempPath(), "battle-flow-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		string hosts = Path.Combine(dir, "hosts");
-		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
-		Process servers = PlayerStartTests.Start(root, "Servers", "--hosts \"" + hosts + "\"");
-		string screen;
-		try
-		{
-			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-			Process player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			player.StandardInput.Write(string.Join("\n", new[] { "NSceneTitleRootGui(Clone) TouchScreen", "type Nickname Hero",
-				"NNicknameLoginDlg(Clone) OnClick_Login", "NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 1",
-				"NSceneLobbyRootGui(Clone)/Menu/Adventure OnClick", "wait 1" }.Concat(taps)) + "\n");
-			player.StandardInput.Close();
-			screen = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-		}
-		finally
-		{
-			servers.Kill();
-		}
-		log = servers.StandardOutput.ReadToEnd();
+		string screen = PlayerStartTests.Play(out log, new string[0], File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Where(l => l != "?")
+			.Concat(new[] { "wait 1", "NSceneLobbyRootGui(Clone)/Menu/Adventure OnClick", "wait 1" }).Concat(taps));
 		Assert.DoesNotContain("player: no active object", screen);
 		Assert.DoesNotContain("Exception", screen);
 		return screen.Split("> ?\n").Skip(1).ToArray();

@@ -55,13 +55,13 @@ public class EventTests
 			NEventInven inven = Frames.Spawn<NEventInven>();
 			inven.EventInfoList = new List<NetEventInfo> {
 				Event(NEventType.RouletteGame, 1, -1, 1), Event(NEventType.RouletteGame, 2, -1, 1),
-				Event(NEventType.DiceGame, 1, -3, -1), Event(NEventType.ExchangeObject, 4, 0, 0) };
+				Event(NEventType.DiceGame, 1, -3, -1), Event(NEventType.ExchangeObject, 4, 0, 1) };
 			inven.EventItemCount = 2;
 
 			Assert.Equal(new[] { "RouletteGame1", "ExchangeObject4" }, inven.GetEnableEventListByType().Select(e => e.eventType + "" + e.eventNum));
 			Assert.Null(inven.GetEnableEvent(NEventType.DiceGame));
 
-			NetEventInfo cleared = Event(NEventType.ExchangeObject, 4, 0, 0);
+			NetEventInfo cleared = Event(NEventType.ExchangeObject, 4, 0, 1);
 			cleared.UserData1 = 5;
 			server.On("EventClear", req => new { netEventInfo = cleared });
 			session.StartCoroutine(session.Process_GameEventClear(NEventType.ExchangeObject, 4, 1));

@@ -28,29 +28,8 @@ public class HeroItemViewTests
 	static Run Play(string[] replies, params string[] taps)
 	{
 		string root = PlayerStartTests.Root();
-		string dir = Path.Combine(Path.GetTempPath(), "hero-item-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		string hosts = Path.Combine(dir, "hosts");
-		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
-		string args = "--hosts \"" + hosts + "\"" + string.Concat(replies.Select(r => " --replies stubs/Servers/" + r));
-		var servers = PlayerStartTests.Start(root, "Servers", args);
 		Run run = new Run();
-		try
-		{
-			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-			var player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			player.StandardInput.Write(string.Join("\n", File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Concat(taps)) + "\n");
-			player.StandardInput.Close();
-			run.Screen = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-		}
-		finally
-		{
-			servers.Kill();
-		}
-		run.Log = servers.StandardOutput.ReadToEnd();
+		run.Screen = PlayerStartTests.Play(out run.Log, replies, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Concat(taps));
 		Assert.DoesNotContain("player: no active object", run.Screen);
 		Assert.DoesNotContain("Exception:", run.Screen);
 		return run;

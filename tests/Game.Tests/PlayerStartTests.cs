@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -49,44 +50,54 @@ public class PlayerStartTests
 			}
 	}
 
-	[Fact]
-	public void PlayerGoesFromTheFirstSceneThroughPatchAndTitleToTheLobby()
+	// A run of the servers' stand-in (the reply folders of stubs/Servers given are searched first, in order) and the
+	// Player, each its own process on free local ports: the taps go in, the Player's whole output comes back and the
+	// servers' log through `log`.
+	internal static string Play(out string log, string[] replies, IEnumerable<string> taps)
 	{
 		string root = Root();
-		string dir = Path.Combine(Path.GetTempPath(), "player-start-" + Guid.NewGuid().ToString("N"));
+		string dir = Path.Combine(Path.GetTempPath(), "player-run-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		// the Player's hosts, each local address on a free port
 		string hosts = Path.Combine(dir, "hosts");
 		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
 			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
 			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + FreePort()));
-
-		Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"");
+		Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"" + string.Concat(replies.Select(r => " --replies stubs/Servers/" + r)));
+		string screen;
 		try
 		{
 			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
 			Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			player.StandardInput.Write(string.Join("\n",
-				"wait 5", "NSceneTitleRootGui(Clone)/Touch OnClick", "type Nickname Hero", "NNicknameLoginDlg(Clone)/Login OnClick",
-				"NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 2", "?", "NApplication QuestionAppQuit", "wait 1", "?",
-				"NPanelMessageBoxAppQuit(Clone)/Quit OnClick", "wait 5", ""));
+			player.StandardInput.Write(string.Join("\n", taps) + "\n");
 			player.StandardInput.Close();
-			string screen = player.StandardOutput.ReadToEnd();
+			screen = player.StandardOutput.ReadToEnd();
 			Assert.True(player.WaitForExit(120000));
-
-			Assert.DoesNotContain("player: no active object", screen);
-			Assert.Contains("NickName \"Hero\"", screen);
-			Assert.Contains("Gold\n        Count \"12,000\"", screen);
-			Assert.Contains("Ruby\n        Count \"300\"", screen);
-			Assert.Contains("NPanelMessageBoxAppQuit(Clone)", screen);
-			Assert.Contains("log: Application.Quit", screen);
-			Assert.DoesNotContain("player: end of input", screen);	// the quit box's quit ended it, not the input
 		}
 		finally
 		{
 			servers.Kill();
 		}
-		string log = servers.StandardOutput.ReadToEnd();
+		log = servers.StandardOutput.ReadToEnd();
+		return screen;
+	}
+
+	[Fact]
+	public void PlayerGoesFromTheFirstSceneThroughPatchAndTitleToTheLobby()
+	{
+		string log;
+		string screen = Play(out log, new string[0], new[] {
+			"wait 5", "NSceneTitleRootGui(Clone)/Touch OnClick", "type Nickname Hero", "NNicknameLoginDlg(Clone)/Login OnClick",
+			"NSceneLobbyRootGui(Clone) UpdateNewMarks", "wait 2", "?", "NApplication QuestionAppQuit", "wait 1", "?",
+			"NPanelMessageBoxAppQuit(Clone)/Quit OnClick", "wait 5" });
+
+		Assert.DoesNotContain("player: no active object", screen);
+		Assert.Contains("NickName \"Hero\"", screen);
+		Assert.Contains("Gold\n        Count \"12,000\"", screen);
+		Assert.Contains("Ruby\n        Count \"300\"", screen);
+		Assert.Contains("NPanelMessageBoxAppQuit(Clone)", screen);
+		Assert.Contains("log: Application.Quit", screen);
+		Assert.DoesNotContain("player: end of input", screen);	// the quit box's quit ended it, not the input
 		foreach (string line in new[] { "[udw] GET", "[cdn] GET Windows/assets/bundle/xml.abdf", "[game] UserLogin", "[game] CardInvenInfo", "logon user 77" })
 			Assert.Contains(line, log);
 	}

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 // The PvE maps and PvP entry screens as a player taps them, from the Player's start (stubs/Player with its scene files
@@ -127,30 +124,8 @@ public class PveViewTests
 			string[] done;
 			if (s_Runs.TryGetValue(name, out done))
 				return done;
-			string root = PlayerStartTests.Root();
-			string dir = Path.Combine(Path.GetTempPath(), "pve-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			string hosts = Path.Combine(dir, "hosts");
-			File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-				.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-				.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + FreePort()));
-			string folders = string.Concat(replies.Select(r => " --replies \"" + Path.Combine(root, "stubs", "Servers", r) + "\""));
-			Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"" + folders);
-			string output;
-			try
-			{
-				Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-				Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-				player.StandardInput.Write(string.Join("\n", taps) + "\n");
-				player.StandardInput.Close();
-				output = player.StandardOutput.ReadToEnd();
-				Assert.True(player.WaitForExit(120000));
-			}
-			finally
-			{
-				servers.Kill();
-			}
-			string log = servers.StandardOutput.ReadToEnd();
+			string log;
+			string output = PlayerStartTests.Play(out log, replies, taps);
 			List<string> parts = output.Split("\n> ?\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToList();
 			parts.Add(output);
 			parts.Add(log);
@@ -159,22 +134,4 @@ public class PveViewTests
 		}
 	}
 
-	static Process Start(string root, string project, string args)
-	{
-		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		string dll = Path.Combine(root, "stubs", project, "bin", config, "net10.0", project + ".dll");
-		return Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args)
-		{
-			WorkingDirectory = root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-		});
-	}
-
-	static int FreePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
 }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -17,51 +14,11 @@ public sealed class PlayerRun
 	public readonly List<string> Screens = new List<string>();
 	public readonly string Log;
 
-	static Process Start(string root, string project, string args)
-	{
-		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		string dll = Path.Combine(root, "stubs", project, "bin", config, "net10.0", project + ".dll");
-		return Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args)
-		{
-			WorkingDirectory = root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-		});
-	}
-
-	static int FreePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
-
 	public PlayerRun(string replies, params string[] taps)
 	{
 		string root = PlayerStartTests.Root();
-		string dir = Path.Combine(Path.GetTempPath(), "player-run-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		string hosts = Path.Combine(dir, "hosts");
-		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + FreePort()));
-		Process servers = Start(root, "Servers", "--hosts \"" + hosts + "\"" + (replies != null ? " --replies stubs/Servers/" + replies : ""));
-		string screen;
-		try
-		{
-			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-			Process player = Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			IEnumerable<string> start = File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Where(l => l != "?");
-			player.StandardInput.Write(string.Join("\n", start.Concat(taps)) + "\n");
-			player.StandardInput.Close();
-			screen = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-		}
-		finally
-		{
-			servers.Kill();
-		}
-		Log = servers.StandardOutput.ReadToEnd();
+		IEnumerable<string> start = File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Where(l => l != "?");
+		string screen = PlayerStartTests.Play(out Log, replies != null ? new[] { replies } : new string[0], start.Concat(taps));
 		Assert.DoesNotContain("player: no active object", screen);
 		string[] parts = screen.Split("\n> ?\n");
 		for (int i = 1; i < parts.Length; i++)

@@ -14,35 +14,13 @@ public class TutorialViewTests
 	[Fact]
 	public void NewUserPlaysTutorialOneByTapsAndTheRewardDialogShowsItsReward()
 	{
-		string root = PlayerStartTests.Root();
-		string dir = Path.Combine(Path.GetTempPath(), "tuto-view-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		string hosts = Path.Combine(dir, "hosts");
-		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
-
-		Process servers = PlayerStartTests.Start(root, "Servers", "--hosts \"" + hosts + "\" --replies stubs/Servers/replies-newuser");
-		string screen;
-		try
-		{
-			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-			Process player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
-			List<string> taps = new List<string> { "NSceneTitleRootGui(Clone)/Touch OnClick", "NNicknameLoginDlg(Clone)/NewAccount OnClick",
-				"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg/Regist OnClick", "NYNMessageBox(Clone)/Yes OnClick", "wait 1", "?" };
-			taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 7).SelectMany(t => t));
-			taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1", "" });
-			player.StandardInput.Write(string.Join("\n", taps));
-			player.StandardInput.Close();
-			screen = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-		}
-		finally
-		{
-			servers.Kill();
-		}
-		string log = servers.StandardOutput.ReadToEnd();
+		const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
+		List<string> taps = new List<string> { "NSceneTitleRootGui(Clone)/Touch OnClick", "NNicknameLoginDlg(Clone)/NewAccount OnClick",
+			"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg/Regist OnClick", "NYNMessageBox(Clone)/Yes OnClick", "wait 1", "?" };
+		taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 7).SelectMany(t => t));
+		taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1" });
+		string log;
+		string screen = PlayerStartTests.Play(out log, new[] { "replies-newuser" }, taps);
 
 		Assert.DoesNotContain("player: no active object", screen);
 		Assert.Contains("NTutoStep_1_1(Clone)", screen);
