@@ -5,6 +5,7 @@ using Xunit;
 
 // Issue 25: the adventure fight as a player taps it from the Player's start (base replies): the start dialog's Start,
 // the battle's auto-skill and x2 buttons; the fight itself decides the stage.
+[Collection("Player runs")]
 public class BattleFlowPlayerTests
 {
 	static string[] Run(out string log, params string[] taps)

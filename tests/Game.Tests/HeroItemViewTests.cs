@@ -7,6 +7,7 @@ using Xunit;
 // The hero and item screens as a player reaches them: the servers' stand-in and the Player (stubs/Player) as
 // processes, the taps of stubs/Player/start.txt and then taps on the views' buttons, tabs and list rows (the links
 // of the prefab files under Assets/), with the screen (`?`) and the servers' log checked.
+[Collection("Player runs")]
 public class HeroItemViewTests
 {
 	sealed class Run

@@ -1,6 +1,7 @@
 using Xunit;
 
 // The lobby's own buttons that had no view link (Menu/ItemMake, Menu/Notice), tapped from the Player's start.
+[Collection("Player runs")]
 public class LobbyButtonTests : IClassFixture<LobbyButtonTests.Run>
 {
 	public sealed class Run

@@ -12,6 +12,9 @@ using Xunit;
 // the update stand-in, bundles from the CDN stand-in, tables from Assets/bundle/xml) to the title; a tap logs in
 // "Hero"; lobby loading leads to the lobby, which shows the name and currencies of the replies and joins the chat;
 // the back key's quit box quits.
+// The Player-run tests (this class and the view tests) share one collection: they run one after another, each run
+// being two processes, beside the in-process tests.
+[Collection("Player runs")]
 public class PlayerStartTests
 {
 	internal static string Root()
@@ -34,19 +37,24 @@ public class PlayerStartTests
 		return Process.Start(psi);
 	}
 
-	static readonly System.Collections.Generic.HashSet<int> s_Handed = new System.Collections.Generic.HashSet<int>();
+	static readonly HashSet<int> s_Handed = new HashSet<int>();
+	static readonly Random s_Random = new Random();
 
-	// a free port not handed out before in this run (a probe's port may come back at the next probe)
+	// a free port below the system's ephemeral range (whose ports the other tests' listeners and every connection's
+	// own end are given, so one probed there may be taken before the servers listen), not handed out before in this run
 	internal static int FreePort()
 	{
 		lock (s_Handed)
 			while (true)
 			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				int port = s_Random.Next(20000, 32000);
+				if (s_Handed.Contains(port)) continue;
+				TcpListener probe = new TcpListener(IPAddress.Loopback, port);
+				try { probe.Start(); }
+				catch (SocketException) { continue; }
 				probe.Stop();
-				if (s_Handed.Add(port)) return port;
+				s_Handed.Add(port);
+				return port;
 			}
 	}
 

@@ -8,6 +8,7 @@ using Xunit;
 // and the views under Assets) against the servers' stand-in: the lobby's buttons, the adventure map's buttons, the
 // world dialog, the difficulty dialog, the crystal dungeon's step toggles and the challenge screen's deck button; and
 // a new user's registration going on into the startup stage. Each run is made once and shared by the tests.
+[Collection("Player runs")]
 public class PveViewTests
 {
 	static readonly Dictionary<string, string[]> s_Runs = new Dictionary<string, string[]>();

@@ -3,6 +3,7 @@ using Xunit;
 // Issue 27: views that a job reaches and the project lacked, opened from the Player's start by a player's taps (a QA
 // user, replies-cheat, sees the shop's odds button; replies-reached holds an expedition event on daily achievement 1001, a
 // purchase-step event and a mail of account experience enough for a level).
+[Collection("Player runs")]
 public class ReachedViewTests : IClassFixture<ReachedViewTests.Run>
 {
 	public sealed class Run

@@ -6,6 +6,7 @@ using Xunit;
 
 // Views that the jobs reach (issue 27): the Player from its start (stubs/Player/start.txt) tapping the views' buttons,
 // or, where the path is long, the game's own call that opens the view.
+[Collection("Player runs")]
 public class ReachedViewTests2
 {
 	// The screen the Player prints for the start's taps and then these.
@@ -17,27 +18,8 @@ public class ReachedViewTests2
 	static string Play(string[] replies, params string[] taps)
 	{
 		string root = PlayerStartTests.Root();
-		string dir = Path.Combine(Path.GetTempPath(), "reached2-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		string hosts = Path.Combine(dir, "hosts");
-		File.WriteAllLines(hosts, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "hosts"))
-			.Select(l => l.Split('#')[0].Trim()).Where(l => l.Length > 0)
-			.Select(l => l.Split(' ')[0] + " 127.0.0.1:" + PlayerStartTests.FreePort()));
-		var servers = PlayerStartTests.Start(root, "Servers", "--hosts \"" + hosts + "\"" + string.Concat(replies.Select(r => " --replies stubs/Servers/" + r)));
-		string screen;
-		try
-		{
-			Assert.StartsWith("Servers:", servers.StandardOutput.ReadLine());
-			var player = PlayerStartTests.Start(root, "Player", "--hosts \"" + hosts + "\" --data \"" + Path.Combine(dir, "data") + "\"");
-			player.StandardInput.Write(string.Join("\n", File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Concat(taps)) + "\n");
-			player.StandardInput.Close();
-			screen = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-		}
-		finally
-		{
-			servers.Kill();
-		}
+		string log;
+		string screen = PlayerStartTests.Play(out log, replies, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Concat(taps));
 		Assert.DoesNotContain("player: no active object", screen);
 		Assert.DoesNotContain("Exception:", screen);
 		return screen.Substring(screen.LastIndexOf("> ?"));

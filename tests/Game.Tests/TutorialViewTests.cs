@@ -7,6 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 61: the tutorial step views of Tuto.xml, played by taps on their talk frame and buttons.
+[Collection("Player runs")]
 public class TutorialViewTests
 {
 	// A new user, from the Player's start: registration leads to the startup event stage 90001, where tutorial 1's
