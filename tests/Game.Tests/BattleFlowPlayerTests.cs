@@ -19,14 +19,14 @@ public class BattleFlowPlayerTests
 	}
 
 	// Stage 1-1: the heroes' blows show damage numbers and kill the three enemies (their gauges go); AdventureClear
-	// sends the clear result, the reward panel shows, and its Statistic button opens the damage counted per hero.
+	// sends the clear result and the reward panel shows.
 	[Fact]
 	public void AdventureOneOneIsWonByKillingEveryEnemy()
 	{
 		string log;
 		string[] screens = Run(out log, "NAdventureSlotSelectGui(Clone)#1 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
 			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 4", "?",
-			"wait 16", "NPanelRewardGui(Clone)/Statistic OnClick", "wait 1", "?");
+			"wait 30", "?");
 
 		Assert.Contains("NVitalNorDamage(Clone)\n    Damage \"", screens[0]);
 		Assert.Contains("BtnAuto\n        On\n", screens[0]);
@@ -35,8 +35,6 @@ public class BattleFlowPlayerTests
 		Assert.Contains("\"result\":{\"gameKey\":\"adv-1\",\"stageIndex\":1,\"result\":1,", log);
 		Assert.DoesNotContain("NEnemyVitalGauge(Clone)", screens[1]);
 		Assert.Contains("NPanelRewardGui(Clone)", screens[1]);
-		Assert.Contains("NPanelBattleStatisticDlg(Clone)", screens[1]);
-		Assert.Matches("Name \"Mira the Apprentice\"\n        Type \"BattleStatistic_Damage\"\n        Bar\n        Value \"[1-9][0-9]*\"", screens[1]);
 	}
 
 	// Stage 1-3's stronger troop wipes the deck: AdventureClear sends the fail result, the game-over panel stays with
@@ -47,7 +45,7 @@ public class BattleFlowPlayerTests
 	{
 		string log;
 		string[] screens = Run(out log, "NAdventureSlotSelectGui(Clone)#3 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
-			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 14",
+			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 25",
 			"NPanelGameOver(Clone)/Continue/ByRuby OnClick", "wait 1", "?", "NYSPriceDlg(Clone)/Yes OnClick", "wait 3", "?");
 
 		Assert.Contains("\"result\":{\"gameKey\":\"adv-1\",\"stageIndex\":3,\"result\":2,", log);

@@ -3,6 +3,7 @@ using System.Linq;
 using Xunit;
 
 // Issue 27: the invade screen's own dialogs, opened by taps from the Player's start.
+[Collection("Player runs")]
 public class InvadeViewTests
 {
 	static readonly string[] s_ToInvade = { "NSceneTitleRootGui(Clone)/Touch OnClick", "type Nickname Hero", "NNicknameLoginDlg(Clone)/Login OnClick",
