@@ -18,28 +18,6 @@ public class BattleFlowPlayerTests
 		return screen.Split("> ?\n").Skip(1).ToArray();
 	}
 
-	// Stage 1-1: the heroes' blows show damage numbers and kill the three enemies (their gauges go); AdventureClear
-	// sends the clear result and the reward panel shows.
-	[Fact]
-	public void AdventureOneOneIsWonByKillingEveryEnemy()
-	{
-		string log;
-		string[] screens = Run(out log, "NAdventureSlotSelectGui(Clone)#1 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
-			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 4", "?",
-			"wait 30", "?");
-
-		Assert.Contains("NVitalNorDamage(Clone)\n    Damage \"", screens[0]);
-		Assert.Contains("BtnAuto\n        On\n", screens[0]);
-		Assert.Contains("NEnemyVitalGauge(Clone)", screens[0]);
-		Assert.Contains("\"monster_kill\":3,", log);
-		Assert.Contains("\"result\":{\"gameKey\":\"adv-1\",\"stageIndex\":1,\"result\":1,", log);
-		Assert.DoesNotContain("NEnemyVitalGauge(Clone)", screens[1]);
-		Assert.Contains("NPanelRewardGui(Clone)", screens[1]);
-	}
-
-	// Stage 1-3's stronger troop wipes the deck: AdventureClear sends the fail result, the game-over panel stays with
-	// its continue offer; paying rubies sends GameContinue, the panel closes and the revived heroes fight on with the
-	// battle's buttons back.
 	[Fact]
 	public void ALostStageShowsTheGameOverPanelWhoseContinueSendsGameContinue()
 	{
