@@ -12,19 +12,8 @@ public class PvpFightTests
 		Frames.Reset();
 		DialogShell.Open();
 		Frames.Spawn<NSession>();
-		Frames.Spawn<NDataManager>();
-		// the raid's tables as the patch loads them: Raid.xml names stage 8001, whose first troop holds the boss
-		string xml = Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml");
-		DialogShell.WriteResource("xml/xmlloadinglist.xml", "<list><CardPathData><xmlPath>Resources/xml/card.xml</xmlPath></CardPathData>" +
-			"<StagePathData><xmlPath>Resources/xml/stage.xml</xmlPath></StagePathData><TroopPathData><xmlPath>Resources/xml/troop.xml</xmlPath></TroopPathData>" +
-			"<RaidDataPath><xmlPath>Resources/xml/raid.xml</xmlPath></RaidDataPath></list>");
-		foreach (string t in new[] { "Card", "Stage", "Troop", "Raid" })
-			DialogShell.WriteResource("xml/" + t.ToLower() + ".xml", File.ReadAllText(Path.Combine(xml, t + ".xml")));
-		NDataManager data = NDataManager.sm_Instance;
-		data.m_XmlLoadingPath = "Resources/xml/xmlLoadingList.xml";
-		data.StartCoroutine(data.LoadDataCo());
-		Frames.RunUntil(() => data.LoadComplete);
 		Frames.PrefabFiles("bundle/gui/raid/NUpdateRaidBossInfoPreFab");
+		Frames.LoadTables(); // Raid.xml names stage 8001, whose first troop holds the boss
 
 		NUpdateRaidBossInfo boss = ((GameObject)Object.Instantiate(Resources.Load("bundle/gui/raid/NUpdateRaidBossInfoPreFab", typeof(GameObject)))).GetComponent<NUpdateRaidBossInfo>();
 		boss.RaidInfo = new NetRaidInfo { RaidSeq = 501, RaidIdx = 1, EndDateTime = System.DateTime.Now.AddDays(1) };

@@ -108,23 +108,12 @@ public class SocialViewTests
 		{
 			Session(server);
 			DialogShell.Open();
-			// the tables of the choice: the box (Item.xml), its chance table and list, the heroes
-			string xml = Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml");
-			DialogShell.WriteResource("xml/xmlloadinglist.xml", "<list><ItemPathData><xmlPath>Resources/xml/item.xml</xmlPath></ItemPathData>" +
-				"<CardPathData><xmlPath>Resources/xml/card.xml</xmlPath></CardPathData>" +
-				"<ChanceTablePathData><xmlPath>Resources/xml/chancetable.xml</xmlPath></ChanceTablePathData>" +
-				"<ChanceTableDataPathData><xmlPath>Resources/xml/chancetabledata.xml</xmlPath></ChanceTableDataPathData></list>");
-			foreach (string t in new[] { "Item", "Card", "ChanceTable", "ChanceTableData" })
-				DialogShell.WriteResource("xml/" + t.ToLower() + ".xml", File.ReadAllText(Path.Combine(xml, t + ".xml")));
-			NDataManager data = NDataManager.sm_Instance;
-			data.m_XmlLoadingPath = "Resources/xml/xmlLoadingList.xml";
-			data.StartCoroutine(data.LoadDataCo());
-			Frames.RunUntil(() => data.LoadComplete);
+			Frames.PrefabFiles("bundle/gui/post/NPostHeroChoiceRootGui");
+			NDataManager data = Frames.LoadTables(); // the box (Item.xml), its chance table and list, the heroes
 			Assert.Equal(NItemType.ChoiceCardLottery, data.FindItemData(4301).m_ItemType);
 			Frames.Spawn<NUserInstance>();
 			Frames.Spawn<NCardTroopInven>();
 			Frames.Spawn<NPostInven>();
-			Frames.PrefabFiles("bundle/gui/post/NPostHeroChoiceRootGui");
 			PostBoxFile();
 			server.On("GetPostList", req => new { postList = new object[] {
 				new { post_seq = 301, post_type = 1, post_title = "Hero choice", expire_date = DateTime.Now.AddDays(3), item_index = 4301, item_count = 1 } } });
@@ -141,7 +130,7 @@ public class SocialViewTests
 			Assert.Equal("Mira the Apprentice", NPostHeroChoiceGui.sm_Instance.m_TxSelectName.text);
 			Tap(choice, "Select");
 			Frames.RunUntil(() => NMessageBoxYesNo.sm_Instance != null);
-			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			Tap(NMessageBoxYesNo.sm_Instance.gameObject, "Yes");
 			Frames.RunUntil(() => server.Request("PostTakeLottery") != null);
 			Assert.Equal(301, (int)server.Request("PostTakeLottery")["postSeq"]);
 			Assert.Equal(1, (int)server.Request("PostTakeLottery")["selectIndex"]);

@@ -67,6 +67,19 @@ public static class Frames
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
 	}
+
+	/// <summary>The data tables of Assets/bundle/xml, loaded as the patch loads them (its loading list).</summary>
+	public static NDataManager LoadTables()
+	{
+		string xml = Path.Combine(Resources.Folder, "bundle", "xml");
+		Directory.CreateDirectory(Path.GetDirectoryName(xml));
+		Directory.CreateSymbolicLink(xml, Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml"));
+		NDataManager data = NDataManager.sm_Instance ?? Spawn<NDataManager>();
+		data.m_XmlLoadingPath = "bundle/xml/xmlLoadingList.xml";
+		data.StartCoroutine(data.LoadDataCo());
+		RunUntil(() => data.LoadComplete);
+		return data;
+	}
 }
 
 /// <summary>

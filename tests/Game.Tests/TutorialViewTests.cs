@@ -46,13 +46,7 @@ public class TutorialViewTests
 			DialogShell.Open();
 			Frames.PrefabFiles("bundle/gui/tutorial/NTutorialManagerGui", "bundle/gui/tutorial/NTutoTalkFrameGui", "bundle/gui/tutorial/NPanelSkipTutorialDlg",
 				"bundle/gui/tutorial/NTutoStep_15_2", "bundle/gui/tutorial/NTutoStep_9005_2");
-			string xml = Path.Combine(Resources.Folder, "bundle", "xml");
-			Directory.CreateDirectory(Path.GetDirectoryName(xml));
-			Directory.CreateSymbolicLink(xml, Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml"));
-			NDataManager data = Frames.Spawn<NDataManager>();
-			data.m_XmlLoadingPath = "bundle/xml/xmlLoadingList.xml";
-			data.StartCoroutine(data.LoadDataCo());
-			Frames.RunUntil(() => data.LoadComplete);
+			NDataManager data = Frames.LoadTables();
 			NUserInstance user = Frames.Spawn<NUserInstance>();
 			NTutorialState done = NTutorialState.TutorialStart | NTutorialState.TutorialClear;
 			user.m_Tutolist = new List<NetTutorialInfo> { new NetTutorialInfo { TutorialIndex = 1, TutorialState = done }, new NetTutorialInfo { TutorialIndex = 10, TutorialState = done } };
@@ -114,13 +108,7 @@ public class TutorialViewTests
 			session.CurrentStage = NSceneStage.SceneStage_Lobby;
 			DialogShell.Open();
 			Frames.PrefabFiles("bundle/gui/tutorial/NTutorialManagerGui", "bundle/gui/tutorial/NTutoTalkFrameGui", "bundle/gui/tutorial/NTutoStep_45_1");
-			string xml = Path.Combine(Resources.Folder, "bundle", "xml");
-			Directory.CreateDirectory(Path.GetDirectoryName(xml));
-			Directory.CreateSymbolicLink(xml, Path.Combine(PlayerStartTests.Root(), "Assets", "bundle", "xml"));
-			NDataManager data = Frames.Spawn<NDataManager>();
-			data.m_XmlLoadingPath = "bundle/xml/xmlLoadingList.xml";
-			data.StartCoroutine(data.LoadDataCo());
-			Frames.RunUntil(() => data.LoadComplete);
+			NDataManager data = Frames.LoadTables();
 			NUserInstance user = Frames.Spawn<NUserInstance>();
 			NTutorialState done = NTutorialState.TutorialStart | NTutorialState.TutorialClear;
 			user.m_Tutolist = new[] { 1, 10, 15, 20, 25, 35, 37, 40 }.Select(i => new NetTutorialInfo { TutorialIndex = (uint)i, TutorialState = done }).ToList();
