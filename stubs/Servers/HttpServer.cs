@@ -1,7 +1,9 @@
 // Stands in for the game's HTTP servers on one or more local ports: a small HTTP/1.1 server on TcpListener (bound
 // to the hosts file's local address, whatever Host the client names). Each request's role comes from its method and
-// path: GET .../GetServiceInfo.aspx = update server (status.json), POST = game server (GameServer.cs), GET under the
-// CDN path named by status.json's "ext" = CDN (Cdn.cs), any other GET = a file under www (query ignored), else 404.
+// path: GET .../GetServiceInfo.aspx = update server (status.json), POST .../api/exposure/ = the cross-promotion
+// server (a plain form; every campaign of its campIdList is attended), any other POST = game server (GameServer.cs),
+// GET under the CDN path named by status.json's "ext" = CDN (Cdn.cs), any other GET = a file under the www folders
+// (each --replies folder's www first, then stubs/Servers/www; query ignored), else 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,14 +16,16 @@ using Newtonsoft.Json.Linq;
 public class HttpServer
 {
 	readonly string m_StatusFile;
-	readonly string m_WwwFolder;
+	readonly List<string> m_WwwFolders = new List<string>();
 	readonly Cdn m_Cdn;
 	readonly GameServer m_Game;
 
-	public HttpServer(string statusFile, string wwwFolder, Cdn cdn, GameServer game)
+	public HttpServer(string statusFile, List<string> replyFolders, string wwwFolder, Cdn cdn, GameServer game)
 	{
 		m_StatusFile = statusFile;
-		m_WwwFolder = wwwFolder;
+		foreach (string folder in replyFolders)
+			m_WwwFolders.Add(Path.Combine(folder, "www"));
+		m_WwwFolders.Add(wwwFolder);
 		m_Cdn = cdn;
 		m_Game = game;
 	}
@@ -118,6 +122,12 @@ public class HttpServer
 		type = "application/json; charset=utf-8";
 		try
 		{
+			if (method == "POST" && path.EndsWith("/api/exposure/", StringComparison.Ordinal))
+			{
+				string campIdList = System.Web.HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body))["campIdList"];
+				Program.Log("[www] POST " + target + " campIdList=" + campIdList);
+				return Encoding.UTF8.GetBytes("{\"code\":0,\"data\":" + campIdList + "}");
+			}
 			if (method == "POST")
 				return m_Game.Answer(path, Encoding.UTF8.GetString(body), out status);
 
@@ -141,11 +151,14 @@ public class HttpServer
 				return new byte[0];
 			}
 
-			string file = Path.GetFullPath(Path.Combine(m_WwwFolder, path.TrimStart('/')));
-			if (file.StartsWith(m_WwwFolder + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(file))
+			foreach (string www in m_WwwFolders)
 			{
-				Program.Log("[www] GET " + target);
-				return File.ReadAllBytes(file);
+				string file = Path.GetFullPath(Path.Combine(www, path.TrimStart('/')));
+				if (file.StartsWith(www + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(file))
+				{
+					Program.Log("[www] GET " + target);
+					return File.ReadAllBytes(file);
+				}
 			}
 			Program.Log("[www] GET " + target + ": no file under www (404)");
 			status = 404;

@@ -38,7 +38,7 @@ public static class Program
 
 		Cdn cdn = new Cdn(Path.Combine(root, "Assets", "bundle"));
 		GameServer game = new GameServer(replyFolders);
-		HttpServer http = new HttpServer(Path.Combine(servers, "status.json"), Path.Combine(servers, "www"), cdn, game);
+		HttpServer http = new HttpServer(Path.Combine(servers, "status.json"), replyFolders, Path.Combine(servers, "www"), cdn, game);
 		ChatServer chat = new ChatServer();
 
 		// One listener per distinct local address and port; a line's name tells the role.
