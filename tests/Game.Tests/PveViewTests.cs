@@ -43,7 +43,7 @@ public class PveViewTests
 			"NSceneRoadTrialRootGui(Clone)/Reward OnClick", "wait 1", "NPanelRoadTrialRewardDlg(Clone)/BtnReward OnClick", "wait 2",
 			"NSceneRoadTrialRootGui(Clone)/BtnReset OnClick", "wait 1", "?",
 			"NPanelRoadTrialResetDlg(Clone)/BtnInit OnClick", "wait 2", "NSceneRoadTrialRootGui(Clone)/Back OnClick", "wait 2",
-			"NSceneLobbyRootGui(Clone)/Menu/Battle OnClick", "NBattleSelectDlg(Clone)/PvP OnClick", "wait 2",
+			"NSceneLobbyRootGui(Clone)/Menu/Battle OnClick", "NBattleSelectDlg(Clone)/PvP OnClick", "wait 2", "?",
 			"NSceneChallengeRootGui(Clone)/Deck OnClick", "wait 2", "?");
 	}
 
@@ -61,7 +61,7 @@ public class PveViewTests
 	public void TheEpicDungeonsChapterTwoShowsWithItsStars()
 	{
 		string screen = World1Cleared()[1];
-		Assert.DoesNotContain("NullReferenceException", World1Cleared()[9]);
+		Assert.DoesNotContain("NullReferenceException", World1Cleared()[10]);
 		Assert.Contains("ChapterNo \"2.\"", screen);
 		Assert.Contains("Epic \"Epic\"", screen);
 		// the Epic stage of slot 1 was cleared with 3 stars: its slot shows its stars
@@ -94,14 +94,16 @@ public class PveViewTests
 		Assert.Contains("RubyPrice \"60\"", run[6]);
 		Assert.Contains("NPanelRoadTrialResetDlg(Clone)", run[7]);
 		foreach (string line in new[] { "[game] RoadTrialSkip {\"skipStageIndex\":3", "[game] RoadTrialReward", "[game] RoadTrialInit" })
-			Assert.Contains(line, run[10]);
+			Assert.Contains(line, run[11]);
 	}
 
 	[Fact]
 	public void TheChallengeDeckSceneLoadsFromTheDeckButton()
 	{
-		string screen = World1Cleared()[8];
-		Assert.DoesNotContain("couldn't be loaded", World1Cleared()[9]);
+		// the first entry shows the tier view of PvpInfo's pvp_point (150: Bronze)
+		Assert.Contains("NSceneChallengeTierBronze(Clone)\n    TierName \"FormatTierChangeUp\"", World1Cleared()[8]);
+		string screen = World1Cleared()[9];
+		Assert.DoesNotContain("couldn't be loaded", World1Cleared()[10]);
 		Assert.Contains("NChallengeDeckManager", screen);
 		Assert.Contains("ModeName \"Label_Challenge_Manager\"", screen);
 	}
