@@ -28,7 +28,7 @@ public sealed class PlayerRun
 
 // Issues 26-28 for the shop screens, from the Player's start with the taps a player makes: a shop tab shows its page,
 // the 7-day package is bought with rubies, the daily gold package's page shows its cash product (which ends unpaid
-// through the billing stand-in), a summon tab and its x10 button open that product's purchase, the account skill's description is filled; the gold exchange dialog sends ExchangeGold.
+// through the billing stand-in), a summon tab and its x10 button open that product's purchase, the account skill's description is filled.
 [Collection("Player runs")]
 public class ShopViewTests : IClassFixture<ShopViewTests.Run>
 {
@@ -85,28 +85,16 @@ public class ShopViewTests : IClassFixture<ShopViewTests.Run>
 		Assert.Contains("Name \"Quick Hands\"\n          Desc \"10.\"", m_Run.Screens[5]);
 	}
 
+	// The shop has no way into the exchange dialog, so this takes the invade mine's enhance: two levels cost 30,000
+	// against 12,000 gold, the dialog asks 6 rubies for 18,000 gold and its Exchange sends them.
 	[Fact]
 	public void ExchangeDialogSendsExchangeGold()
 	{
-		Frames.Reset();
-		using (GameServerFake server = new GameServerFake())
-		{
-			Frames.Spawn<NSession>().Set_UDW_Gameserver(server.Url);
-			Frames.Spawn<NUserInstance>();
-			NUserInstance.sm_Instance.Ruby = 100;
-			server.On("ExchangeGold", req => new { userRuby = 90, userGold = 1000 });
-			DialogShell.Open();
-			Frames.PrefabFiles("bundle/gui/shop/NExchangeWealthDlgPreFab");
-
-			NExchangeWealthDlg.OpenMessageBox(WealthType.Ruby, WealthType.Gold, 1000);
-			Frames.RunUntil(() => NExchangeWealthDlg.sm_Instance != null);
-			string rubies = NExchangeWealthDlg.sm_Instance.m_UseCount.text;
-			Assert.NotEqual("0", rubies);
-			NExchangeWealthDlg.sm_Instance.transform.Find("Exchange").gameObject.SendMessage("OnClick");
-			Frames.RunUntil(() => NUserInstance.sm_Instance.Gold == 1000);
-
-			Assert.Equal(rubies, server.Request("ExchangeGold")["spendRubyNum"].ToString());
-			Assert.Equal(90u, (uint)NUserInstance.sm_Instance.Ruby);
-		}
+		PlayerRun run = new PlayerRun("replies-pvp --replies stubs/Servers/replies-pve", "Menu/Battle OnClick", "NBattleSelectDlg(Clone)/Invade OnClick",
+			"wait 2", "NSceneInvadeRootGui(Clone)/GatherEnhance OnClick", "wait 1", "NPanelInvadeGatheEnhanceDlg(Clone)/Plus OnClick",
+			"NPanelInvadeGatheEnhanceDlg(Clone)/Enchant OnClick", "NYNMessageBox(Clone)/Yes OnClick", "wait 1", "?",
+			"NExchangeWealthDlgPreFab(Clone)/Exchange OnClick", "wait 2");
+		Assert.Contains("Caption \"Exchange_Gold\"\n    Message \"Exchange_Ask\"\n    Uses\n      Ruby\n    UseCount \"6\"\n    Exchanges\n      Gold\n    ExchangeCount \"18,000\"", run.Screens[0]);
+		Assert.Contains("[game] ExchangeGold {\"spendRubyNum\":6,", run.Log);
 	}
 }
