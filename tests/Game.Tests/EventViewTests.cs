@@ -3,7 +3,7 @@ using Xunit;
 // Issues 26/27 for the lobby's dialogs, from the Player's start with the taps a player makes on the lobby's buttons
 // and the dialogs' tabs: each opens on its first page and a tab tap shows its own page.
 [Collection("Player runs")]
-public class EventViewTests : IClassFixture<EventViewTests.Run>
+public class EventViewTests : IClassFixture<EventViewTests.Run>, IClassFixture<EventViewTests.Pages>
 {
 	public sealed class Run
 	{
@@ -17,8 +17,32 @@ public class EventViewTests : IClassFixture<EventViewTests.Run>
 			"NBookCard(Clone)#2 OnClick", "wait 2", "BtnBackStory OnClick", "wait 1", "?");
 	}
 
+	// replies-events: the events of types 1001, 1002, 1004, 1006, 1007, 1010 and 1012, one tab each in type order
+	public sealed class Pages
+	{
+		public readonly PlayerRun P = new PlayerRun("replies-events", "Menu/SpecialEvent OnClick", "wait 2", "?",
+			"TabTemplate(Clone)#2 OnClick", "wait 1", "?", "TabTemplate(Clone)#3 OnClick", "wait 1", "?",
+			"TabTemplate(Clone)#4 OnClick", "wait 1", "?", "TabTemplate(Clone)#5 OnClick", "wait 1", "?",
+			"TabTemplate(Clone)#6 OnClick", "wait 1", "?", "TabTemplate(Clone)#7 OnClick", "wait 1", "?");
+	}
+
 	readonly PlayerRun m_Run;
-	public EventViewTests(Run run) { m_Run = run.P; }
+	readonly PlayerRun m_Pages;
+	public EventViewTests(Run run, Pages pages) { m_Run = run.P; m_Pages = pages.P; }
+
+	// each event tab shows its page with what it computes from the event and the tables
+	[Fact]
+	public void EventTabsShowTheirPages()
+	{
+		Assert.Contains("Desc \"Hero Summon x10: 10% ▶ 15% ▶ 20%\\nItem Summon: 5%\"", m_Pages.Screens[0]);
+		Assert.Contains("Name \"Iron Sword x1\"", m_Pages.Screens[1]);
+		Assert.Contains("NEventBurning(Clone)\n        Desc", m_Pages.Screens[2]);
+		Assert.Contains("NEventChargeBonus(Clone)\n        Desc", m_Pages.Screens[3]);
+		Assert.Contains("Name \"30분\"\n            State\n              Label \"--:--\"", m_Pages.Screens[4]);
+		Assert.Contains("            Reward\n            Mission\n          T1", m_Pages.Screens[5]);
+		Assert.Contains("Name \"1단계 프리미엄 패키지\"", m_Pages.Screens[6]);
+		Assert.Contains("Price \"＄ 9.99\"", m_Pages.Screens[6]);
+	}
 
 	[Fact]
 	public void EventDialogOpensOnItsFirstTabsPage()
