@@ -32,46 +32,25 @@ public class TutorialViewTests
 		Assert.Contains("[game] TutorialClear {\"clearTutorialIndex\":1,", log);
 	}
 
-	// The skip dialog's Skip: the reply ends the tutorial (its manager is destroyed) and plays the next one at once,
-	// 9005 in the lobby for a player with a weapon; that tutorial gets a manager of its own and plays on.
+	// Tutorial 15 in the lobby offers the skip dialog; its Skip ends it (its manager is destroyed) and 9005 (a player with a
+	// weapon) plays on a manager of its own: its lobby, hero and skill enhance steps by their taps, to its TutorialClear.
 	[Fact]
-	public void AfterASkipTheNextTutorialPlaysOnItsOwnManager()
+	public void AfterASkipTutorial9005PlaysOnItsOwnManagerToItsClear()
 	{
-		Frames.Reset();
-		using (GameServerFake server = new GameServerFake())
-		{
-			NSession session = Frames.Spawn<NSession>();
-			session.Set_UDW_Gameserver(server.Url);
-			session.CurrentStage = NSceneStage.SceneStage_Lobby;
-			DialogShell.Open();
-			Frames.PrefabFiles("bundle/gui/tutorial/NTutorialManagerGui", "bundle/gui/tutorial/NTutoTalkFrameGui", "bundle/gui/tutorial/NPanelSkipTutorialDlg",
-				"bundle/gui/tutorial/NTutoStep_15_2", "bundle/gui/tutorial/NTutoStep_9005_2");
-			NDataManager data = Frames.LoadTables();
-			NUserInstance user = Frames.Spawn<NUserInstance>();
-			NTutorialState done = NTutorialState.TutorialStart | NTutorialState.TutorialClear;
-			user.m_Tutolist = new List<NetTutorialInfo> { new NetTutorialInfo { TutorialIndex = 1, TutorialState = done }, new NetTutorialInfo { TutorialIndex = 10, TutorialState = done } };
-			Frames.Spawn<NItemInven>().AddItemInst(new NItemInstance(new NItemInfo { item_seq = 1UL, item_index = 3001u, item_count = 1u }));
+		const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
+		List<string> taps = File.ReadAllLines(Path.Combine(PlayerStartTests.Root(), "stubs", "Player", "start.txt")).ToList();
+		taps.AddRange(new[] { "NPanelSkipTutorialDlg(Clone)/BtnSkip OnClick", "wait 2", "?", next, "wait 1", next, "wait 4",
+			"NTutoStep_9005_3(Clone)/E0/Next OnClick", "wait 2", next, "wait 3", "NTutoStep_9005_1(Clone)/E0/Item OnClick", "wait 2", next, "wait 1", next, "wait 3" });
+		string log;
+		string screen = PlayerStartTests.Play(out log, new[] { "replies-social-tuto" }, taps);
 
-			user.ProcessTutorial(); // the forced tutorial 15 in the lobby; its first element offers the skip
-			Frames.RunUntil(() => NPanelSkipTutorialDlg.sm_Instance != null);
-			NTutorialManagerGui skipped = NTutorialManagerGui.sm_Instance;
-			Assert.Equal(15, skipped.TutoIndex);
-			NPanelSkipTutorialDlg.sm_Instance.transform.Find("BtnSkip").gameObject.SendMessage("OnClick");
-
-			Frames.RunUntil(() => skipped == null && NTutorialManagerGui.sm_Instance != null && NTutorialManagerGui.sm_Instance.TutoStepGui != null, 5);
-			Assert.Equal(new[] { 15, 20, 25, 35, 37, 40, 45 }, server.Request("TutorialSkip")["skip_tuto_list"].Select(t => (int)t));
-			NTutorialManagerGui manager = NTutorialManagerGui.sm_Instance;
-			Assert.Equal(9005, manager.TutoIndex);
-			Assert.Equal("NTutoStep_9005_2(Clone)", manager.TutoStepGui.name);
-			for (int i = 0; i < 2; i++)
-			{
-				DateTime unlocked = DateTime.UtcNow.AddSeconds(0.6); // a step takes one tap each half second
-				Frames.RunUntil(() => DateTime.UtcNow > unlocked && manager.TutoStepGui.TutoTalkFrameGui != null);
-				manager.TutoStepGui.TutoTalkFrameGui.transform.Find("Next").gameObject.SendMessage("OnClick");
-				Frames.RunUntil(() => manager == null || manager.TutoStepGui.TutoElementIndex > i, 2);
-			}
-			Assert.True(manager == null); // the step's last tap ends the tutorial
-		}
+		Assert.DoesNotContain("player: no active object", screen);
+		Assert.Contains("[game] TutorialSkip {\"skip_tuto_list\":[15,20,25,35,37,40,45],", log);
+		string skipped = screen.Substring(screen.LastIndexOf("> ?"));
+		Assert.Single(skipped.Split('\n'), l => l.Contains("NTutorialManagerGui(Clone)"));
+		Assert.DoesNotContain("NTutoStep_15_2(Clone)", skipped);
+		Assert.Contains("NTutoStep_9005_2(Clone)", skipped);
+		Assert.Contains("[game] TutorialClear {\"clearTutorialIndex\":9005,", log);
 	}
 	// Tutorial 25's second step highlights and turns on the hero detail menu's first tab (m_TgMenuList[0]); the menu's
 	// tabs switch its frames: the tab Start turns on shows its frame, a tap on another tab hides it.
