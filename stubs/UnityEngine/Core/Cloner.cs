@@ -1,7 +1,8 @@
 // Part of the Object stand-in (no Unity type of this name): Instantiate's copy of a GameObject hierarchy.
-// Fields of the components are copied by reflection; references into the copied hierarchy point at the copies;
-// arrays, lists and instances of [Serializable] classes of the global namespace are copied afresh (a code-set
-// callback delegate in them is shared). Awake/OnEnable run once the whole copy is in place.
+// Fields of the components are copied by reflection (of the game's scripts, those the engine serializes);
+// references into the copied hierarchy point at the copies; arrays, lists and instances of [Serializable] classes of
+// the global namespace are copied afresh (a code-set callback delegate in them is shared). Awake/OnEnable run once
+// the whole copy is in place.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,10 +73,21 @@ namespace UnityEngine
 			if (s_Fields.TryGetValue(t, out l)) return l;
 			l = new List<FieldInfo>();
 			for (Type c = t; c != typeof(MonoBehaviour) && c != typeof(Behaviour) && c != typeof(Component) && c != null; c = c.BaseType)
+			{
+				bool game = c.Assembly.GetName().Name == "Assembly-CSharp";
 				foreach (FieldInfo f in c.GetFields(Fields))
-					if (!f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) l.Add(f);
+					if (!f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (!game || Serialized(f))) l.Add(f);
+			}
 			s_Fields[t] = l;
 			return l;
+		}
+
+		// A field of the game's scripts that the engine serializes: public or [SerializeField], of a type it can hold
+		// (no generic type but List<T>); the others keep what the copy's own constructor gave them.
+		static bool Serialized(FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (!ft.IsGenericType || ft.GetGenericTypeDefinition() == typeof(List<>));
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map)
