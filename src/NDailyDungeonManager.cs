@@ -52,6 +52,9 @@ public class NDailyDungeonManager : NManagerBase
 
 		if (NPopupManager.sm_Instance != null)
 			NPopupManager.sm_Instance.PushPopup();
+
+		if (NUserInstance.sm_Instance != null)
+			NUserInstance.sm_Instance.ProcessTutorial();
 	}
 
 	protected override void OnDestroy()
