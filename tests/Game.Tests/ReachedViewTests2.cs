@@ -104,11 +104,11 @@ public class ReachedViewTests2
 	}
 
 	// With the simple reward option on (the options' SimpleRewardOn), the won stage's reward panel Next opens the simple reward view
-	// holding the dropped item.
+	// holding the dropped item (level-30 heroes of replies-herowon win stage 1-1 whatever the machine's load).
 	[Fact]
 	public void SimpleRewardOptionShowsTheSimpleRewardAfterAWin()
 	{
-		string screen = Play("NSceneLobbyRootGui(Clone)/Menu/Option OnClick", "wait 1", "NGameOptionDlg(Clone)/Game/SimpleRewardOn OnClick",
+		string screen = Play(new[] { "replies-herowon" }, "NSceneLobbyRootGui(Clone)/Menu/Option OnClick", "wait 1", "NGameOptionDlg(Clone)/Game/SimpleRewardOn OnClick",
 			"NGameOptionDlg(Clone)/Close OnClick", "wait 1", "NSceneLobbyRootGui(Clone)/Menu/Adventure OnClick", "wait 1",
 			"NAdventureSlotSelectGui(Clone)#1 OnClick", "wait 1", "NStartAdventureGameDlg(Clone)/Start OnClick",
 			"NSceneGameRootGui(Clone)/GameGui/BtnAuto OnClick", "NSceneGameRootGui(Clone)/GameGui/BtnX2 OnClick", "wait 20",
