@@ -31,8 +31,9 @@ public class NStartDailyGameDlg : NGuiBase
 		if (m_TogglesDeckSelect != null && troopIdx >= 0 && troopIdx < m_TogglesDeckSelect.Length && m_TogglesDeckSelect[troopIdx] != null)
 			m_TogglesDeckSelect[troopIdx].value = true;
 
-		if (m_StageName != null && sm_TryStageData != null)
-			m_StageName.text = string.Format("{0} [{1}]", sm_TryStageData.GetChapterName(), sm_TryStageData.GetLevelOfDifficultyName(false));
+		// A daily stage has no chapter: the title is the chosen day's dungeon name.
+		if (m_StageName != null && sm_TryStageData != null && NDailyDungeonManager.sm_Instance != null && NDailyDungeonManager.sm_Instance.SendData.m_selectDaily != null)
+			m_StageName.text = string.Format("{0} [{1}]", NUtil.Localize(NDailyDungeonManager.sm_Instance.SendData.m_selectDaily.nameNs), sm_TryStageData.GetLevelOfDifficultyName(false));
 		UpdateChangeTroopNo();
 	}
 
