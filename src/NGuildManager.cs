@@ -26,9 +26,9 @@ public class NGuildManager : NManagerBase
         sm_Instance = this;
         bool existGuild = (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.ExistGuild);
 
-        // Top menu slot depends on guild membership: TopMenu_GF_G_R_D__C for members, TopMenu_G_R_D_H otherwise. It is
-        // set before base.Start, which may use it.
-        m_TopMenu = existGuild ? NTopMenu.TopMenu_GF_G_R_D__C : NTopMenu.TopMenu_G_R_D_H;
+        // Top menu slot depends on guild membership: TopMenu_GuildGold_GF_G_R__C (the guild gold row) for members, as the
+        // create/join reply sets it, TopMenu_G_R_D_H otherwise. It is set before base.Start, which may use it.
+        m_TopMenu = existGuild ? NTopMenu.TopMenu_GuildGold_GF_G_R__C : NTopMenu.TopMenu_G_R_D_H;
 
         base.Start();
 
