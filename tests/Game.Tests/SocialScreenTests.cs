@@ -11,7 +11,7 @@ using Xunit;
 // then Mira of the same guild: replies-social-mira's logins in turn) open the chat from the guild screen's top menu,
 // pick world channel 100 on the channel window's wheels and its Ok, and Mira reads Hero's line there; a guild member's
 // top menu has the guild gold row, which the lobby's GoldRefresh sets from its reply; a finished training is
-// collected; the item of a chat gain line opens its info with the item's name.
+// collected; the item of a chat gain line opens its info with the item's name; an expedition tile's reward is taken.
 [Collection("Player runs")]
 public class SocialScreenTests
 {
@@ -87,10 +87,11 @@ public class SocialScreenTests
 	}
 
 	[Fact]
-	public void GuildGoldRefreshTrainingCollectAndAChatGainItemsInfo()
+	public void GuildGoldRefreshTrainingCollectChatGainItemsInfoAndExpeditionReward()
 	{
 		string log;
-		string screen = PlayerStartTests.Play(out log, new[] { "replies-chat-gain", "replies-guild" }, Login.Concat(new[] {
+		string screen = PlayerStartTests.Play(out log, new[] { "replies-chat-gain", "replies-reached", "replies-guild" }, Login.Concat(new[] {
+			"Menu/SpecialEvent OnClick", "wait 2", "Tiles/T0/Reward OnClick", "wait 1", "NEventDlg(Clone)/Close OnClick",
 			"Menu/Shop OnClick", "NShopChoiceDlg(Clone)/SummonShop OnClick", "wait 2",
 			"Hero/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3", "NSceneLotteryRootGui(Clone)/BtnClose OnClick", "wait 3",
 			"Tabs/Item OnClick", "Item/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3",
@@ -113,5 +114,7 @@ public class SocialScreenTests
 		Assert.Contains("[game] GuildGoldInfo {", log);
 		// the finished training (hero 1004) collected: the stop request (sendType 0, left out of the request's JSON)
 		Assert.Contains("[game] GuildCardSendTraining {\"cardSeq\":1004,\"session_key\"", log);
+		// the expedition event's first tile, its mission (daily achievement 1001, replies-reached) complete: its reward taken
+		Assert.Contains("[game] TakeAchievementReward {\"achievementIndex\":1001,", log);
 	}
 }
