@@ -52,6 +52,8 @@ public class NCutSceneLoadingManager : NPreloadManager
 	{
 		base.OnDestroy();
 		sm_Instance = null;
+		// As the other loaders: the preload is over (the back key waits on None).
+		AssetLoader.CurrentStep = GameLoad.LoadAndDownloadStep.None;
 	}
 
 	protected override void RegistLoad()
