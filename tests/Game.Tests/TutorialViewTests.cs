@@ -11,15 +11,16 @@ using Xunit;
 public class TutorialViewTests
 {
 	// A new user, from the Player's start: registration leads to the startup event stage 90001, where tutorial 1's
-	// battle step plays, then the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
+	// battle step plays (its grade-4 Arel casts the ultimate 12001 by the tap on the button over the skill icon), then
+	// the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
 	[Fact]
 	public void NewUserPlaysTutorialOneByTapsAndTheRewardDialogShowsItsReward()
 	{
 		const string next = "NTutoTalkFrameGui(Clone)/Next OnClick";
 		List<string> taps = new List<string> { "NSceneTitleRootGui(Clone)/Touch OnClick", "NNicknameLoginDlg(Clone)/NewAccount OnClick",
 			"type NUserRegistDlg/Nickname Newbie", "NUserRegistDlg/Regist OnClick", "NYNMessageBox(Clone)/Yes OnClick", "wait 1", "?" };
-		taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 7).SelectMany(t => t));
-		taps.AddRange(new[] { "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1" });
+		taps.AddRange(Enumerable.Repeat(new[] { next, "wait 1" }, 4).SelectMany(t => t));
+		taps.AddRange(new[] { "NTutoStep_1_1(Clone)/E4/Btn OnClick", "?", "wait 2", next, "wait 1", "?", "NTutoRewardDlg(Clone)/BtnOk OnClick", "wait 1" });
 		string log;
 		string screen = PlayerStartTests.Play(out log, new[] { "replies-newuser" }, taps);
 
@@ -27,6 +28,8 @@ public class TutorialViewTests
 		Assert.Contains("NTutoStep_1_1(Clone)", screen);
 		Assert.Contains("[game] EventStageStart {\"stage_index\":90001", log);
 		Assert.Contains("[game] TutorialStart {\"TutorialIndex\":1,", log);
+		Assert.Contains("  hero1(Clone)\n  NCineSkill12001(Clone)", screen);
+		Assert.DoesNotContain("Message_SkillPermission_Grade", screen);
 		Assert.Contains("NTutoRewardDlg(Clone)", screen);
 		Assert.Contains("Name \"Ruby\"\n          Count \"x50\"", screen);
 		Assert.Contains("[game] TutorialClear {\"clearTutorialIndex\":1,", log);
