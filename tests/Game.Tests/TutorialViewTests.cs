@@ -11,8 +11,8 @@ using Xunit;
 public class TutorialViewTests
 {
 	// A new user, from the Player's start: registration leads to the startup event stage 90001, where tutorial 1's
-	// battle step plays (its grade-4 Arel casts the ultimate 12001 by the tap on the button over the skill icon), then
-	// the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
+	// battle step plays (the stage's override deck puts grade-4 Borin in Arel's place: he casts the ultimate 12001 by the tap
+	// on the button over the skill icon), then the reward dialog showing row 1009's TutorialClear ruby; its OK sends TutorialClear.
 	[Fact]
 	public void NewUserPlaysTutorialOneByTapsAndTheRewardDialogShowsItsReward()
 	{
@@ -28,7 +28,7 @@ public class TutorialViewTests
 		Assert.Contains("NTutoStep_1_1(Clone)", screen);
 		Assert.Contains("[game] EventStageStart {\"stage_index\":90001", log);
 		Assert.Contains("[game] TutorialStart {\"TutorialIndex\":1,", log);
-		Assert.Contains("  hero1(Clone)\n  NCineSkill12001(Clone)", screen);
+		Assert.Contains("  hero4(Clone)\n  NCineSkill12001(Clone)", screen);
 		Assert.DoesNotContain("Message_SkillPermission_Grade", screen);
 		Assert.Contains("NTutoRewardDlg(Clone)", screen);
 		Assert.Contains("Name \"Ruby\"\n          Count \"x50\"", screen);
