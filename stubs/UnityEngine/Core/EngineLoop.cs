@@ -1,5 +1,5 @@
 // The engine's frame loop (no Unity type of this name: it is the public entry a host program drives).
-// Each frame: scene loads, Start, Update, Invoke, coroutines, animators, LateUpdate, end-of-frame coroutines, then the
+// Each frame: scene loads, Start (again for what a Start created), Update, Invoke, coroutines, animators, LateUpdate, end-of-frame coroutines, then the
 // queued Destroy calls. Script messages are found by reflection (any access level) and cached per type.
 using System;
 using System.Collections;
@@ -41,8 +41,13 @@ namespace UnityEngine
 			float begin = Time.realtimeSinceStartup;
 			Time.BeginFrame();
 			SceneManager.ProcessPending();
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-				if (mb.m_OnEnabled && !mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, Msg(mb.GetType()).Start); }
+			// Objects created or enabled during a Start are started too, before this frame's Update (as the engine does).
+			for (bool started = true; started; )
+			{
+				started = false;
+				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+					if (mb.m_OnEnabled && !mb.m_Started && !mb.m_Destroyed) { started = true; mb.m_Started = true; Call(mb, Msg(mb.GetType()).Start); }
+			}
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_OnEnabled && mb.m_Started && !mb.m_Destroyed) Call(mb, Msg(mb.GetType()).Update);
 			RunInvokes();

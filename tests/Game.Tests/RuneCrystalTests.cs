@@ -1,0 +1,52 @@
+using Xunit;
+
+// Issue 34 (rune, devil crystal), from the Player's start with taps only: the lobby's Rune button opens the rune
+// scene with its bag filled, a tapped hero takes a rune; the crystal scene's info dialog shows the crystal.
+[Collection("Player runs")]
+public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
+{
+	public sealed class Run
+	{
+		public readonly PlayerRun P = new PlayerRun(null,
+			"NSceneLobbyRootGui(Clone)/Menu/Rune OnClick", "wait 3", "?",
+			"HeroEquip/Deck2 OnClick", "Grid/pfItemInfoInInven(Clone)#13 OnClick", "wait 1",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 2", "?",
+			"NSceneRuneRootGui(Clone)/Lobby OnClick", "wait 3",
+			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "Tabs/DevilCristal OnClick", "wait 1",
+			"Grid/pfItemInfoInInven(Clone) OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 1",
+			"View/Hero1/Card OnClick", "wait 3", "?");
+	}
+
+	readonly PlayerRun m_Run;
+	public RuneCrystalTests(Run run) { m_Run = run.P; }
+
+	static string After(string screen, string name) { return screen.Substring(screen.IndexOf(name)); }
+
+	// the rune scene opens from the lobby with its bag listed on entry
+	[Fact]
+	public void LobbyRuneButtonOpensTheFilledBag()
+	{
+		Assert.Contains("Name \"Rune of Might\"", After(m_Run.Screens[0], "NSceneRuneRootGui(Clone)"));
+		Assert.Contains("      Count \"18\"", m_Run.Screens[0]);
+	}
+
+	// a tapped hero takes the rune picked from the bag: the equip request names both, its rune slot shows it
+	[Fact]
+	public void TappedHeroTakesARune()
+	{
+		Assert.Contains("[game] ItemEquip {\"card_seq\":1002,\"item_seq\":2011", m_Run.Log);
+		Assert.Contains("RuneAd {", m_Run.Screens[1]);
+		Assert.Contains("Name \"Rune of Might\"", After(m_Run.Screens[1], "RuneAd {").Split("RuneAp {")[0]);
+	}
+
+	// the crystal scene's info dialog is filled: name, grade and sell price
+	[Fact]
+	public void CrystalInfoDialogShowsTheCrystal()
+	{
+		string dlg = After(m_Run.Screens[2], "NPanelItemInfoDlgGui(Clone)");
+		Assert.Contains("NSceneDevilCrystalRootGui(Clone)", m_Run.Screens[2]);
+		Assert.Contains("Name \"Devil Crystal\"", dlg);
+		Assert.Contains("Grade \"Label_Item_Grade_3\"", dlg);
+		Assert.Contains("SellPrice \"3,374\"", dlg);
+	}
+}
