@@ -1,7 +1,10 @@
+using System.IO;
+using System.Linq;
 using Xunit;
 
 // Issue 34 (rune, devil crystal), from the Player's start with taps only: the lobby's Rune button opens the rune
-// scene with its bag filled, a tapped hero takes a rune; the crystal scene's info dialog shows the crystal.
+// scene with its bag filled, a tapped hero takes a rune; the crystal scene's info dialog shows the crystal; the
+// option screen's resolution button and the hero skills' empty-slot buttons answer.
 [Collection("Player runs")]
 public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 {
@@ -15,10 +18,16 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "Tabs/DevilCristal OnClick", "wait 1",
 			"Grid/pfItemInfoInInven(Clone) OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 1",
 			"View/Hero1/Card OnClick", "wait 3", "?");
+		public readonly string Q = PlayerStartTests.Play(out _, new string[0],
+			File.ReadAllLines(Path.Combine(PlayerStartTests.Root(), "stubs", "Player", "start.txt")).Concat(new[] {
+			"NSceneLobbyRootGui(Clone)/Menu/Option OnClick", "NGameOptionDlg(Clone)/Tabs/Game OnClick", "NGameOptionDlg(Clone)/Game/Resolution0 OnClick",
+			"NGameOptionDlg(Clone)/Close OnClick", "NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2",
+			"Skills/Devil/NotCrystal OnClick", "wait 1", "?", "NOkMessageBox(Clone)/Ok OnClick", "Skills/Ultimate/Lock OnClick", "wait 1", "?" }));
 	}
 
 	readonly PlayerRun m_Run;
-	public RuneCrystalTests(Run run) { m_Run = run.P; }
+	readonly string m_Q;
+	public RuneCrystalTests(Run run) { m_Run = run.P; m_Q = run.Q; }
 
 	static string After(string screen, string name) { return screen.Substring(screen.IndexOf(name)); }
 
@@ -48,5 +57,15 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 		Assert.Contains("Name \"Devil Crystal\"", dlg);
 		Assert.Contains("Grade \"Label_Item_Grade_3\"", dlg);
 		Assert.Contains("SellPrice \"3,374\"", dlg);
+	}
+
+	// the resolution button sets the screen height; a hero without a crystal or with its ultimate locked says so
+	[Fact]
+	public void ResolutionAndEmptySkillSlotButtonsAnswer()
+	{
+		Assert.DoesNotContain("player: no active object", m_Q);
+		Assert.Contains("> NGameOptionDlg(Clone)/Game/Resolution0 OnClick\nlog: Screen Resolution Height = 640", m_Q);
+		Assert.Contains("spContentText \"Skill_Enhance_NoneDevilCrystal\"", m_Q);
+		Assert.Contains("spContentText \"SKill_Enhance_NoUltimate\"", m_Q);
 	}
 }
