@@ -4,7 +4,8 @@ using Xunit;
 
 // Issue 34 (rune, devil crystal), from the Player's start with taps only: the lobby's Rune button opens the rune
 // scene with its bag filled, a tapped hero takes a rune; the crystal scene's info dialog shows the crystal; the
-// option screen's resolution button and the hero skills' empty-slot buttons answer.
+// lobby's daily package detail closes on a tap beside it, the option screen's resolution button and the hero skills'
+// empty-slot buttons answer.
 [Collection("Player runs")]
 public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 {
@@ -18,8 +19,9 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "Tabs/DevilCristal OnClick", "wait 1",
 			"Grid/pfItemInfoInInven(Clone) OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 1",
 			"View/Hero1/Card OnClick", "wait 3", "?");
-		public readonly string Q = PlayerStartTests.Play(out _, new string[0],
-			File.ReadAllLines(Path.Combine(PlayerStartTests.Root(), "stubs", "Player", "start.txt")).Concat(new[] {
+		public readonly string Q = PlayerStartTests.Play(out _, new[] { "replies-lobby-daily" },
+			File.ReadAllLines(Path.Combine(PlayerStartTests.Root(), "stubs", "Player", "start.txt")).Where(l => l != "?").Concat(new[] {
+			"NSceneLobbyRootGui(Clone)/Menu/PackageRuby OnClick", "wait 1", "?", "NSceneLobbyRootGui(Clone)/CamDrag OnClick", "wait 1", "?",
 			"NSceneLobbyRootGui(Clone)/Menu/Option OnClick", "NGameOptionDlg(Clone)/Tabs/Game OnClick", "NGameOptionDlg(Clone)/Game/Resolution0 OnClick",
 			"NGameOptionDlg(Clone)/Close OnClick", "NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2",
 			"Skills/Devil/NotCrystal OnClick", "wait 1", "?", "NOkMessageBox(Clone)/Ok OnClick", "Skills/Ultimate/Lock OnClick", "wait 1", "?" }));
@@ -67,5 +69,14 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 		Assert.Contains("> NGameOptionDlg(Clone)/Game/Resolution0 OnClick\nlog: Screen Resolution Height = 640", m_Q);
 		Assert.Contains("spContentText \"Skill_Enhance_NoneDevilCrystal\"", m_Q);
 		Assert.Contains("spContentText \"SKill_Enhance_NoUltimate\"", m_Q);
+	}
+
+	// the daily ruby package's detail opens from its lobby button and closes on a tap on the lobby's drag area
+	[Fact]
+	public void DailyPackageDetailClosesOnTheDragArea()
+	{
+		string[] screens = m_Q.Split("\n> ?\n");
+		Assert.Contains("PackageDetail\n            RemainTime \"Product_NS_Shop_Daily_Ruby", screens[1]);
+		Assert.DoesNotContain(" PackageDetail\n", screens[2].Split("\n> ")[0]);
 	}
 }
