@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// The item screen's info dialog, the item make scene's recipe panel, the package dialog and the achievement rows
+// as a player reaches them: Player runs from stubs/Player/start.txt with taps on the views' buttons and rows.
+[Collection("Player runs")]
+public class ItemScreenTests
+{
+	static string Play(out string log, string[] replies, params string[] taps)
+	{
+		string root = PlayerStartTests.Root();
+		string screen = PlayerStartTests.Play(out log, replies, File.ReadAllLines(Path.Combine(root, "stubs", "Player", "start.txt")).Concat(taps));
+		Assert.DoesNotContain("player: no active object", screen);
+		Assert.DoesNotContain("Exception:", screen);
+		return screen;
+	}
+
+	// The text printed after the tap given, up to the next `?` screen's end.
+	static string After(string screen, string tap)
+	{
+		int at = screen.IndexOf("> " + tap);
+		Assert.True(at >= 0, "no tap " + tap);
+		return screen.Substring(at);
+	}
+
+	// Job 15/16: the item screen's info dialog (NPanelItemInfoDlgGuiPrefab): a hero's weapon slot opens it with the
+	// unequip button (ItemUnEquip after the price box), a bag row's lock button sends its request, an expired period
+	// item shows the period frame whose unlock button opens the unlock popup; a hero's column opens the hero screen.
+	[Fact]
+	public void InfoDialogButtonsUnequipLockAndUnlockThePeriod()
+	{
+		string log;
+		string screen = Play(out log, new[] { "replies-itemequip", "replies-itemrich" },
+			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3",
+			"View/Hero1/Weapon OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/UnEquip OnClick", "wait 1",
+			"NYSPriceDlg(Clone)/Yes OnClick", "wait 2",
+			"pfItemInfoInInven(Clone)#2 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Lock OnClick", "wait 1",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick",
+			"pfItemInfoInInven(Clone)#6 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "wait 1", "?",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick", "View/Hero2 OnClick", "wait 4", "?");
+		Assert.Contains("[game] ItemUnEquip {\"card_seq\":1001,\"item_seq\":2001", log);
+		Assert.Contains("[game] ItemLockOrUnLock {\"ItemSeq\":2003", log);
+		string period = After(screen, "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick");
+		Assert.Contains("    PeriodFrame\n      UnLock", period);
+		Assert.Contains("NPanelPeriodUnLockGui(Clone)", period);
+		Assert.Contains("NSceneHeroRootGui(Clone)", After(screen, "View/Hero2 OnClick"));
+	}
+
+	// Job 17: the item make scene's recipe panel: its material check opens the use-material list of the owned
+	// item, a material row's info opens the item dialog whose get-info button lists the stages dropping it, and the
+	// row's collect button does the same.
+	[Fact]
+	public void RecipePanelChecksMaterialsAndFindsWhereToCollect()
+	{
+		string log;
+		string screen = Play(out log, new[] { "replies-itemrich" },
+			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "pfItemInfoInInven(Clone)#2 OnClick", "wait 1",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Combine OnClick", "wait 4",
+			"Detail/UseMaterial OnClick", "wait 1", "?", "NItemCombineUseMaterialGui(Clone)/Close OnClick", "wait 1",
+			"NItemCombineMaterial(Clone)/Info OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/GetInfo OnClick", "wait 1", "?",
+			"NCollectDlgPreFab(Clone)/Close OnClick", "wait 1", "NItemCombineMaterial(Clone)/Collect OnClick", "wait 1", "?");
+		string use = After(screen, "Detail/UseMaterial OnClick");
+		Assert.Contains("NItemCombineUseMaterialGui(Clone) {OnNotify_Close, OnNotify_UnActive, OnClick_Close}\n    Name \"Oak Staff\"", use);
+		string info = After(screen, "NPanelItemInfoDlgGui(Clone)/Buttons/GetInfo OnClick");
+		string collect = After(screen, "NItemCombineMaterial(Clone)/Collect OnClick");
+		Assert.Contains("Name \"Green Plains[Label_Difficulty_Easy_Color]1-1\"", info.Substring(0, info.Length - collect.Length));
+		Assert.DoesNotContain("NPanelItemInfoDlgGui(Clone)", collect);
+		Assert.Contains("Name \"Green Plains[Label_Difficulty_Easy_Color]1-1\"", collect);
+	}
+}
