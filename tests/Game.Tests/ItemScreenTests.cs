@@ -17,17 +17,19 @@ public class ItemScreenTests
 		return screen;
 	}
 
-	// The text printed after the tap given, up to the next `?` screen's end.
-	static string After(string screen, string tap)
+	// The text printed after the tap given (up to the tap "until" where given).
+	static string After(string screen, string tap, string until = null)
 	{
 		int at = screen.IndexOf("> " + tap);
 		Assert.True(at >= 0, "no tap " + tap);
-		return screen.Substring(at);
+		int end = until == null ? screen.Length : screen.IndexOf("> " + until, at);
+		return screen.Substring(at, end - at);
 	}
 
 	// Job 15/16: the item screen's info dialog (NPanelItemInfoDlgGuiPrefab): a hero's weapon slot opens it with the
 	// unequip button (ItemUnEquip after the price box), a bag row's lock button sends its request, an expired period
-	// item shows the period frame whose unlock button opens the unlock popup; a hero's column opens the hero screen.
+	// item shows the period frame whose unlock button opens the unlock popup, as does an expired hero's cover on the
+	// deck 2 tab (replies-itemequip); a hero's column opens the hero screen.
 	[Fact]
 	public void InfoDialogButtonsUnequipLockAndUnlockThePeriod()
 	{
@@ -39,13 +41,18 @@ public class ItemScreenTests
 			"pfItemInfoInInven(Clone)#2 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Lock OnClick", "wait 1",
 			"NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick",
 			"pfItemInfoInInven(Clone)#6 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "wait 1", "?",
-			"NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick", "View/Hero2 OnClick", "wait 4", "?");
+			"NPanelPeriodUnLockGui(Clone)/Close OnClick", "NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick",
+			"Troop2 OnClick", "wait 2", "View/Hero1/Card/Period OnClick", "wait 1", "?",
+			"NPanelPeriodUnLockGui(Clone)/Close OnClick", "View/Hero1 OnClick", "wait 4", "?");
 		Assert.Contains("[game] ItemUnEquip {\"card_seq\":1001,\"item_seq\":2001", log);
 		Assert.Contains("[game] ItemLockOrUnLock {\"ItemSeq\":2003", log);
-		string period = After(screen, "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick");
+		string period = After(screen, "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "Troop2 OnClick");
 		Assert.Contains("    PeriodFrame\n      UnLock", period);
 		Assert.Contains("NPanelPeriodUnLockGui(Clone)", period);
-		Assert.Contains("NSceneHeroRootGui(Clone)", After(screen, "View/Hero2 OnClick"));
+		string card = After(screen, "View/Hero1/Card/Period OnClick", "View/Hero1 OnClick");
+		Assert.Contains("Name \"Fenn the Scout\"\n          Level \"Lv.1\"\n          Period", card);
+		Assert.Contains("NPanelPeriodUnLockGui(Clone)", card);
+		Assert.Contains("NSceneHeroRootGui(Clone)", After(screen, "View/Hero1 OnClick"));
 	}
 
 	// Job 17: the item make scene's recipe panel: its material check opens the use-material list of the owned
@@ -63,10 +70,25 @@ public class ItemScreenTests
 			"NCollectDlgPreFab(Clone)/Close OnClick", "wait 1", "NItemCombineMaterial(Clone)/Collect OnClick", "wait 1", "?");
 		string use = After(screen, "Detail/UseMaterial OnClick");
 		Assert.Contains("NItemCombineUseMaterialGui(Clone) {OnNotify_Close, OnNotify_UnActive, OnClick_Close}\n    Name \"Oak Staff\"", use);
-		string info = After(screen, "NPanelItemInfoDlgGui(Clone)/Buttons/GetInfo OnClick");
+		string info = After(screen, "NPanelItemInfoDlgGui(Clone)/Buttons/GetInfo OnClick", "NCollectDlgPreFab(Clone)/Close OnClick");
 		string collect = After(screen, "NItemCombineMaterial(Clone)/Collect OnClick");
-		Assert.Contains("Name \"Green Plains[Label_Difficulty_Easy_Color]1-1\"", info.Substring(0, info.Length - collect.Length));
+		Assert.Contains("Name \"Green Plains[Label_Difficulty_Easy_Color]1-1\"", info);
 		Assert.DoesNotContain("NPanelItemInfoDlgGui(Clone)", collect);
 		Assert.Contains("Name \"Green Plains[Label_Difficulty_Easy_Color]1-1\"", collect);
+	}
+
+	// Achievements' reward buttons (NAchieveObjectGui.OnClick_Reward): the achievement dialog's row, the expedition
+	// event's tile reward and the tile detail's reward each claim the complete daily achievement 1001 (refused here,
+	// replies-achfail, so it stays complete for the next).
+	[Fact]
+	public void AchievementRewardButtonsClaimTheReward()
+	{
+		string log;
+		Play(out log, new[] { "replies-achfail", "replies-reached" },
+			"Menu/Achieve OnClick", "wait 2", "Row(Clone)#1 OnClick", "wait 2", "NOkMessageBox(Clone)/Ok OnClick",
+			"NAchievementDlgPrefab(Clone)/Close OnClick", "Menu/SpecialEvent OnClick", "wait 2",
+			"Tiles/T0/Reward OnClick", "wait 2", "NOkMessageBox(Clone)/Ok OnClick",
+			"Tiles/T0/Mission OnClick", "wait 1", "NAchieveDetailDlgPrefab(Clone)/Achieve/Reward OnClick", "wait 2");
+		Assert.Equal(3, log.Split("[game] TakeAchievementReward {\"achievementIndex\":1001,").Length - 1);
 	}
 }
