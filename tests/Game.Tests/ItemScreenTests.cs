@@ -28,7 +28,8 @@ public class ItemScreenTests
 
 	// Job 15/16: a hero's locked ring slot tells its level; the item screen's info dialog (NPanelItemInfoDlgGuiPrefab):
 	// a hero's weapon slot opens it with the unequip button (ItemUnEquip after the price box), a bag row's lock button
-	// sends its request, an expired period item shows the period frame whose unlock button opens the unlock popup, as
+	// sends its request, its forum button opens the forum page, its swap button marks the heroes' slots of which one
+	// equips it (ItemEquip), an expired period item shows the period frame whose unlock button opens the unlock popup, as
 	// does an expired hero's cover on the deck 2 tab (replies-itemequip); a hero's column opens the hero screen.
 	[Fact]
 	public void InfoDialogButtonsUnequipLockAndUnlockThePeriod()
@@ -40,14 +41,17 @@ public class ItemScreenTests
 			"View/Hero1/Weapon OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/UnEquip OnClick", "wait 1",
 			"NYSPriceDlg(Clone)/Yes OnClick", "wait 2",
 			"pfItemInfoInInven(Clone)#2 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Lock OnClick", "wait 1",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Forum OnClick", "wait 1", "NForumWebPage(Clone)/Close OnClick",
+			"NPanelItemInfoDlgGui(Clone)/Buttons/Swap OnClick", "wait 1", "NPanelEquipSelectGui(Clone)/Select#1 OnClick", "wait 2",
 			"NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick",
-			"pfItemInfoInInven(Clone)#6 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "wait 1", "?",
+			"pfItemInfoInInven(Clone)#5 OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "wait 1", "?",
 			"NPanelPeriodUnLockGui(Clone)/Close OnClick", "NPanelItemInfoDlgGui(Clone)/Buttons/Close OnClick",
 			"Troop2 OnClick", "wait 2", "View/Hero1/Card/Period OnClick", "wait 1", "?",
 			"NPanelPeriodUnLockGui(Clone)/Close OnClick", "View/Hero1 OnClick", "wait 4", "?");
 		Assert.Contains("spContentText \"Message_EquLock_30\"", After(screen, "View/Hero1/Ring/Lock OnClick", "NOkMessageBox(Clone)/Ok OnClick"));
 		Assert.Contains("[game] ItemUnEquip {\"card_seq\":1001,\"item_seq\":2001", log);
 		Assert.Contains("[game] ItemLockOrUnLock {\"ItemSeq\":2003", log);
+		Assert.Contains("[game] ItemEquip {\"card_seq\":1002,\"item_seq\":2003", log);
 		string period = After(screen, "NPanelItemInfoDlgGui(Clone)/PeriodFrame/UnLock OnClick", "Troop2 OnClick");
 		Assert.Contains("    PeriodFrame\n      UnLock", period);
 		Assert.Contains("NPanelPeriodUnLockGui(Clone)", period);
