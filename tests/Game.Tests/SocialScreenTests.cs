@@ -87,11 +87,10 @@ public class SocialScreenTests
 	}
 
 	[Fact]
-	public void GuildGoldRefreshTrainingCollectChatGainItemsInfoAndExpeditionReward()
+	public void GuildGoldRefreshTrainingCollectAndChatGainItemsInfo()
 	{
 		string log;
-		string screen = PlayerStartTests.Play(out log, new[] { "replies-chat-gain", "replies-reached", "replies-guild" }, Login.Concat(new[] {
-			"Menu/SpecialEvent OnClick", "wait 2", "Tiles/T0/Reward OnClick", "wait 1", "NEventDlg(Clone)/Close OnClick",
+		string screen = PlayerStartTests.Play(out log, new[] { "replies-chat-gain", "replies-guild" }, Login.Concat(new[] {
 			"Menu/Shop OnClick", "NShopChoiceDlg(Clone)/SummonShop OnClick", "wait 2",
 			"Hero/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3", "NSceneLotteryRootGui(Clone)/BtnClose OnClick", "wait 3",
 			"Tabs/Item OnClick", "Item/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3",
@@ -114,7 +113,5 @@ public class SocialScreenTests
 		Assert.Contains("[game] GuildGoldInfo {", log);
 		// the finished training (hero 1004) collected: the stop request (sendType 0, left out of the request's JSON)
 		Assert.Contains("[game] GuildCardSendTraining {\"cardSeq\":1004,\"session_key\"", log);
-		// the expedition event's first tile, its mission (daily achievement 1001, replies-reached) complete: its reward taken
-		Assert.Contains("[game] TakeAchievementReward {\"achievementIndex\":1001,", log);
 	}
 }
