@@ -27,8 +27,7 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 	public GameObject m_objEmptyMessage;
 
 	/// <summary>
-	/// Blocks UpdateHeroDeckInvenBySession until Start has built the recipe list and the sort
-	/// popup.
+	/// Blocks UpdateHeroDeckInvenBySession until Start has built the sort popup.
 	/// </summary>
 	bool bInitStart;
 	List<SpecialRebirthInfo> m_composeCardList = new List<SpecialRebirthInfo>();
@@ -38,14 +37,15 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 		sm_Instance = this;
 
 		bInitStart = false;
+
+		// Built here, not in Start: the screen's Start may look a card up in it first (a model
+		// already loaded ends its load at once).
+		InitComposeData();	// 몬스터 합성 정보 재료 리스트 만들기
 	}
 
 	protected override void Start()
 	{
 		base.Start();
-
-		// The list must be built before bInitStart is set and the first UpdateGui runs.
-		InitComposeData();	// 몬스터 합성 정보 재료 리스트 만들기
 
 		bInitStart = true;
 		SetPoupList(GameSort.SortTool.CardInvenSpecial);
