@@ -7,7 +7,18 @@ using UnityEngine;
 /// </summary>
 public class NUINumberCounter : MonoBehaviour
 {
-	public long m_Number;
+	// Assigned directly (as the invade results do), it starts the count as Number does, even for 0.
+	public long m_Number
+	{
+		get { return m_Target; }
+		set
+		{
+			m_Target = value;
+			m_Time = 0f;
+			m_Shown = -1;
+			m_Counting = true;
+		}
+	}
 	public string m_Prefix = string.Empty;
 	public bool m_Bracket = false;
 	public float m_Duration = 1.0f;
@@ -32,14 +43,7 @@ public class NUINumberCounter : MonoBehaviour
 	public long Number
 	{
 		get { return m_Number; }
-		set
-		{
-			m_Number = value;
-			m_Target = value;
-			m_Time = 0f;
-			m_Shown = -1;
-			m_Counting = true;
-		}
+		set { m_Number = value; }
 	}
 
 	// Shows a text as it is; a count started by Number goes on over it.
@@ -51,8 +55,6 @@ public class NUINumberCounter : MonoBehaviour
 
 	void Update()
 	{
-		if (m_Number != m_Target)
-			Number = m_Number;
 		if (m_Counting == false || Label == null)
 			return;
 
