@@ -41,7 +41,8 @@ public class ResultPanelTests
 
 	// A road trial won (a weak rival, replies-roadtrial), then lost (a strong one): the won panel's statistic shows
 	// each tab's own numbers (damage = AD + AP), its deck toggle and result button, its road trial button back to the
-	// road trial screen; the lost panel shows the failed round and its lobby button leads to the lobby.
+	// road trial screen; the lost panel shows the failed round, its grow-strong button opens that dialog and its lobby
+	// button leads to the lobby. (Next and Repeat stay hidden in a road trial: NGameResultButtonContainer.SetButtonActive.)
 	[Fact]
 	public void ARoadTrialWonAndLostLeavesItsPanelByTheRoadTrialAndLobbyButtons()
 	{
@@ -54,9 +55,10 @@ public class ResultPanelTests
 				"NPanelRoadTrialRewardGui(Clone)/ShowResult OnClick", "?", "NPanelRoadTrialRewardGui(Clone)/Buttons/BtnWorld OnClick", "wait 3", "?" },
 			Fight("NSceneRoadTrialRootGui(Clone)/BtnStart OnClick\nNPanelRoadTrialStartDlg(Clone)/BtnStart OnClick", 20),
 			new[] { "NPanelRoadTrialRewardGui(Clone)/Statistic OnClick", "wait 1", "?", "NPanelBattleStatisticDlg(Clone)/Close OnClick", "wait 1",
+				"NPanelRoadTrialRewardGui(Clone)/Buttons/BtnPowerUp OnClick", "wait 1", "?", "NPanelGrowStrongGui(Clone)/Close OnClick",
 				"NPanelRoadTrialRewardGui(Clone)/Buttons/BtnLobby OnClick", "wait 3", "?" });
 
-		Assert.Contains("[game] RoadTrialClearGame {\"gameResult\":{\"gameKey\":\"rt-1\",\"stageIndex\":2,\"result\":1,", s[10]);
+		Assert.Contains("[game] RoadTrialClearGame {\"gameResult\":{\"gameKey\":\"rt-1\",\"stageIndex\":2,\"result\":1,", s[11]);
 		Assert.Contains("BtnWorld \"Label_InGame_To_RoadTrial\"", s[0]);
 		Assert.Contains("Type \"BattleStatistic_Damage\"", s[0]);
 		for (int i = 0; i < tabs.Length; i++)
@@ -70,8 +72,10 @@ public class ResultPanelTests
 		Assert.DoesNotContain("        ShowResult\n", s[6]);
 		Assert.Contains("NSceneRoadTrialRootGui(Clone)", s[7]);
 		Assert.Contains("Result \"Label_RoadTrial_Reward_Fail\"", s[8]);
-		Assert.Contains("\"stageIndex\":2,\"result\":2,", s[10]);
-		Assert.Contains("NSceneLobbyRootGui(Clone)", s[9]);
+		Assert.Contains("\"stageIndex\":2,\"result\":2,", s[11]);
+		Assert.DoesNotContain("BtnPowerUp", s[0]);
+		Assert.Contains("NPanelGrowStrongGui(Clone)", s[9]);
+		Assert.Contains("NSceneLobbyRootGui(Clone)", s[10]);
 	}
 
 	// An invade won, then lost with no ore (replies-invade-twice): both panels' World lead back to the invade screen,
