@@ -585,8 +585,8 @@ public class NCardManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Records damage: what a player of this team dealt (to the team and wave totals), what one
-	/// took, and a heal (no target, negative damage).
+	/// Records damage: what a player of this team dealt (to the wave total), what one took (to the
+	/// team total: the damage done to this team), and a heal (no target, negative damage).
 	/// </summary>
 	public void AddDeckDamage(NPlayer attPlayer, NPlayer tarPlayer, int adDamage, int apDamage)
 	{
@@ -601,14 +601,16 @@ public class NCardManager : MonoBehaviour
 			{
 				attInfo.m_AttAd += adDamage;
 				attInfo.m_AttAp += apDamage;
-				m_DeckTotalDamage += adDamage + apDamage;
 				m_WaveTotalDamage += adDamage + apDamage;
 			}
 		}
 
 		NPlayerStateInfo tarInfo = FindPlayerStateInfoByPlayer(tarPlayer);
 		if (tarInfo != null)
+		{
 			tarInfo.m_OnHit += adDamage + apDamage;
+			m_DeckTotalDamage += adDamage + apDamage;
+		}
 	}
 	#endregion
 

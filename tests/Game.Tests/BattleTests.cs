@@ -185,7 +185,7 @@ public class BattleTests
 		hero.ApplySkill(ogre, Arena.Skill(NDamageType.Ad, 300, 0f), Vector3.zero);
 
 		Assert.Equal(1, enemies.DeckTotalKill);
-		Assert.Equal(1300, deck.DeckTotalDamage);
+		Assert.Equal(1300, enemies.DeckTotalDamage);
 		Assert.True(enemies.FindPlayerStateInfoByPlayer(imp).m_Death);
 		Assert.False(enemies.FindPlayerStateInfoByPlayer(ogre).m_Death);
 		Assert.Equal(32, NInvadeInven.GetInvadeProgress(false));

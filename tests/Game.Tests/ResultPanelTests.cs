@@ -115,13 +115,15 @@ public class ResultPanelTests
 		Assert.Contains("[game] DeathTemplelClearGame", s[2]);
 	}
 
-	// A raid fought by ruby (replies-raid), then a challenge: each reward panel opens the statistic.
+	// A raid fought by ruby (replies-raid), then a challenge: each reward panel opens the statistic. The raid's clear
+	// reports the damage the heroes dealt: the sum of the statistic's Ad and Ap rows (the deck's heroes).
 	[Fact]
 	public void TheRaidAndChallengeRewardPanelsOpenTheStatistic()
 	{
 		string[] s = Play(new[] { "replies-raid", "replies-pve" }, Battle("Raid").Split('\n'),
 			Fight("NSceneRaidRootGui(Clone)/Start OnClick\nNPanelGameReadyGui(Clone)/GameStart OnClick\nNYNRubyMessageBox(Clone)/Yes OnClick", 20),
 			new[] { "NPanelRaidRewardGui(Clone)/Statistic OnClick", "wait 1", "NPanelBattleStatisticDlg(Clone)/Tabs/OnHit OnClick", "?",
+			"NPanelBattleStatisticDlg(Clone)/Tabs/Ad OnClick", "?", "NPanelBattleStatisticDlg(Clone)/Tabs/Ap OnClick", "?",
 			"NPanelBattleStatisticDlg(Clone)/Close OnClick", "wait 1", "NPanelRaidRewardGui(Clone)/Buttons/BtnLobby OnClick", "wait 3" },
 			Battle("PvP").Split('\n'), Fight("NSceneChallengeRootGui(Clone)/Start OnClick\nNPanelGameReadyGui(Clone)/GameStart OnClick", 20),
 			new[] { "NPanelChallengerRewardGui(Clone)/Statistic OnClick", "wait 1", "NPanelBattleStatisticDlg(Clone)/Tabs/Ap OnClick", "?" });
@@ -129,9 +131,13 @@ public class ResultPanelTests
 		Assert.Contains("NPanelRaidRewardGui(Clone)", s[0]);
 		Assert.Contains("Type \"BattleStatistic_OnHit\"", s[0]);
 		Assert.Contains(Values(s[0]), v => v > 0);
-		Assert.Contains("NPanelChallengerRewardGui(Clone)", s[1]);
-		Assert.Contains("Type \"BattleStatistic_Ap\"", s[1]);
-		Assert.Contains("[game] PvpClearGame", s[2]);
+		Assert.Contains("Type \"BattleStatistic_Ad\"", s[1]);
+		Assert.Contains("Type \"BattleStatistic_Ap\"", s[2]);
+		int damage = int.Parse(Regex.Match(s[4], "RaidGameClear \\{\"damage\":(\\d+)").Groups[1].Value);
+		Assert.Equal(Values(s[1]).Sum() + Values(s[2]).Sum(), damage);
+		Assert.Contains("NPanelChallengerRewardGui(Clone)", s[3]);
+		Assert.Contains("Type \"BattleStatistic_Ap\"", s[3]);
+		Assert.Contains("[game] PvpClearGame", s[4]);
 	}
 
 	// Stage 1-1 won (replies-herowon): the reward panel's statistic; the reward view's simple-reward button asks first,
