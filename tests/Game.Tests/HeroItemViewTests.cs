@@ -57,13 +57,16 @@ public class HeroItemViewTests
 	}
 
 	// Job 7: the hero screen's auto deck button opens NPanelAutoDeckDlg; its "all" button fills the deck by role
-	// and sends TroopsCardChangeAll.
+	// and sends TroopsCardChangeAll; the deck's Power and the last slot's model (hero 1005) follow the new deck.
 	[Fact]
 	public void AutoDeckFillsTheDeckThroughTroopsCardChangeAll()
 	{
 		Run run = Play(new[] { "replies-heroes-rich" },
-			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "AutoTroop OnClick", "wait 1", "Tanker OnClick", "AutoDeckAll OnClick", "wait 2");
+			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "?", "AutoTroop OnClick", "wait 1", "Tanker OnClick", "AutoDeckAll OnClick", "wait 3", "?");
 		Assert.Contains("[game] TroopsCardChangeAll", run.Log);
+		Assert.Contains("Power \"701\"", run.Screen.Substring(0, run.Screen.IndexOf("> AutoTroop OnClick")));
+		Assert.Contains("Power \"1,434\"", run.Last("DeckPower"));
+		Assert.Contains("hero5_l(Clone)", run.Last("Player3"));
 	}
 
 	// Job 7: the camp select dialog's current camp opens the camp enhance view (m_ShotCutEnhance); two levels
