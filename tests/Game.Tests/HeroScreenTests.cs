@@ -91,21 +91,29 @@ public class HeroScreenTests
 		Assert.DoesNotContain("ResultDlg", enhance.Screens[1]);
 	}
 
-	// Job 15: the hero detail's Item tab shows the hero's worn items and the equipment; a tapped item opens the
-	// comparison with the worn one, another is equipped (ItemEquip) and then worn.
+	// Job 15/16: the hero detail's Item tab shows the hero's worn items and the equipment; a tapped item opens the
+	// comparison with the worn one, another is equipped (ItemEquip) and then worn; the worn armor's UnEquip takes it
+	// off after the price box (ItemUnEquip), the gold falling by the price.
 	[Fact]
 	public void HeroItemTabShowsWornItemsComparesAndEquips()
 	{
 		PlayerRun run = new PlayerRun("replies-heroes-gear --replies stubs/Servers/replies-itemrich",
 			"NSceneLobbyRootGui(Clone)/Menu/Hero OnClick", "wait 3", "DeckInfo/Slots/Slot1 OnClick", "wait 2", "Tabs/Item OnClick", "wait 2",
 			"pfItemInfoInInven(Clone)#4 OnClick", "wait 1", "?", "NCompareItemInfoDlgGui(Clone)/Close OnClick",
-			"pfItemInfoInInven(Clone)#6 OnClick", "wait 1", "NCompareItemInfoDlgGui(Clone)/Equip/Equip OnClick", "wait 2", "?");
+			"pfItemInfoInInven(Clone)#6 OnClick", "wait 1", "NCompareItemInfoDlgGui(Clone)/Equip/Equip OnClick", "wait 2", "?",
+			"Item/Armor OnClick", "wait 1", "NCompareItemInfoDlgGui(Clone)/Equip/UnEquip OnClick", "wait 1", "?",
+			"NYSPriceDlg(Clone)/Yes OnClick", "wait 2", "?");
 		string cmp = Screen(run, 0, "NCompareItemInfoDlgGui(Clone)");
 		Assert.Contains("Name \"Leather Armor\"", cmp.Substring(0, cmp.IndexOf("    Comp")));
 		Assert.Contains("Name \"Chain Mail\"", cmp.Substring(cmp.IndexOf("    Comp")));
 		Assert.Contains("NHeroDetailItemFrameGui(Clone)", run.Screens[0]);
 		Assert.Contains("[game] ItemEquip {\"card_seq\":1001,\"item_seq\":2001", run.Log);
 		Assert.Contains("Weapon {OnClick_ItemDetail, OnClick_ItemLock, OnClick_ItemDetail_Filter, OnClick_ItemDetailByItemData, OnClick_CombineChange, OnClick_OpenForum}\n            Name \"Iron Sword\"", run.Screens[1]);
+		Assert.Contains("Gold\n        Count \"600,000\"", run.Screens[2]);
+		Assert.Contains("Price \"500\"", Screen(run, 2, "NYSPriceDlg(Clone)"));
+		Assert.Contains("[game] ItemUnEquip {\"card_seq\":1001,\"item_seq\":2005", run.Log);
+		Assert.Contains("Armor {OnClick_ItemDetail, OnClick_ItemLock, OnClick_ItemDetail_Filter, OnClick_ItemDetailByItemData, OnClick_CombineChange, OnClick_OpenForum}\n            Name\n", run.Screens[3]);
+		Assert.Contains("Gold\n        Count \"599,500\"", run.Screens[3]);
 	}
 
 	// Job 7: heroes put in the deck (TroopsCardChange) change the deck's Power.
