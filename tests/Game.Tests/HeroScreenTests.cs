@@ -15,14 +15,17 @@ public class HeroScreenTests
 	}
 
 	// A skill row (the NPanelAccountSkillListGui's copy of its Row) opens the skill's detail; its Active learns it.
+	// The list's Close closes it.
 	[Fact]
 	public void AccountSkillRowOpensTheDetailAndLearns()
 	{
 		PlayerRun run = new PlayerRun("replies-heroes-rich", "NSceneLobbyRootGui(Clone)/Menu/AccountSkill OnClick", "wait 1",
-			"Row(Clone)#1 OnClick", "wait 1", "?", "NAccountSkillDetailDlg(Clone)/Active OnClick", "wait 2", "?");
+			"Row(Clone)#1 OnClick", "wait 1", "?", "NAccountSkillDetailDlg(Clone)/Active OnClick", "wait 2", "?",
+			"NAccountSkillDlg(Clone)/Close OnClick", "wait 1", "?");
 		Assert.Contains("LvName \"Lv.1 Quick Hands\"", Screen(run, 0, "NAccountSkillDetailDlg(Clone)"));
 		Assert.Contains("Active \"Learned\"", run.Screens[1]);
 		Assert.Contains("[game] UserSkillLearn", run.Log);
+		Assert.DoesNotContain("NAccountSkillDlg(Clone)", run.Screens[2]);
 	}
 
 	// Job 11: the direction scene's Retry asks and sends CardComposeRetry; its Back returns to the compose screen.

@@ -3,9 +3,9 @@ using System.Linq;
 using Xunit;
 
 // Issue 34 (rune, devil crystal), from the Player's start with taps only: the lobby's Rune button opens the rune
-// scene with its bag filled, a tapped hero takes a rune; the crystal scene's info dialog shows the crystal; the
-// lobby's daily package detail closes on a tap beside it, the option screen's resolution button and the hero skills'
-// empty-slot buttons answer.
+// scene with its bag filled, a tapped hero takes a rune, the worn rune's slot takes it off (issue 38); the crystal
+// scene's info dialog shows the crystal; the lobby's daily package detail closes on a tap beside it, the option
+// screen's resolution button and the hero skills' empty-slot buttons answer.
 [Collection("Player runs")]
 public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 {
@@ -15,6 +15,8 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 			"NSceneLobbyRootGui(Clone)/Menu/Rune OnClick", "wait 3", "?",
 			"HeroEquip/Deck2 OnClick", "Grid/pfItemInfoInInven(Clone)#13 OnClick", "wait 1",
 			"NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 2", "?",
+			"HeroEquip/RuneAd OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/UnEquip OnClick", "wait 1",
+			"NYSPriceDlg(Clone)/Yes OnClick", "wait 2", "?",
 			"NSceneRuneRootGui(Clone)/Lobby OnClick", "wait 3",
 			"NSceneLobbyRootGui(Clone)/Menu/Item OnClick", "wait 3", "Tabs/DevilCristal OnClick", "wait 1",
 			"Grid/pfItemInfoInInven(Clone) OnClick", "wait 1", "NPanelItemInfoDlgGui(Clone)/Buttons/Equip OnClick", "wait 1",
@@ -41,21 +43,24 @@ public class RuneCrystalTests : IClassFixture<RuneCrystalTests.Run>
 		Assert.Contains("      Count \"18\"", m_Run.Screens[0]);
 	}
 
-	// a tapped hero takes the rune picked from the bag: the equip request names both, its rune slot shows it
+	// a tapped hero takes the rune picked from the bag: the equip request names both, its rune slot shows it;
+	// the worn rune's slot opens its info dialog whose UnEquip takes it off and empties the slot
 	[Fact]
 	public void TappedHeroTakesARune()
 	{
 		Assert.Contains("[game] ItemEquip {\"card_seq\":1002,\"item_seq\":2011", m_Run.Log);
 		Assert.Contains("RuneAd {", m_Run.Screens[1]);
 		Assert.Contains("Name \"Rune of Might\"", After(m_Run.Screens[1], "RuneAd {").Split("RuneAp {")[0]);
+		Assert.Contains("[game] ItemUnEquip {\"card_seq\":1002,\"item_seq\":2011", m_Run.Log);
+		Assert.DoesNotContain("Name \"Rune of Might\"", After(m_Run.Screens[2], "RuneAd {").Split("RuneAp {")[0]);
 	}
 
 	// the crystal scene's info dialog is filled: name, grade and sell price
 	[Fact]
 	public void CrystalInfoDialogShowsTheCrystal()
 	{
-		string dlg = After(m_Run.Screens[2], "NPanelItemInfoDlgGui(Clone)");
-		Assert.Contains("NSceneDevilCrystalRootGui(Clone)", m_Run.Screens[2]);
+		string dlg = After(m_Run.Screens[3], "NPanelItemInfoDlgGui(Clone)");
+		Assert.Contains("NSceneDevilCrystalRootGui(Clone)", m_Run.Screens[3]);
 		Assert.Contains("Name \"Devil Crystal\"", dlg);
 		Assert.Contains("Grade \"Label_Item_Grade_3\"", dlg);
 		Assert.Contains("SellPrice \"3,374\"", dlg);
