@@ -854,7 +854,7 @@ public class AssetLoader : MonoBehaviour
         for (int i = 0; i < Keys.Count; i++)
         {
             string bundleName = sm_Instance.FindBundle(Keys[i]);
-            if (string.IsNullOrEmpty(loadedBundles.Find((s) => { return s == bundleName; })) == false)
+            if (string.IsNullOrEmpty(loadedBundles.Find((s) => { return s == bundleName; })) == true)
                 loadedBundles.Add(bundleName);
         }
 
@@ -891,7 +891,7 @@ public class AssetLoader : MonoBehaviour
             return;
         }
 
-        string[] dependencies = m_Manifest.GetDirectDependencies(bundleName);
+        string[] dependencies = m_Manifest.GetAllDependencies(bundleName);
         if (dependencies != null)
         {
             for (int i = 0; i < dependencies.Length; i++)
