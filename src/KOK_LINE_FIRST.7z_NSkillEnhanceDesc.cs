@@ -161,15 +161,15 @@ public class NSkillEnhanceDesc : MonoBehaviour
 				coolTimeText = string.Format(NUtil.Localize("Label_Hero_Skill_Cooltime"), coolTime);
 			}
 			string spendText = string.Empty;
-			if ((int)this.m_SkillInst.m_SkillData.m_SpendMp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendHp == 0)
+			if (this.m_Player != null && (int)this.m_SkillInst.m_SkillData.m_SpendMp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendHp == 0)
 			{
 				spendText = string.Format(NUtil.Localize("Label_Skill_SpendMp"), this.m_Player.m_Ability.GetSpendMana(this.m_SkillInst.m_SkillData));
 			}
-			else if ((int)this.m_SkillInst.m_SkillData.m_SpendHp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendMp == 0)
+			else if (this.m_Player != null && (int)this.m_SkillInst.m_SkillData.m_SpendHp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendMp == 0)
 			{
 				spendText = string.Format(NUtil.Localize("Label_Skill_SpendHp"), this.m_Player.m_Ability.GetSpendHp(this.m_SkillInst.m_SkillData));
 			}
-			else if ((int)this.m_SkillInst.m_SkillData.m_SpendHp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendMp > 0)
+			else if (this.m_Player != null && (int)this.m_SkillInst.m_SkillData.m_SpendHp > 0 && (int)this.m_SkillInst.m_SkillData.m_SpendMp > 0)
 			{
 				spendText = string.Format(NUtil.Localize("Label_Skill_SpendHpMp"), this.m_Player.m_Ability.GetSpendHp(this.m_SkillInst.m_SkillData), this.m_Player.m_Ability.GetSpendMana(this.m_SkillInst.m_SkillData));
 			}
