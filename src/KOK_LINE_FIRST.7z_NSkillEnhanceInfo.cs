@@ -82,8 +82,9 @@ public class NSkillEnhanceInfo : NGuiBase
 			if (this.m_SkillInst != null)
 			{
 				this.m_SkillData = this.m_SkillInst.m_SkillData;
-				// Once m_bEnhanceMax or m_bEnhancePossibility is set to true, this setter never
+				// Once m_bEnhancePossibility is set to true, this setter never
 				// sets it back to false. A reused slot can keep an old value.
+				this.m_bEnhanceMax = false;
 				if (this.m_SkillInst.SkillLevel >= NConstantsCS.SkillDefine.MAX_SKILL_LEVEL)
 				{
 					this.m_bEnhanceMax = true;
