@@ -661,7 +661,7 @@ public class NAbilityBase : MonoBehaviour
         BuildMonsterMarker();
 
         // 카드의 각종 버프 설정
-        if (CardInst.SkillInstList != null)
+        if (CardInst != null && CardInst.SkillInstList != null)
         {
             for (int i = 0; i < CardInst.SkillInstList.Length; i++)
             {
@@ -1223,7 +1223,9 @@ public class NAbilityBase : MonoBehaviour
             {
                 if (m_BuffInstList[i].BuffData == null)
                     continue;
-                // BySkillData is read without a null check. Only BuffData is checked first.
+                // Buffs without a source skill are skipped.
+                if (m_BuffInstList[i].BySkillData == null)
+                    continue;
                 if (m_BuffInstList[i].BySkillData.m_SkillIndex == skillData.m_SkillIndex && m_BuffInstList[i].BuffActivate == buffActive)
                 {
                     return m_BuffInstList[i];
