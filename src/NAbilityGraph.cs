@@ -34,15 +34,18 @@ public class NAbilityGraph : MonoBehaviour
 	public GameObject graphMesh;
 
 	private NAbilityBase m_Ability = null;
+	private bool m_PendingUpdate = false;
 
 	public NAbilityBase Ability
 	{
 		set {
 			m_Ability = value;
-			// While the object is inactive, setting Ability only stores the value and does not
-			// redraw the graph.
+			// While the object is inactive, setting Ability only stores the value; the graph is
+			// redrawn when the object is enabled.
 			if (gameObject.activeSelf) {
 				UpdateAbilityGraph ();
+			} else {
+				m_PendingUpdate = true;
 			}
 		}
 	}
@@ -50,6 +53,14 @@ public class NAbilityGraph : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+	}
+
+	void OnEnable ()
+	{
+		if (m_PendingUpdate) {
+			m_PendingUpdate = false;
+			UpdateAbilityGraph ();
+		}
 	}
 
 	private void UpdateAbilityGraph()
