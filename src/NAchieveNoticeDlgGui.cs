@@ -199,9 +199,9 @@ public class NAchieveNoticeDlgGui : NGuiBase
 	public void OnClick_Ok()
 	{
 		NoticeStepClear();
-		// The notice is pushed again, or refreshed if it is still open. It closes only when
-		// neither is possible.
-		if (PushAchieveNoticeDlg() == false)
+		// The open notice closes. Otherwise the notice is pushed again, and it closes when
+		// that is not possible.
+		if (sm_Instance == this || PushAchieveNoticeDlg() == false)
 		{
 			OnClick_Close();
 		}
