@@ -116,7 +116,7 @@ public class NAdventureSchoolDlgGui : NGuiBase {
             NAdventureSchoolObjGui AdventureSchoolObjGui = m_Grid.transform.GetChild(index).GetComponent<NAdventureSchoolObjGui>();
             if (null == AdventureSchoolObjGui) continue;
 
-            if (Array.FindIndex(take, new Predicate<UInt32>(s => s == AdventureSchoolObjGui.Unit.Data_ID)) >= 0) {
+            if (null != AdventureSchoolObjGui.Unit && Array.FindIndex(take, new Predicate<UInt32>(s => s == AdventureSchoolObjGui.Unit.Data_ID)) >= 0) {
                 AdventureSchoolObjGui.UpdateGui();
                 continue;
             }
