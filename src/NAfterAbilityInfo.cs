@@ -347,7 +347,7 @@ public class NAfterAbilityInfo : NGuiBase
                     // that follows them up to the next tag.
                     TxLevel.text = string.Format("[FFA300]Lv.{0}[00ff00]+{1}", m_Ability.m_Player.CardInst.Level, m_Ability.m_Player.CardInst.GetCardEnhance());
                 }
-                else
+                else if (m_Ability.m_Player.CardInst != null)
                 {
                     TxLevel.text = string.Format("[FFA300]Lv.{0}", m_Ability.m_Player.CardInst.Level);
                 }
@@ -619,12 +619,12 @@ public class NAfterAbilityInfo : NGuiBase
                 TxVit.text = m_Ability.GetStaMax().ToString();
             if (TxVitAdd)
             {
-                if (m_Ability.GetTotalStrMax() - beforeAbility.GetTotalStrMax() > 0)
-                    TxVitAdd.text = "+" + NUtil.RoundToStr(m_Ability.GetTotalStrMax() - beforeAbility.GetTotalStrMax(), 2);
+                if (m_Ability.GetTotalStaMax() - beforeAbility.GetTotalStaMax() > 0)
+                    TxVitAdd.text = "+" + NUtil.RoundToStr(m_Ability.GetTotalStaMax() - beforeAbility.GetTotalStaMax(), 2);
             }
             if (TxVitTotal)
             {
-                TxVitTotal.text = m_Ability.GetTotalStrMax().ToString();
+                TxVitTotal.text = m_Ability.GetTotalStaMax().ToString();
             }
             if (m_TxSpeed)
                 m_TxSpeed.text = m_Ability.GetSpeedMax().ToString();
