@@ -1125,7 +1125,7 @@ public class NApplication : MonoBehaviour {
 
 	void OnApplicationFocus(bool focusStatus) 
 	{
-		isPaused = focusStatus;
+		isPaused = !focusStatus;
 	}
 
 	void OnApplicationPause(bool pauseStatus)
