@@ -36,7 +36,7 @@ public class NAttachParent : MonoBehaviour {
 					m_AttachNode = NUtil.FindGameObjectInChild(m_AttachObj, attachNodeName);
 					if (m_AttachNode != null)
 					{
-						return;
+						break;
 					}
 				}
 			}
