@@ -311,7 +311,8 @@ public class NAttendanceDlg : NGuiBase {
 		NCardData find_card = null;
 		NItemData find_item = null;
 
-		bool bFind = GetRepresentativeGoods(CurrentWeekNum, out find_card, out find_item);	// 같은 주간의 모델들중에 대표를 뽑아 낸다.
+		int build_week = CurrentWeekNum;
+		bool bFind = GetRepresentativeGoods(build_week, out find_card, out find_item);	// 같은 주간의 모델들중에 대표를 뽑아 낸다.
 
 		// A card shows as a 3D model; otherwise the item slot is shown, even when find_item is
 		// null.
@@ -379,6 +380,8 @@ public class NAttendanceDlg : NGuiBase {
 		}
 
 		BuilReward = false;
+		if (build_week != CurrentWeekNum)
+			RefreshReward();
 		yield break;
 	} 
 
@@ -404,8 +407,8 @@ public class NAttendanceDlg : NGuiBase {
 	}
 	
 	/// <summary>
-	/// Sends the attendance request every frame while the instance still needs a check, because
-	/// send is never false.
+	/// Sends the attendance request while the instance still needs a check, at most once per
+	/// server sync wait time.
 	/// </summary>
 	protected void AttendenceCheck()
 	{
@@ -416,7 +419,7 @@ public class NAttendanceDlg : NGuiBase {
 		if (instance == null || instance.net == null || !instance.NeedAttendenceCheck())
 			return;
 		
-		bool send = true;
+		bool send = m_LastTime == DateTime.MinValue;
 
 		DateTime curTime = NSession.sm_Session != null ? NSession.sm_Session.GetServerTimeNow() : DateTime.Now;
 		if (m_LastTime > DateTime.MinValue)
@@ -643,7 +646,7 @@ public class NAttendanceDlg : NGuiBase {
 			int currently_week_index = (info.Day - 1) / 7;
 			int day_index = (info.Day - 1) % 7;
 
-			if (day_index < m_attendanceObject.Length && m_attendanceObject[day_index] != null)
+			if (day_index >= 0 && day_index < m_attendanceObject.Length && m_attendanceObject[day_index] != null)
 			{
 				m_NextRewardEffect.parent = m_attendanceObject[day_index].transform;
 				m_NextRewardEffect.localPosition = Vector3.zero;
