@@ -196,9 +196,9 @@ public class NAudioManager : MonoBehaviour {
 			aus = go.AddComponent<AudioSource>();
 		}
 
-		// Asking for the clip that is already on the channel keeps it playing without restarting
+		// Asking for the clip that is already playing on the channel keeps it playing without restarting
 		// it and returns null, so callers cannot tell this apart from a null clip.
-		if(aus.clip!=null && aus.clip.name == clip.name)
+		if(aus.clip!=null && aus.clip.name == clip.name && aus.isPlaying)
 			return null;
 
 		aus.loop = true;
@@ -251,7 +251,7 @@ public class NAudioManager : MonoBehaviour {
 			aus = go.AddComponent<AudioSource>();
 		}
 
-        if(aus.clip != null && aus.clip.name == clip.name)
+        if(aus.clip != null && aus.clip.name == clip.name && aus.isPlaying)
 			return null;
 
 		aus.loop = true;
