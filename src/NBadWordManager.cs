@@ -68,9 +68,8 @@ public class NBadWordManager : MonoBehaviour
 
         foreach (string word in m_CensoredWords)
         {
-            // Each word is used directly as a regex pattern, so regex metacharacters in a word act
-            // as pattern syntax and whitespace in it is ignored.
-            retText = Regex.Replace(retText, word, StarCensoredMatch,
+            // Each word is escaped before use as a regex pattern, so it matches as literal text.
+            retText = Regex.Replace(retText, Regex.Escape(word), StarCensoredMatch,
                                     RegexOptions.IgnoreCase | RegexOptions.CultureInvariant |
                                     RegexOptions.IgnorePatternWhitespace);
         }
