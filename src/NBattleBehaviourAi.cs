@@ -268,7 +268,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 
 		// Turn time does not advance while MonopolyTime is non-zero, so basic attacks are held off
 		// during that period.
-		if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin && NGameManager.sm_GameManager.MonopolyTime == 0f)
+		if (curState == NGameState.NGameState_BattleBegin && NGameManager.sm_GameManager.MonopolyTime == 0f)
 			m_TurnQueueProcTime += Time.deltaTime;
 
 		bool enableUseSkill = false;
