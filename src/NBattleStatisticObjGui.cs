@@ -50,14 +50,17 @@ public class NBattleStatisticObjGui : MonoBehaviour
         if (m_Slder != null)
         {
             // Unknown types keep max 1 and value 0, which gives an empty bar. Every named type
-            // reads its max from NPanelBattleStatisticDlg.sm_Instance, so that dialog must exist
-            // here.
+            // reads its max from NPanelBattleStatisticDlg.sm_Instance; the Damage fallback keeps
+            // max 1 when that dialog does not exist.
             int nMaxValue = 1;
             int nPlayerValue = 0;
             switch (BattleStatisticType)
             {
                 case NPanelBattleStatisticDlg.NBattleStatisticType.Damage:
-                    nMaxValue = NPanelBattleStatisticDlg.sm_Instance.GetMaxValue(NPanelBattleStatisticDlg.NBattleStatisticType.Damage);
+                    if (NPanelBattleStatisticDlg.sm_Instance != null)
+                    {
+                        nMaxValue = NPanelBattleStatisticDlg.sm_Instance.GetMaxValue(NPanelBattleStatisticDlg.NBattleStatisticType.Damage);
+                    }
                     // Damage is AD plus AP, e.g. 300 AD and 200 AP give 500.
                     nPlayerValue = m_PlayerStateInfo.m_AttAd + m_PlayerStateInfo.m_AttAp;
                     break;
