@@ -150,14 +150,14 @@ public class NCameraSystem : NMainCamera
 			//Yaw Limits
 			minLimit = m_LimitYaw.x + NUtil.WrapAngle( (original.eulerAngles.y) );
 			maxLimit = m_LimitYaw.y + NUtil.WrapAngle( (original.eulerAngles.y) ); 
-			// Both limits summing to exactly zero is taken to mean no limit on that axis.
-			if( minLimit != 0.0f || maxLimit != 0.0f )
+			// Both configured limits being zero is taken to mean no limit on that axis.
+			if( m_LimitYaw.x != 0.0f || m_LimitYaw.y != 0.0f )
 				m_RotationAxis.y = Mathf.Clamp( m_RotationAxis.y, minLimit, maxLimit );
 
 			//Pitch Limits
 			minLimit = m_LimitPitch.x + NUtil.WrapAngle( (original.eulerAngles.x) );
 			maxLimit = m_LimitPitch.y + NUtil.WrapAngle( (original.eulerAngles.x) );
-			if( minLimit != 0.0f || maxLimit != 0.0f )
+			if( m_LimitPitch.x != 0.0f || m_LimitPitch.y != 0.0f )
 				m_RotationAxis.x = Mathf.Clamp( m_RotationAxis.x, minLimit, maxLimit );
 			
 			Quaternion qQuat = Quaternion.Euler( m_RotationAxis.x, m_RotationAxis.y, 0.0f );
