@@ -430,9 +430,8 @@ public class NCardEmotionManager : MonoBehaviour
 
 
 	/// <summary>
-	/// Makes the player react to teammates with a forced PartnerIn, then drains the whole queue at
-	/// once. Each drain call after the first start only counts the voice timer down, so this loop
-	/// spins until the clip time has passed.
+	/// Makes the player react to teammates with a forced PartnerIn, then drains the queue at once
+	/// until a voice clip is playing. The rest is left for Update, which waits for the clip.
 	/// </summary>
 	public	void		SetFeelEmotion(NPlayer nPlayer, bool withVoice)
 	{
@@ -501,6 +500,8 @@ public class NCardEmotionManager : MonoBehaviour
 		}
 		while(m_CardEmotionList.Count > 0)
 		{
+			if(m_ProcTime > 0.0f)
+				break;
 			ProcEmotion();
 		}
 	}
@@ -523,8 +524,10 @@ public class NCardEmotionManager : MonoBehaviour
 		// Same drain as SetFeelEmotion; returns true if anything was queued.
 		while(m_CardEmotionList.Count > 0)
 		{
-			ProcEmotion();
 			flush					= true;
+			if(m_ProcTime > 0.0f)
+				break;
+			ProcEmotion();
 		}
 
 		return flush;
