@@ -26,6 +26,8 @@ public class NCardInfoDlg : NGuiBase
 
     public int m_TestIndex = 1;
 
+    private GameObject m_PlayerEffect = null;
+
     private void Awake()
     {
         sm_Instance = this;
@@ -88,6 +90,9 @@ public class NCardInfoDlg : NGuiBase
                 GameObject playerEffect = GameObject.Instantiate(playerEffectPrefab) as GameObject;
                 if (playerEffect != null)
                 {
+                    if (m_PlayerEffect != null)
+                        GameObject.Destroy(m_PlayerEffect);
+                    m_PlayerEffect = playerEffect;
                     playerEffect.transform.parent = m_PlayerEffSpawn.transform;
                     playerEffect.transform.localPosition = Vector3.zero;
 
