@@ -101,9 +101,9 @@ public class NChatGroupGui : MonoBehaviour
             // panel.
             NGUITools.MarkParentAsChanged( objGui );
 
-            // Names follow the order of arrival, like 0chat and 1chat, for the grid sort. Add_Chat
-            // keeps counting from where UpdateGui left off.
-            objGui.transform.name = string.Format( "{0}chat", name_indexing++ );
+            // Names follow the order of arrival, zero-padded like 0000000000chat and 0000000001chat,
+            // for the grid sort. Add_Chat keeps counting from where UpdateGui left off.
+            objGui.transform.name = string.Format( "{0:D10}chat", name_indexing++ );
 
             NChatGuiObject chatGui = objGui.GetComponent<NChatGuiObject>();
             if( chatGui == null )
@@ -140,7 +140,7 @@ public class NChatGroupGui : MonoBehaviour
 
         NGUITools.MarkParentAsChanged( objGui );
 
-        objGui.transform.name = string.Format( "{0}chat", name_indexing++ );
+        objGui.transform.name = string.Format( "{0:D10}chat", name_indexing++ );
 		chatGui.UpdateGui( data );
         ResetPosition();
     }

@@ -76,7 +76,7 @@ public class SocialScreenTests
 
 			Assert.DoesNotContain("player: no active object", mira);
 			Assert.Contains("\"nick_name\":\"Mira\"", mira);
-			Assert.Contains("        Grid\n          0chat {OnClick_UserInfo}\n            Other\n              Icon\n              NickName \"Hero\"\n              Chat \"hello Mira\"", mira);
+			Assert.Contains("        Grid\n          0000000000chat {OnClick_UserInfo}\n            Other\n              Icon\n              NickName \"Hero\"\n              Chat \"hello Mira\"", mira);
 			Assert.DoesNotContain("NPanelChannelWindowPreFab(Clone)", mira.Substring(mira.LastIndexOf("> ?")));
 		}
 		finally
@@ -95,7 +95,7 @@ public class SocialScreenTests
 			"Hero/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3", "NSceneLotteryRootGui(Clone)/BtnClose OnClick", "wait 3",
 			"Tabs/Item OnClick", "Item/High_1_Free OnClick", "NPurchaseGuiPreFab(Clone)/Yes OnClick", "wait 3",
 			"NSceneLotteryRootGui(Clone)/BtnClose OnClick", "wait 3", "NSceneSummonShopRootGui(Clone)/Back OnClick", "wait 2" }).Concat(ToGuildChat).Concat(new[] {
-			"NChatWindowV2PreFab(Clone)/Short/Takes OnClick", "NChatWindowV2PreFab(Clone)/Expand/Takes/Grid/1chat OnClick", "wait 1", "?",
+			"NChatWindowV2PreFab(Clone)/Short/Takes OnClick", "NChatWindowV2PreFab(Clone)/Expand/Takes/Grid/0000000001chat OnClick", "wait 1", "?",
 			"NPanelChatItemInfoDlgGui(Clone)/Close OnClick", "NChatWindowV2PreFab(Clone)/Close OnClick",
 			"NPanelGuildLobbyDlg(Clone)/GoldRefresh OnClick", "wait 1", "?",
 			"NPanelGuildLobbyDlg(Clone)/Training OnClick", "wait 2", "NGuildTrainingObj(Clone)/End/Collect OnClick", "wait 1",
