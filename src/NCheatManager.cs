@@ -1999,7 +1999,7 @@ public class NCheatManager : MonoBehaviour
 
 		if (null != NGameOption.sm_Instance)
 		{
-			NSession.TimeScale = NGameOption.sm_Instance.GameAcceleration();
+			NSession.TimeScale = speed;
 		}
 	}
 }
