@@ -156,7 +156,7 @@ public class NCollectGroupGui : MonoBehaviour {
         for(int i = 0; i < m_CollectObject.Length ; i++)
         {
             if(m_CollectObject[i]  == null) continue;
-            if(m_CollectObject[i].gameObject.activeInHierarchy == false)
+            if(m_CollectObject[i].gameObject.activeSelf == false)
             {
                 return m_CollectObject[i];
             }
