@@ -263,10 +263,8 @@ public class NCollectionDlg : NGuiBase
 
         NCardData cardData = null;
         NItemData itemData = null;
-        // itemData and cardData are declared outside the loop and never reset. A reward whose
-        // repository matches no case, or that has no items, reuses the previous reward's data.
-        // Item data is also checked before card data, so once an item has been seen, later card
-        // rewards still show that item.
+        // itemData and cardData are declared outside the loop and reset for each reward. Item
+        // data is checked before card data.
         int iCount = 1;
 
         int reward_pos = 0;
@@ -274,6 +272,8 @@ public class NCollectionDlg : NGuiBase
         {
             NRewardData.NRewardBase reward = rewardData.m_Rewards[i];
             if (reward == null) continue;
+            itemData = null;
+            cardData = null;
 
             switch (reward.Reposit)
             {
