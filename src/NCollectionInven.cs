@@ -122,7 +122,7 @@ public class NCollectionInven : MonoBehaviour
     {
         if(IsTake(index)) return false;
 
-        NCollectData collect_data = NDataManager.sm_Instance.FindCollectData(index);
+        NCollectData collect_data = null;
         if (NDataManager.sm_Instance != null)
         {
             collect_data = NDataManager.sm_Instance.FindCollectData(index);
@@ -148,9 +148,10 @@ public class NCollectionInven : MonoBehaviour
                     {
                         // An empty card list counts as met. Otherwise every listed card must be in
                         // the troop; a missing one stops the check.
-                        bForCard = (collect_data.m_Cards.Count > 0) ? false : true;
+                        bForCard = true;
                         for(int i = 0; i < collect_data.m_Cards.Count; i++)
                         {
+                            if(0 >= collect_data.m_Cards[i]) continue;
                             if (Array.Find(cards, s => s != null && s.m_CardIndex == collect_data.m_Cards[i]) == null)
                             {
                                 bForCard = false;
@@ -189,9 +190,10 @@ public class NCollectionInven : MonoBehaviour
                     if(NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.ExistedCardData != null)
                     {
                         // Every listed card must be owned. An empty list leaves active false, and
-                        // unlike ProgressValue, ids of 0 or less are not skipped.
+                        // as in ProgressValue, ids of 0 or less are skipped.
                         for(int i = 0; i < collect_data.m_Cards.Count; i++)
                         {
+                            if(0 >= collect_data.m_Cards[i]) continue;
                             if(NUserInstance.sm_Instance.ExistedCardData.ContainsKey(Convert.ToUInt32(collect_data.m_Cards[i])) == false)
                             {
                                 active = false;
