@@ -298,7 +298,7 @@ public class NConfigManager : MonoBehaviour
 			Application.targetFrameRate = 30;
 				break;
 		case ( int )( FrameOption.FPS_60 ):
-			Application.targetFrameRate = 50;
+			Application.targetFrameRate = 60;
 				break;
 		default:
 			Debug.Log( "UpdateRenderFrame::cant find frame sample." );
