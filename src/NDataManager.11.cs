@@ -306,18 +306,18 @@ public partial class NDataManager : MonoBehaviour
 	
 	/// <summary>
 	/// The int Random.Range excludes its upper bound, and the pre-decrement returns the first entry
-	/// when randCount is 0 or 1. For example, with Count 5, randCount falls in 0..3 and the entries
-	/// returned are 1st, 1st, 2nd and 3rd.
+	/// when randCount is 0. For example, with Count 5, randCount falls in 0..4 and the entries
+	/// returned are 1st, 2nd, 3rd, 4th and 5th.
 	/// </summary>
 	public NCardData GetRandCardData()
 	{
-		// With an empty map the range is (0, -1), and the method then returns null.
-		int randCount = Random.Range(0, m_CardDataMap.Count - 1);
+		// With an empty map the range is (0, 0), and the method then returns null.
+		int randCount = Random.Range(0, m_CardDataMap.Count);
 		
 		foreach( KeyValuePair<int, NCardData> pair in m_CardDataMap)
 		{
 			randCount--;
-			if( randCount <= 0 )
+			if( randCount < 0 )
 			{
 				return pair.Value;
 			}
@@ -565,12 +565,12 @@ public partial class NDataManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// The last entry can never be picked, because the upper bound is excluded; an empty map
-	/// returns null.
+	/// Every entry can be picked, because the upper bound is excluded and equals the count; an
+	/// empty map returns null.
 	/// </summary>
 	public NItemData GetRandomItem()
 	{
-		int randCount = Random.Range( 0, m_ItemDataMap.Count-1 );
+		int randCount = Random.Range( 0, m_ItemDataMap.Count );
 		
 		int currCount = 0;
 		
