@@ -613,15 +613,14 @@ public class NCardEmotionData
 		{
 			return emotionArray[0];
 		}
-		else if( emotionCount >= m_EmotionList.Count )
+		else if( emotionCount == 0 )
 		{
-			emotionCount = m_EmotionList.Count - 1;
+			return null;
 		}
 		
 		// Random.Range with int arguments excludes the upper bound, so the index runs from 0 to
-		// emotionCount - 1 of m_EmotionList, not of the matched array; with zero matches the range
-		// is (0, 0), which returns 0.
-		return m_EmotionList[ UnityEngine.Random.Range( 0, emotionCount ) ];
+		// emotionCount - 1 of the matched array.
+		return emotionArray[ UnityEngine.Random.Range( 0, emotionCount ) ];
 	}
 }
 
