@@ -44,7 +44,7 @@ public class NDeckAbilityGui : NAddScrollViewItem
 
 			// Looks up each player's card by Card_Seq, so a card already shown does not get a
 			// second entry.
-			if(FindAbilityInfoInGrid(player.m_Player.CardInst.Card_Seq) == null)
+			if(player.m_Player != null && FindAbilityInfoInGrid(player.m_Player.CardInst.Card_Seq) == null)
 			{
 				GameObject guiObj = AddItemSelf();
 
