@@ -103,16 +103,13 @@ public class NDeckInfoGui : NVitalGauge
 		// 스킬 잠금 표시 갱신
 		UpdateSkillLockList();
 
-		// Read before the attach check below, so a null deckPlayer or missing card instance throws
-		// here.
-		NCardData playerCardData = deckPlayer.CardInst.CardData;
-
 		// 스킬 Slot 위치를 못 찾음.
 		if(m_AttachPlayer == null && NDeckManager.sm_Instance != null)
 			m_AttachPlayer = NDeckManager.sm_Instance.FindPlayerByDeckSlot( m_DeckSlot );
 
+		NCardData playerCardData = (m_AttachPlayer != null && m_AttachPlayer.CardInst != null) ? m_AttachPlayer.CardInst.CardData : null;
 
-		if(m_AttachPlayer != null && m_AttachPlayer.CardInst != null && playerCardData.m_ActiveSkillDatas != null)
+		if(m_AttachPlayer != null && m_AttachPlayer.CardInst != null && playerCardData != null && playerCardData.m_ActiveSkillDatas != null)
 		{
 			// Sized from the card data so indices match the card's skill order; slots without an
 			// icon or press handler stay null.
@@ -209,7 +206,7 @@ public class NDeckInfoGui : NVitalGauge
 				m_spPic.spriteName = m_AttachPlayer.CardInst.GetCardSpriteName();
 			}
 
-			EnableSkillGui(deckPlayer.m_PlayerState == NPlayerState.Enable);
+			EnableSkillGui(m_AttachPlayer.m_PlayerState == NPlayerState.Enable);
 
 			/// 스킬쿨 GUI
 			if( m_SkillCoolGuiPrefab != null && m_IconSkillList != null)
