@@ -65,9 +65,9 @@ public class NDeckManager : NCardManager
         }
         
 
-        // In a Protect wave the side loses as soon as any of its units shares the card group named
-        // by m_PurposeValue. That group check runs once a unit is present; it does not wait for
-        // the unit to die, and it is tested for every unit before the whole-squad check. This
+        // In a Protect wave the side loses as soon as any of its units in the card group named
+        // by m_PurposeValue has died. That group check waits for the unit to die, and it is
+        // tested for every unit before the whole-squad check. This
         // branch only runs when stageData and the current wave entry exist, because wavePurpose
         // defaults to Eliminate.
         if(wavePurpose == NWavePurpose.Protect)
@@ -78,7 +78,7 @@ public class NDeckManager : NCardManager
                 if (info.m_Death) ++nDeathCount;
 
 
-                if (info.m_Player != null)
+                if (info.m_Death && info.m_Player != null)
                 {
                     if (info.m_Player.CardInst.CardData.m_CardGroup == stageData.m_SpawnWaveTroopList[m_WaveIndex].m_PurposeValue)
                     {
