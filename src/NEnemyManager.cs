@@ -528,7 +528,10 @@ public class NEnemyManager : NCardManager
 		}
 
 		if (spawnTroopData == null || tryStageData == null)
+		{
+			m_SpawnPending = false;
 			yield break;
+		}
 
 		// 몹들은 네트워크에 값을 안 주는 관계로 뽑기를 호스트에서 주어진 값으로 합니다
 		int pickTroopIndex = 0;
@@ -536,9 +539,12 @@ public class NEnemyManager : NCardManager
 			pickTroopIndex = NSession.sm_Session.GetRandTroop(m_WaveIndex);
 
 		// A troop index of 0 means the session gave no troop for this wave, so nothing spawns and
-		// m_SpawnPending stays set.
+		// m_SpawnPending is cleared so the wipe check can run again.
 		if (pickTroopIndex == 0)
+		{
+			m_SpawnPending = false;
 			yield break;
+		}
 
 		// 생성전 잠시 대기
 		if (waitTime > 0f)
@@ -1064,10 +1070,10 @@ public class NEnemyManager : NCardManager
 				List<int> troopList = spawnTroopData.m_TroopList;
 				if(troopList !=null && troopList.Count > 0)
 				{
-					// Integer Random.Range excludes the upper bound, so the last troop entry is
-					// never picked when the list has two or more entries; a single-entry list
-					// always yields index 0.
-					pickTroopIndex = troopList[UnityEngine.Random.Range(0,troopList.Count - 1)];
+					// Integer Random.Range excludes the upper bound, so the list count is used as
+					// the bound and every troop entry can be picked; a single-entry list always
+					// yields index 0.
+					pickTroopIndex = troopList[UnityEngine.Random.Range(0,troopList.Count)];
 				}				
 
 				if(NDataManager.IsValid() == true)
