@@ -215,6 +215,8 @@ public class NEnhanceManager : NHeroDirectionManager
             if (script != null) script.UpdateGui(m_BackupMaterials);
         }
 
+        if (NManagerBase.sm_BaseInstance != null) NManagerBase.sm_BaseInstance.IsScenePresentation = false;
+
         // 탑하구 포지션
         Vector3 reTarget = new Vector3(-1.7f, 1.2f, 0);
         if (m_MainCam != null && m_CamPos2 != null && m_CamTar2 != null)
@@ -364,7 +366,7 @@ public class NEnhanceManager : NHeroDirectionManager
             // spawned rather than moving sideways.
             spawn.x = 0.0f;
             spawn.z = 0.0f;
-            Efx.transform.position = Efx.transform.position + spawn;
+            if (Efx != null) Efx.transform.position = Efx.transform.position + spawn;
 
             // 카드 Flash & 삭제 Fading ..
             m_MaterialPlayers[index].SetFlash(new Color(5, 2.5f, 2.5f));
