@@ -129,10 +129,10 @@ public class NEnhancePresentManager : NManagerBase
 		if (index >= nMatCount)
 			yield break;
 
-		if (m_MatPlayers[index] != null && m_MatPlayers[index].m_CineHandle != null && m_DirectMat != null)
+		if (index < m_MatPlayers.Length && m_MatPlayers[index] != null && m_MatPlayers[index].m_CineHandle != null && m_DirectMat != null)
 		{
 			var DirectMat = m_MatPlayers[index].m_CineHandle.PlayCine(m_DirectMat, new Vector3(1.0f, 1.0f, 1.0f));
-			DirectMat.transform.position += m_MatPlayers[index].GetViewPosition();
+			if (DirectMat != null) DirectMat.transform.position += m_MatPlayers[index].GetViewPosition();
 
 			m_MatPlayers[index].SetFlash(new Color(5.0f, 2.5f, 2.5f), 0.2f);
 			m_MatPlayers[index].SetFadeModel( true, 0.5f);
