@@ -221,8 +221,7 @@ public class NEventInven : MonoBehaviour
 	///<summary>
 	public NetEventInfo GetEnableEvent(NEventType eventType, int eventNum)
 	{
-		// This list is not filtered by date, so it can return an event outside its period, unlike
-		// the type-only overload.
+		// This list is filtered by date, like the type-only overload.
 		List<NetEventInfo> eventInfoList = GetEnableEventList();
 		foreach (NetEventInfo eventInfo in eventInfoList) {
 			if (eventInfo.eventNum == eventNum && eventInfo.eventType == eventType) {
@@ -289,6 +288,11 @@ public class NEventInven : MonoBehaviour
 
 				// 존재하지 않는 경우에만 추가한다.
 				if (bExist) {
+					continue;
+				}
+
+				// 이벤트 기간 체크
+				if (IsEnableDate(eventInfo) == false) {
 					continue;
 				}
 
