@@ -217,7 +217,7 @@ public class NEventJoinItem : MonoBehaviour
 
 			// 시간 체크
 			if (m_State == EState.TIME_COUNT) {
-				float t = NEventInven.sm_Instance.TodayJoinTime;
+				float t = NEventInven.sm_Instance.GetTotalTodayJoinTime();
 				System.DateTime now = (NSession.sm_Session != null) ? NSession.sm_Session.GetServerTimeNow() : System.DateTime.Now;
 				System.TimeSpan todayJoinTime = System.TimeSpan.FromSeconds(t);
 
@@ -225,13 +225,14 @@ public class NEventJoinItem : MonoBehaviour
 				System.TimeSpan rewardTime = System.TimeSpan.FromMinutes(m_RewardTime);
 				System.TimeSpan remainTime = (rewardTime - todayJoinTime);
 
-				// m_JoinTime is never assigned in this class, so this test depends only on the
-				// threshold being above zero.
-				if (m_JoinTime.TotalMinutes < m_RewardTime) {
+				// Compares today's total join time with the threshold, as UpdateTime does.
+				if (todayJoinTime.TotalMinutes < m_RewardTime) {
 					// 남은 시간 출력
 					if (m_TxState != null) {
 						m_TxState.text = NUtil.GetTimeSimpleString(remainTime);	// 남은 카운팅 시간
 					}
+				} else {
+					SetState(EState.GET);
 				}
 			}
 		}
