@@ -79,7 +79,7 @@ public class NEventWebpage : NGuiBase
         }
         else
         {
-            Application.OpenURL(string.Empty);
+            Application.OpenURL(m_url);
         }
     }
 
