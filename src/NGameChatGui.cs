@@ -220,7 +220,7 @@ public class NGameChatGui : NGuiBase
 		card_collider.size = collider_size;
 
 		Vector3 collider_center = card_collider.center;
-		collider_center.x += (card_label.width * 0.5f);
+		collider_center.x = (card_label.width * 0.5f);
 		card_collider.center = collider_center;
 
 		Transform chat_label_trans = item_prefeb.transform.Find("chat label");
@@ -305,7 +305,7 @@ public class NGameChatGui : NGuiBase
 		card_collider.size = collider_size;
 
 		Vector3 collider_center = card_collider.center;
-		collider_center.x += (card_label.width * 0.5f);
+		collider_center.x = (card_label.width * 0.5f);
 		card_collider.center = collider_center;
 
 		Transform card_back_trans = item_prefeb.transform.Find("card back");
