@@ -263,7 +263,7 @@ public class NGameManager : NManagerBase
 				}
 			}
 
-			existCard = NStageInstance.sm_Instance.TryGameData.m_ShowStory;
+			existCard = existCard && NStageInstance.sm_Instance.TryGameData.m_ShowStory;
 
 			if ( existCard ) return cutSceneData;
 		}
@@ -1382,7 +1382,7 @@ public class NGameManager : NManagerBase
 		// 궁극기일때 TimeScale 조정.. (일단 스킵처리..)
 		if ( isUltimate )
 		{
-			if ( NConfigManager.OnSkipUltimate )
+			if ( NConfigManager.OnSkipUltimate && cutScene != null )
 			{
 				// Skipping ultimates speeds the game up for the cut-scene's length. ProcGame
 				// restores the option's acceleration when this timer runs out.
@@ -1390,7 +1390,7 @@ public class NGameManager : NManagerBase
 
 				NSession.TimeScale += NConstantsCS.GameSetting.AddUltiAcceleration;
 			}
-			else
+			else if ( cutScene != null )
 			{
 				if ( NSceneGameRootGui.sm_Instance != null )
 				{
@@ -1431,7 +1431,7 @@ public class NGameManager : NManagerBase
 		{
 			// A user skill cast during the wave intro holds the deck's march until the cut-scene
 			// ends. After that ProcGame moves the deck to the battle spot.
-			m_IntroWaitTime = cutScene.Duration + 0.05f;
+			m_IntroWaitTime = (cutScene != null ? cutScene.Duration : 0.0f) + 0.05f;
 			if ( NDeckManager.sm_Instance != null )
 			{
 				NDeckManager.sm_Instance.StopNave();
@@ -1516,17 +1516,19 @@ public class NGameManager : NManagerBase
 					// Here stage objects use GetComponents, which reads the object's own
 					// renderers, while spawn objects use GetComponentsInChildren.
 					Renderer[] renderers = fadeSceneObj.m_Obj.GetComponents<Renderer>();
+					int colorIdx = 0;
 					for ( int i = 0; i < renderers.Length; ++i )
 					{
 						Renderer renderer = renderers[i];
 						if ( renderer == null ) continue;
-						// Backed-up colours are matched to renderers by index. Any renderer past
+						// Backed-up colours are matched in order to renderers with a colour property. Any renderer past
 						// the saved count is left alone.
-						if ( i >= fadeSceneObj.m_BackUpColorList.Count ) break;
+						if ( colorIdx >= fadeSceneObj.m_BackUpColorList.Count ) break;
 
 						if ( renderer.material != null && renderer.material.HasProperty("_Color") )
 						{
-							renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[i].r * lightFactor, fadeSceneObj.m_BackUpColorList[i].g * lightFactor, fadeSceneObj.m_BackUpColorList[i].b * lightFactor, fadeSceneObj.m_BackUpColorList[i].a * lightFactor);
+							renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[colorIdx].r * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].g * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].b * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].a * lightFactor);
+							++colorIdx;
 						}
 					}
 				}
@@ -1536,15 +1538,17 @@ public class NGameManager : NManagerBase
 					if ( fadeSceneObj == null || fadeSceneObj.m_Obj == null ) continue;
 
 					Renderer[] renderers = fadeSceneObj.m_Obj.GetComponentsInChildren<Renderer>();
+					int colorIdx = 0;
 					for ( int i = 0; i < renderers.Length; ++i )
 					{
 						Renderer renderer = renderers[i];
 						if ( renderer == null ) continue;
-						if ( i >= fadeSceneObj.m_BackUpColorList.Count ) break;
+						if ( colorIdx >= fadeSceneObj.m_BackUpColorList.Count ) break;
 
 						if ( renderer.material != null && renderer.material.HasProperty("_Color") )
 						{
-							renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[i].r * lightFactor, fadeSceneObj.m_BackUpColorList[i].g * lightFactor, fadeSceneObj.m_BackUpColorList[i].b * lightFactor, fadeSceneObj.m_BackUpColorList[i].a * lightFactor);
+							renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[colorIdx].r * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].g * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].b * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].a * lightFactor);
+							++colorIdx;
 						}
 					}
 				}
@@ -1750,15 +1754,17 @@ public class NGameManager : NManagerBase
 			if ( fadeSceneObj == null || fadeSceneObj.m_Obj == null ) continue;
 
 			Renderer[] renderers = fadeSceneObj.m_Obj.GetComponentsInChildren<Renderer>();
+			int colorIdx = 0;
 			for ( int i = 0; i < renderers.Length; ++i )
 			{
 				Renderer renderer = renderers[i];
 				if ( renderer == null ) continue;
-				if ( i >= fadeSceneObj.m_BackUpColorList.Count ) break;
+				if ( colorIdx >= fadeSceneObj.m_BackUpColorList.Count ) break;
 
 				if ( renderer.material != null && renderer.material.HasProperty("_Color") )
 				{
-					renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[i].r * lightFactor, fadeSceneObj.m_BackUpColorList[i].g * lightFactor, fadeSceneObj.m_BackUpColorList[i].b * lightFactor, fadeSceneObj.m_BackUpColorList[i].a * lightFactor);
+					renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[colorIdx].r * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].g * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].b * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].a * lightFactor);
+					++colorIdx;
 				}
 			}
 		}
@@ -1768,15 +1774,17 @@ public class NGameManager : NManagerBase
 			if ( fadeSceneObj == null || fadeSceneObj.m_Obj == null ) continue;
 
 			Renderer[] renderers = fadeSceneObj.m_Obj.GetComponentsInChildren<Renderer>();
+			int colorIdx = 0;
 			for ( int i = 0; i < renderers.Length; ++i )
 			{
 				Renderer renderer = renderers[i];
 				if ( renderer == null ) continue;
-				if ( i >= fadeSceneObj.m_BackUpColorList.Count ) break;
+				if ( colorIdx >= fadeSceneObj.m_BackUpColorList.Count ) break;
 
 				if ( renderer.material != null && renderer.material.HasProperty("_Color") )
 				{
-					renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[i].r * lightFactor, fadeSceneObj.m_BackUpColorList[i].g * lightFactor, fadeSceneObj.m_BackUpColorList[i].b * lightFactor, fadeSceneObj.m_BackUpColorList[i].a * lightFactor);
+					renderer.material.color = new Color(fadeSceneObj.m_BackUpColorList[colorIdx].r * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].g * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].b * lightFactor, fadeSceneObj.m_BackUpColorList[colorIdx].a * lightFactor);
+					++colorIdx;
 				}
 			}
 		}
@@ -2227,8 +2235,11 @@ public class NGameManager : NManagerBase
 			{
 				if ( playerState != null && playerState.m_Player != null && playerState.m_Player.m_Ai != null ) playerState.m_Player.m_Ai.InitThinkAi();
 			}
+		}
 
-			foreach ( NPlayerStateInfo playerState in NDeckManager.sm_Instance.m_PlayerList )
+		if ( NEnemyManager.sm_Instance != null )
+		{
+			foreach ( NPlayerStateInfo playerState in NEnemyManager.sm_Instance.m_PlayerList )
 			{
 				if ( playerState != null && playerState.m_Player != null && playerState.m_Player.m_Ai != null ) playerState.m_Player.m_Ai.InitThinkAi();					
 			}
@@ -2567,9 +2578,9 @@ public class NGameManager : NManagerBase
 			}
 		}
 		
-		if ( NDeckManager.sm_Instance != null )
+		if ( NEnemyManager.sm_Instance != null )
 		{
-			foreach ( NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList )
+			foreach ( NPlayerStateInfo playerStateInfo in NEnemyManager.sm_Instance.m_PlayerList )
 			{
 				if ( playerStateInfo.m_Player != null ) playerStateInfo.m_Player.SetLightShader(recover);
 			}
