@@ -231,7 +231,7 @@ public class NGameOptionGui : NGuiBase
     {
         if (m_TxUserGuid != null)
         {
-            if (!string.IsNullOrEmpty(NSession.sm_Session.SessoinKey))
+            if (NSession.sm_Session != null && !string.IsNullOrEmpty(NSession.sm_Session.SessoinKey))
             {
                 if(m_TxUserGuidLabel != null)
                 {
