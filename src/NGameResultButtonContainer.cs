@@ -980,10 +980,16 @@ public class NGameResultButtonContainer : MonoBehaviour
 
     /// <summary>
     /// Callback target for RepeatCheck. It dereferences NGameManager without a null check. Only
-    /// Challenge and PvPFriend do anything.
+    /// Challenge and PvPFriend start a visit.
     /// </summary>
     public void ChangeToVisit()
     {
+        // 반복 예약중이던 게임이라면,정지.
+        if (NRepeatGameInven.sm_Instance != null)
+        {
+            NRepeatGameInven.sm_Instance.StopRepeatGame();
+        }
+
         switch (NGameManager.sm_GameManager.GetGameMode())
         {
             case NGameMode.Challenge:
