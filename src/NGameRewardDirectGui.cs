@@ -446,7 +446,7 @@ public class NGameRewardDirectGui : NGuiBase
                 // The button appears only if any later kind exists. If gold is the only reward,
                 // the sequence moves straight on to the result buttons.
                 if (result.result_reward_datas != null && i == golds.Count - 1)
-                    bNextSignalButton = NextRewardCheck(RewardMask.Card | RewardMask.Item | RewardMask.Ruby | RewardMask.Honor | RewardMask.Crystal, result.result_reward_datas);
+                    bNextSignalButton = items.Count > 0 || NextRewardCheck(RewardMask.Card | RewardMask.Item | RewardMask.Ruby | RewardMask.Honor | RewardMask.Crystal, result.result_reward_datas);
 
                 ShowNextButton(bNextSignalButton);
                 SpawnEffect(m_GoldEffSpawn, effect);
