@@ -165,8 +165,8 @@ public class NGroundPlanRenderer : MonoBehaviour
     }
     
     /// <summary>
-    /// Returns the existing record if this player already has one, updating only layers and scales;
-    /// the rotation list of an existing record is kept.
+    /// Returns the existing record if this player already has one, updating its layers, scales and
+    /// rotation list.
     /// </summary>
     public NGroundPlanInfo CreateGroundPlan(NPlayer nPlayer, int[] uselayerList, float[] scaleLayerList, NGroundPlanRotation[] gRotList)
     {
@@ -179,6 +179,8 @@ public class NGroundPlanRenderer : MonoBehaviour
         {
             gInfo.m_UselayerList = uselayerList;
             gInfo.m_ScaleLayerList = scaleLayerList;
+            gInfo.m_RotList = gRotList;
+            m_NeedReCalcMesh = true;
             return gInfo;
         }
         
@@ -443,9 +445,12 @@ public class NGroundPlanRenderer : MonoBehaviour
             }
         }
         
-        // With no quads the old mesh is left in place.
+        // With no quads the mesh is emptied.
         if (m_VB.Count == 0)
+        {
+            m_Mesh.Clear();
             return;
+        }
             
         if (m_VB.Count != m_UV.Count)
             return;
