@@ -67,28 +67,27 @@ public class NGuiPresentUtil : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This reads the alpha list and returns true while that tween is still enabled, so the result
-	/// does not match the name.
-	/// </summary>
-	public bool IsEndTweenPosition(int idx)
-	{
-		if(m_GuiAlphaList == null || idx >= m_GuiAlphaList.Length || m_GuiAlphaList[idx] == null)
-		{
-			return false;
-		}
-		return m_GuiAlphaList[idx].enabled;
-	}
-
-	/// <summary>
 	/// This reads the position list and returns true once that tween has disabled itself.
 	/// </summary>
-	public bool IsEndTweenAlpha(int idx)
+	public bool IsEndTweenPosition(int idx)
 	{
 		if(m_GuiPosList == null || idx >= m_GuiPosList.Length || m_GuiPosList[idx] == null)
 		{
 			return false;
 		}
 		return !m_GuiPosList[idx].enabled;
+	}
+
+	/// <summary>
+	/// This reads the alpha list and returns true once that tween has disabled itself.
+	/// </summary>
+	public bool IsEndTweenAlpha(int idx)
+	{
+		if(m_GuiAlphaList == null || idx >= m_GuiAlphaList.Length || m_GuiAlphaList[idx] == null)
+		{
+			return false;
+		}
+		return !m_GuiAlphaList[idx].enabled;
 	}
 
 	//////////////////////////////////////////////////////////////////////////
