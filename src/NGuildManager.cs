@@ -61,7 +61,7 @@ public class NGuildManager : NManagerBase
         if (NGuildInven.sm_Instance != null)
         {
             System.DateTime dt = System.DateTime.Now;
-            dt.AddYears(1);
+            dt = dt.AddYears(1);
 
             NGuildInven.sm_Instance.LastGuildInfoTime = dt;
         }
