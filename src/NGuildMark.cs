@@ -50,7 +50,7 @@ public class NGuildMark : MonoBehaviour {
             return;
         }
 
-        if (NConstants.sm_Instance == null)
+        if (NGuildInven.sm_Instance == null)
             return;
 
         string[] spriteNames = new string[layerList.Length];
