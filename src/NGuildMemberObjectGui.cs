@@ -266,14 +266,13 @@ public class NGuildMemberObjectGui : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// True when the attendance date's day of month matches today's; the month and year are not
-	/// compared.
+	/// True when the attendance date matches today's date.
 	/// </summary>
 	public bool IsAttendence()
 	{
 		DateTime attendence_day;
 		if(m_MemberInfo != null && DateTime.TryParse( m_MemberInfo.attendence_day, out attendence_day)) {
-			if((NSession.sm_Session != null ? NSession.sm_Session.GetServerTimeNow() : DateTime.Now).Day == attendence_day.Day)
+			if((NSession.sm_Session != null ? NSession.sm_Session.GetServerTimeNow() : DateTime.Now).Date == attendence_day.Date)
 				return true;
 		}
 
