@@ -152,9 +152,9 @@ public class NGuildSkillGui : NGuiBase
                 if (skillData == null)
                     continue;
 
-                // Unlike the build branch, this line does not check that NGuildInven.sm_Instance
+                // Like the build branch, this line checks that NGuildInven.sm_Instance
                 // is non-null.
-                NetGuildSkillInfo netskill = NGuildInven.sm_Instance.FindGuildSkillinfo(skillData.m_GuildSkillType);
+                NetGuildSkillInfo netskill = NGuildInven.sm_Instance != null ? NGuildInven.sm_Instance.FindGuildSkillinfo(skillData.m_GuildSkillType) : null;
                 if (netskill != null)
                 {
                     m_SkillGuiObjList[ti].SkillInfo = netskill;
@@ -184,7 +184,7 @@ public class NGuildSkillGui : NGuiBase
                     if (skillData == null)
                         continue;
 
-                    NetGuildSkillInfo netskill = NGuildInven.sm_Instance.FindGuildSkillinfo(skillData.m_GuildSkillType);
+                    NetGuildSkillInfo netskill = NGuildInven.sm_Instance != null ? NGuildInven.sm_Instance.FindGuildSkillinfo(skillData.m_GuildSkillType) : null;
                     if (netskill == null)
                     {
                         // A skill the guild has never researched gets a blank record holding only
