@@ -339,10 +339,23 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 
 		if (m_PopupSort != null && !string.IsNullOrEmpty(m_PopupSort.value))
 		{
-			// The popup index maps to m_SortTypes only because SetPoupList adds items in array
-			// order; a sort type whose string is empty is skipped there, which shifts every later
-			// index against the array.
-			int index = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			// The popup index is mapped back to m_SortTypes by skipping sort types whose string is
+			// empty, the same way SetPoupList adds items in array order.
+			int popupIndex = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			int index = -1;
+			if (m_SortTypes != null && popupIndex >= 0)
+			{
+				for (int idx = 0, shown = 0; idx < m_SortTypes.Length; ++idx)
+				{
+					if (string.IsNullOrEmpty(GameSort.SortTool.GetSortString(m_SortTypes[idx])))
+						continue;
+					if (shown++ == popupIndex)
+					{
+						index = idx;
+						break;
+					}
+				}
+			}
 			GameSort.SortType beforSort = m_SelectSort;
 			if (index >= 0 && m_SortTypes != null && index < m_SortTypes.Length)
 			{
