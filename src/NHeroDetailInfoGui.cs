@@ -65,7 +65,7 @@ public class NHeroDetailInfoGui : NGuiBase
 	{
 		// Countdown work runs every frame only while InitPeriod has found a time-limited card;
 		// UpdatePriodTime turns it off when time runs out.
-		if (m_bPeriod)
+		if (m_bPeriod && m_CardInst != null)
 		{
 			UpdatePriodTime();
 		}
@@ -173,10 +173,9 @@ public class NHeroDetailInfoGui : NGuiBase
             if (m_btnTroopOut) m_btnTroopOut.SetActive(isTroopedInThisStage);
             if (m_btnSwap) m_btnSwap.SetActive(isTroopedInThisStage);
 
-	        if (!isTroopedInThisStage)
+	        if (!isTroopedInThisStage && NCardTroopInven.sm_Instance != null)
 	        {
-                // This line reads NCardTroopInven.sm_Instance without the null check made a few
-                // lines above.
+                // This block runs only while NCardTroopInven.sm_Instance exists.
                 List<NCardInstance> troopTotalList = NCardTroopInven.sm_Instance.TroopDic.TroopTotalList();
 
                 if (troopTotalList != null && !string.IsNullOrEmpty(NSession.sm_Session.SelectCardGuid))
