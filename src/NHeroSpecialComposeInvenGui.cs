@@ -132,9 +132,19 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 		
 		if (m_PopupSort != null && string.IsNullOrEmpty(m_PopupSort.value ) == false )
 		{
-			// Uses the popup position as an index into m_SortTypes; this matches only while no
-			// type was skipped as unnamed.
-			int indexSorting = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			// Finds the sort type in m_SortTypes whose display string matches the popup value.
+			int indexSorting = -1;
+			if (m_SortTypes != null)
+			{
+				for (int s = 0; s < m_SortTypes.Length; ++s)
+				{
+					if (GameSort.SortTool.GetSortString(m_SortTypes[s]) == m_PopupSort.value)
+					{
+						indexSorting = s;
+						break;
+					}
+				}
+			}
 			GameSort.SortType oldSort = m_SelectSort;
 			if (indexSorting >= 0 && m_SortTypes != null && indexSorting < m_SortTypes.Length)
 			{   
@@ -419,7 +429,7 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 					return false;
 				}
 				// 재화 검사
-				if (rebirthInfo.m_MatGoodsList != null)
+				if (rebirthInfo.m_MatGoodsList != null && rebirthInfo.m_MatGoodsList.Count > 0)
 				{
 					// Only the first goods entry is checked; later entries are ignored.
 					NItemData itemInfo = NDataManager.Instance().FindItemData(rebirthInfo.m_MatGoodsList[0].index);
