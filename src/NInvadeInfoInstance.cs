@@ -194,6 +194,9 @@ public class NInvadeInfoInstance
     public List<NetInvadeWeaponTroop> GetDeckWeaponList(TroopType troopType, NTroopsNo troopsNo)
     {
         List<NetInvadeWeaponTroop> weaponList = new List<NetInvadeWeaponTroop>();
+        if (m_WeaponTroopList == null)
+            return weaponList;
+
         foreach (var weapon in m_WeaponTroopList)
         {
             if ( weapon == null )
