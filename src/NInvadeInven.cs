@@ -408,9 +408,9 @@ public class NInvadeInven : MonoBehaviour
 			wave			= NEnemyManager.sm_Instance.m_WaveIndex;
 		}
 
-		if (NDeckManager.sm_Instance != null)
+		if (NEnemyManager.sm_Instance != null)
 		{
-			// Guarded by the deck manager instance but read from the enemy manager instance.
+			// Guarded by and read from the enemy manager instance.
 			killCount		= NEnemyManager.sm_Instance.DeckTotalKill;	
 		}
 
