@@ -50,6 +50,7 @@ public class NInvadeLogGui : MonoBehaviour
 		}
 
 		
+		if (NInvadeInven.sm_Instance != null)
 		foreach( NInvadeBattleLogInfo itemValue in NInvadeInven.sm_Instance.ListBattleLog )
         {
             GameObject newChild = NGuiBase.AddChild(mGrid.gameObject, mChildPrefab, false);
