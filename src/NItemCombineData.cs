@@ -86,11 +86,12 @@ public class NItemCombineData
         {
             if (mtrlData == null) continue;
             int mtrl_cnt = mtrlData.m_MaterialItemCount;
-            // Matching uses m_MaterialKey. The item index is preferred here, and the sub-recipe
-            // index is used only when there is no item.
-            int mat_index = mtrlData.m_MaterialItemData != null ? mtrlData.m_MaterialItemData.m_ItemIndex : mtrlData.m_MaterialCombineIndex;
+            // A sub-recipe slot (or one with no item) matches m_MaterialKey; a plain item slot
+            // matches the exact item index.
+            bool by_key = mtrlData.m_MaterialCombineIndex > 0 || mtrlData.m_MaterialItemData == null;
+            int mat_index = by_key ? mtrlData.m_MaterialCombineIndex : mtrlData.m_MaterialItemData.m_ItemIndex;
 
-            List<NItemInstance> list_item = ItemMap.FindAll(s => s.ItemData.m_MaterialKey == mat_index);
+            List<NItemInstance> list_item = ItemMap.FindAll(s => by_key ? s.ItemData.m_MaterialKey == mat_index : s.ItemData.m_ItemIndex == mat_index);
             if (list_item == null) return false;
 
             foreach (NItemInstance item in list_item)
@@ -238,17 +239,17 @@ public class NItemCombineData
                     if (!mat_seq_cnt.ContainsKey(item.ItemSeq))
                         mat_seq_cnt.Add(item.ItemSeq, 0);
 
-                    if (item.m_ItemCount >= mtrl_cnt)
+                    int remain_cnt = item.m_ItemCount - mat_seq_cnt[item.ItemSeq];
+                    if (remain_cnt >= mtrl_cnt)
                     {
-                        // This assignment replaces any count an earlier slot reserved on the same
-                        // sequence.
-                        mat_seq_cnt[item.ItemSeq] = mtrl_cnt;
+                        // This adds to any count an earlier slot reserved on the same sequence.
+                        mat_seq_cnt[item.ItemSeq] += mtrl_cnt;
                         mtrl_cnt = 0;
                     }
                     else
                     {
                         mat_seq_cnt[item.ItemSeq] = item.m_ItemCount;
-                        mtrl_cnt -= item.m_ItemCount;
+                        mtrl_cnt -= remain_cnt;
                     }
                 }
 
