@@ -40,7 +40,7 @@ public class NItemCombineDataListGui : NAddScrollViewItem
 				{
 					if (a.m_ItemData == null)
 					{
-						return 1;
+						return b.m_ItemData == null ? 0 : 1;
 					}
 					if (b.m_ItemData == null)
 					{
