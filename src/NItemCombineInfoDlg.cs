@@ -202,8 +202,9 @@ public class NItemCombineInfoDlg : NGuiBase
 			{
 				NItemData a1 = a.m_ItemData;
 				NItemData b1 = b.m_ItemData;
-				// The Grade, DevilCristal and HeroItem modes dereference a1 and b1 without a null
-				// check. The null check covers only the stat modes.
+				// Entries without item data sort after all others in every mode.
+				if (a1 == null || b1 == null)
+					return (a1 == null ? 1 : 0) - (b1 == null ? 1 : 0);
 				if (NItemInven.sm_Instance.TryCombineAbility == MakeItemSort.Grade)
 				{
 					if (a1.m_ItemGrade > b1.m_ItemGrade)
