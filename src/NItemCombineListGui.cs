@@ -326,7 +326,7 @@ public class NItemCombineListGui : NGuiBase
 
     /// <summary>
     /// Orders recipes by the sort in NItemInven.TryCombineAbility; ties fall back to item type
-    /// ascending. Entries are assumed to have non-null m_ItemData.
+    /// ascending. Entries with null m_ItemData sort last.
     /// </summary>
     public void SortData(NItemCombineData[] datas)
     {
@@ -339,6 +339,15 @@ public class NItemCombineListGui : NGuiBase
         {
             NItemData aData = a.m_ItemData;
             NItemData bData = b.m_ItemData;
+
+            if (aData == null || bData == null)
+            {
+                if (aData == bData)
+                {
+                    return 0;
+                }
+                return (aData == null) ? 1 : -1;
+            }
 
             // Grade sort puts higher grades first.
             if (NItemInven.sm_Instance.TryCombineAbility == MakeItemSort.Grade)
