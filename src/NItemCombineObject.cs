@@ -227,10 +227,9 @@ public class NItemCombineObject : MonoBehaviour
 			m_ItemInfo.Item_Data = item;
 		}
 
-		if(m_ItemDesc != null)
+		if(m_ItemDesc != null && item_data != null)
 		{
-			// item_data is dereferenced without a null check whenever m_ItemDesc is set, so a null
-			// item with a description label throws here.
+			// The description label is filled only when an item is set; a null item leaves it as is.
 			switch(item_data.m_ItemType)
 			{
 			case NItemType.HBoxLottery:
