@@ -196,8 +196,8 @@ public class NItemDecompositionChoiseGui : NGuiBase
     {
         if (sm_Instance != null)
         {
-            // Destroys only the component, not the dialog GameObject.
-            Destroy(sm_Instance);
+            // Destroys the whole dialog GameObject.
+            Destroy(sm_Instance.gameObject);
         }
         sm_Instance = null;
     }
