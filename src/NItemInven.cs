@@ -844,7 +844,7 @@ public class NItemInven : MonoBehaviour {
 
   /// <summary>
   /// For stackables this gives the number of new stacks that adding itemCount opens. Example: max
-  /// 99, held 98, add 5 gives (103/99)-(98/99) = 1-0 = 1. Non-stackables and wealth items return
+  /// 99, held 98, add 5 gives ceil(103/99)-ceil(98/99) = 2-1 = 1. Non-stackables and wealth items return
   /// itemCount unchanged.
   /// </summary>
   public long GetHaveItemCountByCountType(NItemInstance itemInst, long itemCount)
@@ -860,7 +860,8 @@ public class NItemInven : MonoBehaviour {
     }
 
     long total = GetHaveItemCount(itemInst.GetItemIndex());
-    long remain = (total + itemCount) / itemInst.ItemData.m_ItemCountMax - (total / itemInst.ItemData.m_ItemCountMax);
+    long stackMax = itemInst.ItemData.m_ItemCountMax;
+    long remain = (total + itemCount + stackMax - 1) / stackMax - ((total + stackMax - 1) / stackMax);
 
     return remain;
   }
