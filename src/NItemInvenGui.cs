@@ -129,7 +129,7 @@ public class NItemInvenGui : MonoBehaviour
           }
         default:
           {
-            bLock = false;
+            bLock = true;
             bLockEffect = false;
             break;
           }
