@@ -31,7 +31,10 @@ public class NLoadingBlockGui : NGuiBase
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		sm_Instance = null;
+		if(sm_Instance == this)
+		{
+			sm_Instance = null;
+		}
 	}
 	
 	void Update () 
