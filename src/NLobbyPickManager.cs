@@ -77,7 +77,10 @@ public class NLobbyPickManager : NPickManagerBase
             NCameraDragGui.sm_Instance.Lock = false;
 
         if (m_SkipSocisl)
+        {
+            m_PickPlayer = null;
             return;
+        }
 
         if (m_PickPlayer != null && NConstants.sm_Instance != null)
             m_PickPlayer.m_Ai.AniState_Social(NConstants.sm_Instance.Social_Intro);
