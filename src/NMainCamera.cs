@@ -401,7 +401,7 @@ public class NMainCamera : MonoBehaviour
 				// In followTransform mode the rig computes its own path pose. In other modes the
 				// path animator moves the transform, and the rig only mirrors it, with
 				// interpolation 0 so nothing fights the animator.
-				if(m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.followTransform)
+				if(m_CamPathAnimator == null || m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.followTransform)
 				{
 					LateUpdate_PathChase(m_CamInterpolate, Time.deltaTime);
 				}
@@ -624,7 +624,7 @@ public class NMainCamera : MonoBehaviour
 		// inside the narrower of the two fovs.
 		float camToTarSize = currentBounds.size.magnitude / 2;
 		float radfov = m_Camera.fieldOfView * Mathf.Deg2Rad / 2; 
-		float horizontalFov = Mathf.Atan(Mathf.Tan(radfov) * m_Camera.aspect) * Mathf.Rad2Deg;
+		float horizontalFov = 2f * Mathf.Atan(Mathf.Tan(radfov) * m_Camera.aspect) * Mathf.Rad2Deg;
 		float chasefov = Mathf.Min(m_Camera.fieldOfView, horizontalFov);
 		// m_ScreenSafeArea is a percentage of the vertical fov. At 10 with a fov of 60, the fov
 		// used shrinks by 6 degrees.
@@ -1297,8 +1297,8 @@ public class NMainCamera : MonoBehaviour
 		float y1 = 2 * distance * Mathf.Tan((m_Camera.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 		float x1 = y1 * m_Camera.aspect;
 
-		panPos.x = (Mathf.Abs(minPos.x) + x1) * (minPos.x / minPos.x);
-		panPos.y = (Mathf.Abs(minPos.y) + y1) * (minPos.y / minPos.y);
+		panPos.x = (Mathf.Abs(minPos.x) + x1) * Mathf.Sign(minPos.x);
+		panPos.y = (Mathf.Abs(minPos.y) + y1) * Mathf.Sign(minPos.y);
 
 		return panPos;
 	}
