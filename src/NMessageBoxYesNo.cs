@@ -57,6 +57,10 @@ public class NMessageBoxYesNo : NGuiBase
 			// Clears the double-click guard so the new box accepts exactly one Yes or No.
 			sm_Instance.m_bOnClick = false;
 
+			// Default title; the overloads that follow may override it.
+			if (sm_Instance.m_lbTitle)
+				sm_Instance.m_lbTitle.text = NUtil.Localize("Label_Common_Notify");
+
 		}
 		return sm_Instance;
 
@@ -150,13 +154,6 @@ public class NMessageBoxYesNo : NGuiBase
 	protected override void Start()
 	{
 		base.Start();
-
-		if (m_lbTitle)
-		{
-			// Start runs after the Open overloads have returned, so this notify title can
-			// overwrite a title they set.
-			m_lbTitle.text = NUtil.Localize("Label_Common_Notify");
-		}
 	}//protected override void Start()
 	//------------------------------------------------------------------------------
 	protected override void OnDestroy()
