@@ -55,14 +55,14 @@ public class NMotionSync : MonoBehaviour
 					if(child.deltaPosition.x > 0)	
 						delta.x += Mathf.Clamp(child.deltaPosition.x, clampDelta, child.deltaPosition.x + clampDelta);
 					else
-						delta.x += Mathf.Clamp(child.deltaPosition.x, -clampDelta, child.deltaPosition.x - clampDelta);
+						delta.x += Mathf.Clamp(child.deltaPosition.x, child.deltaPosition.x - clampDelta, -clampDelta);
 				}
 				if(child.deltaPosition.z != 0)
 				{
 					if(child.deltaPosition.z > 0)	
 						delta.z += Mathf.Clamp(child.deltaPosition.z, clampDelta, child.deltaPosition.z + clampDelta);
 					else
-						delta.z += Mathf.Clamp(child.deltaPosition.z, -clampDelta, child.deltaPosition.z - clampDelta);
+						delta.z += Mathf.Clamp(child.deltaPosition.z, child.deltaPosition.z - clampDelta, -clampDelta);
 				}
 
 				m_Player.m_Ability.DeltaPosition = delta;
