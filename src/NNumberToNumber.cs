@@ -39,7 +39,7 @@ public class NNumberToNumber : MonoBehaviour
 			m_Targer = value;
 			m_ProcTime = 0.0f;
 			m_Proc = true;
-			m_Vel = m_Targer - m_Current;
+			m_Vel = (m_Targer - m_Current) / m_CountDuration;
 		}
 
 	}//public int Target
@@ -103,16 +103,20 @@ public class NNumberToNumber : MonoBehaviour
 
 				if (m_Bracket == true)
 				{
-					if (null != m_Prefix)
+					if (!string.IsNullOrEmpty(m_Prefix))
 						SetText(string.Format("({0}{1})", m_Prefix, NUtil.GetMoneyString(m_Current.ToString())));
+					else if (!string.IsNullOrEmpty(m_Postfix))
+						SetText(string.Format("({0}{1})", NUtil.GetMoneyString(m_Current.ToString()), m_Postfix));
 					else
 						SetText(string.Format("({0})", NUtil.GetMoneyString(m_Current.ToString())));
 
 				}
 				else
 				{
-					if (null != m_Prefix)
+					if (!string.IsNullOrEmpty(m_Prefix))
 						SetText(string.Format("{0}{1}", m_Prefix, NUtil.GetMoneyString(m_Current.ToString())));
+					else if (!string.IsNullOrEmpty(m_Postfix))
+						SetText(string.Format("{0}{1}", NUtil.GetMoneyString(m_Current.ToString()), m_Postfix));
 					else
 						SetText(string.Format("{0}", NUtil.GetMoneyString(m_Current.ToString())));
 				}
