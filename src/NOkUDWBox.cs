@@ -50,9 +50,10 @@ public class NOkUDWBox : NGuiBase
 
 		if(sm_OkUDWBoxEvent != null)
 		{
-            sm_OkUDWBoxEvent.Execute();
-            // Cleared after running so the callback belongs to one box only.
+            NEventDelegate okEvent = sm_OkUDWBoxEvent;
+            // Cleared before running so the callback belongs to one box only.
             sm_OkUDWBoxEvent = null;
+            okEvent.Execute();
 		}
 
 		OnClick_Close();
