@@ -161,7 +161,7 @@ public class NPackage7DayRewardGui : MonoBehaviour
 
         if (AttendanceIndex == NShopPackageInven.ATTENDENCE_7DAY_EVENT)
         {
-            UpdateRewardRuby(AttendanceIndex, stepData);
+            UpdateRewardFree(AttendanceIndex, stepData);
         }
 
         foreach (NUpdateCardInstInfo cardInfoGui in m_RewardCardList)
