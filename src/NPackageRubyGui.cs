@@ -39,6 +39,8 @@ public class NPackageRubyGui : MonoBehaviour
 		// Registers itself as the root's current page, so the root scene must already exist.
 		NSceneShopPackageRootGui.sm_Instance.PackageRuvyGui = this;
 		m_Index = index;
+		m_ProductData = null;
+		m_NetAttendenceInfo = null;
 
 		if (NShopInven.sm_Instance != null)
 		{
@@ -108,10 +110,10 @@ public class NPackageRubyGui : MonoBehaviour
 				{
 					m_NetAttendenceInfo = NUserInstance.sm_Instance.FindAttendenceInfo( (uint)m_ProductData.m_Attendence );
 
-					if ( m_NetAttendenceInfo != null )
+					if ( m_NetAttendenceInfo != null && controlType != null )
 					{
-                        // controlType is not null-checked here, so the control list must hold the
-                        // slot GetControlType picks.
+                        // controlType is null-checked above, so a missing slot skips this
+                        // bought-state view.
                         controlType.m_BtnBuy.gameObject.SetActive(false);
                         controlType.m_wgBtnGet.SetActive(true);
 
