@@ -554,12 +554,20 @@ public class NPanelAutoDeckDlg : NGuiBase
         GameObject objPlayerA = NCardData.CreatePlayer();
         GameObject objPlayerB = NCardData.CreatePlayer();
         if (objPlayerA == null || objPlayerB == null)
+        {
+            if (objPlayerA != null) Destroy(objPlayerA);
+            if (objPlayerB != null) Destroy(objPlayerB);
             return null;
+        }
 
         NPlayer dummyPlayerA = objPlayerA.GetComponent<NPlayer>();
         NPlayer dummyPlayerB = objPlayerB.GetComponent<NPlayer>();
         if (dummyPlayerA == null || dummyPlayerB == null)
+        {
+            Destroy(objPlayerA);
+            Destroy(objPlayerB);
             return null;
+        }
 
         // Sort
         allDeckList.Sort(
@@ -731,6 +739,8 @@ public class NPanelAutoDeckDlg : NGuiBase
             break;
         }
 
+        Destroy(objPlayerA);
+        Destroy(objPlayerB);
         return bestCardInst;
     }
 
