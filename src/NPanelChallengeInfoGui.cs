@@ -110,12 +110,13 @@ public class NChallengeInfoGui : NGuiBase
 		if (m_NewRewardMark)
 		    m_NewRewardMark.SetActive(hasSeasonReward);
 
-	 	// Only one countdown runs at a time. The coroutine clears this field when the season ends.
-	 	if(m_UpdateTimer == null)
+	 	// Only one countdown runs at a time: a running one is stopped and a new one started.
+	 	if(m_UpdateTimer != null)
 		{
-			m_UpdateTimer = UpdateTimer();
-			StartCoroutine(m_UpdateTimer);
-		}		
+			StopCoroutine(m_UpdateTimer);
+		}
+		m_UpdateTimer = UpdateTimer();
+		StartCoroutine(m_UpdateTimer);
 
 		// Overall Ranking
 		if (m_txOverallRankings != null)
@@ -252,11 +253,11 @@ public class NChallengeInfoGui : NGuiBase
 
 	IEnumerator UpdateTimer()
 	{
-		if(NChallengeInven.sm_Instance != null)
+		if(NChallengeInven.sm_Instance != null && NChallengeInven.sm_Instance.m_PvpInfo != null)
 		{
 			if (m_txEndSeasonTime != null) { m_txEndSeasonTime.text = string.Empty; }
 			if (m_SliderTime != null) { m_SliderTime.value = 0; }
-			// m_PvpInfo is read without a null check here, unlike in UpdateGui.
+			// m_PvpInfo is checked for null above, as in UpdateGui.
 			if (m_NoneSeasonGroup != null) { m_NoneSeasonGroup.SetActive(!NChallengeInven.sm_Instance.m_PvpInfo.IsSeason); }
 			if (m_SeasonTimerGroup != null) { m_SeasonTimerGroup.SetActive(NChallengeInven.sm_Instance.m_PvpInfo.IsSeason); }
 
