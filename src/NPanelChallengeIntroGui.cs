@@ -144,9 +144,8 @@ public class NPanelChallengeIntroGui : NGuiBase
 	/// </summary>
 	public IEnumerator UpdatePanelPvpRewardGui()
 	{
-		// This yields one frame and carries on, so the code below still runs with a null session
-		// or inventory.
-		if(NSession.sm_Session == null || NChallengeInven.sm_Instance == null)
+		// This waits frame by frame until both the session and the inventory exist.
+		while(NSession.sm_Session == null || NChallengeInven.sm_Instance == null)
 			yield return null;
 
 		// load model
@@ -193,7 +192,7 @@ public class NPanelChallengeIntroGui : NGuiBase
 		}
 
 		// load model
-		if(m_EnemyLeaderPlayer != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst != null)
+		if(m_EnemyLeaderPlayer != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst != null)
 		{
 			GameObject tmpModel = null;
 
