@@ -92,7 +92,11 @@ public class NPanelDailyRewardGui : NPanelRewardGui
 						List<NRewardData.NRewardBase> temp_list = stage_reward_data.m_Rewards.FindAll(
 							delegate (NRewardData.NRewardBase s) { return (s.Reposit ==  data.RewardReposit && s.m_RewardObtain == NRewardWay.First); });
 						if(temp_list == null || temp_list.Count <= 0)
+						{
+							rewards.Add(data);
+
 							continue;
+						}
 
 						int agree_count = 0;
 						if(temp_list != null)
