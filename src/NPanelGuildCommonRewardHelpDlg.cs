@@ -122,6 +122,11 @@ public class NPanelGuildCommonRewardHelpDlg : NGuiBase
 
                     if (m_GridContributiveness != null)
                     {
+                        for (int c = 0; c < m_GridContributiveness.transform.childCount; c++)
+                        {
+                            m_GridContributiveness.transform.GetChild(c).gameObject.SetActive(false);
+                        }
+
                         Dictionary<int, NGuildRewardData> guildContributiveDic = NDataManager.sm_Instance.GuildRewardDataMap;
                         if (guildContributiveDic != null)
                         {
@@ -136,8 +141,8 @@ public class NPanelGuildCommonRewardHelpDlg : NGuiBase
                                 }
 
                                 // Inactive children are reused before new ones are instantiated.
-                                // Children left active from an earlier call are not cleared, so
-                                // calling this twice adds a second set of rows.
+                                // All children are hidden before the loop, so an earlier call's
+                                // rows are reused rather than kept.
                                 GameObject rewardObj = NGuiBase.GetUnActiveChild<NGuildRewardObjectGui>(m_GridContributiveness.transform);
                                 if (rewardObj == null)
                                 {
@@ -150,6 +155,8 @@ public class NPanelGuildCommonRewardHelpDlg : NGuiBase
                                 {
                                     continue;
                                 }
+
+                                rewardObj.SetActive(true);
 
                                 NGuildRewardObjectGui item_gui = rewardObj.GetComponent<NGuildRewardObjectGui>();
                                 if (item_gui != null)
@@ -192,6 +199,11 @@ public class NPanelGuildCommonRewardHelpDlg : NGuiBase
 
                     if (m_GridTax != null)
                     {
+                        for (int c = 0; c < m_GridTax.transform.childCount; c++)
+                        {
+                            m_GridTax.transform.GetChild(c).gameObject.SetActive(false);
+                        }
+
                         Dictionary<int, NGuildRewardData> guildContributiveDic = NDataManager.sm_Instance.GuildRewardDataMap;
                         if (guildContributiveDic != null)
                         {
@@ -214,6 +226,8 @@ public class NPanelGuildCommonRewardHelpDlg : NGuiBase
                                 {
                                     continue;
                                 }
+
+                                rewardObj.SetActive(true);
 
                                 NGuildRewardObjectGui item_gui = rewardObj.GetComponent<NGuildRewardObjectGui>();
                                 if (item_gui != null)
