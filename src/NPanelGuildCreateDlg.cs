@@ -278,7 +278,12 @@ public class NPanelGuildCreateDlg : NGuiBase
             _bestPoint = NCardTroopInven.sm_Instance.TroopDic.GetBsetBattlePoint(null, TroopType.Troop_Base, NTroopsNo.TroopsNo_1);
         }
 
-        // This dereferences NSession.sm_Session even when the guard above saw it as null.
+        // Without a session the create request cannot be sent.
+        if (NSession.sm_Session == null)
+        {
+            return;
+        }
+
         NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCreate(gu_name, gu_comment, _bestPoint, isSendLog, markIndexs, m_JoinUserLevel, m_JoinBattle));
     }
 
@@ -356,9 +361,9 @@ public class NPanelGuildCreateDlg : NGuiBase
     public void OnClick_RandGuildMark()
     {
         // Range(int,int) leaves out the upper bound and starts at 1, so index 0 (no mark) is never
-        // picked. The frame call uses the symbol count and the symbol call uses the frame count.
-        OnNotify_SelectGuildMark(0, UnityEngine.Random.Range(1, NConstantsCS.GuildSetting.GuildMarkSymbolCount));
-        OnNotify_SelectGuildMark(1, UnityEngine.Random.Range(1, NConstantsCS.GuildSetting.GuildMarkFrameCount));
+        // picked. The frame call uses the frame count and the symbol call uses the symbol count.
+        OnNotify_SelectGuildMark(0, UnityEngine.Random.Range(1, NConstantsCS.GuildSetting.GuildMarkFrameCount));
+        OnNotify_SelectGuildMark(1, UnityEngine.Random.Range(1, NConstantsCS.GuildSetting.GuildMarkSymbolCount));
     }
 
     public void SelectGuildMark()
