@@ -226,9 +226,9 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 			guildCastleInst = NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst;
 			if (guildCastleInst != null)
 			{
-				// The formation is read for the gate saved in NConfigManager.LastGuildGate, while
-				// the troop cards, HP and level below use m_GuildGate.
-				nFormation = guildCastleInst.GetDeckCampType((NGuildGate)NConfigManager.LastGuildGate);
+				// The formation is read for m_GuildGate, the same gate the troop cards, HP and
+				// level below use.
+				nFormation = guildCastleInst.GetDeckCampType(m_GuildGate);
 				// FormationType_00 means no camp is set; FormationType_32 is shown in its place,
 				// so the check on the next lines never sees _00 and the level label is always
 				// written.
