@@ -83,8 +83,8 @@ public class NPanelGuildMarkSelectGui : NGuiBase
 			m_objSelectMark.SetActive( !not_select );
 		}
 
-		// Runs before the NGuildInven null check below. OnNotify_SelectGuildMark(int,int) reads
-		// NGuildInven.sm_Instance without checking it.
+		// Runs before the NGuildInven null check below. OnNotify_SelectGuildMark(int,int) checks
+		// NGuildInven.sm_Instance itself before reading it.
 		OnNotify_SelectGuildMark( (int)NGuildMark.GuildMark.GuildSymbol, SymbolIndex );
 		OnNotify_SelectGuildMark( (int)NGuildMark.GuildMark.GuildFrame, FrameIndex );
 
@@ -211,12 +211,14 @@ public class NPanelGuildMarkSelectGui : NGuiBase
 		
 		if ( (int)NGuildMark.GuildMark.GuildFrame == i )
 		{
-			spriteName = NGuildInven.sm_Instance.GetGuildMarkFrame( sprite_index );
+			if ( null != NGuildInven.sm_Instance )
+				spriteName = NGuildInven.sm_Instance.GetGuildMarkFrame( sprite_index );
 			FrameIndex = sprite_index;
 		}
 		else
 		{
-			spriteName = NGuildInven.sm_Instance.GetGuildMarkSymbol( sprite_index );
+			if ( null != NGuildInven.sm_Instance )
+				spriteName = NGuildInven.sm_Instance.GetGuildMarkSymbol( sprite_index );
 			SymbolIndex = sprite_index;
 		}
 		
