@@ -131,10 +131,14 @@ public class NPanelGuildSendDeckTroopDlg : NGuiBase
                         }
                     }
                     else {
+                        m_CardInstInfoList[i].Card_Inst = null;
+                        m_CardInstInfoList[i].SetSelected(false);
                         m_CardInstInfoList[i].gameObject.SetActive(false);
                     }
                 }
                 else {
+                    m_CardInstInfoList[i].Card_Inst = null;
+                    m_CardInstInfoList[i].SetSelected(false);
                     m_CardInstInfoList[i].gameObject.SetActive(false);
                 }
             }
