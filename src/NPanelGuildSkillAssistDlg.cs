@@ -161,6 +161,8 @@ public class NPanelGuildSkillAssistDlg : NGuiBase
     {
         // Zeroes both pledges before the null checks below, so a null info still clears the
         // amounts.
+        m_Gold = 0;
+        m_Ruby = 0;
         ProcessAsisstWealth(0, 0);
 
         UpdateRemainTime();
