@@ -118,8 +118,7 @@ public class NPanelGuildWarDlg : NGuiBase
 			}
 
 			// With no phase deadline left, the attack dialog is closed and war info is requested
-			// again. Nothing here sets an end to this, so the request repeats every frame while
-			// the time stays at or below zero.
+			// again. The step update then stays off until UpdateGuildWarDlg turns it back on.
 			if (NGuildInven.sm_Instance)
 			{
 				if (timeSpan <= TimeSpan.Zero)
@@ -127,7 +126,7 @@ public class NPanelGuildWarDlg : NGuiBase
 					if (NGuildWarAttackDlg.sm_Instance)
 						NGuildWarAttackDlg.sm_Instance.OnClick_Close();
 
-					m_UpdateGuildWarStep = true;
+					m_UpdateGuildWarStep = false;
 					NGuildInven.sm_Instance.m_Dirty_GuildWarInfo = true;
 					NGuildInven.sm_Instance.Request_GuildWarInfo();
 				}
