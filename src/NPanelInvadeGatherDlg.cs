@@ -243,7 +243,7 @@ public class NPanelInvadeGatherDlg : NGuiBase
 
 		long nNeedPage = (long)(m_ToGold * NConstantsCS.InvadeDefine.GOLD_EXCHANGE + m_ToGoldBar * NConstantsCS.InvadeDefine.GOLD_BAR_EXCHANGE + m_ToMithril * NConstantsCS.InvadeDefine.MITHRIL_EXCHANGE);
 		// A zero request is refused before the ore and daily-count checks.
-		if(nNeedPage <= 0)
+		if(nNeedPage <= 0 || m_ToGold < 0 || m_ToGoldBar < 0 || m_ToMithril < 0)
 		{
 			// "[b]{0}[-]개 이상부터 정련 할 수 있습니다."
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Invade_Mine_NotGather"), null);
