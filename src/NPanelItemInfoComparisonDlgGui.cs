@@ -218,6 +218,8 @@ public class NPanelItemInfoComparisonDlgGui : NPanelItemInfoBaseGui
 			return;
 		}
 
+		m_Item_Comp = null;
+
 		if (!string.IsNullOrEmpty(inst.m_EquipCardGuid))
 		{
 			m_Item_Equip = inst;
@@ -250,6 +252,10 @@ public class NPanelItemInfoComparisonDlgGui : NPanelItemInfoBaseGui
 			{
 				// Each call adds a new info child under the parent. The equip-side fields below
 				// are then pointed at the newest one.
+				if (m_UpdateItemInfo_Equip != null)
+				{
+					Destroy(m_UpdateItemInfo_Equip.gameObject);
+				}
 				GameObject ItemInfo = NGUITools.AddChild(m_Parent_Equip, m_ItemInfoObject);
 				if (ItemInfo != null)
 				{
@@ -259,6 +265,10 @@ public class NPanelItemInfoComparisonDlgGui : NPanelItemInfoBaseGui
 
 			if (CompEnable && m_Parent_Comp != null)
 			{
+				if (m_UpdateItemInfo_Comp != null)
+				{
+					Destroy(m_UpdateItemInfo_Comp.gameObject);
+				}
 				GameObject ItemInfo = NGUITools.AddChild(m_Parent_Comp, m_ItemInfoObject);
 				if (ItemInfo != null)
 				{
