@@ -31,14 +31,14 @@ public class NPanelPlayerAbilityGuiDlg : NAddScrollViewItem
 
     /// <summary>
     /// Speed is restored only if the tactical system is not open, so that panel keeps the game
-    /// paused. If its instance is null, the time scale stays 0.
+    /// paused. If its instance is null, speed is restored as well.
     /// </summary>
     protected override void OnDestroy()
     {
         base.OnDestroy();
 
-        if (NTacticalSystemGui.sm_Instance != null
-             && !NTacticalSystemGui.sm_Instance.IsOpenTacticalSystem())
+        if (NTacticalSystemGui.sm_Instance == null
+             || !NTacticalSystemGui.sm_Instance.IsOpenTacticalSystem())
         {
             NSession.TimeScale = NGameOption.sm_Instance.GameAcceleration();
         }
