@@ -265,8 +265,9 @@ public class NPanelRewardGui : NPanelGuiBase
 			else
 			{
 				m_UserExpSlider.Value = 1.0f;
-				// This branch reads m_Label_Progress without the null check used above.
-				m_UserExpSlider.m_Label_Progress.text = "Max";
+				// This branch checks m_Label_Progress for null, as the branch above does.
+				if (m_UserExpSlider.m_Label_Progress != null)
+					m_UserExpSlider.m_Label_Progress.text = "Max";
 			}
 		}
 
@@ -816,7 +817,7 @@ public class NPanelRewardGui : NPanelGuiBase
 		}
 
 		if (go_next)
-			StartCoroutine(StartAdventureContinue());
+			StartCoroutine("StartAdventureContinue");
 	}
 
 	public void OnClick_ShowResult()
