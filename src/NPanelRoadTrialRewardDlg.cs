@@ -98,10 +98,6 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 				m_SpBtnReward.alpha = 0.5f;
 		}
 
-		// UpdateReward runs before m_RewardList is rebuilt below, so the mailbox check counts the
-		// list from the previous fill. On the first fill that list is still empty.
-		UpdateReward();
-
 		// With stageClearIndex 3, the single stage shown is START_STAGE_INDEX + 3. In accumulate
 		// mode the range is START_STAGE_INDEX to START_STAGE_INDEX + 2, and zero cleared stages
 		// gives an empty range.
@@ -135,6 +131,7 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 			{
 				// A null reward array stops the whole fill, so nothing is shown, not even rewards
 				// gathered from earlier stages.
+				UpdateReward();
 				yield break;
 			}
 
@@ -172,6 +169,10 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 				}
 			}		
 		}
+
+		// UpdateReward runs after m_RewardList is rebuilt, so the mailbox check counts the current
+		// reward list.
+		UpdateReward();
 
 		NRewardData.RewardInfo[] rInfo = m_RewardList.ToArray();
 		// Sorts cards to the front. Array.Sort is not stable, so the order among other entries is
