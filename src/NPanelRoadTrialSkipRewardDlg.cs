@@ -75,8 +75,8 @@ public class NPanelRoadTrialSkipRewardDlg : NAddScrollViewItem
 			NRewardData.RewardInfo[] rewardInfos = rewardData.GetRewards(m_RewardWayTags, m_RewardRepositTags);
 			if (rewardInfos == null)
 			{
-				// A null reward array ends the fill, so no rewards at all are shown.
-				yield break;
+				// A null reward array skips this stage; the other stages are still summed.
+				continue;
 			}
 
 			// 보상 누적
@@ -115,7 +115,7 @@ public class NPanelRoadTrialSkipRewardDlg : NAddScrollViewItem
 		NRewardData.RewardInfo[] rInfo = rewardList.ToArray();
 		// Cards are moved to the front. The sort is not stable, so the order of the other rewards
 		// is not guaranteed.
-		Array.Sort(rInfo, delegate (NRewardData.RewardInfo r1, NRewardData.RewardInfo r2) { if (r2.reposit == NRewardReposit.CardInven) return 1; else if (r1.reposit == NRewardReposit.CardInven) return -1; else return 0; });
+		Array.Sort(rInfo, delegate (NRewardData.RewardInfo r1, NRewardData.RewardInfo r2) { bool c1 = r1.reposit == NRewardReposit.CardInven; bool c2 = r2.reposit == NRewardReposit.CardInven; if (c1 == c2) return 0; else if (c1) return -1; else return 1; });
 
 		foreach (NRewardData.RewardInfo info in rInfo)
 		{
