@@ -208,7 +208,10 @@ public class NPanelTopMenu : NGuiBase
 	{
 		base.OnDestroy();
 
-		sm_Instance = null;
+		if( this == sm_Instance )
+		{
+			sm_Instance = null;
+		}
 	}
 
 	//--------------------------------------------------------------------------------------------------
@@ -239,7 +242,7 @@ public class NPanelTopMenu : NGuiBase
 		}
 
 		// Rows are added in the order of these blocks, which sets their order in the tables.
-		// Gcrystal and RedKey have mask bits but no block here, so they are never added.
+		// Each row with its mask bit set (or every row for WT_Max) is added.
 		if( ( null != m_Crystal ) && ( ((int)TopeMenuWealthType.WT_Crystal  & (int)topMenuMask ) != 0 || topMenuMask == TopeMenuWealthType.WT_Max )  )
 		{
 			m_Crystal.gameObject.SetActive( true );
@@ -265,6 +268,18 @@ public class NPanelTopMenu : NGuiBase
 			m_Skull.gameObject.SetActive( true );
 			m_Skull.UseTimeUpdate = true;
 			AddWealth( m_Skull );
+		}
+
+		if( ( null != m_Gcrystal ) && ( ((int)TopeMenuWealthType.WT_Gcrystal  & (int)topMenuMask ) != 0 || topMenuMask == TopeMenuWealthType.WT_Max )  )
+		{
+			m_Gcrystal.gameObject.SetActive( true );
+			AddWealth( m_Gcrystal );
+		}
+
+		if( ( null != m_RedKey ) && ( ((int)TopeMenuWealthType.WT_RedKey  & (int)topMenuMask ) != 0 || topMenuMask == TopeMenuWealthType.WT_Max )  )
+		{
+			m_RedKey.gameObject.SetActive( true );
+			AddWealth( m_RedKey );
 		}
 
 		if( ( null != m_Stone ) && ( ((int)TopeMenuWealthType.WT_Stone & (int)topMenuMask ) != 0 || topMenuMask == TopeMenuWealthType.WT_Max )  )
@@ -380,7 +395,7 @@ public class NPanelTopMenu : NGuiBase
 			}
 		}
 
-		// RedKey is never parented into a table, so it is not parked here.
+		// Every row that can be parented into a table is parked here.
 		Transform ParentTransform = (null != m_UnActiveRoot) ? m_UnActiveRoot : this.transform;
 
 		if( null != m_Crystal )
@@ -466,6 +481,12 @@ public class NPanelTopMenu : NGuiBase
 		{
 			m_Chat.gameObject.SetActive(false);
 			m_Chat.transform.parent = ParentTransform;
+		}
+
+		if( null != m_RedKey )
+		{
+			m_RedKey.gameObject.SetActive(false);
+			m_RedKey.transform.parent = ParentTransform;
 		}
 	}
 
