@@ -97,24 +97,26 @@ public class NPlatformManager : MonoBehaviour
 
 	public void OnClick_Accept()
 	{
-		if (m_AcceptAction != null)
-		{
-			// The callback runs before clearing, so a callback that opens a new dialog has its own
-			// actions wiped right after.
-			m_AcceptAction();
-		}
-
+		System.Action accept = m_AcceptAction;
 		NPlatformManager.ClearAction();
+
+		if (accept != null)
+		{
+			// Clearing runs before the callback, so a callback that opens a new dialog keeps its own
+			// actions.
+			accept();
+		}
 	}
 
 	public void OnClick_Refusal()
 	{
-		if (m_RefusalAction != null)
-		{
-			m_RefusalAction();
-		}
-
+		System.Action refusal = m_RefusalAction;
 		NPlatformManager.ClearAction();
+
+		if (refusal != null)
+		{
+			refusal();
+		}
 	}
 
 }
