@@ -178,9 +178,9 @@ public class NPlaySound : MonoBehaviour
 
             while (true)
             {
-                // Uses scaled deltaTime, so m_IgnoreTimeScale has no effect, and at timeScale 0
-                // the wait never ends.
-                procTime += Time.deltaTime;
+                // Uses unscaled deltaTime when m_IgnoreTimeScale is set; otherwise scaled deltaTime,
+                // so at timeScale 0 the wait never ends.
+                procTime += m_IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 
                 if (procTime >= waitTime)
                 {
