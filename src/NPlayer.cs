@@ -520,17 +520,10 @@ public class NPlayer : MonoBehaviour {
 				
 			if(rd.material != null)
 			{
-				if(rd.material.HasProperty("_Color") == true)
+				int colorIdx = m_RendererList.IndexOf(rd);
+				if(colorIdx >= 0 && colorIdx < m_BackUpColorList.Count)
 				{
-					m_BackUpColorList.Add(rd.material.GetColor("_Color"));
-				}
-				else if(rd.material.HasProperty("_TintColor") == true)
-				{
-					m_BackUpColorList.Add(rd.material.GetColor("_TintColor"));
-				}
-				else
-				{
-					m_BackUpColorList.Add(Color.white);
+					m_BackUpColorList.RemoveAt(colorIdx);
 				}
 			}
 
@@ -2371,12 +2364,12 @@ public class NPlayer : MonoBehaviour {
 		case SetHideEvent.ShowFlag.UnHideSelf :
 			if(NDeckManager.sm_Instance && mgsEvent.m_ApplyPlayer == true)
 			{
-				NDeckManager.sm_Instance.RenderPlayerModel(false, this);
+				NDeckManager.sm_Instance.RenderPlayerModel(true, this);
 			}
 			
 			if(NEnemyManager.sm_Instance && mgsEvent.m_ApplyPlayer == true)
 			{
-				NEnemyManager.sm_Instance.RenderPlayerModel(false, this);
+				NEnemyManager.sm_Instance.RenderPlayerModel(true, this);
 			}
 			
 			break;
@@ -2409,7 +2402,7 @@ public class NPlayer : MonoBehaviour {
 		{
 			foreach(NPlayer targetPlayer in m_Ai.m_TargetList)
 			{
-				if(targetPlayer.gameObject != null && targetPlayer.gameObject.activeSelf == true)
+				if(targetPlayer != null && targetPlayer.gameObject != null && targetPlayer.gameObject.activeSelf == true)
 				{
 					gameObjList.Add(targetPlayer.gameObject);
 				}
