@@ -182,18 +182,19 @@ public class NPopupManager : MonoBehaviour
 	{
 		if (index < m_PopupList.Count && m_PopupList[index] != null)
 		{
-			if (m_PopupList[index].WaitTime > 0f)
+			NPopupInfo popupInfo = m_PopupList[index];
+			if (popupInfo.WaitTime > 0f)
 			{
-				yield return new WaitForSeconds(m_PopupList[index].WaitTime);
+				yield return new WaitForSeconds(popupInfo.WaitTime);
 			}
-			if (IsPossiblePushStage())
+			if (IsPossiblePushStage() && m_PopupList.Contains(popupInfo))
 			{
 				// The entry is removed even when Push returns null, so a popup that fails to open
 				// is not retried.
-				GameObject target = m_PopupList[index].Push();
-				// Removal relies on the index still being valid after the wait; anything that
-				// edits the list during the wait can shift it.
-				m_PopupList.RemoveAt(index);
+				GameObject target = popupInfo.Push();
+				// Removal uses the entry captured before the wait, so list edits during the wait
+				// do not shift it.
+				m_PopupList.Remove(popupInfo);
 				if (!(target == null))
 				{
 					// The attached NPopupAttach marks a dialog as still open; the queue holds back
