@@ -849,14 +849,14 @@ public class NPostBoxGui : NGuiBase
                     // group of sort_first only when sort_first is None.
                     NItemType typeA = a.m_PostAttachItem == null ? NItemType.None : a.m_PostAttachItem.GetItemType();
                     NItemType typeB = b.m_PostAttachItem == null ? NItemType.None : b.m_PostAttachItem.GetItemType();
-                    // Any post whose type is not sort_first comes before every post whose type is.
-                    // For example, with sort_first as A, the types B, A, C become B, C, A, or C,
-                    // B, A depending on expiry.
-                    if (typeA != sort_first && typeB == sort_first)
+                    // Any post whose type is sort_first comes before every post whose type is not.
+                    // For example, with sort_first as A, the types B, A, C become A, B, C, or A,
+                    // C, B depending on expiry.
+                    if (typeA == sort_first && typeB != sort_first)
                     {
                         return -1;//a는 왼쪽, b는 오른쪽으로 정렬
                     }
-                    else if (typeA == sort_first && typeB != sort_first)
+                    else if (typeA != sort_first && typeB == sort_first)
                     {
                         return 1;////a와 b의 자릴 바꿈.
                     }
