@@ -54,11 +54,22 @@ public class NPostObjectGui : MonoBehaviour
 
 	/// <summary>
 	/// Blanks the labels and drops the post reference so a pooled entry shows nothing stale; the
-	/// expiry coroutine is not stopped here.
+	/// expiry coroutine is stopped as well.
 	/// </summary>
 	public void Clear()
 	{
+		if(m_UpdateExpireTimerCo != null)
+		{
+			StopCoroutine(m_UpdateExpireTimerCo);
+			m_UpdateExpireTimerCo = null;
+		}
+
 		m_PostInstanace = null;
+
+		if(m_txtExpireTime != null)
+		{
+			m_txtExpireTime.text = string.Empty;
+		}
 
 		if(m_txtSender != null)
 		{
