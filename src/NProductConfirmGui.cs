@@ -21,10 +21,10 @@ public class NProductConfirmGui : NGuiBase
         { 
             m_ProdectInst = value;
 
-            if (gameObject != null)
+            if (gameObject != null && gameObject.activeInHierarchy)
             {
                 // Each assignment starts a refresh coroutine, and StartCoroutine needs the
-                // component's object to be active.
+                // component's object to be active; otherwise Start refreshes once shown.
                 StartCoroutine(UpdateProductConfirmGuiCo());
             }
         }
@@ -33,6 +33,9 @@ public class NProductConfirmGui : NGuiBase
     protected override void Start()
     {
         base.Start();
+
+        if (m_ProdectInst != null)
+            StartCoroutine(UpdateProductConfirmGuiCo());
     }
 
     void Update()
@@ -50,10 +53,11 @@ public class NProductConfirmGui : NGuiBase
             m_txItemName.text = m_ProdectInst.ProductData.GetProductNameNS();
         }
 
-        // The product prefab is pushed only into an empty container, so reassigning the product
-        // keeps the first prefab shown.
-        if (m_PrefabContainer != null && m_PrefabContainer.transform.childCount == 0)
+        // Any previous prefab is removed from the container before the product prefab is pushed.
+        if (m_PrefabContainer != null)
         {
+            foreach (Transform child in m_PrefabContainer.transform)
+                Destroy(child.gameObject);
             NManagerBase.sm_BaseInstance.PushDialog(m_ProdectInst.ProductData.m_ProductPrefabPath, m_PrefabContainer.gameObject, GameLoad.CachingType.Mortality_LoadStep);
         }
 
