@@ -164,10 +164,10 @@ public class NProjectile : MonoBehaviour
 			if(!m_ProcReturn && m_SkillInst != null && m_SkillInst.m_SkillData != null && m_SkillInst.m_SkillData.m_TargetingType == NTargetingType.ProjectileSpot)
 			{
 				float	distance_length	= distance.magnitude;
-				// Spot-targeted shots explode on the first frame the spot is still farther than
-				// one step plus a 0.1 margin; for example at speed 10 and delta 0.02, a spot 3
-				// units away triggers it because 0.3 is less than 3.
-				if(m_CurSpeed * delta_time + 0.1f < distance_length)
+				// Spot-targeted shots explode on the first frame the spot is within one step plus
+				// a 0.1 margin; for example at speed 10 and delta 0.02, a spot 0.25 units away
+				// triggers it because 0.25 is less than 0.3.
+				if(distance_length <= m_CurSpeed * delta_time + 0.1f)
 				{
 					if(m_ProcReturn)
 					{
@@ -332,7 +332,7 @@ public class NProjectile : MonoBehaviour
 	{
 		// 오브젝트 Hit시 Reflection Projectile 처리
 		bool	reflection = false;
-		if(obj.layer == LayerMask.NameToLayer("Obstacle"))
+		if(obj != null && obj.layer == LayerMask.NameToLayer("Obstacle"))
 		{
 			NExplosion	tmp_explosion = obj.GetComponentInParent<NExplosion>();
 			if(tmp_explosion != null && tmp_explosion.OwnerPlayer != null && 
@@ -395,7 +395,7 @@ public class NProjectile : MonoBehaviour
 			}
 			return false;
 		}
-		else if(obj.layer == LayerMask.NameToLayer("Obstacle"))
+		else if(obj != null && obj.layer == LayerMask.NameToLayer("Obstacle"))
 		{
 			NExplosion	tmp_explosion = obj.GetComponentInParent<NExplosion>();
 			if(tmp_explosion != null && tmp_explosion.OwnerPlayer != null && 
@@ -482,11 +482,11 @@ public class NProjectile : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called with null from the spot-arrival path, where the col.gameObject access is reached.
+	/// Called with null from the spot-arrival path, in which case no collider object is passed on.
 	/// </summary>
 	public void	OnExplosionEnter(Collider col)
 	{
-		OnCollision(col.gameObject);
+		OnCollision(col != null ? col.gameObject : null);
 	}
 
 	bool		OnCollision(GameObject col_obj)
