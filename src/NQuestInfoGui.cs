@@ -162,8 +162,13 @@ public class NQuestInfoGui : MonoBehaviour {
 
 		if(NQuestManager.sm_Instance != null && NQuestManager.sm_Instance.m_QuestNamePrefab != null)
 		{
-			// Each call pushes a new name label; m_QuestNameGui holds only the latest one, and
-			// only that one is destroyed in OnDestroy.
+			// Each call pushes a new name label; the previous one is destroyed first, and
+			// m_QuestNameGui holds only the latest one, which is destroyed in OnDestroy.
+			if(m_QuestNameGui != null)
+			{
+				GameObject.Destroy(m_QuestNameGui.gameObject);
+				m_QuestNameGui = null;
+			}
 			GameObject objQuestName = NQuestManager.sm_Instance.PushDialog(NQuestManager.sm_Instance.m_QuestNamePrefab);
 			if(objQuestName != null)
 			{
