@@ -125,8 +125,7 @@ public class NQuestInstance
 	
 	/// <summary>
 	/// A done quest is always open. Otherwise the same rules as ComputeQuestLock apply, but
-	/// evaluated live and without skipping zero or negative needed-quest entries, so such an entry
-	/// keeps the quest closed.
+	/// evaluated live; zero or negative needed-quest entries are skipped as empty slots.
 	/// </summary>
 	public static bool IsQuestOpen(NQuestInstance questInst, NQuestData questData)
 	{
@@ -146,6 +145,8 @@ public class NQuestInstance
 			{
 				foreach(int needQ in questData.m_NeedQuestList)
 				{
+					if(needQ <= 0)
+						continue;
 					NQuestInstance needQuest = null;
 					// Without the inventory, any needed quest counts as not done.
 					if(NQuestInven.sm_Instance)
