@@ -152,37 +152,45 @@ public class NQuestWorldFrame : MonoBehaviour
 			Vector3 curPos = mainCamera.CamPos + movValue;
 			Vector3 curTarPos = mainCamera.CamTarPos + movValue;			
 
-			// Each bound is clamped on its own for position and target, so at an edge the two can
-			// end up closer together than before.
+			// At each bound, position and target are pushed back by the same amount, so the
+			// offset between them stays the same.
 			if (m_CamMoveMin.x != 0.0f) {
 				if (curPos.x < m_CamMoveMin.x) {
+					curTarPos.x += m_CamMoveMin.x - curPos.x;
 					curPos.x = m_CamMoveMin.x;
 				}
 				if (curTarPos.x < m_CamMoveMin.x) {
+					curPos.x += m_CamMoveMin.x - curTarPos.x;
 					curTarPos.x = m_CamMoveMin.x;
 				}
 			}
 			if (m_CamMoveMin.z != 0.0f) {
 				if (curPos.z < m_CamMoveMin.z) {
+					curTarPos.z += m_CamMoveMin.z - curPos.z;
 					curPos.z = m_CamMoveMin.z;
 				}
 				if (curTarPos.z < m_CamMoveMin.z) {
+					curPos.z += m_CamMoveMin.z - curTarPos.z;
 					curTarPos.z = m_CamMoveMin.z;
 				}
 			}
 			if (m_CamMoveMax.x != 0.0f) {
 				if (curPos.x > m_CamMoveMax.x) {
+					curTarPos.x += m_CamMoveMax.x - curPos.x;
 					curPos.x = m_CamMoveMax.x;
 				}
 				if (curTarPos.x > m_CamMoveMax.x) {
+					curPos.x += m_CamMoveMax.x - curTarPos.x;
 					curTarPos.x = m_CamMoveMax.x;
 				}
 			}
 			if (m_CamMoveMax.z != 0.0f) {
 				if (curPos.z > m_CamMoveMax.z) {
+					curTarPos.z += m_CamMoveMax.z - curPos.z;
 					curPos.z = m_CamMoveMax.z;
 				}
 				if (curTarPos.z > m_CamMoveMax.z) {
+					curPos.z += m_CamMoveMax.z - curTarPos.z;
 					curTarPos.z = m_CamMoveMax.z;
 				}
 			}
