@@ -92,10 +92,9 @@ public class NRaidBossInvenGui : NAddScrollViewItem
                 NSession.sm_Session.StartCoroutine( NSession.sm_Session.Process_RaidInfoList( Type ) );
                 m_ReflashCheck = true;
 
-                // Throttles server requests to at most one every 5 seconds. If this object is
-                // disabled, the coroutine stops and the flag stays set, so later calls only
-                // re-sort locally.
-                StartCoroutine( ReflashTime() );
+                // Throttles server requests to at most one every 5 seconds. The timer runs on the
+                // session object so disabling this screen does not leave the flag set.
+                NSession.sm_Session.StartCoroutine( ReflashTime() );
             }
             else
                 UpdateSortInven( Type );
@@ -129,9 +128,16 @@ public class NRaidBossInvenGui : NAddScrollViewItem
 
         List<NRaidInstance> list = NRaidInven.sm_Instance.SortRaidInfo((int)Type);
 
-        // An empty sort result leaves the previous entries, counts and labels on screen unchanged.
+        // An empty sort result removes the previous entries before counts and labels are refreshed.
         if( list.Count == 0 )
-            return;
+        {
+            foreach( NUpdateRaidBossInfo info in m_RaidInfoList )
+            {
+                info.gameObject.SetActive( false );
+                Destroy( info.gameObject );
+            }
+            m_RaidInfoList.Clear();
+        }
 
         UpdateRaidInfo(list);
 
