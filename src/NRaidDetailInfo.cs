@@ -112,7 +112,7 @@ public class NRaidDetailInfo : MonoBehaviour
     //==========================================================================================
     public void InitRaidDetailInfo( NUpdateRaidBossInfo bossinfo, NetRaidDetailInfo info )
     {
-        m_SelectBoss            = bossinfo;
+        SelectBoss              = bossinfo;
         // bossinfo is dereferenced here before the null check below, so a null boss throws rather
         // than being skipped.
         m_CardInfo.Card_Data    = bossinfo.m_CardInfo.Card_Data;
