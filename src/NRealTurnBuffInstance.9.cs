@@ -166,7 +166,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 					if( newBuffInst != null && newBuffInst.BuffData.m_BuffTypeData.m_CleanAble == false )
 					{
 						// Only statuses that are not cleanable are handled here.
-						newBuffInst.ForceDelete = false;
+						newBuffInst.ForceDelete = true;
 						
 						if( m_CastPlayer != null )
 						{
