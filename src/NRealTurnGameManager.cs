@@ -140,7 +140,7 @@ public class NRealTurnGameManager : NGameManager
             // An ultimate skill stops the scan for this frame. Entries queued behind it stay in
             // the list for a later frame. Entries before it, including the ultimate itself, are
             // still removed below.
-            if (queueInfo.m_SkillData != null && queueInfo.m_Player.m_Ai.IsUltimateSkill(queueInfo.m_SkillData))
+            if (queueInfo.m_SkillData != null && queueInfo.m_Player.m_Ai != null && queueInfo.m_Player.m_Ai.IsUltimateSkill(queueInfo.m_SkillData))
             {
                 break;
             }
