@@ -61,6 +61,7 @@ public class NRealTurnPickManager : NPickManagerBase
 
         // A new touch always drops any link left from the previous drag.
         ClearTargetConnect();
+        m_TouchDownPlayer = null;
 
         if (tcInfo.m_Hit.collider == null)
         {
@@ -175,7 +176,10 @@ public class NRealTurnPickManager : NPickManagerBase
         // path animation, the menu open is only reserved at zero instead of opening now.
         if (NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState != NGameState.NGameState_BattleBegin)
         {
-            NTacticalSystemGui.sm_Instance.ReserveOpen(Vector3.zero);
+            if (NTacticalSystemGui.sm_Instance != null)
+            {
+                NTacticalSystemGui.sm_Instance.ReserveOpen(Vector3.zero);
+            }
             return;
         }
 
