@@ -81,7 +81,7 @@ public class NResizeGridOnlyHeight : MonoBehaviour
 			}
 
 			// Puts the first row's center half a cell below the widget's top edge.
-			int LocPosY = -(m_Widget.height / 2) + (int)(m_uiGrid.cellHeight / 2.0f);
+			int LocPosY = (m_Widget.height / 2) - (int)(m_uiGrid.cellHeight / 2.0f);
 			Vector3 vLocPos = m_uiGrid.transform.localPosition;
 			m_uiGrid.transform.localPosition = new Vector3(vLocPos.x, (float)LocPosY, vLocPos.z);
 		}
