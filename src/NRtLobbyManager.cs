@@ -74,7 +74,7 @@ public class NRtLobbyManager : NLobbyManager
 		// The camera is reframed only once the cutscene has finished and a return has been
 		// requested. A countdown set by ReturnMainCameraPosition delays the reframe by that many
 		// seconds.
-		if(m_StartUpCutScene != null && m_StartUpCutScene.IsPlaying == false && m_ReturnMainCam == true)
+		if((m_StartUpCutScene == null || m_StartUpCutScene.IsPlaying == false) && m_ReturnMainCam == true)
 		{
 			m_ReturnMainCamTime -= Time.deltaTime;
 			if(0f >= m_ReturnMainCamTime)
@@ -519,7 +519,7 @@ public class NRtLobbyManager : NLobbyManager
 					NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ChatServerList());
 			}
 
-			if(NGuildInven.sm_Instance.ExistGuild == true && NetManager.sm_Instance.IsConnect_Guild == false)
+			if(NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.ExistGuild == true && NetManager.sm_Instance.IsConnect_Guild == false)
 			{
 				if(NSession.sm_Session != null)
 					NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ChatGuildServerList());
