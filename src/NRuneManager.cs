@@ -105,13 +105,12 @@ public class NRuneManager : NManagerBase
 
     public void ChangeToLobby()
     {
-        // The lobby target is overwritten by the pop below whenever a session exists, so the
-        // result is the previous stage rather than the lobby.
+        // The rune stage is popped off the stack below while the lobby stays the target.
         NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
 
         if (NSession.sm_Session)
         {
-            NSession.sm_Session.ToSceneStage = NSession.sm_Session.PopSceneStage();
+            NSession.sm_Session.PopSceneStage();
         }
 
         LoadToSceneStage();
