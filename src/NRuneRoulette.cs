@@ -424,26 +424,29 @@ public class NRuneRoulette : MonoBehaviour
 	/// </summary>
     private void StartRuneRoulette()
     {
-		// The touch blocker opens before the checks below, so an early return leaves it open until
-		// OnFinish_RuneRoulettePresent closes it.
+		// The touch blocker opens before the checks below, so each early return closes it again;
+		// otherwise OnFinish_RuneRoulettePresent closes it.
 		NPopupNoTouchBox.OpenPopupNoTouchBox(false);
 
         // A negative code means there is no result yet, covering both idle (-1) and pending (-2).
         if(m_SuccessCode < 0)
         {
             Debug.Log("StartRuneRoulette::successCode is -1.");
+            NPopupNoTouchBox.ClosePopupNoTouchBox();
             return;
         }
 
         if(m_RuneSprites == null)
         {
             Debug.Log("StartRuneRoulette::runeSprites is empty.");
+            NPopupNoTouchBox.ClosePopupNoTouchBox();
             return;
         }
 
         if(m_RuneSpriteNames == null)
         {
             Debug.Log("StartRuneRoulette::m_RuneSpriteNames is empty.");
+            NPopupNoTouchBox.ClosePopupNoTouchBox();
             return;
         }
 
@@ -511,6 +514,7 @@ public class NRuneRoulette : MonoBehaviour
             default:
                 {
                     Debug.Log("StartRuneRouletteL::m_RouletteStep(" + m_RouletteStep.ToString() + ")");
+                    NPopupNoTouchBox.ClosePopupNoTouchBox();
                     return;
                 }
         }
