@@ -621,7 +621,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 
                     // A bound of exactly 0 counts as unset and is not clamped against. A map whose
                     // real X limit is 0 therefore gets no clamp on that side.
-                    if (NCameraDragGui.sm_Instance.m_DragMoveMin.x != 0)
+                    if (NCameraDragGui.sm_Instance != null && NCameraDragGui.sm_Instance.m_DragMoveMin.x != 0)
                     {
                         if (camToPos.x < NCameraDragGui.sm_Instance.m_DragMoveMin.x)
                             camToPos.x = NCameraDragGui.sm_Instance.m_DragMoveMin.x;
@@ -630,7 +630,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
                             camTarget.x = NCameraDragGui.sm_Instance.m_DragMoveMin.x;
                     }
 
-                    if (NCameraDragGui.sm_Instance.m_DragMoveMax.x != 0)
+                    if (NCameraDragGui.sm_Instance != null && NCameraDragGui.sm_Instance.m_DragMoveMax.x != 0)
                     {
                         if (camToPos.x > NCameraDragGui.sm_Instance.m_DragMoveMax.x)
                             camToPos.x = NCameraDragGui.sm_Instance.m_DragMoveMax.x;
