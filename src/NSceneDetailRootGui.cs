@@ -898,7 +898,7 @@ public class NSceneDetailRootGui : NSceneRootGuiBase
 		string message = string.Format(NUtil.Localize("Message_Hero_SellChk"));
 		
 		NYSPriceDlg.OpenNYSPriceDlg(title , message, NUtil.Localize("Label_Common_Sell"),
-		                            WealthType.Gold, tCardInst.GetCardGrade() * 100 , this, "TrySellItem");
+		                            WealthType.Gold, tCardInst.GetCardGrade() * 100 , this, "TryHeroSell");
 	}
 	
 	public void OnClick_GameView()
