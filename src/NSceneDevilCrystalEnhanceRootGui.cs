@@ -220,10 +220,10 @@ public class NSceneDevilCrystalEnhanceRootGui : NSceneRootGuiBase
 		string nextSkillDesc = string.Empty;
 		if (skillData != null)
 		{
-			curSkillDesc = skillData.GetSkillDesc(abilityBase, 1);
+			curSkillDesc = skillData.GetSkillDesc(abilityBase, enhance);
 			// Past 10 the next description is replaced by the max level text.
 			if (enhance <= 10)
-				nextSkillDesc = skillData.GetSkillDesc(abilityBase, 1);
+				nextSkillDesc = skillData.GetSkillDesc(abilityBase, enhance + 1);
 			else
 				nextSkillDesc = NUtil.Localize("ToMaxLevel");
 		}
