@@ -261,10 +261,12 @@ public class NSceneHeroComposeGui : NSceneRootGuiBase
             m_HeroInven.SetExceptSendTraining(true);
             m_HeroInven.SetGroupCheck(false);
             m_HeroInven.SetExceptPeriod(true);
+            m_HeroInven.SetExceptMaxGrade(false);
             m_HeroInven.SetExceptionTroop(false);
             m_HeroInven.SetExceptLockCard(false);
             m_HeroInven.SetExceptUnderLevel(0);
             m_HeroInven.SetSelectCardEnhance(NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
+            m_HeroInven.SetSelectCardGrade(0);
             m_HeroInven.SetExceptCardGuid(String.Empty);
         }
 
