@@ -119,9 +119,8 @@ public class NSceneHeroItemRootGui : NSceneRootGuiBase {
 		
 		if(m_NItemInvenGui)
 		{
-			// A card already set on the inventory is kept; only an empty one takes the hero's
-			// card.
-			if (m_NItemInvenGui.CardInst == null)
+			// The inventory takes the hero's card whenever it differs from the one already set.
+			if (m_NItemInvenGui.CardInst != cardInst)
 			{
 				m_NItemInvenGui.CardInst = cardInst;
 			}
