@@ -218,9 +218,9 @@ public class NSceneHeroSpecialComposeGui : NSceneRootGuiBase
 			}
 		}
 		if( m_WealInfo != null ) {
-			// The currency slot always uses the first goods entry, so a selected card needs
-			// rebirthData with at least one goods entry.
-			if( cardData != null )
+			// The currency slot always uses the first goods entry, so rebirthData needs at least
+			// one goods entry; without rebirthData the slot is left empty.
+			if( rebirthData != null )
 				m_WealInfo.Init( rebirthData.m_MatGoodsList[0].index, rebirthData.m_MatGoodsList[0].count, NHeroSpecialComposeManager.COMPOSE_MAT_TYPE.CMT_WEALTH );
 			else
 				m_WealInfo.Init( 0, 0, NHeroSpecialComposeManager.COMPOSE_MAT_TYPE.CMT_NONE );
