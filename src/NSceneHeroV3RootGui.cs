@@ -78,15 +78,20 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
         if (null != deckRect)
             deckRect.SetAnchor((Transform)null);
 
-        // The list starts at its open position. Setting the toggle value fires OnChange_HeroInven,
-        // which slides the list to match the mode.
+        // The list starts at its open position. In Deck mode setting the toggle fires
+        // OnChange_HeroInven, which slides the list open; in the other modes the toggle is already
+        // off, so the list is marked open and slid closed here.
         if (true == m_TgHeroInven && true == m_HeroDeckInvenParent && true == NHeroManager.sm_Instance)
         {
             m_HeroDeckInvenParent.transform.localPosition = m_wgtHeroInvenOn.transform.localPosition;
             if (m_HeroDetailMode == NHeroDetailMode.Deck)
                 m_TgHeroInven.value = true;
             else
+            {
                 m_TgHeroInven.value = false;
+                m_OpenHeroInven = true;
+                ShowHeroInven(false);
+            }
         }
 
         // The list is created only once. An existing NHeroDeckInvenGui singleton is reused.
