@@ -92,7 +92,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
 
         if (NInfiniteSelectManager.sm_Instance != null)
         {
-            if (NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress)
+            if (NInfiniteSelectManager.sm_Instance.m_TowerSpin != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress)
             {
                 // 회전중이면 실행하지마라.
                 return;
@@ -178,7 +178,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
 
         // LastTower equal to the toggle value means the toggle is out of step with the saved
         // tower, since the two are always stored as opposites.
-        if (NConfigManager.LastTower != m_tgSwitchTower.value || (NInfiniteSelectManager.sm_Instance != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress))
+        if (NConfigManager.LastTower != m_tgSwitchTower.value || (NInfiniteSelectManager.sm_Instance != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress))
         {
             // 토글을 다시돌려낸다.
             m_tgSwitchTower.value = !NConfigManager.LastTower;
