@@ -885,8 +885,8 @@ public class NSceneItemMakeRootGuiV3 : NSceneRootGuiBase
             return true; });
 
         List<NItemCombineData> searchDatas = new List<NItemCombineData>();
-        // Note the > 1 test: a category with exactly one recipe leaves the list empty.
-        if (resultsort != null && resultsort.Length > 1)
+        // Any category with at least one recipe is filtered into the list.
+        if (resultsort != null && resultsort.Length > 0)
         {
             Dictionary<ulong, int> combineItems = new Dictionary<ulong, int>();
             int combineGold = 0;
