@@ -441,7 +441,7 @@ public class NSceneLobbyRootGui : NSceneRootGuiBase
 	public void ChangeToInventory()
 	{
 		if( NLobbyManager.sm_Instance)
-			NLobbyManager.sm_Instance.ChangeToInvade();
+			NLobbyManager.sm_Instance.ChangeToItem();
 	}
 
 	public void ChangeToConquest()
