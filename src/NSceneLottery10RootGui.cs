@@ -124,8 +124,8 @@ public class NSceneLottery10RootGui : NSceneRootGuiBase
                 }
             }
 
-            // Reads NShopInven.sm_Instance again without the null check made above.
-            NProductInstance product = NShopInven.sm_Instance.m_TryShopProductInst;
+            // Reads NShopInven.sm_Instance again, with the same null check made above.
+            NProductInstance product = (null != NShopInven.sm_Instance) ? NShopInven.sm_Instance.m_TryShopProductInst : null;
             if (null != product)
             {
                 m_EventInfo = NEventInven.sm_Instance.GetEnableEvent(NEventType.ShopRepurchaseDiscount, product.ProductData.m_ProductIndex);
