@@ -86,6 +86,7 @@ public class NSceneShopPackageRootGui : NSceneRootGuiBase
 
 		m_TabList.Clear();
 		m_PageList.Clear();
+		m_CurShopIndex = 0;
 	}
 	
 	void Update()
