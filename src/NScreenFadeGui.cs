@@ -150,10 +150,10 @@ public class NScreenFadeGui : MonoBehaviour
 	void Awake()
     {
 
-		// A newer instance takes over; only the old component is destroyed, not its GameObject.
+		// A newer instance takes over; the old instance's GameObject is destroyed.
 		if(sm_Instance != null )
         {
-            Destroy(sm_Instance);
+            Destroy(sm_Instance.gameObject);
             sm_Instance = null;
         }
 		sm_Instance = this;
@@ -190,7 +190,8 @@ public class NScreenFadeGui : MonoBehaviour
 			m_ScrrenBlock = null;
 		}
 
-		sm_Instance = null;
+		if(sm_Instance == this)
+			sm_Instance = null;
 	}
 
     // Update is called once per frame
