@@ -9,10 +9,10 @@ public class NSelectDeckViewGui : NAddScrollViewItem
 {
     public void StartUpdateGui()
     {
-        // Stopping by name only halts coroutines started with the same string, so a run started by
-        // the IEnumerator overload below is not stopped here.
+        // Stopping by name only halts coroutines started with the same string, so the run below is
+        // started by name as well.
         StopCoroutine("UpdateGui");
-        StartCoroutine(UpdateGui());
+        StartCoroutine("UpdateGui");
     }
     IEnumerator UpdateGui()
     {
