@@ -52,7 +52,7 @@ public partial class NSession : MonoBehaviour {
                 raidInfo = NRaidInven.sm_Instance.FindToIndex(NRaidInven.sm_Instance.m_SelectRaidSeq);
             }
             // raidInfo is only set when the raid inventory exists; otherwise it stays null.
-            if (raidInfo.RaidData.CurHP > 0) {
+            if (raidInfo != null && raidInfo.RaidData.CurHP > 0) {
                 NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Raid_RaidReward_Name"), NUtil.Localize("Message_Raid_FailReward"));
             }
             else {
