@@ -61,7 +61,7 @@ public partial class NSession : MonoBehaviour
                 NUserInstance.ApplyRewardDatas(recvPacket.packages.ToArray());
 
             //한정 품목 구매수 처리
-            if (recvPacket.productInfo != null)
+            if (recvPacket.productInfo != null && NShopInven.sm_Instance != null)
             {
                 // Limited-stock products carry their own purchase counts; an existing instance
                 // gets the fresh info in place so views holding it see the new count.
