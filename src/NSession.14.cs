@@ -14,7 +14,7 @@ public partial class NSession : MonoBehaviour
     {
         // The source slot is read before any change, because the destination card has to receive
         // the source's old position after the source moves.
-        var srcTroopPos = srcCardInst.GetDeckSlotPos(troopType, toTroopsNo);
+        var srcTroopPos = (null != srcCardInst) ? srcCardInst.GetDeckSlotPos(troopType, toTroopsNo) : 0;
         // Chooses which notice is shown at the end. 0 means the card entered a troop, 1 means it
         // moved within the selected troop (a swap), and 2 means it went from a deck slot back to
         // the inventory.
@@ -150,7 +150,7 @@ public partial class NSession : MonoBehaviour
                 NRtHeroManager.sm_RtInstance.DirectDetail = true;
             }
 
-            if (destTroopPos == 0)
+            if ((destTroopPos == 0) && (null != NRtHeroManager.sm_RtInstance))
             {
                 NRtHeroManager.sm_RtInstance.SetCameraForDirectDetail();
             }
