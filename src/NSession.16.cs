@@ -513,7 +513,8 @@ public partial class NSession : MonoBehaviour
 						NStageInstance.sm_Instance.ResultGameData.m_LastUserExp = NUserInstance.sm_Instance.UserExp;
 
 					NStageInstance.sm_Instance.ResultGameData.baseInfo = recv.game_result;
-					NStageInstance.sm_Instance.Deck_Lives = packet.SendPacket.lives_deck.ConvertAll(Convert.ToString).ToArray();
+					if (packet.SendPacket.lives_deck != null)
+						NStageInstance.sm_Instance.Deck_Lives = packet.SendPacket.lives_deck.ConvertAll(Convert.ToString).ToArray();
 					NUserInstance.ApplyRewardDatas(recv.game_result.reward_data_list.ToArray());
 
 					if (NGameManager.sm_GameManager)
@@ -582,7 +583,8 @@ public partial class NSession : MonoBehaviour
 				if (gameResult == NGameResult.CLEAR)
 				{
 					NStageInstance.sm_Instance.ResultGameData.baseInfo = recv.game_result;
-					NStageInstance.sm_Instance.Deck_Lives = packet.SendPacket.lives_deck.ConvertAll(Convert.ToString).ToArray();
+					if (packet.SendPacket.lives_deck != null)
+						NStageInstance.sm_Instance.Deck_Lives = packet.SendPacket.lives_deck.ConvertAll(Convert.ToString).ToArray();
 					NUserInstance.ApplyRewardDatas(recv.game_result.reward_data_list.ToArray());
 
 					if (recv.cardInfoList != null)
