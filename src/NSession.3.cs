@@ -154,7 +154,8 @@ public partial class NSession : MonoBehaviour
 					}
 
 					NStageInstance.sm_Instance.ResultGameData.baseInfo = recvPacket.game_result;
-					NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
+					if(sender.SendPacket.lives_deck != null)
+						NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
 
 					if(recvPacket.game_result != null && recvPacket.game_result.reward_data_list != null && recvPacket.game_result.reward_data_list.Count > 0 )
 					{
