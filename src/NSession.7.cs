@@ -79,9 +79,9 @@ public partial class NSession : MonoBehaviour
 
                      if (NGuildInven.sm_Instance)
                      {
-                         // res.labInfoList is dereferenced here before the null check on the next
-                         // condition, so a response with a null list throws at this line.
-                         NGuildInven.sm_Instance.UpdateGuildLabinfo(res.labInfoList.ToArray());
+                         // The stored lab info is updated only when the response carries a list.
+                         if (res.labInfoList != null)
+                             NGuildInven.sm_Instance.UpdateGuildLabinfo(res.labInfoList.ToArray());
 
                          // NGuildLaboratory.Max means "all labs" rather than one lab. The finish
                          // notice is shown only when a single lab was asked for and the server now
