@@ -285,7 +285,7 @@ public partial class NSession : MonoBehaviour
       if (pUnEquipItem != null)
         pCard.UnEquip(pUnEquipItem);
       // 장착.. 스킬 재생성.
-      if (pCard != null)
+      if (pCard != null && pScroll != null)
       {
         // The item records its owning card before equipping so it carries the card link once
         // attached.
@@ -503,7 +503,8 @@ public partial class NSession : MonoBehaviour
       if (unEquipItem != null)
         pCardInstance.UnEquip(unEquipItem);
 
-      pEquipItemInstance.BaseInfo.card_seq = System.Convert.ToUInt64(cardGuid);
+      if (pEquipItemInstance != null)
+        pEquipItemInstance.BaseInfo.card_seq = System.Convert.ToUInt64(cardGuid);
       if (pCardInstance != null && pEquipItemInstance != null)
       {
         pCardInstance.EquipItem(pEquipItemInstance);
