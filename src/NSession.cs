@@ -654,12 +654,14 @@ public partial class NSession : MonoBehaviour
 		NUserInstance.sm_Instance.BaseInfo.ruby = (uint)lobbyInfo.Ruby;
 		NUserInstance.sm_Instance.BaseInfo.crystal = (uint)lobbyInfo.Crystal;
 
-		if ((lobbyInfo.MasterCardSeq == 0) || (lobbyInfo.MasterCardIndex == 0))
+		if ((lobbyInfo.MasterCardSeq != 0) && (lobbyInfo.MasterCardIndex != 0))
 		{
 			ulong masterCardSeq = lobbyInfo.MasterCardSeq;
 			int masterCardTmid = lobbyInfo.MasterCardIndex;
 
 			NetCardInfo new_card_info = new NetCardInfo();
+			new_card_info.card_seq = masterCardSeq;
+			new_card_info.card_index = (uint)masterCardTmid;
 			NCardTroopInven.sm_Instance.TroopDic.PlacementCard(new_card_info);
 
 			NUserInstance.sm_Instance.MasterCardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(masterCardSeq);
