@@ -63,12 +63,10 @@ public partial class NSession : MonoBehaviour
             {
                 GuildTroopFormationInfo.Response recv = send.RecvPacket;
 
-                // This line reads sm_Instance before the null check below, so it needs the guild
-                // inventory to exist whenever this response arrives.
-                NGuildInven.sm_Instance.m_Dirty_MyGuildTroopFormationInfo = false;
-
                 if ( NGuildInven.sm_Instance != null )
                 {
+                    NGuildInven.sm_Instance.m_Dirty_MyGuildTroopFormationInfo = false;
+
                     NGuildInstance guildInst = NGuildInven.sm_Instance.Find_GuildInst(guildSeq);
                     if ( guildInst != null && guildInst.GuildCastleInst != null )
                     {
@@ -504,10 +502,10 @@ public partial class NSession : MonoBehaviour
                     NGuildInven.sm_Instance.Push_GuildInst(recv.netGuildWarInfo.enemy_guild_seq, recv.netGuildWarInfo.enemy_guild_name);
                 }
 
-                // This reads sm_Instance without a null check. When the war is not in progress and
+                // When the war is not in progress and
                 // the war dialog is open, the war and castle dialogs are closed and the castle
                 // dialog is rebuilt from its prefab.
-                if ( NGuildInven.sm_Instance.WarState != NGuildWarState.War && NPanelGuildWarDlg.sm_Instance != null )
+                if ( NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.WarState != NGuildWarState.War && NPanelGuildWarDlg.sm_Instance != null )
                 {
                     if ( NPanelGuildWarDlg.sm_Instance )
                     {
