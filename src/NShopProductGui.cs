@@ -292,6 +292,8 @@ public class NShopProductGui : MonoBehaviour
 	public void	UpdateProduct(NProductData prodData)
 	{
 		m_ProductData	= prodData;
+		if (m_ProductInst != null && m_ProductInst.ProductData != prodData)
+			m_ProductInst	= null;
 		if (prodData == null)
 			return;
 
