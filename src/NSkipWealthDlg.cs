@@ -29,7 +29,7 @@ public class NSkipWealthDlg : NGuiBase
 
     protected override void OnDestroy()
     {
-        base.Start();
+        base.OnDestroy();
 
         sm_Instance = null;
     }
