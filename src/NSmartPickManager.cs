@@ -394,11 +394,11 @@ public class NSmartPickManager : NPickManagerBase
                         }
                     }
 
-                    // The move is issued when the ability either reports a disabled state or
+                    // The move is issued only when the ability reports an enabled state and
                     // allows commands, and is refused with the log message otherwise; a hero
                     // without m_Ability is always refused.
                     if (m_TouchDownPlayer.m_Ability != null &&
-                        (!m_TouchDownPlayer.m_Ability.GetEnableState(NBuffType.None) ||
+                        (m_TouchDownPlayer.m_Ability.GetEnableState(NBuffType.None) &&
                         m_TouchDownPlayer.m_Ability.GetCommandEnableState()))
                     {
                         m_TouchDownPlayer.m_Ai.ReserveCancel();
