@@ -211,9 +211,12 @@ public class NStageInstance : MonoBehaviour
 		if (_deckWaveExps == null || _deckWaveExps.Length == 0)
 			return;
 
-		// Null slots left by SaveDeckExp would throw here when their m_Guid is read.
+		// Null slots left by SaveDeckExp for empty deck places are skipped.
 		foreach (NCardExpInfo waveExpInfo in _deckWaveExps)
 		{
+			if (waveExpInfo == null)
+				continue;
+
 			NCardInstance cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(waveExpInfo.m_Guid);
 			if (cardInst == null)
 				continue; // 여기가 null이면 처음 웨이브정보이므로. 절대 널은 아님.
@@ -1346,6 +1349,9 @@ public class NStageInstance : MonoBehaviour
 		
 		foreach (NCardExpInfo expInfo in _deckWaveExps)
 		{
+			if (expInfo == null)
+				continue;
+
 			NCardInstance cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(expInfo.m_Guid);
 			if (cardInst == null)
 				continue;
@@ -1533,6 +1539,9 @@ public class NStageInstance : MonoBehaviour
 				{
 					foreach (NCardInstance cardInst in cardInstArray)
 					{
+						if (cardInst == null)
+							continue;
+
 						foreach (NOverrideDeck cardIndexData in _tryGameData.TryStageData.m_OverrideDeckIdxList)
 						{
 							if (cardIndexData == null)
