@@ -216,11 +216,11 @@ public class NStageRewadFrame : NGuiBase
         // each group is not kept.
         System.Array.Sort(rewards, delegate(NRewardData.RewardInfo r1, NRewardData.RewardInfo r2)
         {
-            if (r2.reposit == NRewardReposit.CardInven)
+            if (r2.reposit == NRewardReposit.CardInven && r1.reposit != NRewardReposit.CardInven)
             {
                 return 1;
             }
-            else if (r1.reposit == NRewardReposit.CardInven)
+            else if (r1.reposit == NRewardReposit.CardInven && r2.reposit != NRewardReposit.CardInven)
             {
                 return -1;
             }
