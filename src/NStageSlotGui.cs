@@ -53,12 +53,12 @@ public class NStageSlotGui : MonoBehaviour
 		if(m_ConnectList != null && m_StageSlotGuiState == NStageSlotGuiState.State_UnLockNew)
 		{
 			m_ConnectProcTime += Time.deltaTime;
-			// m_ConnectProcTime is never reset, so after the first wait every later frame lights
-			// the next segment.
+			// m_ConnectProcTime is reset after each wait, so one segment lights per wait.
 			if(m_ConnectProcTime < m_ConnectWaitTime)
 			{
 				return;
 			}
+			m_ConnectProcTime = 0.0f;
 			
 			if(m_ConnectIdx < m_ConnectList.Length)
 			{
