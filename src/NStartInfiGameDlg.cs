@@ -27,7 +27,7 @@ public class NStartInfiGameDlg : NGuiBase
     public UILabel m_lbMyDeckTroopPower;
     public UILabel m_lbDeckTotalPower;  // 몬스터 전체 전투력
     /// <summary>
-    /// Accumulated in OnEnable and never reset there, so every enable adds to the previous value.
+    /// Reset and recomputed in OnEnable for the current stage.
     /// </summary>
     int m_EnemyTotalPower = 0;              // 몬스터 전체 전투력
 
@@ -103,6 +103,7 @@ public class NStartInfiGameDlg : NGuiBase
 
         if (sm_TryStageData != null)
         {
+			m_EnemyTotalPower = 0;
 			// Only the first non-null wave is measured because the loop breaks after it.
 			foreach(NSpawnTroopData spawn in sm_TryStageData.m_SpawnWaveTroopList)
 			{
