@@ -54,6 +54,11 @@ public class NSurvivalInfoGui : MonoBehaviour {
     protected virtual void OnDestroy() {
         sm_Instance = null;
     }
+
+    private void OnDisable() {
+        // Coroutines stop when the panel is disabled, so the next UpdateGui starts a new countdown.
+        m_UpdateTimer = null;
+    }
     /// <summary>
     /// Slot positions are one based, so the icon at list index 0 shows the card in slot 1; icons
     /// with no matching card keep their previous state.
@@ -175,7 +180,7 @@ public class NSurvivalInfoGui : MonoBehaviour {
         if(m_UpdateTimer == null)
         {
             m_UpdateTimer = UpdateTimer();
-            StartCoroutine(UpdateTimer());
+            StartCoroutine(m_UpdateTimer);
         }        
 	}
     IEnumerator UpdateTimer()
