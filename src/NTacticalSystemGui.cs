@@ -927,6 +927,21 @@ public class NTacticalSystemGui : MonoBehaviour
 			}
 			else if (this.m_MainCamera != null && this.m_SelectedPlayer != null)
 			{
+				if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_None)
+				{
+					if (this.m_MainCamera.CameraState == NCameraState.CameraState_Move)
+					{
+						this.m_LastCamPos = this.m_MainCamera.CamMoveBeginPos;
+						this.m_LastCamTar = this.m_MainCamera.CamTarMoveBeginPos;
+					}
+					else
+					{
+						this.m_LastCamPos = this.m_MainCamera.transform.position;
+						this.m_LastCamTar = this.m_MainCamera.CamTarget.position;
+					}
+					this.m_LastCamSafe = this.m_MainCamera.m_ScreenSafeArea;
+					this.m_MainCamera.m_ScreenSafeArea = this.m_TacticalCamSafe;
+				}
 				this.m_MainCamera.SetChaseList(list2);
 				Bounds elementsBounds3 = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
 				Vector3 vector3 = elementsBounds3.center + this.m_CamOffset;
@@ -1834,8 +1849,12 @@ public class NTacticalSystemGui : MonoBehaviour
 		NGameManager.sm_GameManager.PrintSkillPermission(nSkillPermission);
 		if (nSkillPermission != NSkillPermission.SkillPermission_Success && nSkillPermission != NSkillPermission.SkillPermission_State)
 		{
-			// On refusal, the mode is advanced as if the ground were clicked at the origin.
-			this.SwitchTacticalMode(Vector3.zero);
+			// On refusal outside target mode, the mode is advanced as if the ground were clicked
+			// at the origin. In target mode the caller returns to hero selection.
+			if (this.m_TacticalMode != NTacticalSystemGui.NTacticalMode.Select_Target)
+			{
+				this.SwitchTacticalMode(Vector3.zero);
+			}
 			return;
 		}
 		nPlayer.m_Ai.ReserveSkill(nSkillData, tarPlayer, tarMove, skillSpot, nPlayer.transform.rotation);
