@@ -256,6 +256,18 @@ public class NTitleManager : NManagerBase
             {
                 Debug.Log(m_Notice_WWW.text);
 
+                if (!string.IsNullOrEmpty(m_Notice_WWW.error) || string.IsNullOrEmpty(m_Notice_WWW.text))
+                {
+                    Debug.LogError(m_Notice_WWW.error);
+
+                    m_TryCountNotice++;
+
+                    m_Notice_WWW.Dispose();
+                    m_Notice_WWW = null;
+
+                    QueryNotice();
+                }
+                else
                 {
                     string valueString = m_Notice_WWW.text;
                     NNotifyInven.NOTICE_JSON_Data JsonData = JsonConvert.DeserializeObject<NNotifyInven.NOTICE_JSON_Data>(valueString);
