@@ -114,8 +114,9 @@ public class NTowerEnterGui : NGuiAttachment
         // set.
         if(m_IsAngelTower)
         {
-            // This path reads NInfiniteInven.sm_Instance.TowerData without the null checks used
+            // This path reads NInfiniteInven.sm_Instance.TowerData only when it is present, as
             // above. An element not listed leaves every sprite name empty.
+            if (NInfiniteInven.sm_Instance != null && NInfiniteInven.sm_Instance.TowerData != null)
             switch(NInfiniteInven.sm_Instance.TowerData.m_Attribute)
             {
                 case NAttribute.Fire:
@@ -276,9 +277,11 @@ public class NTowerEnterGui : NGuiAttachment
                         m_OpenPotalBack.gameObject.SetActive(false);
                     }//if(m_OpenPotalBack != null)
 
-                    if(NInfiniteSelectManager.sm_Instance != null)
+                    if(NInfiniteSelectManager.sm_Instance != null &&
+                        NInfiniteInven.sm_Instance != null &&
+                        NInfiniteInven.sm_Instance.TowerData != null)
                     {
-                        // Reads NInfiniteInven.sm_Instance.TowerData without a null check.
+                        // Reads NInfiniteInven.sm_Instance.TowerData only when it is present.
                         GameObject potalEffect =
                             NInfiniteSelectManager.sm_Instance.CreateOpenPotalEffect(
                                 m_IsAngelTower,
