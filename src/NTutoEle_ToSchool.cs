@@ -50,13 +50,14 @@ public class NTutoEle_ToSchool : NTutoElementGui
 			}
 
 			// 영웅 뽑기 보상 수령 버튼 위치 복사
-			if(m_BtnPost == null &&
+			if(m_BtnPost == null && !m_InitPostSort &&
 				NPostBoxGui.sm_NPostBoxGui != null && NPostBoxGui.sm_NPostBoxGui.m_InitPost &&
 				NPostInven.sm_Instance != null && !NPostInven.sm_Instance.PostDirty)
 			{
 				// This runs only once the post box has loaded and the inventory is no longer
-				// dirty, so the sort and the search see the final list. After m_BtnPost is found,
+				// dirty, so the sort and the search see the final list. After the first pass,
 				// this whole block is skipped.
+				m_InitPostSort = true;
 				NPostBoxGui.sm_NPostBoxGui.Tutorial_Sort(NItemType.AttendChoiceCardLottery);
 
 				NPostObjectGui[] items = NPostBoxGui.sm_NPostBoxGui.m_Grid.GetComponentsInChildren<NPostObjectGui>();
@@ -281,6 +282,7 @@ public class NTutoEle_ToSchool : NTutoElementGui
 			break;
 
 		case 6:
+			m_InitPostSort = false;
 			break;
 
 		case 7:
