@@ -192,7 +192,8 @@ public partial class NSession : MonoBehaviour
 						NStageInstance.sm_Instance.ResultGameData.baseInfo = RecvPacket.game_result;
 
 						// 생존한 히어로 목록 저장
-						NStageInstance.sm_Instance.Deck_Lives = SendAction.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
+						if (SendAction.SendPacket.lives_deck != null)
+							NStageInstance.sm_Instance.Deck_Lives = SendAction.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
 
 						// 보상이 있는 경우 보상 처리를 해준다.
 						if (RecvPacket.game_result != null && RecvPacket.game_result.reward_data_list != null)
