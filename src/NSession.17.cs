@@ -75,7 +75,7 @@ public partial class NSession : MonoBehaviour
             if (gameResult == NGameResult.CLEAR && NDeckManager.sm_Instance != null)
             {
                 // lives_deck is only created on a clear with a deck manager present; the callback
-                // later reads it on a clear without checking for null.
+                // reads it only when it was created.
                 sender.SendPacket.lives_deck = new List<ulong>();
 
                 foreach (var item in NDeckManager.sm_Instance.m_PlayerList)
@@ -161,7 +161,8 @@ public partial class NSession : MonoBehaviour
 
                     NStageInstance.sm_Instance.ResultGameData.baseInfo = recvPacket.game_result;
                     // Surviving card sequences are stored as strings, e.g. 1042 becomes "1042".
-                    NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
+                    if (sender.SendPacket.lives_deck != null)
+                        NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
 
                     if (recvPacket.game_result != null &&
                         recvPacket.game_result.reward_data_list != null && recvPacket.game_result.reward_data_list.Count > 0)
