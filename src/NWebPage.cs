@@ -87,7 +87,7 @@ public class NWebPage : NGuiBase
             Application.OpenURL(m_LinkUrl);
         }else
         {
-            Application.OpenURL(string.Empty);
+            Application.OpenURL(m_url);
         }
     }
 
