@@ -103,9 +103,13 @@ public class NItemBookListGui : NGuiBase
 		
 		if (m_PopupSort != null && string.IsNullOrEmpty(m_PopupSort.value) == false)
 		{
-			// The popup index maps to m_SortTypes only when every sort type produced a label.
-			// Entries skipped for an empty label shift later labels onto the wrong sort type.
-			int nIndex = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			// Finds the sort type in m_SortTypes whose display string matches the popup value.
+			int nIndex = -1;
+			for (int i = 0; m_SortTypes != null && i < m_SortTypes.Length && nIndex < 0; ++i)
+			{
+				if (GameSort.SortTool.GetSortString(m_SortTypes[i]) == m_PopupSort.value)
+					nIndex = i;
+			}
 			if (nIndex >= 0 && m_SortTypes != null && nIndex < m_SortTypes.Length)
 			{
 				GameSort.SortType selected = m_SortTypes[nIndex];
