@@ -22,11 +22,16 @@ public class NVisitHeroDeckInvenGui : NHeroDeckInvenGui
             m_IsLow = m_ToggleHighLow.value;
         }
 
-        // The popup's selected label maps to a sort type by its position in the items list. An
-        // index outside m_SortTypes keeps the previous sort.
+        // The popup's selected label maps to the sort type whose display string matches it. No
+        // match keeps the previous sort.
         if (m_PopupSort != null && string.IsNullOrEmpty(m_PopupSort.value) == false)
         {
-            int nShortIndex = m_PopupSort.items.IndexOf(m_PopupSort.value);
+            int nShortIndex = -1;
+            for (int i = 0; m_SortTypes != null && i < m_SortTypes.Length && nShortIndex < 0; ++i)
+            {
+                if (GameSort.SortTool.GetSortString(m_SortTypes[i]) == m_PopupSort.value)
+                    nShortIndex = i;
+            }
             var prevSort = m_SelectSort;
 
             if (nShortIndex >= 0 &&
