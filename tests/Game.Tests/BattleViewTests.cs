@@ -113,6 +113,29 @@ public class BattleViewTests
 		}
 	}
 
+	// Dropped gold followed only by diamonds: the reward view holds the gold on its next button.
+	[Fact]
+	public void DroppedGoldBeforeDiamondsWaitsOnTheNextButton()
+	{
+		using (GameServerFake server = new GameServerFake())
+		{
+			Stage(server);
+			server.On("AdventureClear", req => new { adv_progress = 101, game_result = new { reward_data_list = new object[] {
+				new { RewardWay = 4, RewardReposit = 3, RewardIndex = 0, RewardCount = 150, FinalCount = 10150 },
+				new { RewardWay = 4, RewardReposit = 7, RewardIndex = 0, RewardCount = 5, FinalCount = 5 } } } });
+			Blow();
+
+			Frames.RunUntil(() => NPanelRewardGui.sm_Instance != null, 60);
+			NPanelRewardGui.sm_Instance.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Next").OnClick();
+			Frames.RunUntil(() => NGameRewardDirectGui.sm_Instance != null);
+			System.DateTime shown = System.DateTime.UtcNow.AddSeconds(3);
+			Frames.RunUntil(() => System.DateTime.UtcNow > shown);
+			Assert.True(NGameRewardDirectGui.sm_Instance.m_GoldRenderObj.activeSelf);
+			Assert.True(NGameRewardDirectGui.sm_Instance.m_NextSignalButtonObj.activeSelf);
+			Assert.False(NGameRewardDirectGui.sm_Instance.m_ButtonContainer.gameObject.activeSelf);
+		}
+	}
+
 	[Fact]
 	public void AFriendlyMatchsResultShowsNoHonorGain()
 	{
