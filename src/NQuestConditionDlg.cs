@@ -65,6 +65,8 @@ public class NQuestConditionDlg : NGuiBase {
 		// 퀘스트 완료 조건 표시
 		if (m_GridQuest != null && m_QuestDoneNeedPrefab != null && m_QuestInst.QuestData.m_NeedQuestList != null) {
 			foreach (int needQuestIndex in m_QuestInst.QuestData.m_NeedQuestList) {
+				if (needQuestIndex <= 0)
+					continue;
 				NQuestInstance needQuestInst = NQuestInven.sm_Instance.FindQuestInst(nQuestType, needQuestIndex);
 				NQuestData needQuestData = null;
 				if (needQuestInst != null) {
