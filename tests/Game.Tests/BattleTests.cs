@@ -161,6 +161,28 @@ public class BattleTests
 		Assert.False(game.ExistTurnQueue());
 	}
 
+	// A shot aimed at a spot (ProjectileSpot targeting, as the ultimate Arrow Storm) flies to the spot and ends there.
+	[Fact]
+	public void ASpotAimedShotFliesToItsSpotAndEndsThere()
+	{
+		Arena.Start();
+		NRealTurnPlayer archer = Arena.Unit(1, NTeamFlag.User, 100, 0);
+		NRealTurnPlayer foe = Arena.Unit(2, NTeamFlag.Enemy, 100, 0);
+		Vector3 spot = new Vector3(0f, 0f, 6f);
+		foe.transform.position = spot;
+		NSkillInstance storm = Arena.Skill(NDamageType.Ad, 100, 1f);
+		storm.m_SkillData.m_TargetingType = NTargetingType.ProjectileSpot;
+		NProjectile shot = Frames.Spawn<NProjectile>();
+		shot.m_Chase = true;
+		shot.m_StartSpeed = shot.m_SpeedMin = shot.m_SpeedMax = 10f;
+		shot.m_LifeTime = 10f;
+		shot.InitProjectile(archer, foe, storm, false, 0f, spot);
+
+		Vector3 last = shot.transform.position;
+		Frames.RunUntil(() => { if (shot == null) return true; last = shot.transform.position; return false; }, 5);
+		Assert.True((last - spot).magnitude < 0.5f, "the shot ended at " + last);
+	}
+
 	// Jobs 41 and 39: each enemy killed counts for its team; an invade's progress is 30 per wave cleared and 2 per kill.
 	[Fact]
 	public void KillsAndDamageAreTalliedAndGiveTheInvadeProgress()
