@@ -82,4 +82,32 @@ public class PostBoxTests
 			Assert.Empty(inven.PostMap);
 		}
 	}
+
+	// The school tutorial's sort (NTutoEle_ToSchool) puts the mail of the asked item type first, the hero pick it points at.
+	[Fact]
+	public void TheTutorialSortPutsTheAskedTypeFirst()
+	{
+		Frames.Reset();
+		using (GameServerFake server = new GameServerFake())
+		{
+			NSession session = Frames.Spawn<NSession>();
+			session.Set_UDW_Gameserver(server.Url);
+			DialogShell.Open();
+			RegisterBox();
+			Frames.Spawn<NDataManager>();
+			NDataManager.sm_Instance.DATA_ITEM_MAP[9002] = new NItemData { m_ItemIndex = 9002, m_ItemType = NItemType.HighItemLottery };
+			NDataManager.sm_Instance.DATA_ITEM_MAP[9003] = new NItemData { m_ItemIndex = 9003, m_ItemType = NItemType.AttendChoiceCardLottery };
+			Frames.Spawn<NUserInstance>();
+			NPostInven inven = Frames.Spawn<NPostInven>();
+			server.On("GetPostList", req => new { postList = new object[] {
+				new { post_seq = 6, post_title = "Box", expire_date = DateTime.Now.AddDays(7), item_index = 9002, item_count = 1 },
+				new { post_seq = 7, post_title = "Pick", expire_date = DateTime.Now.AddDays(3), item_index = 9003, item_count = 1 } } });
+
+			Frames.Spawn<NSceneLobbyRootGui>().OnClick_OpenPostDlg();
+			Frames.RunUntil(() => inven.PostMap.Count == 2);
+			NPostBoxGui.sm_NPostBoxGui.m_PostButtonList[(int)POST_GROUP.LOTTERY].value = true;
+			NPostBoxGui.sm_NPostBoxGui.Tutorial_Sort(NItemType.AttendChoiceCardLottery);
+			Assert.Equal(new[] { "Pick", "Box" }, Rows().Select(r => r.m_txtHeader.text));
+		}
+	}
 }
