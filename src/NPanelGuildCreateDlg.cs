@@ -343,12 +343,14 @@ public class NPanelGuildCreateDlg : NGuiBase
         string spriteName = string.Empty;
         if (i == 0)
         {
-            spriteName = NGuildInven.sm_Instance.GetGuildMarkFrame(sprite_index);
+            if (NGuildInven.sm_Instance != null)
+                spriteName = NGuildInven.sm_Instance.GetGuildMarkFrame(sprite_index);
             FrameIndex = sprite_index;
         }
         else
         {
-            spriteName = NGuildInven.sm_Instance.GetGuildMarkSymbol(sprite_index);
+            if (NGuildInven.sm_Instance != null)
+                spriteName = NGuildInven.sm_Instance.GetGuildMarkSymbol(sprite_index);
             SymbolIndex = sprite_index;
         }
 
