@@ -129,10 +129,8 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 			NRewardData.RewardInfo[] rewardInfos = rewardData.GetRewards(m_RewardWayTags, m_RewardRepositTags);
 			if (rewardInfos == null)
 			{
-				// A null reward array stops the whole fill, so nothing is shown, not even rewards
-				// gathered from earlier stages.
-				UpdateReward();
-				yield break;
+				// A null reward array skips this stage; the other stages are still summed.
+				continue;
 			}
 
 			// 보상 누적
@@ -177,7 +175,7 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 		NRewardData.RewardInfo[] rInfo = m_RewardList.ToArray();
 		// Sorts cards to the front. Array.Sort is not stable, so the order among other entries is
 		// not kept.
-		Array.Sort(rInfo, delegate (NRewardData.RewardInfo r1, NRewardData.RewardInfo r2) { if (r2.reposit == NRewardReposit.CardInven) return 1; else if (r1.reposit == NRewardReposit.CardInven) return -1; else return 0; });
+		Array.Sort(rInfo, delegate (NRewardData.RewardInfo r1, NRewardData.RewardInfo r2) { bool c1 = r1.reposit == NRewardReposit.CardInven; bool c2 = r2.reposit == NRewardReposit.CardInven; if (c1 == c2) return 0; else if (c1) return -1; else return 1; });
 
 		foreach (NRewardData.RewardInfo info in rInfo)
 		{
