@@ -450,9 +450,12 @@ public class NPanelRewardGui : NPanelGuiBase
 						List<NRewardData.NRewardBase> manual_rewards = stage_reward_data.m_Rewards.FindAll(delegate(NRewardData.NRewardBase s) { return s.Reposit == data.RewardReposit && s.m_RewardObtain == NRewardWay.First; });
 
 						// With no First rule for this reposit in the stage data, the reward is
-						// left off the list entirely.
+						// shown unsplit.
 						if (manual_rewards == null || manual_rewards.Count <= 0)
+						{
+							rewards.Add(data);
 							continue;
+						}
 
 						int remain_count = 0;
 
