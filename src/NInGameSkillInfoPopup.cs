@@ -27,7 +27,8 @@ public class NInGameSkillInfoPopup : NGuiBase
         // meanwhile is overwritten.
         if (NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.IsOpenTacticalSystem() == false)
             NSession.TimeScale = NGameOption.sm_Instance.GameAcceleration();
-        sm_Instance = null;
+        if (sm_Instance == this)
+            sm_Instance = null;
     }
 
     // Update is called once per frame
