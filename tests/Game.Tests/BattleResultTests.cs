@@ -110,4 +110,35 @@ public class BattleResultTests
 			Assert.Equal(NSceneStage.SceneStage_Aventure, NSession.sm_Session.ToSubSceneStage);
 		}
 	}
+
+	// A first-clear ruby reward whose stage holds no first-clear rule for rubies is shown whole in the reward grid.
+	[Fact]
+	public void AFirstClearRewardWithoutAStageRuleIsShownInTheRewardGrid()
+	{
+		using (GameServerFake server = new GameServerFake())
+		{
+			server.On("AdventureClear", req => new
+			{
+				adv_progress = 101,
+				game_result = new
+				{
+					reward_data_list = new object[]
+					{
+						new { RewardWay = (int)NRewardWay.First, RewardReposit = (int)NRewardReposit.RubyInven, RewardCount = 5, FinalCount = 305 },
+					},
+				},
+			});
+			Stage(server);
+			Arena.Table<NRewardData>("m_RewardDataMap")[901] = new NRewardData();
+			NStageInstance.sm_Instance.TryGameData.TryStageData.m_RewardDataId = 901;
+			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 60);
+			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
+			hero.ApplySkill(monster, Arena.Skill(NDamageType.Ad, 0, 1f), Vector3.zero);
+
+			Frames.RunUntil(() => NPanelRewardGui.sm_Instance != null, 60);
+			for (int i = 0; i < 5; i++)
+				EngineLoop.RunFrame();
+			Assert.Equal(1, NPanelRewardGui.sm_Instance.m_Grid.transform.childCount);
+		}
+	}
 }
