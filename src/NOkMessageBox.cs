@@ -36,8 +36,9 @@ public class NOkMessageBox : NGuiBase
 
 		if (sm_OkMessageBoxEvent != null)
 		{
-			sm_OkMessageBoxEvent.Execute();
+			NEventDelegate okEvent		= sm_OkMessageBoxEvent;
 			sm_OkMessageBoxEvent		= null;
+			okEvent.Execute();
 		}
 		base.OnClick_Close();
 	}
@@ -137,8 +138,9 @@ public class NOkMessageBox : NGuiBase
 		
 		if (sm_OkMessageBoxEvent != null)
 		{
-			sm_OkMessageBoxEvent.Execute();
+			NEventDelegate okEvent		= sm_OkMessageBoxEvent;
 			sm_OkMessageBoxEvent		= null;
+			okEvent.Execute();
 		}
 		base.OnClick_Close();
 	}
