@@ -33,8 +33,9 @@ public class NOkMessageBoxV4 : NGuiBase
 
 		if (sm_OkMessageBoxEvent != null)
 		{
-			sm_OkMessageBoxEvent.Execute();
+			NEventDelegate okEvent		= sm_OkMessageBoxEvent;
 			sm_OkMessageBoxEvent		= null;
+			okEvent.Execute();
 		}
 		base.OnClick_Close();
 	}
@@ -129,8 +130,9 @@ public class NOkMessageBoxV4 : NGuiBase
 		
 		if (sm_OkMessageBoxEvent != null)
 		{
-			sm_OkMessageBoxEvent.Execute();
+			NEventDelegate okEvent		= sm_OkMessageBoxEvent;
 			sm_OkMessageBoxEvent		= null;
+			okEvent.Execute();
 		}
 		base.OnClick_Close();
 	}
