@@ -90,9 +90,10 @@ public class NYNMessageBoxV2 : NGuiBase
     {
         if (sm_YesMessageBoxEvent != null)
         {
-            sm_YesMessageBoxEvent.Execute();
-            // Cleared after running so a repeated click can't fire it twice.
+            NEventDelegate yesEvent = sm_YesMessageBoxEvent;
+            // Cleared before running so a repeated click can't fire it twice.
             sm_YesMessageBoxEvent = null;
+            yesEvent.Execute();
         }
 
         base.OnClick_Close();
@@ -105,8 +106,9 @@ public class NYNMessageBoxV2 : NGuiBase
     {
         if (sm_NoMessageBoxEvent != null)
         {
-            sm_NoMessageBoxEvent.Execute();
+            NEventDelegate noEvent = sm_NoMessageBoxEvent;
             sm_NoMessageBoxEvent = null;
+            noEvent.Execute();
         }
 
         base.OnClick_Close();
