@@ -891,7 +891,7 @@ public class NUpdateAbilityInfo : NGuiBase
           TxVitAdd.text = "+" + NUtil.RoundToStr(m_Ability.GetStaAdd(null, m_Ability.GetStaMax()) - m_Ability.GetStaMax(), 2);
       }
       if (TxVitTotal)
-        TxVitTotal.text = m_Ability.GetTotalStrMax(null).ToString();
+        TxVitTotal.text = m_Ability.GetTotalStaMax(null).ToString();
 
 
       if( m_TxSpeed )
