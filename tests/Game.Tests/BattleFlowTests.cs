@@ -14,7 +14,7 @@ public class BattleFlowTests
 	}
 
 	/// <summary>A one-wave adventure stage: the forced hero of slot 1 against a troop of one monster; the map holds the managers and spots.</summary>
-	static void Stage(GameServerFake server, int heroAd, int monsterAd)
+	static void Stage(GameServerFake server, int heroAd, int monsterAd, NWavePurpose purpose = NWavePurpose.Eliminate)
 	{
 		Arena.Start();
 		sm_Game = null;
@@ -37,7 +37,7 @@ public class BattleFlowTests
 		stage.TryGameData.TryStageData = new NStageData
 		{
 			m_StageIndex = 101, m_GameMode = NGameMode.Adventure, m_StageScenePath0 = 31, m_StageLevel = 1,
-			m_SpawnWaveTroop0 = new NSpawnTroopData { m_WavePurpose = NWavePurpose.Eliminate, m_Troop0 = 70 },
+			m_SpawnWaveTroop0 = new NSpawnTroopData { m_WavePurpose = purpose, m_Troop0 = 70 },
 			m_OverrideDeck0 = new NOverrideDeck { m_CardIndex = 1, m_SlotPostion = 1, m_Level = 1 },
 		};
 
@@ -97,6 +97,24 @@ public class BattleFlowTests
 			Assert.Equal(NGameState.NGameState_GameOver, sm_Game.m_GameState);
 			Assert.Equal((int)NGameResult.FAIL, (int)server.Request("AdventureClear")["result"]["result"]);
 			Assert.Equal(0, NEnemyManager.sm_Instance.DeckTotalKill);
+		}
+	}
+
+	// A Protect wave (its purpose value names card group 0, the hero's): the deck does not lose while the hero lives.
+	[Fact]
+	public void AProtectWaveGoesOnWhileTheProtectedHeroLives()
+	{
+		using (GameServerFake server = new GameServerFake())
+		{
+			Stage(server, 5000, 1, NWavePurpose.Protect);
+			Frames.RunUntil(() => sm_Game != null && sm_Game.m_GameState == NGameState.NGameState_BattleBegin, 60);
+			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
+			EngineLoop.RunFrame();
+			Assert.Equal(NGameState.NGameState_BattleBegin, sm_Game.m_GameState);
+
+			hero.ApplySkill(monster, Arena.Skill(NDamageType.Ad, 0, 1f), Vector3.zero);
+			Frames.RunUntil(() => server.Request("AdventureClear") != null, 60);
+			Assert.Equal((int)NGameResult.CLEAR, (int)server.Request("AdventureClear")["result"]["result"]);
 		}
 	}
 }
