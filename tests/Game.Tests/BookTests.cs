@@ -67,4 +67,20 @@ public class BookTests
 			Assert.Equal(1, (int)server.Request("CollectionClear")["collectionSeq"]);
 		}
 	}
+
+	// Job 59: an empty slot (card id 0) of a set counts for nothing, as in its progress: the owned
+	// cards make the set claimable.
+	[Fact]
+	public void ASetWithAnEmptySlotIsClaimableWhenItsCardsAreOwned()
+	{
+		Frames.Reset();
+		NDataManager data = Frames.Spawn<NDataManager>();
+		data.DATA_COLLECT_MAP[3] = Set(3, 101, 0);
+		NUserInstance user = Frames.Spawn<NUserInstance>();
+		user.ExistedCardData[101] = new NCardLIbraryInfo { card_index = 101 };
+		NCollectionInven inven = Frames.Spawn<NCollectionInven>();
+
+		Assert.Equal(1f, NCollectionInven.ProgressValue(data.DATA_COLLECT_MAP[3]));
+		Assert.True(inven.IsPossibleTake(3));
+	}
 }
