@@ -2056,7 +2056,7 @@ public class NAiBase : MonoBehaviour
         List<NPlayer> targets = enemyMgr.GetFrontLine();
         if(targets != null && targets.Count > 0)
         {
-            enemyTarget = targets[UnityEngine.Random.Range(0, targets.Count - 1)];
+            enemyTarget = targets[UnityEngine.Random.Range(0, targets.Count)];
         }
 
         return enemyTarget;

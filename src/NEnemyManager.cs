@@ -1842,11 +1842,11 @@ public class NEnemyManager : NCardManager
 		{
 			dropInfo.m_DropGoldFlag = true;
 
-			// Random.Range with int arguments excludes the upper bound, so the last entry is never
-			// chosen while the list holds two or more; with 3 players the index is 0 or 1. With an
-			// empty list the range is (0, -1) and the result is clamped to 0, which then fails the
-			// index check below.
-			int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count - 1), 0, randPlayerList.Count);
+			// Random.Range with int arguments excludes the upper bound, so the list count is used as
+			// the bound and every entry can be chosen; with 3 players the index is 0, 1 or 2. With an
+			// empty list the range is (0, 0) and the result is 0, which then fails the index check
+			// below.
+			int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count), 0, randPlayerList.Count);
 			if (index < randPlayerList.Count)
 			{
 				randPlayerList[index].m_DeathSpawnType = NPlayerStateInfo.NDeathSpawnType.Gold;
@@ -1861,7 +1861,7 @@ public class NEnemyManager : NCardManager
 		{
 			dropInfo.m_DropGoldFlag = true;
 
-			int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count - 1), 0, randPlayerList.Count);
+			int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count), 0, randPlayerList.Count);
 			if (index < randPlayerList.Count)
 			{
 				randPlayerList[index].m_DeathSpawnType = NPlayerStateInfo.NDeathSpawnType.Gold;
@@ -1880,7 +1880,7 @@ public class NEnemyManager : NCardManager
 
 				dropInfo.m_DropCardFlagList[i] = true;
 
-				int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count - 1), 0, randPlayerList.Count);
+				int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count), 0, randPlayerList.Count);
 				NCardData cardData = NDataManager.sm_Instance.FindCardData(dropInfo.m_DropCardList[i]);
 				if (cardData != null)
 				{
@@ -1924,7 +1924,7 @@ public class NEnemyManager : NCardManager
 
 				dropInfo.m_DropItemFlagList[i] = true;
 
-				int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count - 1), 0, randPlayerList.Count);
+				int index = Mathf.Clamp(UnityEngine.Random.Range(0, randPlayerList.Count), 0, randPlayerList.Count);
 				NItemData itemData = NDataManager.sm_Instance.FindItemData(dropInfo.m_DropItemList[i]);
 				if (itemData != null)
 				{

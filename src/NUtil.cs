@@ -614,7 +614,7 @@ public class NUtil
             randSample.Add(i);
         }
 
-        return randSample[UnityEngine.Random.Range(0, randSample.Count - 1)];
+        return randSample[UnityEngine.Random.Range(0, randSample.Count)];
     }
 
     public static bool CheckCircleIntersect(Vector3 c1pos, float c1rad, Vector3 c2pos, float c2rad)
