@@ -66,8 +66,8 @@ public class NTutoStepGui : MonoBehaviour
 
 		m_TutoElementIndex = tutoElement;
 
-		// Index 0 is the step's first page, so there is no earlier page to end.
-		if (m_TutoElementIndex > 0)
+		// Only a change of page ends the page that was showing.
+		if (m_TutoElementIndex != currTutoElement)
 		{
 			SetEndTutoElement(currTutoElement);
 		}
@@ -127,7 +127,7 @@ public class NTutoStepGui : MonoBehaviour
 		// Moving past the last page ends the step. The page's own veto is called but ignored here.
 		if (nextStepIndex >= m_TutoElementList.Length)
 		{
-			if (m_TutoElementList[m_TutoElementIndex] != null)
+			if (m_TutoElementIndex < m_TutoElementList.Length && m_TutoElementList[m_TutoElementIndex] != null)
 			{
 				if (addStep > 0)
 					m_TutoElementList[m_TutoElementIndex].DoNextTutoElement();
@@ -159,7 +159,7 @@ public class NTutoStepGui : MonoBehaviour
 			}
 
 			// A page can return false from DoNext or DoPre to stay where it is.
-			if (doNextTuto)
+			if (doNextTuto && nextStepIndex >= 0)
 			{
 				SetTutoElement(nextStepIndex);
 			}
