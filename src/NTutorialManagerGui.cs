@@ -216,7 +216,7 @@ public class NTutorialManagerGui : MonoBehaviour
 			{
 				// Asking again for the tutorial and step already running does nothing, so a
 				// repeated request does not restart the step.
-				if(sm_Instance.TutoIndex == tutoIdx && sm_Instance.TutoStepIndex == (startStep-1))
+				if(sm_Instance.TutoIndex == tutoIdx && sm_Instance.TutoStepIndex == Math.Max(startStep - 1, 0))
 					return ;
 				
 				sm_Instance.StopTuto();
@@ -281,9 +281,9 @@ public class NTutorialManagerGui : MonoBehaviour
 			
 		m_TutoData = _tutoData;
 		
-		// startStep is one-based, so 1 maps to step index 0. A startStep of 0 gives -1, which
-		// SetTutoStep treats as out of range and finishes at once.
-		m_TutoStepIndex = startStep - 1;
+		// startStep is one-based, so 1 maps to step index 0. A startStep of 0 also starts at
+		// step index 0.
+		m_TutoStepIndex = Math.Max(startStep - 1, 0);
 		// The start notice goes out only when the tutorial begins at its first step, not when it
 		// resumes partway through.
 		if(m_TutoStepIndex == 0)
@@ -355,7 +355,12 @@ public class NTutorialManagerGui : MonoBehaviour
 			return ;
 		}
 		
-		// m_TutoStepGui is dereferenced without a null check, so this needs a live step gui.
+		// Without a live step gui the tutorial is finished directly.
+		if(m_TutoStepGui == null)
+		{
+			FinishTutorial(false);
+			return ;
+		}
 		m_TutoStepGui.TryFinishTutorial = true;
 		
 		// A step marked ForceRemain closes its own gui instead of ending the tutorial here.
@@ -393,9 +398,9 @@ public class NTutorialManagerGui : MonoBehaviour
 		{
 			NSession.TimeScale =NConstantsCS.GameSetting.DefAcceleration;
 		}
-		// m_TutoStepGui is read here even when the null check above skipped it. Passing force
+		// Without a step gui the manager is destroyed. Passing force
 		// destroys the manager even for a ForceRemain step.
-		if(this.m_TutoStepGui.m_ForceRemain == false || force == true)
+		if(this.m_TutoStepGui == null || this.m_TutoStepGui.m_ForceRemain == false || force == true)
 		{
 			DestroySelf();
 		}
