@@ -102,14 +102,25 @@ public class NUDWSystemManager : MonoBehaviour
                     rtn = m_UDW_WWW.text;
                     // The request is released before OnUDWReady so a handler can start a new
                     // query.
-                    UDW_JSON_Data json = JsonConvert.DeserializeObject<UDW_JSON_Data>(rtn);
-
                     m_UDW_WWW.Dispose();
                     m_UDW_WWW = null;
 
-                    OnUDWReady(json);
+                    UDW_JSON_Data json = null;
+                    try
+                    {
+                        json = JsonConvert.DeserializeObject<UDW_JSON_Data>(rtn);
+                    }
+                    catch (JsonException e)
+                    {
+                        UnityEngine.Debug.LogError(e.Message);
+                        m_TryCountUDW++;
+                        QueryUDW();
+                        return;
+                    }
 
                     ResetUDW();
+
+                    OnUDWReady(json);
                 }
                 else
                 {
