@@ -510,7 +510,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				if (NSession.sm_Session.SessionAction == NSessionAction.SessionAction_GuildCastleEdit || NSession.sm_Session.SessionAction == NSessionAction.SessionAction_GuildWatch)
 				{
 					NetGuildMemberInfo netGuildMemberInfo = null;
-					if (NGuildInven.sm_Instance != null)
+					if (NGuildInven.sm_Instance != null && this.mCardInst != null)
 					{
 						netGuildMemberInfo = NGuildInven.sm_Instance.Find_GuildMember(this.mCardInst.Owner_Seq);
 					}
@@ -1472,6 +1472,10 @@ public class NUpdateCardInstInfo : MonoBehaviour
 			case NSceneStage.SceneStage_SpecialCompose:
 				if (NSpecialComposeUseMaterialGui.sm_Instance)
 				{
+					if (this.mCardInst == null)
+					{
+						return;
+					}
 					if (this.mCardInst.IsSendTroop)
 					{
 						NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Transcend_Err_Name"), NUtil.Localize("Message_Transcend_GuildErr"), null, string.Empty);
