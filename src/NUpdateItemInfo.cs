@@ -1636,6 +1636,11 @@ public class NUpdateItemInfo : MonoBehaviour
 	public void UpdatePriodTime()
 	{
 		string sPeriod = string.Empty;
+		if (Item_Inst == null)
+		{
+			m_bPeriod = false;
+			return;
+		}
 		double newTime = Item_Inst.GetPeriodSpareTimeSeconds();
 
 		if (m_PeriodTime != newTime)
