@@ -142,7 +142,7 @@ public class NUpdateRaidBossInfo : MonoBehaviour
             if (m_RaidInfo != null && m_RaidInfo.IsProgress == RaidProgress.Ready)
             {
                 // A raid in Ready counts down to its start time, not its end time.
-                tSpan = m_RaidInfo.StartDateTime - System.DateTime.Now;
+                tSpan = m_RaidInfo.StartDateTime - now;
             }
 
             // The text is rewritten only when the value changes. For example, 65.4 s stays the
@@ -214,12 +214,11 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 
     /// <summary>
     /// Redraws every widget from m_RaidInfo and advances the state when time runs out. The guard
-    /// returns only when both m_CardInfo and m_RaidInfo are null, so a null m_RaidInfo alone still
-    /// reaches the dereferences below.
+    /// returns when m_RaidInfo is null, since the code below reads from it.
     /// </summary>
     public void UpdateGui()
     {
-        if (m_CardInfo == null && m_RaidInfo == null)
+        if (m_RaidInfo == null)
         {
             return;
         }
@@ -257,7 +256,7 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 
         if (m_RaidInfo != null && m_RaidInfo.IsProgress == RaidProgress.Ready)
         {
-            tSpan = m_RaidInfo.StartDateTime - System.DateTime.Now;
+            tSpan = m_RaidInfo.StartDateTime - NSession.sm_Session.GetServerTimeNow();
         }
 
         m_Time = tSpan.TotalSeconds;
