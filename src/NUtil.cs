@@ -44,22 +44,22 @@ public class NUtil
     public static Vector3 ClampHalfAngle(Vector3 inAngle)
     {
         while (inAngle.x > 180.0f)
-            inAngle.x -= 180.0f;
+            inAngle.x -= 360.0f;
 
         while (inAngle.x < -180.0f)
-            inAngle.x += 180.0f;
+            inAngle.x += 360.0f;
 
         while (inAngle.y > 180.0f)
-            inAngle.y -= 180.0f;
+            inAngle.y -= 360.0f;
 
         while (inAngle.y < -180.0f)
-            inAngle.y += 180.0f;
+            inAngle.y += 360.0f;
 
         while (inAngle.z > 180.0f)
-            inAngle.z -= 180.0f;
+            inAngle.z -= 360.0f;
 
         while (inAngle.z < -180.0f)
-            inAngle.z += 180.0f;
+            inAngle.z += 360.0f;
 
         return inAngle;
     }
