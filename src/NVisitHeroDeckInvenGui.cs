@@ -65,7 +65,7 @@ public class NVisitHeroDeckInvenGui : NHeroDeckInvenGui
 
         List<NCardInstance> DeckCardList = null;
 
-        if (NCardTroopInven.sm_Instance != null) // 本編用にインスタンスが存在する場合
+        if (NVisitInven.sm_Instance != null) // 訪問用にインスタンスが存在する場合
         {
             DeckCardList = NVisitInven.sm_Instance.TroopDic.GetDeckCardList();
         }
