@@ -195,6 +195,8 @@ public abstract class NetProxy<TSend, TRecv> : CoSendOperation, IWebPacket
         if (sender.error != null)
         {
             Debug.Log("error : " + sender.error);
+            if (RecvFailHandler != null)
+                RecvFailHandler();
             yield break;
         }
 
