@@ -17,9 +17,9 @@ public struct UniWebViewMessage {
             scheme = temp [0];
             string temp2 = string.Empty;
             for (int i = 1; i < temp.Length; i++) {
-                temp2 += temp [i];
+                temp2 += (i > 1 ? "://" : "") + temp [i];
             }
-            string[] temp3 = temp2.Split ('?');
+            string[] temp3 = temp2.Split (new char[]{'?'}, 2);
 
             path = temp3 [0].TrimEnd ('/');
 
@@ -27,7 +27,7 @@ public struct UniWebViewMessage {
             if (temp3.Length > 1) {
                 string[] argPairs = temp3 [1].Split ('&');
                 foreach (string argPair in argPairs) {
-                    string[] split = argPair.Split ('=');
+                    string[] split = argPair.Split (new char[]{'='}, 2);
                     // Pairs without "=" are dropped, and a repeated key keeps its last value.
                     if (split.Length > 1) {
                         args [split [0]] = WWW.UnEscapeURL(split [1]);
