@@ -215,13 +215,12 @@ public class NRaidDetailInfo : MonoBehaviour
 
         if (m_SelectBoss != null)
         {
-            // The end countdown uses server time, while the ready countdown below uses device
-            // local time, so clock skew affects only the start countdown.
+            // Both countdowns use server time.
             TimeSpan ts = m_EndTime - NSession.sm_Session.GetServerTimeNow();
 
             if (m_SelectBoss.RaidInfo.IsProgress == RaidProgress.Ready)
             {
-                ts = m_SelectBoss.RaidInfo.StartDateTime - System.DateTime.Now;
+                ts = m_SelectBoss.RaidInfo.StartDateTime - NSession.sm_Session.GetServerTimeNow();
             }
 
             m_Time = ts.TotalSeconds;
@@ -312,7 +311,7 @@ public class NRaidDetailInfo : MonoBehaviour
 
                     if (m_SelectBoss.RaidInfo.IsProgress == RaidProgress.Ready)
                     {
-                        ts = m_SelectBoss.RaidInfo.StartDateTime - System.DateTime.Now;
+                        ts = m_SelectBoss.RaidInfo.StartDateTime - SvrNow;
                     }
 
                     // Only redraws when the seconds value changes. Once clamped at 0, m_Time stays
