@@ -140,6 +140,13 @@ public class StartPathTests
 			Assert.Equal(NSceneStage.SceneStage_Patch, session.CurrentStage);
 			Assert.Equal(GameLoad.LoadAndDownloadStep.UDW, AssetLoader.CurrentStep);
 
+			// A reply that is no status (a page in its place) counts as a failure too: asked again, then the box.
+			lock (server.Files)
+				server.Files["/udw"] = Encoding.UTF8.GetBytes("<html>Service Unavailable</html>");
+			GameObject box = NOkMessageBoxV4.sm_OkMessageBox;
+			box.GetComponent<NOkMessageBoxV4>().OnClick_Close();
+			Frames.RunUntil(() => NOkMessageBoxV4.sm_OkMessageBox != null && NOkMessageBoxV4.sm_OkMessageBox != box);
+
 			// The server comes back; the box's OK asks again and the patch goes on to the title.
 			lock (server.Files)
 				server.Files["/udw"] = Status("http://127.0.0.1:1/api/", server.Url + "/cdn");
