@@ -4,7 +4,8 @@ using Xunit;
 
 // The survival, raid, daily and visited-hero screens by the taps a player makes from the lobby (level-11 user of
 // replies-pve): the survival season reward, reward table, ranker visit and deck; the ended raid boss's reward, raid 2's
-// own boss and the rank tab; Saturday's daily dungeon under its day's name.
+// own boss and the rank tab; a raid not yet started by the server's clock, days behind the device's; Saturday's daily
+// dungeon under its day's name.
 [Collection("Player runs")]
 public class ModeScreenTests
 {
@@ -60,6 +61,18 @@ public class ModeScreenTests
 		Assert.Contains("[game] RaidRank {\"RaidSeq\":502", log);
 		Assert.Contains("NUpdateRaidRankInfo(Clone) {OnClick_Visit}\n            Card {OnClick_Pic, OnClick_BooksDetail, OnClick_PickRaid, OnClick_Tuto, OnClick_PeriodUnLock}\n            Rank \"Format_Rankings\"\n            Level \"Lv.24\"\n            Nick \"Borin\"", screen);
 		Assert.Contains("  NSceneShopRootGui(Clone) {", screen.Split("> ?")[^1]);
+	}
+
+	[Fact]
+	public void ARaidStartingAnHourAfterTheServersClockStaysReadyOnADeviceClockDaysAhead()
+	{
+		string log;
+		string screen = Play(out log, new[] { "replies-raid-ready", "replies-pve" },
+			"NSceneLobbyRootGui(Clone)/Menu/Battle OnClick", "NBattleSelectDlg(Clone)/Raid OnClick", "wait 2",
+			"NSceneRaidRootGui(Clone)/Start OnClick", "wait 1", "?");
+		Assert.Contains("Difficulty \"Label_Difficulty_Easy_Color\"\n          Select\n          Ready\n", screen);
+		Assert.Contains("TimeText \"Label_Raid_Ready_Time\"", screen);
+		Assert.Contains("spContentText \"Message_Raid_State_Ready\"", screen);
 	}
 
 	[Fact]
