@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// Job 2: login. Job 3: nickname registration and the slang filter. Job 5: account skills and the user level curve.
+// Login. Nickname registration and the slang filter. Account skills and the user level curve.
 public class AccountTests
 {
 	static NUserInstance Account()

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Job 56: achievements. The achievement list reply carries packed units (AchievementParser) that
+// Achievements. The achievement list reply carries packed units (AchievementParser) that
 // NAchieveInven merges: only active table rows are kept, and a known unit turning Complete is queued
 // for the completion notice once.
 public class AchievementTests

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
-// Job 27: adventure campaign. Job 28: crystal (epic) dungeon. Job 29: story mode. Job 30: quest map.
+// Adventure campaign. Crystal (epic) dungeon. Story mode. Quest map.
 public class AdventureTests
 {
 	static GameServerFake Start()

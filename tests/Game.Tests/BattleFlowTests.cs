@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 41: a stage battle as the loading scene hands it over, through the game, deck and enemy managers to its result.
+// A stage battle as the loading scene hands it over, through the game, deck and enemy managers to its result.
 public class BattleFlowTests
 {
 	static NRealTurnGameManager sm_Game;

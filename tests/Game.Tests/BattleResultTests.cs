@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 42: the result of a won adventure stage, from the AdventureClear reply through the reward panel and back to the adventure.
+// The result of a won adventure stage, from the AdventureClear reply through the reward panel and back to the adventure.
 public class BattleResultTests
 {
 	static NRealTurnGameManager sm_Game;

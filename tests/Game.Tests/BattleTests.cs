@@ -57,7 +57,7 @@ static class Arena
 	}
 }
 
-// Job 41: the real-time battle. Damage and buffs go through the game's own player, ability and buff code.
+// The real-time battle. Damage and buffs go through the game's own player, ability and buff code.
 public class BattleTests
 {
 	[Fact]
@@ -183,7 +183,7 @@ public class BattleTests
 		Assert.True((last - spot).magnitude < 0.5f, "the shot ended at " + last);
 	}
 
-	// Jobs 41 and 39: each enemy killed counts for its team; an invade's progress is 30 per wave cleared and 2 per kill.
+	// Each enemy killed counts for its team; an invade's progress is 30 per wave cleared and 2 per kill.
 	[Fact]
 	public void KillsAndDamageAreTalliedAndGiveTheInvadeProgress()
 	{
@@ -235,7 +235,7 @@ public class BattleTests
 	}
 }
 
-// Job 41: the loading scene before a battle registers the mode's assets, then opens the stage's map.
+// The loading scene before a battle registers the mode's assets, then opens the stage's map.
 public class BattleLoadingTests
 {
 	[Fact]
@@ -262,7 +262,7 @@ public class BattleLoadingTests
 	}
 }
 
-// Job 43: practice ("game view") from a book entry starts the local practice stage.
+// Practice ("game view") from a book entry starts the local practice stage.
 public class PracticeTests
 {
 	[Fact]

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Jobs 59 and 60: collection (card sets) and the hero book.
+// Collection (card sets) and the hero book.
 public class BookTests
 {
-	// Job 60: the book scene asks for the card library on start; the reply replaces the owned-card list.
+	// The book scene asks for the card library on start; the reply replaces the owned-card list.
 	[Fact]
 	public void BookSceneStartLoadsTheOwnedCardLibrary()
 	{
@@ -34,7 +34,7 @@ public class BookTests
 		return set;
 	}
 
-	// Job 59: a set whose cards are all owned is claimable (new-reward mark); claiming it records
+	// A set whose cards are all owned is claimable (new-reward mark); claiming it records
 	// it as taken, and progress counts owned cards of the rest.
 	[Fact]
 	public void CollectionInfoAndClearDriveTheClaimableMark()
@@ -68,7 +68,7 @@ public class BookTests
 		}
 	}
 
-	// Job 59: an empty slot (card id 0) of a set counts for nothing, as in its progress: the owned
+	// An empty slot (card id 0) of a set counts for nothing, as in its progress: the owned
 	// cards make the set claimable.
 	[Fact]
 	public void ASetWithAnEmptySlotIsClaimableWhenItsCardsAreOwned()

@@ -7,7 +7,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Xunit;
 
-// Job 54: chat over the ProudNet replacement. A TcpListener on 127.0.0.1 plays the chat server: it reads
+// Chat over the ProudNet replacement. A TcpListener on 127.0.0.1 plays the chat server: it reads
 // the game's frames (int32 LE length, uint16 RmiID, arguments) and answers ChatS2C messages.
 public class ChatTests
 {

@@ -1,7 +1,7 @@
 using NCheat;
 using Xunit;
 
-// Job 44: developer cheats typed in the chat console, parsed by NCheatCommander and run by NCheatManager.
+// Developer cheats typed in the chat console, parsed by NCheatCommander and run by NCheatManager.
 public class CheatTests
 {
 	static NUserInstance Commander(UserType type, long gold)

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 11: compose (rebirth) from the compose screen through CardCompose to the direction stage, and the retry there.
+// Compose (rebirth) from the compose screen through CardCompose to the direction stage, and the retry there.
 public class ComposeTests
 {
 	static NHeroComposeDirectionManager sm_Direction;

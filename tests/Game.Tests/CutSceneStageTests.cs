@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 62: a stage with a start cut scene. Its start goes through the cut scene loading scene into the cut scene's own
+// A stage with a start cut scene. Its start goes through the cut scene loading scene into the cut scene's own
 // scene, where the director plays the steps: the talk GUI shows each text at its time, a click on the talk shows the next at once, the
 // step's sync timeline runs, the skip ends the cut scene, and the stage starts again, now into the game loading scene.
 public class CutSceneStageTests

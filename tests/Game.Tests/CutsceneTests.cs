@@ -3,7 +3,7 @@ using CinemaDirector;
 using UnityEngine;
 using Xunit;
 
-// Job 62: cinematic cutscenes. A Cutscene built from the game's CinemaDirector groups, tracks and items
+// Cinematic cutscenes. A Cutscene built from the game's CinemaDirector groups, tracks and items
 // plays on the frame loop: an actor event signals the group's actor once when its time passes, and a
 // time-scale clip slows the game while it runs and restores the speed when it ends.
 public class CutsceneTests

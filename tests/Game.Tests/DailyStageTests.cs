@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 31: the daily dungeon as the program joins it: the lobby loads the daily scene, its manager asks DailyDungeonInfo
+// The daily dungeon as the program joins it: the lobby loads the daily scene, its manager asks DailyDungeonInfo
 // and the screen picks today's dungeon; another day and a difficulty chosen on the screen open the start dialog, whose
 // start sends DailyDungeonStart and hands over to the battle loading scene.
 public class DailyStageTests

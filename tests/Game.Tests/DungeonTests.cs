@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
-// Job 31: daily dungeon. Job 32: infinite tower. Job 33: survival (death temple). Job 34: road trial. Job 35: raid.
+// Daily dungeon. Infinite tower. Survival (death temple). Road trial. Raid.
 public class DungeonTests
 {
 	static GameServerFake Start()

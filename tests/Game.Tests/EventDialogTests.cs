@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 58: the event dialog opened from the lobby, its tabs and pages, and their requests.
+// The event dialog opened from the lobby, its tabs and pages, and their requests.
 public class EventDialogTests
 {
 	static GameObject Child(GameObject parent, string name)

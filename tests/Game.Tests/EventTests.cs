@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Jobs 57 and 58: attendance (daily check-in) and events.
+// Attendance (daily check-in) and events.
 public class EventTests
 {
-	// Job 57: the check-in reply updates the board, and a 7-day board records the day checked:
+	// The check-in reply updates the board, and a 7-day board records the day checked:
 	// the count itself once today is rewarded, else the day before it.
 	[Fact]
 	public void AttendanceCheckUpdatesTheBoardAndRecordsTheCheckedDay()
@@ -41,7 +41,7 @@ public class EventTests
 		return new NetEventInfo { eventType = type, eventNum = num, beginDate = DateTime.Today.AddDays(fromDay), endDate = DateTime.Today.AddDays(toDay), endHour = 23 };
 	}
 
-	// Job 58: the enabled events are the first in-date one per type; clearing an exchange event
+	// The enabled events are the first in-date one per type; clearing an exchange event
 	// replaces its entry and takes the server's item count.
 	[Fact]
 	public void EnabledEventsArePerTypeInDateAndEventClearUpdatesTheExchangeCount()

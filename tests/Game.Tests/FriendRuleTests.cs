@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Job 52: friends. How a request, an invitation and an honor move players between the friend lists.
+// Friends. How a request, an invitation and an honor move players between the friend lists.
 public class FriendRuleTests
 {
 	// Accepting a received request makes a friend who can take honor at once; after honor is sent,

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Job 52: friends. The friend list request goes to the game server and rebuilds the inventory.
+// Friends. The friend list request goes to the game server and rebuilds the inventory.
 public class FriendTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 45: guild search as the join screen runs it: GuildSearch → the find frame shows the found guild
+// Guild search as the join screen runs it: GuildSearch → the find frame shows the found guild
 // (or the not-found mark) → joining from its row makes it the player's guild, shown on the info panel.
 public class GuildSearchTests
 {

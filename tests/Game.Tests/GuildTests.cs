@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Jobs 45-50: the guild screens, through NGuildInven's requests, NSession's guild handlers and a loopback server.
+// The guild screens, through NGuildInven's requests, NSession's guild handlers and a loopback server.
 public class GuildTests
 {
 	// A session pointed at the fake (game and guild server), a player named "Me" and the guild inventory.
@@ -26,7 +26,7 @@ public class GuildTests
 		return inven.MyGuildInst;
 	}
 
-	// Job 45: the join screen lists the recommended guilds, asked for at most once a minute.
+	// The join screen lists the recommended guilds, asked for at most once a minute.
 	[Fact]
 	public void RecommendListFillsTheJoinScreenOncePerMinute()
 	{
@@ -46,7 +46,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 45: joining an open guild makes it the player's guild; a refused join leaves the player guildless.
+	// Joining an open guild makes it the player's guild; a refused join leaves the player guildless.
 	[Fact]
 	public void JoiningAnOpenGuildSetsThePlayersGuildOnlyWhenTheServerAccepts()
 	{
@@ -72,7 +72,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 46: the member list gives the player their grade; a submaster holds only the permissions granted.
+	// The member list gives the player their grade; a submaster holds only the permissions granted.
 	[Fact]
 	public void MemberListSetsThePlayersGradeAndSubMasterPermissionsLimitAuthority()
 	{
@@ -100,7 +100,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 46: ranking pages: sorted by rank, the player's guild takes its rank, paging asks for the next ten.
+	// Ranking pages: sorted by rank, the player's guild takes its rank, paging asks for the next ten.
 	[Fact]
 	public void RankingPagesAreSortedAndPageByTen()
 	{
@@ -126,7 +126,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 46: the guild log pages on from the entries held, skips entries it already has, and shows the newest first.
+	// The guild log pages on from the entries held, skips entries it already has, and shows the newest first.
 	[Fact]
 	public void GuildLogPagesOnSkippingDuplicatesNewestFirst()
 	{
@@ -152,7 +152,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 47: attendance raises the guild's exp and the player's contribution; an unclaimed reward shows until claimed.
+	// Attendance raises the guild's exp and the player's contribution; an unclaimed reward shows until claimed.
 	[Fact]
 	public void AttendanceUpdatesTheGuildAndRewardsStayClaimableUntilTaken()
 	{
@@ -180,7 +180,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 47: sending guild gold stores the server's guild gold, and the send count only for a member allowed to send.
+	// Sending guild gold stores the server's guild gold, and the send count only for a member allowed to send.
 	[Fact]
 	public void GoldSendTakesTheServersTotalsAndCountsOnlyForAMemberWithGoldAuthority()
 	{
@@ -207,7 +207,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 48: lab info merges the labs, always holds a castle lab, and counts labs in research; research takes the server's gold.
+	// Lab info merges the labs, always holds a castle lab, and counts labs in research; research takes the server's gold.
 	[Fact]
 	public void LabInfoAndResearchKeepTheLabsAndTheGuildGold()
 	{
@@ -233,7 +233,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 48: research prices: the castle lab has its own base and multiplier; skills have theirs.
+	// Research prices: the castle lab has its own base and multiplier; skills have theirs.
 	[Fact]
 	public void ResearchPricesFollowTheirTables()
 	{
@@ -242,7 +242,7 @@ public class GuildTests
 		Assert.Equal(60000u, NGuildInven.GuildSkillResearchGold(3));
 	}
 
-	// Job 49: training slots come from the training lab level; sending a card in fills a slot, ending frees it.
+	// Training slots come from the training lab level; sending a card in fills a slot, ending frees it.
 	[Fact]
 	public void TrainingSlotsFillAndFreeAsCardsGoInAndOut()
 	{
@@ -272,7 +272,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 50: sending troops records the chosen cards and refreshes the castle with the war hours.
+	// Sending troops records the chosen cards and refreshes the castle with the war hours.
 	[Fact]
 	public void SendingTroopsRecordsTheCardsAndRefreshesTheCastle()
 	{
@@ -294,7 +294,7 @@ public class GuildTests
 		}
 	}
 
-	// Job 50: gate levels and gate hp follow their squared tables and clamp at both ends.
+	// Gate levels and gate hp follow their squared tables and clamp at both ends.
 	[Fact]
 	public void GateLevelAndHpFollowTheirTables()
 	{

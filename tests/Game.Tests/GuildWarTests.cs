@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 51: guild war, through the matching, war info and castle requests and a loopback server.
+// Guild war, through the matching, war info and castle requests and a loopback server.
 public class GuildWarTests
 {
 	// Matching that finds an opponent at once pays the fee and fetches the war, which registers the enemy guild.

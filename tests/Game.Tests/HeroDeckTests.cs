@@ -50,7 +50,7 @@ static class HeroWorld
 	public static void Run(System.Collections.IEnumerator process) { NSession.sm_Session.StartCoroutine(process); }
 }
 
-// Job 7: roster and decks (troops info, deck slots, formation, lock).
+// Roster and decks (troops info, deck slots, formation, lock).
 public class HeroDeckTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-13: hero detail, enhance and random level, skill enhance, special compose, promote, transcend.
+// Hero detail, enhance and random level, skill enhance, special compose, promote, transcend.
 public class HeroGrowthTests
 {
 	/// <summary>A table the data manager's loader fills (no public accessor).</summary>
@@ -13,7 +13,7 @@ public class HeroGrowthTests
 		return (Dictionary<int, T>)typeof(NDataManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NDataManager.sm_Instance);
 	}
 
-	// Job 8: the detail screen's CardDetailInfo reply gives the card its skills and clears its dirty mark.
+	// The detail screen's CardDetailInfo reply gives the card its skills and clears its dirty mark.
 	[Fact]
 	public void CardDetailInfoGivesTheCardItsSkills()
 	{
@@ -32,7 +32,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 8: the detail screen's attack stat: base + factor per ability level (level, 1.3 an enhance, 2 a level past 30).
+	// The detail screen's attack stat: base + factor per ability level (level, 1.3 an enhance, 2 a level past 30).
 	[Fact]
 	public void DetailAttackGrowsWithLevelEnhanceAndTranscendence()
 	{
@@ -61,7 +61,7 @@ public class HeroGrowthTests
 		Assert.Equal(100 + 340, player.m_Ability.GetTotalAdMax());
 	}
 
-	// Job 9: enhance sends the selected materials, takes the server's point and gold and drops the materials.
+	// Enhance sends the selected materials, takes the server's point and gold and drops the materials.
 	[Fact]
 	public void EnhanceAppliesThePointsAndConsumesTheMaterials()
 	{
@@ -88,7 +88,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 9: the enhance tables (points per level by grade, level cap, material points, gold price).
+	// The enhance tables (points per level by grade, level cap, material points, gold price).
 	[Fact]
 	public void EnhancePointAndGoldTables()
 	{
@@ -111,7 +111,7 @@ public class HeroGrowthTests
 		Assert.Equal(NDataManager.GetPriceHeroEnhanceGold(4, 247), NDataManager.GetPriceHeroEnhanceGold(4, mats));
 	}
 
-	// Job 9: the random-level reroll is paid in rubies from the reply.
+	// The random-level reroll is paid in rubies from the reply.
 	[Fact]
 	public void RandomLevelTakesTheRubiesFromTheReply()
 	{
@@ -128,7 +128,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Jobs 9 and 13: card level from total exp, capped at 30 plus 2 a transcendence.
+	// Card level from total exp, capped at 30 plus 2 a transcendence.
 	[Fact]
 	public void CardLevelFollowsExpAndTranscendence()
 	{
@@ -142,7 +142,7 @@ public class HeroGrowthTests
 		Assert.Equal(31, NDataManager.GetCardLevel(3, lv32 - 1, 1));
 	}
 
-	// Job 10: skill enhance pays from the reply's gold and spends the stone stacks it sent, smallest first.
+	// Skill enhance pays from the reply's gold and spends the stone stacks it sent, smallest first.
 	[Fact]
 	public void SkillEnhanceSpendsTheStonesSmallestStackFirst()
 	{
@@ -170,7 +170,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 11: special compose joins the result card, drops the material cards and takes the reply's gold.
+	// Special compose joins the result card, drops the material cards and takes the reply's gold.
 	[Fact]
 	public void SpecialComposeJoinsTheResultAndDropsTheMaterials()
 	{
@@ -195,7 +195,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 12: promote turns the card into the next card of its chain with the reply's exp and gold.
+	// Promote turns the card into the next card of its chain with the reply's exp and gold.
 	[Fact]
 	public void PromoteTurnsTheCardIntoItsNextForm()
 	{
@@ -218,7 +218,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 12: the card table links each promotion back to its source; the chain preview lays out low, mid, top.
+	// The card table links each promotion back to its source; the chain preview lays out low, mid, top.
 	[Fact]
 	public void PromoteChainIsLinkedBothWaysAndPreviewedInOrder()
 	{
@@ -252,7 +252,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 13: transcend raises the card's transcendence (and its level cap) from the reply.
+	// Transcend raises the card's transcendence (and its level cap) from the reply.
 	[Fact]
 	public void TranscendRaisesTheLevelCap()
 	{
@@ -273,7 +273,7 @@ public class HeroGrowthTests
 		}
 	}
 
-	// Job 13: a hero taken as transcend material is first freed: out of every deck, unlocked, back in the roster.
+	// A hero taken as transcend material is first freed: out of every deck, unlocked, back in the roster.
 	[Fact]
 	public void UnlockForUseTakesTheHeroOutOfEveryDeck()
 	{

@@ -41,7 +41,7 @@ public class HeroItemViewTests
 		return Regex.Matches(tree, "Name \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
 	}
 
-	// Job 7: the deck tabs (Deck1-3 -> NHeroDeckInfoGui.OnChange_TroopNo) fill the deck's slots on opening
+	// The deck tabs (Deck1-3 -> NHeroDeckInfoGui.OnChange_TroopNo) fill the deck's slots on opening
 	// and on each tab; deck 2 is asked of the server (TroopsInfo) and shows its heroes.
 	[Fact]
 	public void DeckTabsFillTheSlotsOnOpeningAndPerDeck()
@@ -56,7 +56,7 @@ public class HeroItemViewTests
 		Assert.Contains("[game] TroopsInfo {\"troops_no\":2,\"troops_type\":1", run.Log);
 	}
 
-	// Job 7: the hero screen's auto deck button opens NPanelAutoDeckDlg; its "all" button fills the deck by role
+	// The hero screen's auto deck button opens NPanelAutoDeckDlg; its "all" button fills the deck by role
 	// and sends TroopsCardChangeAll; the deck's Power and the last slot's model (hero 1005) follow the new deck.
 	[Fact]
 	public void AutoDeckFillsTheDeckThroughTroopsCardChangeAll()
@@ -69,7 +69,7 @@ public class HeroItemViewTests
 		Assert.Contains("hero5_l(Clone)", run.Last("Player3"));
 	}
 
-	// Job 7: the camp select dialog's current camp opens the camp enhance view (m_ShotCutEnhance); two levels
+	// The camp select dialog's current camp opens the camp enhance view (m_ShotCutEnhance); two levels
 	// are priced and FormationEnhance is sent with the count.
 	[Fact]
 	public void CampEnhanceSendsFormationEnhance()
@@ -83,7 +83,7 @@ public class HeroItemViewTests
 		Assert.Contains("[game] FormationEnhance {\"formationType\":1,\"EnhanceCount\":2", run.Log);
 	}
 
-	// Job 8: the sell dialog's total counts up to the heroes chosen by grade (NNumberToNumber with a duration).
+	// The sell dialog's total counts up to the heroes chosen by grade (NNumberToNumber with a duration).
 	[Fact]
 	public void HeroSellTotalCountsUpToTheChosenHeroes()
 	{
@@ -95,7 +95,7 @@ public class HeroItemViewTests
 		Assert.Contains("Gold \"1,500\"", sell);
 	}
 
-	// Job 17: the item screen's grid fills on entry (the gear tab) and again for each category tab.
+	// The item screen's grid fills on entry (the gear tab) and again for each category tab.
 	[Fact]
 	public void ItemGridFillsOnEntryAndPerCategory()
 	{
@@ -111,7 +111,7 @@ public class HeroItemViewTests
 		Assert.Contains("Name \"Fire Essence\"", run.Last("Inven"));
 	}
 
-	// Job 18: an item's Combine opens its recipe in the make screen (ItemCombine.xml's ids are the items made),
+	// An item's Combine opens its recipe in the make screen (ItemCombine.xml's ids are the items made),
 	// the recipe list of its category fills, a row opens its recipe, and combining sends that recipe.
 	[Fact]
 	public void CombineOpensTheItemsRecipe()
@@ -130,7 +130,7 @@ public class HeroItemViewTests
 		Assert.Contains("[game] ItemCombine {\"itemcombine_index\":3102", run.Log);
 	}
 
-	// Job 19: the item book's make info opens NPanelItemMakeInfoDlgPreFab with the item's materials; its button
+	// The item book's make info opens NPanelItemMakeInfoDlgPreFab with the item's materials; its button
 	// goes to the make screen on that recipe.
 	[Fact]
 	public void ItemBookMakeInfoLeadsToTheRecipe()
@@ -142,7 +142,7 @@ public class HeroItemViewTests
 		Assert.Contains("Name \"Oak Staff\"", run.Last("Detail"));
 	}
 
-	// Job 9: a hero with a devil crystal: its detail's devil skill opens skill enhance on the devil slot.
+	// A hero with a devil crystal: its detail's devil skill opens skill enhance on the devil slot.
 	[Fact]
 	public void DevilSkillOpensSkillEnhanceOnTheDevilSlot()
 	{
@@ -154,7 +154,7 @@ public class HeroItemViewTests
 		Assert.DoesNotContain("Sel", run.Last("Skill1"));
 	}
 
-	// Job 7: the hero detail's emotion button opens NPanelCardEmotionDlg with the partner heroes and emotions.
+	// The hero detail's emotion button opens NPanelCardEmotionDlg with the partner heroes and emotions.
 	[Fact]
 	public void EmotionDialogListsPartnersAndEmotions()
 	{

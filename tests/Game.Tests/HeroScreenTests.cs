@@ -28,7 +28,7 @@ public class HeroScreenTests
 		Assert.DoesNotContain("NAccountSkillDlg(Clone)", run.Screens[2]);
 	}
 
-	// Job 11: the direction scene's Retry asks and sends CardComposeRetry; its Back returns to the compose screen.
+	// The direction scene's Retry asks and sends CardComposeRetry; its Back returns to the compose screen.
 	[Fact]
 	public void ComposeDirectionRetriesAndGoesBack()
 	{
@@ -41,7 +41,7 @@ public class HeroScreenTests
 		Assert.DoesNotContain("NHeroComposeDirectionManager", run.Screens[0]);
 	}
 
-	// Job 12: opened from Arel's book card, the special compose shows Arel's recipe; its slots' dialogs pick the
+	// Opened from Arel's book card, the special compose shows Arel's recipe; its slots' dialogs pick the
 	// materials by taps and the compose sends CardSpecialRebirth.
 	[Fact]
 	public void SpecialComposeFromTheBookPicksMaterialsByTaps()
@@ -94,7 +94,7 @@ public class HeroScreenTests
 		Assert.DoesNotContain("ResultDlg", enhance.Screens[1]);
 	}
 
-	// Job 15/16: the hero detail's Item tab shows the hero's worn items and the equipment; a tapped item opens the
+	// The hero detail's Item tab shows the hero's worn items and the equipment; a tapped item opens the
 	// comparison with the worn one, another is equipped (ItemEquip) and then worn; the worn armor's UnEquip takes it
 	// off after the price box (ItemUnEquip), the gold falling by the price.
 	[Fact]
@@ -119,7 +119,7 @@ public class HeroScreenTests
 		Assert.Contains("Gold\n        Count \"599,500\"", run.Screens[3]);
 	}
 
-	// Job 7: heroes put in the deck (TroopsCardChange) change the deck's Power.
+	// Heroes put in the deck (TroopsCardChange) change the deck's Power.
 	[Fact]
 	public void DeckPowerFollowsTheDeck()
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 14: selling heroes and lifting the time limit of period heroes.
+// Selling heroes and lifting the time limit of period heroes.
 public class HeroSellTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 17: item enhance from the enhance stage's screen through the manager, ItemEnhancePoint and the result dialog, and back.
+// Item enhance from the enhance stage's screen through the manager, ItemEnhancePoint and the result dialog, and back.
 public class ItemEnhanceStageTests
 {
 	static NItemInstance Own(ulong seq)

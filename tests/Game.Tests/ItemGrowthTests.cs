@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 17: item enhance. Job 18: awaken/amplify. Job 19: make/combine from recipes. Job 20: decompose.
+// Item enhance. Awaken/amplify. Make/combine from recipes. Decompose.
 public class ItemGrowthTests
 {
 	static NItemData Row(int index, NItemType type, int grade = 1, bool stack = false)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 15: item inventory (reload, sell, lock, extend box). Job 16: equip/unequip on a hero.
+// Item inventory (reload, sell, lock, extend box). Equip/unequip on a hero.
 public class ItemInventoryTests
 {
 	static void Row(int index, NItemType type, int grade = 1)

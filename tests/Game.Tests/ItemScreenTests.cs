@@ -26,7 +26,7 @@ public class ItemScreenTests
 		return screen.Substring(at, end - at);
 	}
 
-	// Job 15/16: a hero's locked ring slot tells its level; the item screen's info dialog (NPanelItemInfoDlgGuiPrefab):
+	// A hero's locked ring slot tells its level; the item screen's info dialog (NPanelItemInfoDlgGuiPrefab):
 	// a hero's weapon slot opens it with the unequip button (ItemUnEquip after the price box), a bag row's lock button
 	// sends its request, its forum button opens the forum page, its swap button marks the heroes' slots of which one
 	// equips it (ItemEquip), an expired period item shows the period frame whose unlock button opens the unlock popup, as
@@ -61,7 +61,7 @@ public class ItemScreenTests
 		Assert.Contains("NSceneHeroRootGui(Clone)", After(screen, "View/Hero1 OnClick"));
 	}
 
-	// Job 17: the item make scene's recipe panel: its material check opens the use-material list of the owned
+	// The item make scene's recipe panel: its material check opens the use-material list of the owned
 	// item (picking the locked one asks to unlock it), a material row's info opens the item dialog whose get-info button lists the stages dropping it, and the
 	// row's collect button does the same.
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 21: the item trade stage as the program joins it: the market list the screen asks for, buying
+// The item trade stage as the program joins it: the market list the screen asks for, buying
 // a listing from the screen, and collecting a sold listing's gold from the "my listings" tab.
 public class ItemTradeStageTests
 {

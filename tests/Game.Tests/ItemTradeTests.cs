@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 21: player item trade (market). Job 22: devil crystal bind/unbind/enhance. Job 23: runes.
+// Player item trade (market). Devil crystal bind/unbind/enhance. Runes.
 public class ItemTradeTests
 {
 	static void Row(int index, NItemType type, int grade = 1)

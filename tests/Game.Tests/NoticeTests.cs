@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using Xunit;
 
-// Job 55: notices and push reminders.
+// Notices and push reminders.
 public class NoticeTests
 {
 	static double SecondsUntil(int hour)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 6: options. Coupons, the push switches sent to the server, and the settings kept in PlayerPrefs.
+// Options. Coupons, the push switches sent to the server, and the settings kept in PlayerPrefs.
 public class OptionTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 53: the post box as the lobby opens it: NPostBoxGui lists NPostInven's mail in rows, a row's take
+// The post box as the lobby opens it: NPostBoxGui lists NPostInven's mail in rows, a row's take
 // claims it, the reply's rewards reach NUserInstance and the row leaves the box.
 public class PostBoxTests
 {

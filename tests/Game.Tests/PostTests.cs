@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Job 53: the post box, through NPostInven, NSession's post handlers and a loopback server.
+// The post box, through NPostInven, NSession's post handlers and a loopback server.
 public class PostTests
 {
 	static NPostInven Start(GameServerFake server, out NSession session)

@@ -28,7 +28,7 @@ static class VersusWorld
 	public static void Run(System.Collections.IEnumerator process) { NSession.sm_Session.StartCoroutine(process); }
 }
 
-// Job 37: challenge (ranked PvP).
+// Challenge (ranked PvP).
 public class PvpTests
 {
 	[Fact]
@@ -117,7 +117,7 @@ public class PvpTests
 	}
 }
 
-// Jobs 37 and 42: the end of a ranked match. The clear reply fills the result screen's data and the standing,
+// The end of a ranked match. The clear reply fills the result screen's data and the standing,
 // and a repeated challenge stops on promotion.
 public class PvpClearTests
 {
@@ -183,7 +183,7 @@ public class PvpClearTests
 	}
 }
 
-// Job 39: invade (attack on another player's base).
+// Invade (attack on another player's base).
 public class InvadeTests
 {
 	[Fact]
@@ -217,7 +217,7 @@ public class InvadeTests
 	}
 }
 
-// Job 40: visiting another player's lobby.
+// Visiting another player's lobby.
 public class VisitTests
 {
 	[Fact]
@@ -244,7 +244,7 @@ public class VisitTests
 	}
 }
 
-// Job 38: duel lobby, a navigation shell over the stage stack.
+// Duel lobby, a navigation shell over the stage stack.
 public class DualTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Raid (job 35) and survival (job 33) views: the ruby attack box, the raid reward table, the survival tier rankers.
+// Raid and survival views: the ruby attack box, the raid reward table, the survival tier rankers.
 public class RaidSurvivalViewTests
 {
 	static GameServerFake Start(params string[] prefabs)

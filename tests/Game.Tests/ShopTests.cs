@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
-// Job 24: shop, gold exchange and cash billing. Job 25: package shop. Job 26: summon shop and lottery.
+// Shop, gold exchange and cash billing. Package shop. Summon shop and lottery.
 public class ShopTests
 {
 	// Product rows as LoadShopData would add them to its (private) product table.

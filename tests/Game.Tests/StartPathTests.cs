@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 1: start-up. The patch scene asks the update server for the service status, takes the game server and the CDN
+// Start-up. The patch scene asks the update server for the service status, takes the game server and the CDN
 // from the reply, downloads the bundle manifest, the bundle list and the bundles, loads the data tables from the
 // downloaded bundle and moves on to the title scene.
 public class StartPathTests

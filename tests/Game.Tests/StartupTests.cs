@@ -42,8 +42,8 @@ static class DialogShell
 	}
 }
 
-// Job 1: start-up. The patch stage's data load reads the table list, then the built-in string and slang tables.
-// Job 4: lobby navigation, the stage stack and the stage-to-scene switch.
+// Start-up. The patch stage's data load reads the table list, then the built-in string and slang tables.
+// Lobby navigation, the stage stack and the stage-to-scene switch.
 public class StartupTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 29: story mode, as the program joins it: the lobby loads the story scene, its manager selects the user's last
+// Story mode, as the program joins it: the lobby loads the story scene, its manager selects the user's last
 // chapter, the chapter cover asks AdventureStoryInfo, the map's slot buttons show the stars, a slot opens the story
 // dialog and its start sends AdventureStoryStart, which hands over to the battle loading scene.
 public class StoryStageTests

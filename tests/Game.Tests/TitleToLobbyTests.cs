@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 2 and 4: on the title screen a returning player's tap (desktop build: no platform sign-in) logs in with the
+// On the title screen a returning player's tap (desktop build: no platform sign-in) logs in with the
 // stored user id; the game goes through the lobby loading scene (its preloads; no CDN bundles) into the lobby, which
 // starts asking for the player's data; once loaded, the back key offers to quit.
 public class TitleToLobbyTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 4 (result screens): the invade results hand their numbers to NUINumberCounter by assigning m_Number
+// Result screens: the invade results hand their numbers to NUINumberCounter by assigning m_Number
 // (NPanelInvadeRewardGui.Set_InvadePointGui); the counter must still run up to that number on its label.
 public class TopMenuTests
 {

@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
-// Job 63: transport. NetProxy sends through the NSession queue, WebResultCodeHandler routes failed codes,
+// Transport. NetProxy sends through the NSession queue, WebResultCodeHandler routes failed codes,
 // failed sends are retried and then reported as a lost connection.
 public class TransportTests
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 61: tutorials. The server's tutorial list decides which guided steps are done (the clear bit),
+// Tutorials. The server's tutorial list decides which guided steps are done (the clear bit),
 // the last cleared guided step (protocol tutorials 9000+ are not steps), and the forced-tutorial phase;
 // a skip marks the skipped tutorials started and cleared.
 public class TutorialTests

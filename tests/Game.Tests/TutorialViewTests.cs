@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 61: the tutorial step views of Tuto.xml, played by taps on their talk frame and buttons.
+// The tutorial step views of Tuto.xml, played by taps on their talk frame and buttons.
 [Collection("Player runs")]
 public class TutorialViewTests
 {
