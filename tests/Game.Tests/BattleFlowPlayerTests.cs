@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 25: the adventure fight as a player taps it from the Player's start (base replies): the start dialog's Start,
+// The adventure fight as a player taps it from the Player's start (base replies): the start dialog's Start,
 // the battle's auto-skill and x2 buttons; the fight itself decides the stage.
 [Collection("Player runs")]
 public class BattleFlowPlayerTests

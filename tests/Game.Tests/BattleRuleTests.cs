@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 25: a blow lands the way the engine plays it: the AI sets skill_Idx, the model's animator controller enters the
+// A blow lands the way the engine plays it: the AI sets skill_Idx, the model's animator controller enters the
 // skill's state (NMecanimSyncBehaviour plays the skill's cut scene, whose attack event applies the skill), and leaving
 // the state sets skill_Idx back to 0 (NMecanimIntegerBehaviour).
 public class BattleRuleTests

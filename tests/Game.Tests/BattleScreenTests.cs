@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 33: the battle screens' buttons (the practice target dialog, the skill icons, the tactical toggle and its
+// The battle screens' buttons (the practice target dialog, the skill icons, the tactical toggle and its
 // command views, the ultimate skip) and the adventure, invade and collect views' rows, tapped from the Player's start.
 [Collection("Player runs")]
 public class BattleScreenTests

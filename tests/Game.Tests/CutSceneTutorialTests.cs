@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 35, from the Player's start by taps (replies-summon10: a hero summon x10): the x10 reveal's Open all and then its
+// From the Player's start by taps (replies-summon10: a hero summon x10): the x10 reveal's Open all and then its
 // Close back to the summon shop; stage 1-2's start cut scene: its Next shows the next talk at once, the back key opens
 // the skip box, and its Skip (the box's Yes) enters the battle.
 [Collection("Player runs")]

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issues 26/27 for the lobby's dialogs, from the Player's start with the taps a player makes on the lobby's buttons
+// The lobby's dialogs, from the Player's start with the taps a player makes on the lobby's buttons
 // and the dialogs' tabs: each opens on its first page and a tab tap shows its own page.
 [Collection("Player runs")]
 public class EventViewTests : IClassFixture<EventViewTests.Run>, IClassFixture<EventViewTests.Pages>

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 34, the hero screens from the Player's start by a player's taps: the account skill row and its Learn,
+// The hero screens from the Player's start by a player's taps: the account skill row and its Learn,
 // the compose direction's Retry and Back, the special compose's material dialog (also from the target's book card),
 // the result dialogs' Close, the hero detail's Item tab (worn items, equip, comparison) and the deck's Power.
 [Collection("Player runs")]

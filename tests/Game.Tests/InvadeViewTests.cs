@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Issue 27: the invade screen's own dialogs, opened by taps from the Player's start.
+// The invade screen's own dialogs, opened by taps from the Player's start.
 [Collection("Player runs")]
 public class InvadeViewTests
 {

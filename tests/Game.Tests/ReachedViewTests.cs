@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 27: views that a job reaches and the project lacked, opened from the Player's start by a player's taps (a QA
+// Views that a job reaches, opened from the Player's start by a player's taps (a QA
 // user, replies-cheat, sees the shop's odds button; replies-reached holds an expedition event on daily achievement 1001, a
 // purchase-step event and a mail of account experience enough for a level).
 [Collection("Player runs")]

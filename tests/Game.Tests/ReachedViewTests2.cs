@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Views that the jobs reach (issue 27): the Player from its start (stubs/Player/start.txt) tapping the views' buttons,
+// Views that the jobs reach: the Player from its start (stubs/Player/start.txt) tapping the views' buttons,
 // or, where the path is long, the game's own call that opens the view.
 [Collection("Player runs")]
 public class ReachedViewTests2

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 33: the battle modes' result panels as a player taps them from the Player's start: their buttons back to the
+// The battle modes' result panels as a player taps them from the Player's start: their buttons back to the
 // mode's screen or the lobby, the statistic with its five tabs, the show-deck toggle, the invade loss's zeros.
 [Collection("Player runs")]
 public class ResultPanelTests

@@ -2,8 +2,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 34 (rune, devil crystal), from the Player's start with taps only: the lobby's Rune button opens the rune
-// scene with its bag filled, a tapped hero takes a rune, the worn rune's slot takes it off (issue 38); the crystal
+// The rune and devil crystal screens, from the Player's start with taps only: the lobby's Rune button opens the rune
+// scene with its bag filled, a tapped hero takes a rune, the worn rune's slot takes it off; the crystal
 // scene's info dialog shows the crystal; the lobby's daily package detail closes on a tap beside it, the option
 // screen's resolution button and the hero skills' empty-slot buttons answer.
 [Collection("Player runs")]

@@ -26,7 +26,7 @@ public sealed class PlayerRun
 	}
 }
 
-// Issues 26-28 for the shop screens, from the Player's start with the taps a player makes: a shop tab shows its page,
+// The shop screens, from the Player's start with the taps a player makes: a shop tab shows its page,
 // the 7-day package is bought with rubies, the daily gold package's page shows its cash product (which ends unpaid
 // through the billing stand-in), a summon tab and its x10 button open that product's purchase, the account skill's description is filled.
 [Collection("Player runs")]

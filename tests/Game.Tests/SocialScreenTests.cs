@@ -7,7 +7,7 @@ using System.Text;
 using System.Threading;
 using Xunit;
 
-// Issue 35 for the chat and guild screens, from the Player's start with the taps a player makes: two Players (Hero,
+// The chat and guild screens, from the Player's start with the taps a player makes: two Players (Hero,
 // then Mira of the same guild: replies-social-mira's logins in turn) open the chat from the guild screen's top menu,
 // pick world channel 100 on the channel window's wheels and its Ok, and Mira reads Hero's line there; a guild member's
 // top menu has the guild gold row, which the lobby's GoldRefresh sets from its reply; a finished training is

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issues 26-28, the friend, post, chat and guild views: each test opens the real prefab file, taps what a player
+// The friend, post, chat and guild views: each test opens the real prefab file, taps what a player
 // touches (an "OnClick" sent to the button or tab, as the Player's tap does; a UIInput's value) and checks the
 // request that reaches the server or what the view shows.
 public class SocialViewTests
@@ -137,7 +137,7 @@ public class SocialViewTests
 		}
 	}
 
-	// Issue 28: a member enters the guild scene holding only the guild's seq; the lobby asks for the guild itself.
+	// A member enters the guild scene holding only the guild's seq; the lobby asks for the guild itself.
 	[Fact]
 	public void GuildLobbyOfAMemberShowsThePlayersGuildOnEntry()
 	{
