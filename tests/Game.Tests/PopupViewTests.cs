@@ -7,7 +7,7 @@ using Xunit;
 // Views that the jobs reach: the Player from its start (stubs/Player/start.txt) tapping the views' buttons,
 // or, where the path is long, the game's own call that opens the view.
 [Collection("Player runs")]
-public class ReachedViewTests2
+public class PopupViewTests
 {
 	// The screen the Player prints for the start's taps and then these.
 	static string Play(params string[] taps)
