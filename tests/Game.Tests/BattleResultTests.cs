@@ -36,12 +36,12 @@ public class BattleResultTests
 		Arena.Table<NWorldData>("m_WorldDataMap")[1] = new NWorldData { m_WorldIndex = 1 };
 		NStageData stage = new NStageData
 		{
-			m_StageIndex = 101, m_GameMode = NGameMode.Adventure, m_StageScenePath0 = 31, m_StageLevel = 1, m_World = (NAdvStageDepth)1, m_Chapter = 1,
+			m_StageIndex = 101, m_GameMode = NGameMode.Adventure, m_StageScenePath0 = 31, m_StageLevel = 1, m_World = NAdvStageDepth.World1, m_Chapter = 1,
 			m_SpawnWaveTroop0 = new NSpawnTroopData { m_WavePurpose = NWavePurpose.Eliminate, m_Troop0 = 70 },
 			m_OverrideDeck0 = new NOverrideDeck { m_CardIndex = 1, m_SlotPostion = 1, m_Level = 1 },
 		};
 		Arena.Table<NStageData>("m_StageDataMap")[101] = stage;
-		Arena.Table<NStageData>("m_StageDataMap")[102] = new NStageData { m_StageIndex = 102, m_GameMode = NGameMode.Adventure, m_World = (NAdvStageDepth)1, m_Chapter = 2 };
+		Arena.Table<NStageData>("m_StageDataMap")[102] = new NStageData { m_StageIndex = 102, m_GameMode = NGameMode.Adventure, m_World = NAdvStageDepth.World1, m_Chapter = 2 };
 		Keep<NStageInstance>().TryGameData.TryStageData = stage;
 
 		UnityEngine.SceneManagement.SceneManager.RegisterScene("sceneBattle01", () =>

@@ -35,7 +35,7 @@ public class BattleViewTests
 		Arena.Table<NWorldData>("m_WorldDataMap")[1] = new NWorldData { m_WorldIndex = 1 };
 		NStageData stage = new NStageData
 		{
-			m_StageIndex = 101, m_GameMode = NGameMode.Adventure, m_StageScenePath0 = 31, m_StageLevel = 1, m_World = (NAdvStageDepth)1, m_Chapter = 1, m_Slot = 1,
+			m_StageIndex = 101, m_GameMode = NGameMode.Adventure, m_StageScenePath0 = 31, m_StageLevel = 1, m_World = NAdvStageDepth.World1, m_Chapter = 1, m_Slot = 1,
 			m_SpawnWaveTroop0 = new NSpawnTroopData { m_WavePurpose = NWavePurpose.Eliminate, m_Troop0 = 70 },
 			m_OverrideDeck0 = new NOverrideDeck { m_CardIndex = 1, m_SlotPostion = 1, m_Level = 1 },
 		};
