@@ -11,7 +11,7 @@ public static class NGUITools
 	{
 		GameObject go;
 		if (prefab == null) { go = new GameObject(); if (parent != null) go.transform.SetParent(parent.transform, false); }
-		else go = parent != null ? (GameObject)Object.Instantiate(prefab, parent.transform, false) : (GameObject)Object.Instantiate(prefab);
+		else go = parent != null ? Object.Instantiate(prefab, parent.transform, false) : Object.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

@@ -73,7 +73,7 @@ public class AdventureTests
 			Assert.Equal(302, (int)server.Request("AdventureStart")["stage_index"]);
 			Assert.Equal(25, NAdventureInven.sm_Instance.GetEpicSpawnCharge(3, NLevelOfDifficulty.Normal));
 			Assert.Equal(0, NAdventureInven.sm_Instance.GetEpicSpawnCharge(3, NLevelOfDifficulty.Easy));
-			Assert.Equal(15u, (uint)NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(15u, NUserInstance.sm_Instance.Crystal);
 			Assert.Equal(640u, (uint)NUserInstance.sm_Instance.Gold);
 			Assert.Equal(NSceneStage.SceneStage_GameLoading, NSession.sm_Session.ToSceneStage);
 		}
@@ -144,7 +144,7 @@ public class AdventureTests
 
 			Assert.Equal(202, (int)server.Request("AdventureDungeonStart")["stage_index"]);
 			Assert.Equal(901, (int)stage.TryGameData.TryStageData.m_StageIndex);
-			Assert.Equal(20u, (uint)NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(20u, NUserInstance.sm_Instance.Crystal);
 			Assert.True(NCrystalInven.sm_Instance.GetEnterEnableCrystal(2));
 			Assert.Equal(NSceneStage.SceneStage_GameLoading, NSession.sm_Session.ToSceneStage);
 		}
@@ -176,7 +176,7 @@ public class AdventureTests
 			Frames.RunUntil(() => stage.TryGameData.m_GameKey == "s-1");
 
 			Assert.Equal(5302, (int)server.Request("AdventureStoryStart")["stage_index"]);
-			Assert.Equal(11u, (uint)NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(11u, NUserInstance.sm_Instance.Crystal);
 			Assert.Equal(NSceneStage.SceneStage_GameLoading, NSession.sm_Session.ToSceneStage);
 		}
 	}

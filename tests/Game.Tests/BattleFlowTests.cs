@@ -66,7 +66,7 @@ public class BattleFlowTests
 			NPlayer hero = NDeckManager.sm_Instance.m_PlayerList[0].m_Player, monster = NEnemyManager.sm_Instance.m_PlayerList[0].m_Player;
 			Assert.Single(NDeckManager.sm_Instance.m_PlayerList);
 			Assert.Single(NEnemyManager.sm_Instance.m_PlayerList);
-			Assert.Equal(2, (int)monster.CardInst.CardData.m_CardIndex);
+			Assert.Equal(2, monster.CardInst.CardData.m_CardIndex);
 			// The deck enters at its camp (spot 0 of its list; spot 1 is where it fights wave 0), slot 1 of the front line;
 			// the troop at spot 0 of the enemy's list, turned to face the deck.
 			Assert.Equal(new Vector3(-2f, 0f, 0f), hero.transform.position);

@@ -25,7 +25,7 @@ public class EventTests
 			session.StartCoroutine(session.Process_AttendenceCheck(board));
 			Frames.RunUntil(() => user.m_AttendenceCheckList.Count == 1);
 			NetAttendenceInfo info = user.FindAttendenceInfo(board);
-			Assert.Equal(new[] { 3, 3, 3 }, new[] { (int)info.Attendence, (int)info.Day, (int)info.GetRewardedCnt });
+			Assert.Equal(new[] { 3, 3, 3 }, new[] { info.Attendence, info.Day, (int)info.GetRewardedCnt });
 			Assert.True(info.TodayRewarded);
 			Assert.Equal(5, (int)server.Request("AttendenceCheck")["attendence_index"]);
 

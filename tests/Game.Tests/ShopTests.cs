@@ -48,14 +48,14 @@ public class ShopTests
 			Frames.Spawn<NShopManager>();
 			Frames.RunUntil(() => !NShopInven.sm_Instance.DirtyFlag);
 			Assert.Equal(new[] { 500 }, NShopInven.sm_Instance.ProductInstMap.Keys);
-			Assert.Equal(40u, (uint)NUserInstance.sm_Instance.Mileage);
+			Assert.Equal(40u, NUserInstance.sm_Instance.Mileage);
 
 			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ShopPurchase(NShopInven.sm_Instance.FindProductInst(500), false));
 			Frames.RunUntil(() => server.Requests.Count(r => r.Key == "ShopProductInfo") == 2 && !NShopInven.sm_Instance.DirtyFlag);
 
 			Assert.Equal(500, (int)server.Request("ShopPurchase")["product_id"]);
 			Assert.Equal(1200u, (uint)NUserInstance.sm_Instance.Gold);
-			Assert.Equal(30u, (uint)NUserInstance.sm_Instance.Ruby);
+			Assert.Equal(30u, NUserInstance.sm_Instance.Ruby);
 		}
 	}
 
@@ -71,7 +71,7 @@ public class ShopTests
 			Frames.RunUntil(() => NUserInstance.sm_Instance.Gold == 5000);
 
 			Assert.Equal(10, (int)server.Request("ExchangeGold")["spendRubyNum"]);
-			Assert.Equal(90u, (uint)NUserInstance.sm_Instance.Ruby);
+			Assert.Equal(90u, NUserInstance.sm_Instance.Ruby);
 		}
 	}
 
@@ -89,7 +89,7 @@ public class ShopTests
 			int frames = 0;
 			Frames.RunUntil(() => ++frames > 30);
 			Assert.Null(server.Request("ShopPurchase"));
-			Assert.Equal(0u, (uint)NUserInstance.sm_Instance.Ruby);
+			Assert.Equal(0u, NUserInstance.sm_Instance.Ruby);
 
 			AndroidInAppPurchaseManager.CompletePurchaseForTest(new GooglePurchaseTemplate { SKU = "ruby_pack", DeveloperPayload = "77", OrderId = "order-1" });
 			Frames.RunUntil(() => NUserInstance.sm_Instance.Ruby == 600);
@@ -124,7 +124,7 @@ public class ShopTests
 			Frames.RunUntil(() => !AndroidInAppPurchaseManager.Client.Inventory.Purchases.Contains(held));
 
 			Assert.Contains(refused, AndroidInAppPurchaseManager.Client.Inventory.Purchases);
-			Assert.Equal(0u, (uint)NUserInstance.sm_Instance.Ruby);
+			Assert.Equal(0u, NUserInstance.sm_Instance.Ruby);
 		}
 	}
 

@@ -83,7 +83,7 @@ public class StoryStageTests
 
 			Assert.Equal(81001, (int)server.Request("AdventureStoryStart")["stage_index"]);
 			Assert.Equal("story-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
-			Assert.Equal(7u, (uint)NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(7u, NUserInstance.sm_Instance.Crystal);
 			Assert.Equal(1, NUserInstance.sm_Instance.LastStoryChapter);
 		}
 	}

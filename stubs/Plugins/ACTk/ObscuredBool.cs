@@ -13,7 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ObscuredBool(bool value)
 		{
 			m_Key = (int)Random.Shared.NextInt64();
-			m_Hidden = (int)((value ? 1 : 0) ^ m_Key);
+			m_Hidden = (value ? 1 : 0) ^ m_Key;
 		}
 
 		public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }

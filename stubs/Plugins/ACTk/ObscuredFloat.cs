@@ -13,7 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ObscuredFloat(float value)
 		{
 			m_Key = (int)Random.Shared.NextInt64();
-			m_Hidden = (int)(BitConverter.SingleToInt32Bits(value) ^ m_Key);
+			m_Hidden = BitConverter.SingleToInt32Bits(value) ^ m_Key;
 		}
 
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }

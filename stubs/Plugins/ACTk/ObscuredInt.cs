@@ -13,11 +13,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ObscuredInt(int value)
 		{
 			m_Key = (int)Random.Shared.NextInt64();
-			m_Hidden = (int)(value ^ m_Key);
+			m_Hidden = value ^ m_Key;
 		}
 
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
-		public static implicit operator int(ObscuredInt value) { return (int)(value.m_Hidden ^ value.m_Key); }
+		public static implicit operator int(ObscuredInt value) { return value.m_Hidden ^ value.m_Key; }
 
 		public override bool Equals(object obj) { return obj is ObscuredInt o ? ((int)this).Equals((int)o) : obj is int v && ((int)this).Equals(v); }
 		public override int GetHashCode() { return ((int)this).GetHashCode(); }

@@ -13,11 +13,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ObscuredUInt(uint value)
 		{
 			m_Key = (uint)Random.Shared.NextInt64();
-			m_Hidden = (uint)(value ^ m_Key);
+			m_Hidden = value ^ m_Key;
 		}
 
 		public static implicit operator ObscuredUInt(uint value) { return new ObscuredUInt(value); }
-		public static implicit operator uint(ObscuredUInt value) { return (uint)(value.m_Hidden ^ value.m_Key); }
+		public static implicit operator uint(ObscuredUInt value) { return value.m_Hidden ^ value.m_Key; }
 
 		public override bool Equals(object obj) { return obj is ObscuredUInt o ? ((uint)this).Equals((uint)o) : obj is uint v && ((uint)this).Equals(v); }
 		public override int GetHashCode() { return ((uint)this).GetHashCode(); }

@@ -13,7 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ObscuredULong(ulong value)
 		{
 			m_Key = (ulong)Random.Shared.NextInt64();
-			m_Hidden = (ulong)(value ^ m_Key);
+			m_Hidden = value ^ m_Key;
 		}
 
 		public static implicit operator ObscuredULong(ulong value) { return new ObscuredULong(value); }

@@ -157,10 +157,10 @@ namespace UnityEngine
 			if (t.IsEnum)
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
 			if (t == typeof(object))	// an event parameter's value: a number, text or bool as written
-				return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Number ? (v.TryGetInt32(out int n) ? n : (object)v.GetDouble()) : (object)v.GetBoolean();
+				return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Number ? (v.TryGetInt32(out int n) ? n : (object)v.GetDouble()) : v.GetBoolean();
 			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.String ? bool.Parse(v.GetString()) : v.GetBoolean();
 			if (t.IsPrimitive || t == typeof(decimal))
-				return System.Convert.ChangeType(v.ValueKind == JsonValueKind.String ? (object)v.GetString() : v.GetDecimal(), t, CultureInfo.InvariantCulture);
+				return System.Convert.ChangeType(v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetDecimal(), t, CultureInfo.InvariantCulture);
 			if (typeof(Object).IsAssignableFrom(t))
 			{
 				if (v.ValueKind != JsonValueKind.String) throw new FormatException("a reference is a path string");
