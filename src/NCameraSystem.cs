@@ -79,7 +79,7 @@ public class NCameraSystem : NMainCamera
 		{
 			// Zoom is disabled and pending input dropped while the path animator looks at a target
 			// or while the camera is idle.
-			if( m_CamPathAnimator != null && m_CamPathAnimator.isPlaying == true && m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.LookAtTarget ||
+			if( m_CamPathAnimator != null && m_CamPathAnimator.isPlaying == true && m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.target ||
 				m_CameraState == NCameraState.CameraState_Idle )
 			{
 				m_LerpDistance = m_Distance;
@@ -118,7 +118,7 @@ public class NCameraSystem : NMainCamera
 		/// </summary>
 		protected override void UpdateCameraDrag()
 		{
-			if( m_CamPathAnimator != null && m_CamPathAnimator.isPlaying == true && m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.LookAtTarget ||
+			if( m_CamPathAnimator != null && m_CamPathAnimator.isPlaying == true && m_CamPathAnimator.orientationMode == CameraPathAnimator.orientationModes.target ||
 				m_CameraState == NCameraState.CameraState_Idle )
 			{
 				m_DragAngles = Vector2.zero;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class CameraPathAnimator : MonoBehaviour
 {
-	public enum orientationModes { custom, followTransform, LookAtTarget }
+	public enum orientationModes { custom, target, followTransform }
 
 	public orientationModes orientationMode = orientationModes.custom;
 	public Transform orientationTarget;
