@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SA.Common.Pattern;
 using System;
-using Facebook.Unity.Canvas;
 using Facebook.Unity;
 
 public class NInAppBillingManager : MonoBehaviour

@@ -18,11 +18,3 @@ namespace Facebook.Unity
 		}
 	}
 }
-
-namespace Facebook.Unity.Canvas
-{
-	// The game imports this namespace but takes nothing from it; this type only makes it exist.
-	public static class CanvasFB
-	{
-	}
-}
