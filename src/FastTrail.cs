@@ -22,7 +22,7 @@ class TronTrailSection
 
 
 [RequireComponent(typeof(MeshFilter))]
-public class NWeaponTrail : NcEffectBase
+public class NWeaponTrail : NcEffectBehaviour
 {
 	public Transform m_AttackNode = null;
 	public Quaternion m_OffsetRot = Quaternion.identity;

@@ -84,13 +84,13 @@ public class NZeroTimeUpdater : MonoBehaviour
 	/// </summary>
 	public void StartZeroTimeUpdater()
 	{
-		NcEffectBase[] ncEffectBaseAry = GetComponentsInChildren<NcEffectBase>();
-		if (ncEffectBaseAry != null && ncEffectBaseAry.Length > 0)
+		NcEffectBehaviour[] ncEffectBehaviourAry = GetComponentsInChildren<NcEffectBehaviour>();
+		if (ncEffectBehaviourAry != null && ncEffectBehaviourAry.Length > 0)
 		{
-			foreach (NcEffectBase ncEffectBase in ncEffectBaseAry)
+			foreach (NcEffectBehaviour ncEffectBehaviour in ncEffectBehaviourAry)
 			{
-				if (ncEffectBase != null)
-					ncEffectBase.ZeroTimeUpdater = this;
+				if (ncEffectBehaviour != null)
+					ncEffectBehaviour.ZeroTimeUpdater = this;
 			}
 		}
 
@@ -118,20 +118,20 @@ public class NZeroTimeUpdater : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only NcEffectBase links are cleared here; explosions and projectiles keep their reference.
+	/// Only NcEffectBehaviour links are cleared here; explosions and projectiles keep their reference.
 	/// </summary>
 	public void ClearZeroTimeUpdater()
 	{
 		// 타임 스케일 아이템의 경우 갑작스럽게 시간 조율 비활성화해도 Clear 됨.
 		ResetStartTime();
 
-		NcEffectBase[] ncEffectBaseAry = GetComponentsInChildren<NcEffectBase>();
-		if (ncEffectBaseAry != null && ncEffectBaseAry.Length > 0)
+		NcEffectBehaviour[] ncEffectBehaviourAry = GetComponentsInChildren<NcEffectBehaviour>();
+		if (ncEffectBehaviourAry != null && ncEffectBehaviourAry.Length > 0)
 		{
-			foreach (NcEffectBase ncEffectBase in ncEffectBaseAry)
+			foreach (NcEffectBehaviour ncEffectBehaviour in ncEffectBehaviourAry)
 			{
-				if (ncEffectBase != null)
-					ncEffectBase.ZeroTimeUpdater = null;
+				if (ncEffectBehaviour != null)
+					ncEffectBehaviour.ZeroTimeUpdater = null;
 			}
 		}
 	}

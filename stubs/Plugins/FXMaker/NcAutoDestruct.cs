@@ -3,7 +3,7 @@
 // the effect's clock. A life time of 0 or less never destroys by time.
 using UnityEngine;
 
-public class NcAutoDestruct : NcEffectBase
+public class NcAutoDestruct : NcEffectBehaviour
 {
 	public float m_fLifeTime = 2f;
 	public float m_fSmoothDestroyTime;

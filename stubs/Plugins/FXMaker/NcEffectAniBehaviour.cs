@@ -1,6 +1,6 @@
 // Stands in for FXMaker's NcEffectAniBehaviour: an effect that animates from a start time, which
 // ResetStartTime moves to now on the effect's clock.
-public class NcEffectAniBehaviour : NcEffectBase
+public class NcEffectAniBehaviour : NcEffectBehaviour
 {
 	protected float m_fStartTime;
 

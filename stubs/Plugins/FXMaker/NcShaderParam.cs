@@ -1,6 +1,6 @@
 // Stands in for FXMaker's NcShaderParam: a renderer-side shader value fade (from, to, over a
 // duration); here a plain holder of what is set.
-public class NcShaderParam : NcEffectBase
+public class NcShaderParam : NcEffectBehaviour
 {
 	public float m_fFrom;
 	public float m_fTo = 1f;
