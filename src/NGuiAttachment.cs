@@ -18,7 +18,7 @@ public class NGuiAttachment : MonoBehaviour
         set { m_AttachNode = value; }
     }
 
-    protected float bbm = 0f;
+    protected float m_WaitedTime = 0f;
     protected GameObject m_AttachNode;
 
     /// <summary>
@@ -101,12 +101,12 @@ public class NGuiAttachment : MonoBehaviour
     public virtual void UpdateGuiAttachment()
     {
         float fDeltaTime = Time.unscaledDeltaTime;
-        // bbm gathers unscaled time until m_WaitTime is reached, then the widget drifts by
+        // m_WaitedTime gathers unscaled time until m_WaitTime is reached, then the widget drifts by
         // m_Velocity per second. The drift only survives on axes that are not attached, because
         // attached axes are overwritten below.
-        if(bbm < m_WaitTime)
+        if(m_WaitedTime < m_WaitTime)
         {
-            bbm += fDeltaTime;
+            m_WaitedTime += fDeltaTime;
         }
         else
         {
