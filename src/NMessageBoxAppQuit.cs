@@ -84,21 +84,21 @@ public class NMessageBoxAppQuit : NGuiBase
 		int CurrentMarketType = (int)NApplication.GetMarketType();
 
 		// For any server other than LIVE or TEST, the URL is only the query string.
-		string ddd = string.Empty;
+		string endingInfoUrl = string.Empty;
 		if(NSession.sm_Session != null)
 		{
 			switch(NSession.sm_Session.UDWSelecteServer)
 			{
 			case NSession.UDWServerList.LIVE:
-				ddd = "http://endingpopup.example:10005/API/GetEndingInfo.aspx";
+				endingInfoUrl = "http://endingpopup.example:10005/API/GetEndingInfo.aspx";
 				break;
 			case NSession.UDWServerList.TEST:
-				ddd = "http://ts-endingpopup.example:10005/API/GetEndingInfo.aspx";
+				endingInfoUrl = "http://ts-endingpopup.example:10005/API/GetEndingInfo.aspx";
 				break;
 			}
 		}
 
-		string baseURL = ddd + string.Format("?ssn={0}&market={1}", NConstants.sm_Instance.UDW_ssn, CurrentMarketType);
+		string baseURL = endingInfoUrl + string.Format("?ssn={0}&market={1}", NConstants.sm_Instance.UDW_ssn, CurrentMarketType);
 		Debug.Log(baseURL);
 		WWW www = new WWW(baseURL);
 
