@@ -108,7 +108,7 @@ public class AssetLoader : MonoBehaviour
         get
         {
             if (m_Max > 0)
-                return Mathf.Clamp((float)m_Current / (float)m_Max, 0f, 1f);
+                return Mathf.Clamp(m_Current / (float)m_Max, 0f, 1f);
 
             return 0.0f;
         }
@@ -1338,7 +1338,7 @@ public class AssetLoader : MonoBehaviour
 
             for (int i = 0; i < instCount; i++)
             {
-                GameObject inst = GameObject.Instantiate(prefabKey) as GameObject;
+                GameObject inst = GameObject.Instantiate(prefabKey);
                 if (inst != null)
                 {
                     GameObject.DontDestroyOnLoad(inst);
@@ -1384,7 +1384,7 @@ public class AssetLoader : MonoBehaviour
         }
         if (inst == null && prefabKey != null)
         {
-            inst = GameObject.Instantiate(prefabKey) as GameObject;
+            inst = GameObject.Instantiate(prefabKey);
         }
 
         return inst;

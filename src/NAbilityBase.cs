@@ -533,7 +533,7 @@ public class NAbilityBase : MonoBehaviour
     {
         if (CardInst != null && CardInst.m_EquipItems != null && CardInst.m_EquipItems.Count > 0)
         {
-            for (int i = 0; i < (int)CardInst.m_EquipItems.Count; ++i)
+            for (int i = 0; i < CardInst.m_EquipItems.Count; ++i)
             {
                 NItemInstance ItemInst = CardInst.m_EquipItems[i];
                 if (ItemInst == null || ItemInst.ItemData == null || ItemInst.ItemData.m_BuffList == null)
@@ -583,7 +583,7 @@ public class NAbilityBase : MonoBehaviour
 
                         // Rolled buffs are looked up by index, and an index that cannot be found
                         // is skipped.
-                        NBuffData buffData = NDataManager.sm_Instance.FindBuffData((int)itemBuff.buffIdx);
+                        NBuffData buffData = NDataManager.sm_Instance.FindBuffData(itemBuff.buffIdx);
                         if (buffData != null)
                         {
                             NBuffInstance buffInst = AddBuffInstance(m_Player, null, buffData, null, ItemInst, Vector3.zero);
@@ -1614,13 +1614,13 @@ public class NAbilityBase : MonoBehaviour
         case NJobType.Warrior:
             // Each 300 points of the job's main stat adds 1.0 to the ratio. Strength 150 gives
             // 1.5.
-            ratio += (float)GetTotalStrMax() / 300.0f;
+            ratio += GetTotalStrMax() / 300.0f;
             break;
         case NJobType.Mage:
-            ratio += (float)GetTotalIntMax() / 300.0f;
+            ratio += GetTotalIntMax() / 300.0f;
             break;
         case NJobType.Hunter:
-            ratio += (float)GetTotalAgiMax() / 300.0f;
+            ratio += GetTotalAgiMax() / 300.0f;
             break;
         }
         return ratio;
@@ -1662,13 +1662,13 @@ public class NAbilityBase : MonoBehaviour
             // The level cap rises with transcendence, so a transcended card may go past
             // MaxCardLevel and earn the bonus from the last term of the return.
             level = Mathf.Clamp(m_CardInst.Level, 0, (int)(NConstantsCS.Restriction.MaxCardLevel + (m_CardInst.m_CardTranscendence * NConstantsCS.CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL)));
-            enhance = Mathf.Clamp(m_CardInst.GetCardEnhance(), 0, (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
+            enhance = Mathf.Clamp(m_CardInst.GetCardEnhance(), 0, NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
         }
         // Level is capped at MaxCardLevel, each enhance step adds 1.3, and each level above the
         // cap adds 2. For a cap of 60, level 65 and enhance 3 give 60 + 3.9 + 5*2 = 73.9.
-        return Mathf.Clamp((float)level, 1.0f, (float)NConstantsCS.Restriction.MaxCardLevel) +
+        return Mathf.Clamp(level, 1.0f, NConstantsCS.Restriction.MaxCardLevel) +
             (enhance * 1.3f) +
-            Mathf.Clamp((float)(level - NConstantsCS.Restriction.MaxCardLevel), 0, level) * 2f;
+            Mathf.Clamp(level - NConstantsCS.Restriction.MaxCardLevel, 0, level) * 2f;
     }
 
     public int GetCardGrade()

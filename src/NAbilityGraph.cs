@@ -129,7 +129,7 @@ public class NAbilityGraph : MonoBehaviour
 						} else if (valueAD <= 0) {
 							divenum = 0.0f;
 						}  else {
-							divenum = ((float)valueAD)/(valueMaxAbilityAD[gradeatn]);
+							divenum = valueAD/(valueMaxAbilityAD[gradeatn]);
 						}
 
 						Vector3 divevalue = vector * divenum;
@@ -147,7 +147,7 @@ public class NAbilityGraph : MonoBehaviour
 						} else if (valueAP <= 0) {
 							divenum = 0.0f;
 						}  else {
-							divenum =  ((float)valueAP)/(valueMaxAbilityAP[gradeatn]);
+							divenum =  valueAP/(valueMaxAbilityAP[gradeatn]);
 						}
 
 						Vector3 divevalue = vector * divenum;
@@ -165,7 +165,7 @@ public class NAbilityGraph : MonoBehaviour
 						} else if (valueLife <= 0) {
 							divenum = 0.0f;
 						}  else {
-							divenum =  ((float)valueLife)/(valueMaxAbilityLife[gradeatn]);
+							divenum =  valueLife/(valueMaxAbilityLife[gradeatn]);
 						}
 						
 						Vector3 divevalue = vector * divenum;
@@ -204,7 +204,7 @@ public class NAbilityGraph : MonoBehaviour
 						} else if (valueMagicRegist <= 0) {
 							divenum = 0.0f;
 						}  else {
-							divenum =  ((float)valueMagicRegist)/(valueMaxAbilityMagicRegist[gradeatn]);
+							divenum =  valueMagicRegist/(valueMaxAbilityMagicRegist[gradeatn]);
 						}
 						
 						Vector3 divevalue = vector * divenum;
@@ -222,7 +222,7 @@ public class NAbilityGraph : MonoBehaviour
 						} else if (valueAttackRegist <= 0) {
 							divenum = 0.0f;
 						}  else {
-							divenum =  ((float)valueAttackRegist)/(valueMaxAbilityAttackRegist[gradeatn]);
+							divenum =  valueAttackRegist/(valueMaxAbilityAttackRegist[gradeatn]);
 						}
 						
 						Vector3 divevalue = vector * divenum;

@@ -477,7 +477,7 @@ public class NAchieveData
 				// open. For example, 5 conditions with 2 open gives 3 out of 5.
 				cntmax = step.m_Condition != null ? (uint)step.m_Condition.Length : 0 ;
 				if(cntmax>=Unit.ListCount)
-					cnt = (uint)(cntmax-(Unit.ListCount)) ;
+					cnt = cntmax-(Unit.ListCount) ;
 			
 			}
 			else 

@@ -385,7 +385,7 @@ public class NAchieveDlgGui : NGuiBase
                 {
                     // The ratio is clamped to 0..1, and a zero target leaves it at 0; e.g. 3 of 4
                     // gives 0.75.
-                    Ratio = Mathf.Clamp((float)condition_count1 / (float)condition_count2, 0.0f, 1.0f);
+                    Ratio = Mathf.Clamp(condition_count1 / (float)condition_count2, 0.0f, 1.0f);
                 }
             }
 
@@ -399,7 +399,7 @@ public class NAchieveDlgGui : NGuiBase
 
                 if (condition_count4 > 0)
                 {
-                    Ratio2 = Mathf.Clamp((float)condition_count3 / (float)condition_count4, 0.0f, 1.0f);
+                    Ratio2 = Mathf.Clamp(condition_count3 / (float)condition_count4, 0.0f, 1.0f);
                 }
             }
 

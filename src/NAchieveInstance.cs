@@ -41,7 +41,7 @@ public class NAchieveInstance
         if (m_Data == null)
             return;
 
-        NAchieveData.DetailStep detailStep = m_Data.GetDetail((int)Step);
+        NAchieveData.DetailStep detailStep = m_Data.GetDetail(Step);
         if (detailStep == null)
             return;
 

@@ -66,7 +66,7 @@ public class NAchieveInven : MonoBehaviour {
     public NAchieveData.DetailStep DetailStep {
       get {
         if (m_Data != null) {
-          return m_Data.GetDetail((int)Step);
+          return m_Data.GetDetail(Step);
         }
 
         return null;
@@ -1030,7 +1030,7 @@ public class NAchieveInven : MonoBehaviour {
       return NSceneStage.SceneStage_None;
     }
 
-    NAchieveData.DetailStep dataDetail = AchieveData.GetDetail((int)Step);
+    NAchieveData.DetailStep dataDetail = AchieveData.GetDetail(Step);
     if (dataDetail == null) {
       return NSceneStage.SceneStage_None;
     }
@@ -1122,11 +1122,11 @@ public class NAchieveInven : MonoBehaviour {
 
         // Shop pages outside these lists, or a product not found, leave the scene as None and give
         // no shortcut.
-        switch ((NShopPage)eShopPage) {
+        switch (eShopPage) {
           case NShopPage.ShopPage_CardLottery:
           case NShopPage.ShopPage_ItemLottery:
           case NShopPage.ShopPage_DevilLottery:
-            NShopInven.sm_Instance.TrySummonShopPage = (NShopPage)eShopPage;
+            NShopInven.sm_Instance.TrySummonShopPage = eShopPage;
             SceneStage = NSceneStage.SceneStage_SummonShop;
             break;
           case NShopPage.ShopPage_Package:
@@ -1140,7 +1140,7 @@ public class NAchieveInven : MonoBehaviour {
           case NShopPage.ShopPage_Special:
           case NShopPage.ShopPage_Diamond:
           case NShopPage.ShopPage_Raid:
-            NShopInven.sm_Instance.TryShopPage = (NShopPage)eShopPage;
+            NShopInven.sm_Instance.TryShopPage = eShopPage;
             SceneStage = NSceneStage.SceneStage_Shop;
             break;
         }

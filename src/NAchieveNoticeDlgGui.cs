@@ -133,7 +133,7 @@ public class NAchieveNoticeDlgGui : NGuiBase
 			yield return StartCoroutine(AssetLoader.sm_Instance.Load_Asset<GameObject>(m_NpcPaths[m_NpcIndex], result => npc_prefab = result, false, true, GameLoad.CachingType.Mortality_LoadStep));
 			if (npc_prefab != null)
 			{
-				inst = GameObject.Instantiate(npc_prefab) as GameObject;
+				inst = GameObject.Instantiate(npc_prefab);
 			}
 
 			if (m_NpcContainer != null && inst != null)

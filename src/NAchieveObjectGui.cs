@@ -233,7 +233,7 @@ public class NAchieveObjectGui : MonoBehaviour
 		{
 			// A maxCount of 0 gives NaN (0/0) or infinity, and the slider gets whatever Clamp
 			// makes of that. For example, 3 of 10 gives 0.3.
-			m_CountSlider.value = Mathf.Clamp((float)(curCount) / (float)(maxCount), 0f, 1f);
+			m_CountSlider.value = Mathf.Clamp(curCount / (float)(maxCount), 0f, 1f);
 		}
 		if (m_Count != null)
 		{

@@ -2162,7 +2162,7 @@ public class NAiBase : MonoBehaviour
             NPlayer player = targetList[0];
             if (player != null)
             {
-                float fTestLifeRate = (float)player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax(null);
+                float fTestLifeRate = player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax(null);
                 if (high)
                 {
                     if (fTestLifeRate >= lifeRate)
@@ -2197,7 +2197,7 @@ public class NAiBase : MonoBehaviour
                 continue;
             }
 
-            float fTestLifeRate = (float)player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax(null);
+            float fTestLifeRate = player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax(null);
 
             if (high)
             {

@@ -988,19 +988,19 @@ public class NApplication : MonoBehaviour {
 
 		WebPacket.RequestSeed sender = new WebPacket.RequestSeed();
 		sender.IsScreenCover = false;
-		sender.Send((System.Action)(() => {
+		sender.Send(() => {
 			Debug.Log("Process_RequestSeed=" + sender.RecvPacket.seed);
 			m_Cookie = XignCodeGetCookie2(sender.RecvPacket.seed);
 			var now = System.DateTime.Now;
 			LastUpdateTime = now;
 			NextUpdateTime = LastUpdateTime.AddSeconds(3000);
 			_isDirty = true;
-		}), (System.Action)(() => {
+		}, () => {
 			var now = System.DateTime.Now;
 			LastUpdateTime = now;
 			NextUpdateTime = LastUpdateTime.AddSeconds(5);
 			_isDirty = true;
-		}));
+		});
 		yield return null;
 	}
 

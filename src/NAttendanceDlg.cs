@@ -400,7 +400,7 @@ public class NAttendanceDlg : NGuiBase {
 
 		if (NUserInstance.sm_Instance != null)
 		{
-			NUserInstance.AttendenceInstance instance = NUserInstance.sm_Instance.FindAttendence((byte)0);
+			NUserInstance.AttendenceInstance instance = NUserInstance.sm_Instance.FindAttendence(0);
 			if (instance != null)
 				Dirty_AttendenceCheck = !instance.NeedAttendenceCheck();
 		}
@@ -415,7 +415,7 @@ public class NAttendanceDlg : NGuiBase {
 		if (NUserInstance.sm_Instance == null)
 			return;
 		
-		NUserInstance.AttendenceInstance instance = NUserInstance.sm_Instance.FindAttendence((byte)0);
+		NUserInstance.AttendenceInstance instance = NUserInstance.sm_Instance.FindAttendence(0);
 		if (instance == null || instance.net == null || !instance.NeedAttendenceCheck())
 			return;
 		
@@ -710,7 +710,7 @@ public class NAttendanceDlg : NGuiBase {
 
 		if (NUserInstance.sm_Instance != null)
 		{
-			NetAttendenceInfo attendence = NUserInstance.sm_Instance.FindAttendenceInfo((byte)0);
+			NetAttendenceInfo attendence = NUserInstance.sm_Instance.FindAttendenceInfo(0);
 			if (attendence != null)
 			{
 				info.AttendenceIndex = attendence.AttendenceIndex;

@@ -87,7 +87,7 @@ public class NBattleStatisticObjGui : MonoBehaviour
             // zero max leaves it empty rather than dividing by zero.
             if (nMaxValue > 0)
             {
-                m_Slder.value = (float)nPlayerValue / (float)nMaxValue;
+                m_Slder.value = nPlayerValue / (float)nMaxValue;
             }
             else
             { 

@@ -137,7 +137,7 @@ public class NBookCharDetailManager : NManagerBase
 			// The preview instance is built from static card data with card_seq set to 1 and level
 			// set to 30, so it does not stand for a card the player owns.
 			m_CardInstance = new NCardInstance(m_CharData.m_CardIndex);
-            m_CardInstance.BaseInfo.card_seq = (ObscuredULong)(ulong)1;
+            m_CardInstance.BaseInfo.card_seq = (ObscuredULong)1;
 		}
 
         m_CardInstance.Level = 30;

@@ -254,7 +254,7 @@ public class NBuffInstance
         GameObject fxAsset = AssetLoader.LoadAsset<GameObject>(prefabPath, true);
         if (fxAsset != null)
         {
-            fxObj = GameObject.Instantiate(fxAsset) as GameObject;
+            fxObj = GameObject.Instantiate(fxAsset);
             if (fxObj != null)
             {
                 fxObj.transform.position = pos;
@@ -273,7 +273,7 @@ public class NBuffInstance
         GameObject fxAsset = AssetLoader.LoadAsset<GameObject>(prefabPath, true);
         if (fxAsset != null)
         {
-            fxObj = GameObject.Instantiate(fxAsset) as GameObject;
+            fxObj = GameObject.Instantiate(fxAsset);
             if (fxObj != null)
             {
                 GameObject spawnRootObj = null;

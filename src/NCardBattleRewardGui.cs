@@ -90,7 +90,7 @@ public class NCardBattleRewardGui : NUpdateCardInstInfo
         int nFromCurNeedExp = nFromNextLvExp - nFromCurLvExp;
         // Position is progress inside the current level, e.g. a level spanning 100 to 200 at 150
         // exp gives 0.5. Zero or negative progress shows 0.
-        m_CurPos = (nFromCurExp > 0 && nFromCurNeedExp > 0) ? (float)nFromCurExp / (float)nFromCurNeedExp : 0.0f;
+        m_CurPos = (nFromCurExp > 0 && nFromCurNeedExp > 0) ? nFromCurExp / (float)nFromCurNeedExp : 0.0f;
         if (m_ExpSlider != null)
         {
             m_ExpSlider.value = m_CurPos;
@@ -113,7 +113,7 @@ public class NCardBattleRewardGui : NUpdateCardInstInfo
         int nToNextLvExp = NDataManager.GetCardLevelExp(m_To + 1, mCardInst.GetCardGrade());
         int nToCurExp = m_ToExp - nToCurLvExp;
         int nToCurNeedExp = nToNextLvExp - nToCurLvExp;
-        m_ToPos = (nToCurExp > 0 && nToCurNeedExp > 0) ? (float)nToCurExp / (float)nToCurNeedExp : 0.0f;
+        m_ToPos = (nToCurExp > 0 && nToCurNeedExp > 0) ? nToCurExp / (float)nToCurNeedExp : 0.0f;
     }
 
     protected virtual void Update()
@@ -165,7 +165,7 @@ public class NCardBattleRewardGui : NUpdateCardInstInfo
 				        {
 				            // Each level gained adds another effect instance under m_LevelUpObj,
 				            // reset to its local origin.
-				            latticeParticle = GameObject.Instantiate(m_LevelUpEffect) as GameObject;
+				            latticeParticle = GameObject.Instantiate(m_LevelUpEffect);
 				        }
 				        if (latticeParticle != null)
 				        {

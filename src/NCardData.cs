@@ -82,7 +82,7 @@ public class NCardData
 
 		// The clone is inactive and has no collider, so it can be used without showing up in the
 		// scene; pass it to ReturnDummyPlayer to destroy it.
-		GameObject dummyPlayerObject = UnityEngine.Object.Instantiate(NConstants.sm_Instance.NPlayerPrefab) as GameObject;
+		GameObject dummyPlayerObject = UnityEngine.Object.Instantiate(NConstants.sm_Instance.NPlayerPrefab);
 		if( dummyPlayerObject != null )
 		{
 			// The prefab is assumed to carry an NPlayer, since the result is used without a null
@@ -110,7 +110,7 @@ public class NCardData
 			Debug.Log("NConstants.sm_Instance.NPlayerPrefab is null.");
 			return null;
 		}
-		GameObject playerObject = UnityEngine.Object.Instantiate( NConstants.sm_Instance.NPlayerPrefab ) as GameObject;
+		GameObject playerObject = UnityEngine.Object.Instantiate( NConstants.sm_Instance.NPlayerPrefab );
 		return playerObject;
 	}
 
@@ -455,14 +455,14 @@ public class NCardData
 		
 		// Integer division drops any partial level, then the level is capped at
 		// MAX_CARD_ENHANCE_LEVEL however many points are held.
-		return (ushort)Mathf.Clamp((uint)(point / enhancePoint), 0, CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
+		return (ushort)Mathf.Clamp(point / enhancePoint, 0, CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
 	}
 	
 	public static uint	Enhance2EnhancePoint( ushort grade, ushort enhance )
 	{
 		// Each level costs the same, so the total is linear in enhance; level 3 at a per-level
 		// cost of 9 is 27 points.
-		return (uint)(EnhancePoint(grade) * enhance);
+		return EnhancePoint(grade) * enhance;
 	}
 	
 	/// <summary>
@@ -490,10 +490,10 @@ public class NCardData
 		
 		int curMinimumEnhancePoint = (int)Enhance2EnhancePoint (grade, curEnhance);
 		int nextMinimumEnhancePoint = (int)Enhance2EnhancePoint (grade, (ushort)(curEnhance + 1));
-		int diffEnhancePoint = (int)Mathf.Clamp(nextMinimumEnhancePoint - curMinimumEnhancePoint, 0, nextMinimumEnhancePoint);
+		int diffEnhancePoint = Mathf.Clamp(nextMinimumEnhancePoint - curMinimumEnhancePoint, 0, nextMinimumEnhancePoint);
 		// Points past the current level's start are clamped into the level's span, so percent
 		// never goes outside 0..1.
-		int diffPoint = (int)Mathf.Clamp((int)point - curMinimumEnhancePoint, 0, diffEnhancePoint);
+		int diffPoint = Mathf.Clamp((int)point - curMinimumEnhancePoint, 0, diffEnhancePoint);
 		
 		// A zero span would divide by zero, so percent then stays 0.
 		if (diffEnhancePoint != 0)

@@ -87,7 +87,7 @@ public class NCardInfoDlg : NGuiBase
 
             if (playerEffectPrefab != null)
             {
-                GameObject playerEffect = GameObject.Instantiate(playerEffectPrefab) as GameObject;
+                GameObject playerEffect = GameObject.Instantiate(playerEffectPrefab);
                 if (playerEffect != null)
                 {
                     if (m_PlayerEffect != null)

@@ -117,7 +117,7 @@ public class NCardInstance : IComparable<NCardInstance>
 		{
 			// Level is compared against the item lock level for the ring. A level of -1 before
 			// init is always locked.
-			return _cardLevel >= (uint)NConstantsCS.ItemLockLevel.ITEM_LOCKLEVEL_RING ? true : false;
+			return _cardLevel >= NConstantsCS.ItemLockLevel.ITEM_LOCKLEVEL_RING ? true : false;
 		}
 	}
 
@@ -138,7 +138,7 @@ public class NCardInstance : IComparable<NCardInstance>
 	{
 		get
 		{
-			return _cardLevel >= (uint)NConstantsCS.ItemLockLevel.ITEM_LOCKLEVEL_NECKLACE ? true : false;
+			return _cardLevel >= NConstantsCS.ItemLockLevel.ITEM_LOCKLEVEL_NECKLACE ? true : false;
 		}
 	}
 
@@ -1142,7 +1142,7 @@ public class NCardInstance : IComparable<NCardInstance>
 				netSkillInfo = new NCardSkillInfo();
 				netSkillInfo.card_seq = BaseInfo.card_seq;
 				netSkillInfo.skill_index = NUtil.IntToUint(m_SkillInstList[index].m_SkillData.m_SkillIndex);
-				netSkillInfo.skill_level = (byte)1;
+				netSkillInfo.skill_level = 1;
 			}
 
 			BaseInfo.AddNetSkillInfo(netSkillInfo);
@@ -1742,7 +1742,7 @@ public class NCardInstance : IComparable<NCardInstance>
 
 		// Minutes still needed, computed in float. With 50 exp left, 20 exp per interval and an
 		// interval of 10, this gives 2.5 * 10 = 25.
-		double time = ((float)exp_need / (float)exp_per) * NConstantsCS.GuildLaboratory.ABILITY_TRAINING_EXP_MIN;
+		double time = (exp_need / (float)exp_per) * NConstantsCS.GuildLaboratory.ABILITY_TRAINING_EXP_MIN;
 
 		double Tresult = 0;
 		// Rounds the remaining time up to a whole number of intervals. In the example above, 25

@@ -926,7 +926,7 @@ public class NCardManager : MonoBehaviour
 	{
 		if (player == null)
 			return null;
-		return player.GetTeamFlag() == NTeamFlag.User ? (NCardManager)NDeckManager.sm_Instance : NEnemyManager.sm_Instance;
+		return player.GetTeamFlag() == NTeamFlag.User ? NDeckManager.sm_Instance : NEnemyManager.sm_Instance;
 	}
 
 	static void AddTeamBuff(NPlayer player, NBuffData buffData, NSkillData skillData)

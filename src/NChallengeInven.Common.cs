@@ -127,19 +127,19 @@ public class NPvpInfo
 			group_sprite = "challenge_silver";
 			// Offset from the group's first tier. If Silver_3 sits two after Silver_1, the result
 			// is two after tier_1. Each group's tiers must stay contiguous in the enum.
-			tireSprite = (TierSprite)(tier - Tier.Silver_1 + TierSprite.tier_1);
+			tireSprite = tier - Tier.Silver_1 + TierSprite.tier_1;
 			break;
 		case TierGroup.Gold:
 			group_sprite = "challenge_gold";
-			tireSprite = (TierSprite)(tier - Tier.Gold_1 + TierSprite.tier_1);
+			tireSprite = tier - Tier.Gold_1 + TierSprite.tier_1;
 			break;
 		case TierGroup.Platinum:
 			group_sprite = "challenge_platinum";
-			tireSprite = (TierSprite)(tier - Tier.Platinum_1 + TierSprite.tier_1);
+			tireSprite = tier - Tier.Platinum_1 + TierSprite.tier_1;
 			break;
 		case TierGroup.Diamond:
 			group_sprite = "challenge_diamond";
-			tireSprite = (TierSprite)(tier - Tier.Diamond_1 + TierSprite.tier_1);
+			tireSprite = tier - Tier.Diamond_1 + TierSprite.tier_1;
 			break;
 		case TierGroup.Champion:
 			// tireSprite stays None, so Champion gets no numeral sprite.

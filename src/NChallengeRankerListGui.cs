@@ -114,7 +114,7 @@ public class NChallengeRankerListGui : MonoBehaviour
 	
 			
 		////Set Anchors위치및 크기 지정
-			UIRect tempBoundRect = RankObj.GetComponent<UIRect>() as UIRect;
+			UIRect tempBoundRect = RankObj.GetComponent<UIRect>();
 			
 			tempBoundRect.leftAnchor.target = m_Scroll.transform;
 			tempBoundRect.rightAnchor.target = m_Scroll.transform;

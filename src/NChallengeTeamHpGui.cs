@@ -72,7 +72,7 @@ public class NChallengeTeamHpGui : MonoBehaviour {
 		}
 
 		// Clamped in case current health exceeds the stored maximum, e.g. 1200 over 1000 gives 1.
-		float Hp = Mathf.Clamp( (float)finalHp/(float)m_TotalHp, 0.0f, 1.0f );		
+		float Hp = Mathf.Clamp( finalHp/(float)m_TotalHp, 0.0f, 1.0f );		
 		
 		if( m_fillTeamHp != null )
 		{

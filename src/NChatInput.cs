@@ -78,7 +78,7 @@ public class NChatInput : MonoBehaviour
         // The length limit is applied before censoring, so the censored text can come out at a
         // different length.
         if( chat_data.Length > NConstantsCS.Chat.MAX_CHAT_LENGTH )
-            chat_data = chat_data.Substring( 0, (int)NConstantsCS.Chat.MAX_CHAT_LENGTH );
+            chat_data = chat_data.Substring( 0, NConstantsCS.Chat.MAX_CHAT_LENGTH );
 
         return chat_data;
     }

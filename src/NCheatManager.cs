@@ -1033,7 +1033,7 @@ public class NCheatManager : MonoBehaviour
 
 		// Clamps the resulting hero exp into the range from 0 to the max-level exp for this card's
 		// grade. For example, with exp 100 and -300, the value sent becomes -100.
-		int curExp = (int)card.m_CardExp;
+		int curExp = card.m_CardExp;
 		Int64 finalExp = curExp + addExp;
 		if (finalExp < 0)
 		{

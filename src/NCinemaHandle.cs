@@ -132,7 +132,7 @@ public class NCinemaHandle : MonoBehaviour
         }
 
         // 实例化大招
-        GameObject processObj = GameObject.Instantiate(syncResObj) as GameObject;
+        GameObject processObj = GameObject.Instantiate(syncResObj);
         if (processObj == null)
         {
             return null;

@@ -72,7 +72,7 @@ public class NCollectionInven : MonoBehaviour
 
         // The result is a fraction of requirements met, from 0 to 1; 3 of 4 gives 0.75. If nothing
         // counts, 0/0 is NaN.
-        return Mathf.Clamp((float)iEquipCnt / (float)iNeedCnt, 0.0f, 1.0f);
+        return Mathf.Clamp(iEquipCnt / (float)iNeedCnt, 0.0f, 1.0f);
     }
 
     // Save

@@ -245,7 +245,7 @@ public class NConfigManager : MonoBehaviour
 		Debug.LogFormat( "Screen Resolution Height = {0}", cv );
 		// Computed from the native size captured in Awake, not the current Screen size, so
 		// repeated calls keep the same aspect.
-		float ratio	= ( float )m_OriginalWidth / ( float )m_OriginalHeight;
+		float ratio	= m_OriginalWidth / ( float )m_OriginalHeight;
 		// This model's height is raised to at least 720 after the option clamp, so it never gets
 		// the 640 heights.
 		if( SystemInfo.deviceModel.Contains( "htc Nexus 9" ) == true )

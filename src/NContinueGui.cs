@@ -104,7 +104,7 @@ public class NContinueGui : NGuiBase
 				// Challenge runs the dagger check even when IsRepeatDoneMessage already failed,
 				// and opens the end dialog instead of a message box.
 				case NGameMode.Challenge:
-					if(!NUserInstance.CheckWealthBalance(WealthType.Dagger, (int)NConstantsCS.FiveDefine.DaggerDecreaseCount))
+					if(!NUserInstance.CheckWealthBalance(WealthType.Dagger, NConstantsCS.FiveDefine.DaggerDecreaseCount))
 						bInclude = false;
 
 					if(!bInclude)
@@ -227,7 +227,7 @@ public class NContinueGui : NGuiBase
 
 	public void RepeatChallenge()
 	{
-		if(NUserInstance.CheckWealthBalance(WealthType.Dagger, (int)NConstantsCS.FiveDefine.DaggerDecreaseCount))
+		if(NUserInstance.CheckWealthBalance(WealthType.Dagger, NConstantsCS.FiveDefine.DaggerDecreaseCount))
 		{
 			List<NCardInstance> cardList = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardList(TroopType.Troop_Pvp);
 

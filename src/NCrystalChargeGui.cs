@@ -72,7 +72,7 @@ public class NCrystalChargeGui : NGuiAttachment
 		if (m_SliderCharge != null)
 		{
 			// The charge is a percent. For example, 75 gives a slider value of 0.75.
-			float slider =  (float)chargePoint / 100f;
+			float slider =  chargePoint / 100f;
 			m_SliderCharge.value = slider;
 		}
 

@@ -105,7 +105,7 @@ public class NCutSceneDirector : MonoBehaviour
 		GameObject res = string.IsNullOrEmpty(sync.m_SyncPath) ? null : AssetLoader.LoadAsset<GameObject>(sync.m_SyncPath, true, GameLoad.CachingType.Mortality_LoadStep);
 		if (res == null)
 			return;
-		GameObject cine = Instantiate(res) as GameObject;
+		GameObject cine = Instantiate(res);
 		GameObject owner = string.IsNullOrEmpty(sync.m_ObjName) ? null : GameObject.Find(sync.m_ObjName);
 		if (owner != null)
 			cine.transform.parent = owner.transform;

@@ -930,7 +930,7 @@ public partial class NDataManager : MonoBehaviour
 		int _level = level-1;
 
 		// Convert.ToInt32 throws if the product goes beyond the int range at very high levels.
-		return System.Convert.ToInt32( System.Math.Truncate( NConstantsCS.ExpDefine.USER_EXP_FACTOR * System.Math.Pow( (double)_level, 2.3 ) ) );
+		return System.Convert.ToInt32( System.Math.Truncate( NConstantsCS.ExpDefine.USER_EXP_FACTOR * System.Math.Pow( _level, 2.3 ) ) );
 	}
 
 	public static int GetCardLevelExp(int level, int grade)
@@ -969,7 +969,7 @@ public partial class NDataManager : MonoBehaviour
 		// This is the transcendence factor times (level-1)^2, minus a fixed amount, so the result
 		// is rounded from a float and can be negative if the subtraction is larger.
 		return Mathf.RoundToInt(NConstantsCS.ExpDefine.CARD_EXP_TRANSCENDENCE_FACTOR * (_level * _level) * (1f + Mathf.CeilToInt((grade-1) / NConstantsCS.ExpDefine.CARD_EXP_GRADE_FACTOR))
-		                        - (float)NConstantsCS.ExpDefine.CARD_TRANSCENDENCE_SUBTRAC_EXP);
+		                        - NConstantsCS.ExpDefine.CARD_TRANSCENDENCE_SUBTRAC_EXP);
 	}
 
     /// <summary>
@@ -980,7 +980,7 @@ public partial class NDataManager : MonoBehaviour
     {
         // The level is clamped to 1..MAX_GATE_ENHANCE_LEVEL, so 0 or a negative level gives 4000.
         // For example, level 3 gives 9*4000 = 36000.
-        gateLevel = Mathf.Clamp(gateLevel, 1, (int)NConstantsCS.GateEnhanceDefine.MAX_GATE_ENHANCE_LEVEL);
+        gateLevel = Mathf.Clamp(gateLevel, 1, NConstantsCS.GateEnhanceDefine.MAX_GATE_ENHANCE_LEVEL);
         return gateLevel * gateLevel * 4000;
     }
 

@@ -365,7 +365,7 @@ public partial class NDataManager : MonoBehaviour
         // maximum.
         uint levelDiff = (uint)(Mathf.Clamp(level, 1, (int)NConstantsCS.Restriction.MaxGuildLevel) - 1);
 
-        return (uint)(NConstantsCS.ExpDefine.GUILD_EXP_FACTOR * (long)(levelDiff * levelDiff));
+        return (uint)(NConstantsCS.ExpDefine.GUILD_EXP_FACTOR * (levelDiff * levelDiff));
     }
 
     public static int GetGuildGateLevel(ulong gatePoint)
@@ -396,7 +396,7 @@ public partial class NDataManager : MonoBehaviour
         // The clamp uses MaxGuildLevel, not MaxGuildGateLevel, so gate thresholds stop growing at
         // the guild level cap.
         uint levelDiff = (uint)(Mathf.Clamp(level, 1, (int)NConstantsCS.Restriction.MaxGuildLevel) - 1);
-        return (uint)(NConstantsCS.ExpDefine.GUILD_GATE_EXP_FACTOR * (long)(levelDiff * levelDiff));
+        return (uint)(NConstantsCS.ExpDefine.GUILD_GATE_EXP_FACTOR * (levelDiff * levelDiff));
     }
 
     public static int GetUserLevel(int nTotalExp)
@@ -469,7 +469,7 @@ public partial class NDataManager : MonoBehaviour
         // Grade is narrowed to ushort, so grades outside 0..65535 wrap around.
         uint min = NItemData.Enhance2EnhancePoint((ushort)grade, 1);
 
-        for (int i = 0; i < (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL; ++i)
+        for (int i = 0; i < NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL; ++i)
         {
             // Each enhance step costs the level-1 point amount again, so the result is
             // enhancePoint / min capped at MAX_ITEM_ENHANCE_LEVEL. For example, with min 100, 350
@@ -492,7 +492,7 @@ public partial class NDataManager : MonoBehaviour
 
         uint min = NItemData.Enhance2EnhancePoint((ushort)grade, 1);
 
-        for (int i = 0; i < (int)NConstantsCS.SkillDefine.MAX_SKILL_LEVEL; ++i)
+        for (int i = 0; i < NConstantsCS.SkillDefine.MAX_SKILL_LEVEL; ++i)
         {
             uint point = min * ((uint)i + 1);
             if (enhancePoint >= point)
@@ -517,7 +517,7 @@ public partial class NDataManager : MonoBehaviour
     public static int GetItemAmplify(int amplifyPoint)
     {
         return Mathf.Clamp(amplifyPoint, 0, 
-            (int)NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAX_AMPLIFY_LEVEL);
+            NConstantsCS.ItemBuffAwaken.ITEM_BUFF_MAX_AMPLIFY_LEVEL);
     }
 
     #endregion
@@ -714,12 +714,12 @@ public partial class NDataManager : MonoBehaviour
     {
         // Price grows with the square of grade and linearly with (2 + enhant), so enhance 0 still
         // counts double. Floored to a whole number.
-        return Mathf.FloorToInt((float)(grade * grade * NConstantsCS.BasicExchangeRate.GOLD / NConstantsCS.CardSellDefine.VARIABLE_2 * (2+enhant)));
+        return Mathf.FloorToInt(grade * grade * NConstantsCS.BasicExchangeRate.GOLD / NConstantsCS.CardSellDefine.VARIABLE_2 * (2+enhant));
     }
 
     public static int GetPricItemSellGold(int grade, int enhant)
     {
-        return Mathf.FloorToInt((float)(grade * grade * NConstantsCS.BasicExchangeRate.GOLD / NConstantsCS.ItemSellDefine.VARIABLE_2 * (2+enhant)));
+        return Mathf.FloorToInt(grade * grade * NConstantsCS.BasicExchangeRate.GOLD / NConstantsCS.ItemSellDefine.VARIABLE_2 * (2+enhant));
     }
 
     public static string GetWealthNs(WealthType wealthType)
@@ -780,8 +780,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.successRate;
+            if (data.amplifyId == amplify)
+                return data.successRate;
         }
         return 0;
     }
@@ -790,8 +790,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.failRate;
+            if (data.amplifyId == amplify)
+                return data.failRate;
         }
         return 0;
     }
@@ -800,8 +800,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.downRate;
+            if (data.amplifyId == amplify)
+                return data.downRate;
         }
         return 0;
     }
@@ -810,8 +810,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.resetRate;
+            if (data.amplifyId == amplify)
+                return data.resetRate;
         }
         return 0;
     }
@@ -820,8 +820,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.destroyRate;
+            if (data.amplifyId == amplify)
+                return data.destroyRate;
         }
         return 0;
     }
@@ -830,8 +830,8 @@ public partial class NDataManager : MonoBehaviour
     {
         foreach (NItemAmplifyData data in m_NItemAmplifyData)
         {
-            if ((int)data.amplifyId == amplify)
-                return (int)data.useProtectTicket;
+            if (data.amplifyId == amplify)
+                return data.useProtectTicket;
         }
         return 0;
     }

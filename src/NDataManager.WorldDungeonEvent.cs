@@ -137,19 +137,19 @@ public partial class NDataManager : MonoBehaviour {
 				
 				for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 					switch( col.Name ) {
-						case "id"           	: data.m_ChapterIndex = (int)XmlConvert.ToInt32( col.InnerText ) ;	break;
+						case "id"           	: data.m_ChapterIndex = XmlConvert.ToInt32( col.InnerText ) ;	break;
 						// Enum.Parse matches the text against the NAdvStageDepth member names and
 						// throws on text that matches none.
 						case "world"        	: data.m_World = (NAdvStageDepth)Enum.Parse( typeof(NAdvStageDepth), col.InnerText  );	break;
-						case "chapter"	        : data.m_Chapter = (int)XmlConvert.ToInt32( col.InnerText);	break;
+						case "chapter"	        : data.m_Chapter = XmlConvert.ToInt32( col.InnerText);	break;
 						case "chapterName"	    : data.m_ChapterName = col.InnerText;		break;
 
 						// Easy用の星報酬.
-						case "starRewardId01"	: data.m_StarReward_Easy.Add( (int)XmlConvert.ToInt32( col.InnerText));		break;
+						case "starRewardId01"	: data.m_StarReward_Easy.Add( XmlConvert.ToInt32( col.InnerText));		break;
 						// Normal用の星報酬.
-						case "starRewardId02"	: data.m_StarReward_Normal.Add( (int)XmlConvert.ToInt32( col.InnerText));		break;
+						case "starRewardId02"	: data.m_StarReward_Normal.Add( XmlConvert.ToInt32( col.InnerText));		break;
 						// Hell用の星報酬.
-						case "starRewardId03"	: data.m_StarReward_Hell.Add( (int)XmlConvert.ToInt32( col.InnerText));		break;
+						case "starRewardId03"	: data.m_StarReward_Hell.Add( XmlConvert.ToInt32( col.InnerText));		break;
 					}
 				}
 
@@ -184,11 +184,11 @@ public partial class NDataManager : MonoBehaviour {
 				
 				for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 					switch( col.Name ) {
-						case "id"			: data.m_WorldIndex = ( int )( XmlConvert.ToInt32( col.InnerText ) );	break;
+						case "id"			: data.m_WorldIndex = XmlConvert.ToInt32( col.InnerText );	break;
 						case "worldName"	: data.m_WorldName = col.InnerText;	break;
 						// The tag is matched as "lockWorkd". XmlConvert.ToBoolean accepts "true",
 						// "false", "1" or "0" and nothing else.
-						case "lockWorkd"	: data.m_LockWorkd = ( bool )( XmlConvert.ToBoolean( col.InnerText ) );	break;
+						case "lockWorkd"	: data.m_LockWorkd = XmlConvert.ToBoolean( col.InnerText );	break;
 					}
 				}
 				NWorldData preData = null;
@@ -241,9 +241,9 @@ public partial class NDataManager : MonoBehaviour {
 
 					for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 						switch( col.Name ) {
-							case "id"                  : data.m_SenderIndex   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	        	break;
-							case "senderNs"        : data.m_SenderNs   = (string)( col.InnerText );	                      	break;
-							case "senderSpriteName"          : data.m_SenderSpriteName = (string)( col.InnerText );        	                      	break;
+							case "id"                  : data.m_SenderIndex   = XmlConvert.ToInt32 (col.InnerText );        	        	break;
+							case "senderNs"        : data.m_SenderNs   = col.InnerText;	                      	break;
+							case "senderSpriteName"          : data.m_SenderSpriteName = col.InnerText;        	                      	break;
 						}
 					}				
 					// Every row is appended, with no check for duplicate ids. Two paths that share
@@ -304,17 +304,17 @@ public partial class NDataManager : MonoBehaviour {
 
 					for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 						switch( col.Name ) {
-							case "id"                  : data.id   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	                      	break;
-							case "amplifyId"    : data.amplifyId   = (int)( XmlConvert.ToInt32 (col.InnerText ) );	                      	break;
+							case "id"                  : data.id   = XmlConvert.ToInt32 (col.InnerText );        	                      	break;
+							case "amplifyId"    : data.amplifyId   = XmlConvert.ToInt32 (col.InnerText );	                      	break;
 							// The rate columns are stored as raw integers. This loader does not
 							// check that they sum to a particular total.
-							case "successRate"          : data.successRate   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	                      	break;
-							case "failRate"	    : data.failRate   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	        	break;
-							case "downRate"        : data.downRate   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	                      	    break;
-							case "resetRate": data.resetRate = (int)(XmlConvert.ToInt32(col.InnerText)); break;
-							case "destroyRate" : data.destroyRate   = (int)( XmlConvert.ToInt32( col.InnerText ) );        	                      	break;
+							case "successRate"          : data.successRate   = XmlConvert.ToInt32 (col.InnerText );        	                      	break;
+							case "failRate"	    : data.failRate   = XmlConvert.ToInt32 (col.InnerText );        	        	break;
+							case "downRate"        : data.downRate   = XmlConvert.ToInt32 (col.InnerText );        	                      	    break;
+							case "resetRate": data.resetRate = XmlConvert.ToInt32(col.InnerText); break;
+							case "destroyRate" : data.destroyRate   = XmlConvert.ToInt32( col.InnerText );        	                      	break;
 							// The "protectTicket" column is stored in useProtectTicket.
-							case "protectTicket": data.useProtectTicket = (int)(XmlConvert.ToInt32(col.InnerText)); break;
+							case "protectTicket": data.useProtectTicket = XmlConvert.ToInt32(col.InnerText); break;
 						}
 					}
 					m_NItemAmplifyData.Add(data);
@@ -601,9 +601,9 @@ public partial class NDataManager : MonoBehaviour {
 
 					for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 						switch( col.Name ) {
-							case "id"                  : data.m_Index   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	                      	break;
-							case "level"    : data.m_Level   = (int)( XmlConvert.ToInt32 (col.InnerText ) );	                      	break;
-							case "cardIndex"          : data.m_CardIndex   = (int)( XmlConvert.ToInt32 (col.InnerText ) );        	                      	break;
+							case "id"                  : data.m_Index   = XmlConvert.ToInt32 (col.InnerText );        	                      	break;
+							case "level"    : data.m_Level   = XmlConvert.ToInt32 (col.InnerText );	                      	break;
+							case "cardIndex"          : data.m_CardIndex   = XmlConvert.ToInt32 (col.InnerText );        	                      	break;
 						}
 					}
 					// Add throws on a repeated m_Index, so this table requires unique ids.
@@ -672,11 +672,11 @@ public partial class NDataManager : MonoBehaviour {
 
 					for( XmlNode col = row.FirstChild; col != null; col = col.NextSibling ) {
 						switch( col.Name ) {
-							case "id"			: 	data.m_Id           = ( int )( XmlConvert.ToInt32( col.InnerText ) );  break;
+							case "id"			: 	data.m_Id           = XmlConvert.ToInt32( col.InnerText );  break;
 							// jumpId and rewardId are stored as raw ids. They are not resolved
 							// against other tables here.
-							case "jumpId"       : 	data.m_JumpId       = ( int )( XmlConvert.ToInt32( col.InnerText ) );  break;
-							case "rewardId"     : 	data.m_RewardId     = ( int )( XmlConvert.ToInt32( col.InnerText ) );  break;
+							case "jumpId"       : 	data.m_JumpId       = XmlConvert.ToInt32( col.InnerText );  break;
+							case "rewardId"     : 	data.m_RewardId     = XmlConvert.ToInt32( col.InnerText );  break;
 						}
 					}
 					// The first row for each dice event id wins.

@@ -546,7 +546,7 @@ public class NDeckInfoGui : NVitalGauge
 					int hpMax = m_AttachPlayer.m_Ability.GetTotalLifeMax(null);
 					// A zero or negative max leaves ratio at 0, which still turns the warning on.
 					if(hpMax > 0)
-						ratio = (float)m_AttachPlayer.m_Ability.Hp / (float)hpMax;
+						ratio = m_AttachPlayer.m_Ability.Hp / (float)hpMax;
 					// Clamped so healing over the max cannot push the ratio above 1.
 					if(ratio > 1f)
 						ratio = 1f;

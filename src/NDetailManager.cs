@@ -375,7 +375,7 @@ public class NDetailManager : NManagerBase
         
 
 	    // Jewel 검사
-	    if (!NUserInstance.CheckWealthBalance(WealthType.Ruby, (int)NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR, 2) )
+	    if (!NUserInstance.CheckWealthBalance(WealthType.Ruby, NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR, 2) )
 	    {
 		    return;
 	    }
@@ -392,7 +392,7 @@ public class NDetailManager : NManagerBase
                 dlg.m_strCaption = "렌덤레벨업";
                 dlg.m_strBtnDesc = "렌덤레벨";
                 dlg.m_strContent = "랜덤으로 레벨을 올립니다.";
-                dlg.m_JewelPrice = (int)NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR;
+                dlg.m_JewelPrice = NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR;
             }
         }
     }

@@ -971,7 +971,7 @@ public class NEnemyManager : NCardManager
 
 			deckList = new NCardInstance[1];
 			deckList[0] = new NCardInstance(masterCardInfo);
-			deckList[0].SetDeckSlotPos(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, (byte)1);
+			deckList[0].SetDeckSlotPos(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, 1);
 		}
 		else
 		{
@@ -1005,8 +1005,8 @@ public class NEnemyManager : NCardManager
 			if (stateInfo != null)
             {                                
                 // Scales HP and mana by percentage rates; 2000 HP at rate 45 becomes 900.
-                stateInfo.m_Player.m_Ability.Hp = (int)Mathf.RoundToInt((float)stateInfo.m_Player.m_Ability.Hp * (float)(byte)cardInst.BaseInfo.road_trial_hp_rate / 100.0f);
-                stateInfo.m_Player.m_Ability.Mana = (int)Mathf.RoundToInt((float)stateInfo.m_Player.m_Ability.Mana * (float)(byte)cardInst.BaseInfo.road_trial_mp_rate / 100.0f);
+                stateInfo.m_Player.m_Ability.Hp = Mathf.RoundToInt(stateInfo.m_Player.m_Ability.Hp * (float)(byte)cardInst.BaseInfo.road_trial_hp_rate / 100.0f);
+                stateInfo.m_Player.m_Ability.Mana = Mathf.RoundToInt(stateInfo.m_Player.m_Ability.Mana * (float)(byte)cardInst.BaseInfo.road_trial_mp_rate / 100.0f);
             }
 		}
         
@@ -1167,7 +1167,7 @@ public class NEnemyManager : NCardManager
 				// in slot 1.
 				deckList = new NCardInstance[1];
 				deckList[0] = NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst;
-				deckList[0].SetDeckSlotPos(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, (byte)1);
+				deckList[0].SetDeckSlotPos(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, 1);
 			}
 			else
 			{
@@ -1408,7 +1408,7 @@ public class NEnemyManager : NCardManager
 							NGameManager.sm_GameManager.ClearAiAndUltimate(false);
 
                         NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_GameClearWait);
-						NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_RaidGameClear(3f, (int)m_DeckTotalDamage, NGameResult.CLEAR));
+						NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_RaidGameClear(3f, m_DeckTotalDamage, NGameResult.CLEAR));
 
                         if (NSceneGameRootGui.IsValid())
                         {

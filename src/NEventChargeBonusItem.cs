@@ -184,7 +184,7 @@ public class NEventChargeBonusItem : MonoBehaviour
                     {
                         case NRewardReposit.ItemInven:
                             {
-                                NItemData[] items = (NItemData[])rewards.GetItems();
+                                NItemData[] items = rewards.GetItems();
                                 if (items != null && items.Length > 0)
                                 {
                                     rewardItem = items[0];
@@ -193,7 +193,7 @@ public class NEventChargeBonusItem : MonoBehaviour
                             break;
                         case NRewardReposit.CardInven:
                             {
-                                NCardData[] cards = (NCardData[])rewards.GetCards();
+                                NCardData[] cards = rewards.GetCards();
                                 if (cards != null && cards.Length > 0)
                                 {
                                     rewardCard = cards[0];

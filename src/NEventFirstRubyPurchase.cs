@@ -31,7 +31,7 @@ public class NEventFirstRubyPurchase : NEventPage
 
             if (m_SpIcon != null && eventInfo.rewardId > 0)
             {
-                NRewardData rewardData = NDataManager.sm_Instance.FindRewardData((int)eventInfo.rewardId);
+                NRewardData rewardData = NDataManager.sm_Instance.FindRewardData(eventInfo.rewardId);
                 if (rewardData != null)
                 {
                     NEventInven.sm_Instance.UpdateReward(m_SpIcon.GetComponent<NUpdateCardInstInfo>(), m_SpIcon.GetComponent<NUpdateItemInfo>(), rewardData);

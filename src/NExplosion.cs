@@ -26,7 +26,7 @@ public class NExplosion : MonoBehaviour
 			return null;
 
 		GameObject res = AssetLoader.LoadAsset<GameObject>(expData.m_ExplosionPrefab, true, GameLoad.CachingType.Mortality_LoadStep);
-		GameObject obj = res != null ? Instantiate(res) as GameObject : null;
+		GameObject obj = res != null ? Instantiate(res) : null;
 		if (obj == null)
 			return null;
 

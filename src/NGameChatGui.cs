@@ -42,7 +42,7 @@ public class NGameChatGui : NGuiBase
 	//--------------------------------------------------------------
 	public void UpdateChatItemGui()
 	{
-		UIGrid grid = base.transform.GetComponentInChildren<UIGrid>() as UIGrid;
+		UIGrid grid = base.transform.GetComponentInChildren<UIGrid>();
 		grid.Reposition();
 		UIScrollView scroll_view = base.transform.GetComponentInChildren<UIScrollView>();
 		scroll_view.ResetPosition();

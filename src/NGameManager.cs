@@ -447,7 +447,7 @@ public class NGameManager : NManagerBase
 					NDeckManager.sm_Instance.ProcEnable == true )
 				{
 					NDeckManager.sm_Instance.ForcePrepairNextWave();
-					NOkMessageBox.OpenMessageBox(NUtil.Localize("알림"),NUtil.Localize("제한 시간 초과."), (MonoBehaviour)null, string.Empty);
+					NOkMessageBox.OpenMessageBox(NUtil.Localize("알림"),NUtil.Localize("제한 시간 초과."), null, string.Empty);
 				}
 				break;
 			case NGameMode.Raid:

@@ -275,7 +275,7 @@ public class NGameResultButtonContainer : MonoBehaviour
                             m_BtnNext.SetActive(!bLostPanel);
 
                             // 다음 무한탑 스테이지가 없을때 다음 버튼 비활성.
-                            NStageData NextData = NDataManager.sm_Instance.FindStageData((int)(NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex + 1));
+                            NStageData NextData = NDataManager.sm_Instance.FindStageData(NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex + 1);
                             if (NextData == null)
                             {
                                 m_BtnNext.SetActive(false);
@@ -297,7 +297,7 @@ public class NGameResultButtonContainer : MonoBehaviour
                         // For Raid, the buttons depend on the boss HP, not on the result's Success
                         // flag. Any HP above zero is treated as the lost layout, which shows
                         // power-up and repeat. Zero or less hides them.
-                        if ((int)NStageInstance.sm_Instance.ResultGameData.Raid_BossHp > 0)
+                        if (NStageInstance.sm_Instance.ResultGameData.Raid_BossHp > 0)
                             bLostPanel = true;
                         else
                             bLostPanel = false;

@@ -280,7 +280,7 @@ public class NGameRewardDirectGui : NGuiBase
             m_SpawnEffObj = null;
         }
 
-        m_SpawnEffObj = Instantiate(effectPrefab) as GameObject;
+        m_SpawnEffObj = Instantiate(effectPrefab);
         if (spwanObj != null && m_SpawnEffObj != null)
         {
             m_SpawnEffObj.transform.parent = spwanObj.transform;
@@ -680,7 +680,7 @@ public class NGameRewardDirectGui : NGuiBase
 
         if (prefab != null)
         {
-            m_CardSpwanEffect = Instantiate(prefab) as GameObject;
+            m_CardSpwanEffect = Instantiate(prefab);
             if (m_PlayerRenderObj != null)
                 m_CardSpwanEffect.transform.parent = m_PlayerRenderObj.transform;
 
@@ -788,7 +788,7 @@ public class NGameRewardDirectGui : NGuiBase
         {
             if (item_data.m_ItemUseType != NItemUseType.Permanent)
             {
-                m_TxGoldCount.Number = (int)reward_data.RewardCount;
+                m_TxGoldCount.Number = reward_data.RewardCount;
             }
             else
             {
@@ -820,7 +820,7 @@ public class NGameRewardDirectGui : NGuiBase
         {
             if (item_data.m_ItemUseType != NItemUseType.Permanent)
             {
-                m_TxRubyCount.Number = (int)reward_data.RewardCount;
+                m_TxRubyCount.Number = reward_data.RewardCount;
             }
             else
             {

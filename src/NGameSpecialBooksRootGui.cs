@@ -195,7 +195,7 @@ public class NGameSpecialBooksRootGui : NSceneRootGuiBase
 
 		bSort = true;
 
-		int	nCardGroupCnt = (int)(sm_LastSelected + 1);
+		int	nCardGroupCnt = sm_LastSelected + 1;
 
 		GameObject	objCardGroup = NGuiBase.GetUnActiveChild<NBookCardGroupGui>(m_HideGroup, m_Child);
 		if (objCardGroup != null)

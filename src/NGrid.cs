@@ -20,7 +20,7 @@ public class NGrid : UIGrid
             return;
         }
 
-        GameObject inst = GameObject.Instantiate(m_Prefab) as GameObject;
+        GameObject inst = GameObject.Instantiate(m_Prefab);
         if(inst != null)
         {
             AddChild(inst.transform);

@@ -436,7 +436,7 @@ public class NGroundPlanRenderer : MonoBehaviour
                 
                 // The layer value must be below the material count, or the submesh lookup goes out
                 // of range.
-                int subIdx = (int)gInfo.m_UselayerList[j];
+                int subIdx = gInfo.m_UselayerList[j];
                 if (j == 0)
                     gInfo.m_IB_Start = m_SubIB[subIdx].Count;
                     

@@ -68,7 +68,7 @@ public class NGuiParticleEmitter : MonoBehaviour
                 nPrefabOrder = 0;
             }
 
-            GameObject inst = GameObject.Instantiate(m_Prefabs[nPrefabOrder]) as GameObject;
+            GameObject inst = GameObject.Instantiate(m_Prefabs[nPrefabOrder]);
             if(inst != null)
             {
                 Vector3 randPos = Vector3.zero;

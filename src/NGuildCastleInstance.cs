@@ -43,7 +43,7 @@ public class NGuildCastleInstance
 	/// <summary> Full hp: the highest the server reported, at least the level's hp (level x GuildGateHPFactor). </summary>
 	public long GetGateHPMax(NGuildGate gate)
 	{
-		long byLevel = (long)GetGateLevel(gate) * NConstantsCS.GuildSetting.GuildGateHPFactor;
+		long byLevel = GetGateLevel(gate) * NConstantsCS.GuildSetting.GuildGateHPFactor;
 		long max;
 		return m_GateHpMax.TryGetValue(gate, out max) && max > byLevel ? max : byLevel;
 	}

@@ -38,14 +38,14 @@ public class NGuildInstance
 		get { return m_GuildCastleInst; }
 	}
 
-	public ulong Seq { get { return (ulong)m_BaseInfo.guild_seq; } }
+	public ulong Seq { get { return m_BaseInfo.guild_seq; } }
 	public string GuildName { get { return m_BaseInfo.guild_name; } }
 	public string Master_Nickname { get { return m_BaseInfo.guild_master_nickname; } }
-	public int Member_Count { get { return (int)m_BaseInfo.guild_membercnt; } }
+	public int Member_Count { get { return m_BaseInfo.guild_membercnt; } }
 
 	public ulong Gold
 	{
-		get { return (ulong)m_BaseInfo.guild_gold; }
+		get { return m_BaseInfo.guild_gold; }
 		set { m_BaseInfo.guild_gold = value; }
 	}
 
@@ -63,13 +63,13 @@ public class NGuildInstance
 
 	public uint Rank
 	{
-		get { return (uint)m_BaseInfo.rank; }
+		get { return m_BaseInfo.rank; }
 		set { m_BaseInfo.rank = value; }
 	}
 
 	public uint RankPoint
 	{
-		get { return (uint)m_BaseInfo.rank_point; }
+		get { return m_BaseInfo.rank_point; }
 		set { m_BaseInfo.rank_point = value; }
 	}
 
@@ -87,25 +87,25 @@ public class NGuildInstance
 
 	public byte TaxRatio
 	{
-		get { return (byte)m_BaseInfo.guild_taxratio; }
+		get { return m_BaseInfo.guild_taxratio; }
 		set { m_BaseInfo.guild_taxratio = value; }
 	}
 
 	public byte Autoreg
 	{
-		get { return (byte)m_BaseInfo.guild_autoreg; }
+		get { return m_BaseInfo.guild_autoreg; }
 		set { m_BaseInfo.guild_autoreg = value; }
 	}
 
 	public uint ConditionUserLevel
 	{
-		get { return (uint)m_BaseInfo.condition_user_level; }
+		get { return m_BaseInfo.condition_user_level; }
 		set { m_BaseInfo.condition_user_level = value; }
 	}
 
 	public uint ConditionUserBattlePoint
 	{
-		get { return (uint)m_BaseInfo.condition_user_battle_point; }
+		get { return m_BaseInfo.condition_user_battle_point; }
 		set { m_BaseInfo.condition_user_battle_point = value; }
 	}
 

@@ -1778,7 +1778,7 @@ public class NGuildInven : UnityEngine.MonoBehaviour {
 			return 0;
 		// Slot count is level / SLOT_MAX + SLOT_SUM, rounded and clamped to [SLOT_MIN, SLOT_MAX].
 		// Level 0 returns 0 before the clamp, so the clamp's minimum never applies to it.
-		return UnityEngine.Mathf.Clamp( UnityEngine.Mathf.RoundToInt( ( float ) level / ( float ) NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MAX + NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_SUM ), NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MIN, NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MAX );
+		return UnityEngine.Mathf.Clamp( UnityEngine.Mathf.RoundToInt( level / ( float ) NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MAX + NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_SUM ), NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MIN, NConstantsCS.GuildLaboratory.ABILITY_TRAINING_SLOT_MAX );
 	}
 
 	/// <summary>

@@ -117,7 +117,7 @@ public class NGuildRequestObjGui : MonoBehaviour {
 				{
 					// Positive means the guild moved up, e.g. last week 12, now 9 gives +3 in red;
 					// a drop shows as minus in blue.
-					int riseDown = (int)m_ReqInfo.lastWeekRank - (int)m_ReqInfo.rank;
+					int riseDown = m_ReqInfo.lastWeekRank - (int)m_ReqInfo.rank;
 					if(riseDown > 0)
 					{
                         mGuildLastRank.text = string.Format("[{0}]+", "ff4040") + Mathf.Abs(riseDown);

@@ -198,7 +198,7 @@ public class NGuildSkillGui : NGuiBase
 
                     // Assumes the prefab has an NGuildSkillGuiObj. If it is missing, a null entry
                     // is added to the list, and the other loops skip null entries.
-                    GameObject slotObj = AddChild(m_SkillParentList[ti], m_GuildSkillGuiPrefab, false) as GameObject;
+                    GameObject slotObj = AddChild(m_SkillParentList[ti], m_GuildSkillGuiPrefab, false);
                     NGuildSkillGuiObj guiObj = slotObj.GetComponent<NGuildSkillGuiObj>();
                     if (guiObj != null)
                     {

@@ -269,7 +269,7 @@ public class NGuildTrainingGuiObj : NGuiBase
 
         //-------------------------------------
         if (m_Sl_ReadyExp != null)
-            m_Sl_ReadyExp.value = Mathf.Clamp((float)curCardExp / (float)maxLevelExp, 0f, 1f);
+            m_Sl_ReadyExp.value = Mathf.Clamp(curCardExp / (float)maxLevelExp, 0f, 1f);
 
         if (m_Lab_ReadyExp != null)
             m_Lab_ReadyExp.text = string.Format("{0}/{1}", curCardExp, maxLevelExp);
@@ -320,7 +320,7 @@ public class NGuildTrainingGuiObj : NGuiBase
         
         //-------------------------------------
         if (m_Sl_TrainingTotalExp != null)
-            m_Sl_TrainingTotalExp.value = Mathf.Clamp((float)curCardExp / (float)maxLevelExp, 0f, 1f);
+            m_Sl_TrainingTotalExp.value = Mathf.Clamp(curCardExp / (float)maxLevelExp, 0f, 1f);
 
         if (m_Lab_TrainingTotalExp != null)
             m_Lab_TrainingTotalExp.text = string.Format("{0}/{1}", curCardExp, maxLevelExp);  

@@ -111,7 +111,7 @@ public class NGuildWarAttackDlg : NGuiBase
                 m_txGateHpDesc.text = string.Format( NUtil.Localize("Fomat_Guild_Hp_Desc"), NUtil.Localize(m_GuildGate.ToString()) );
 
             if( m_SlGateHp != null )
-                m_SlGateHp.value = (float)gateCurHP/(float)gateMaxHP;
+                m_SlGateHp.value = gateCurHP/(float)gateMaxHP;
         }
 
         //-------------------------------------

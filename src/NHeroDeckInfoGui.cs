@@ -194,7 +194,7 @@ public class NHeroDeckInfoGui : MonoBehaviour
 
 		// 현재 선택된 편성에 배치한 카드만 월드에 배치 한다.
 		if (NHeroManager.sm_Instance)
-            NHeroManager.sm_Instance.SetSpawnDeckList(troopNo, (byte)0);
+            NHeroManager.sm_Instance.SetSpawnDeckList(troopNo, 0);
 
         var sceneHeroGui = NSceneHeroRootGui.sm_Instance as NSceneHeroV3RootGui;
         if (sceneHeroGui != null && sceneHeroGui.m_HeroDeckAbilityGui != null)

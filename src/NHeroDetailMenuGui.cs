@@ -69,11 +69,11 @@ public class NHeroDetailMenuGui : NGuiBase
 
 		// The level cap rises with each transcendence, e.g. a cap of 30, two transcendences and 10
 		// added per step give a cap of 50.
-		bool bMaxEnhance = m_CardInst.GetCardEnhance() >= (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL;
-		bool bMaxLevel = m_CardInst.Level >= (long)NConstantsCS.Restriction.MaxCardLevel + ((long)m_CardInst.m_CardTranscendence * (int)NConstantsCS.CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL);
+		bool bMaxEnhance = m_CardInst.GetCardEnhance() >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL;
+		bool bMaxLevel = m_CardInst.Level >= NConstantsCS.Restriction.MaxCardLevel + ((long)m_CardInst.m_CardTranscendence * NConstantsCS.CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL);
 		// Promotion needs a promote target, max enhancement and at least the base level cap, which
 		// is lower than the transcended cap used for bMaxLevel.
-		bool bPromotion = m_CardInst.GetCardPromoteCardData() != null && bMaxEnhance && !(m_CardInst.Level < (long)NConstantsCS.Restriction.MaxCardLevel);
+		bool bPromotion = m_CardInst.GetCardPromoteCardData() != null && bMaxEnhance && !(m_CardInst.Level < NConstantsCS.Restriction.MaxCardLevel);
 		bool bTranscend = bMaxLevel;
 
 
@@ -105,8 +105,8 @@ public class NHeroDetailMenuGui : NGuiBase
 			// Only heroes below grade 6 that are at the base level cap and fully enhanced may be
 			// used as a compose base.
 			if( m_CardInst.GetCardGrade() < 6
-				&& m_CardInst.Level >= (long)NConstantsCS.Restriction.MaxCardLevel
-				&& m_CardInst.GetCardEnhance() >= (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
+				&& m_CardInst.Level >= NConstantsCS.Restriction.MaxCardLevel
+				&& m_CardInst.GetCardEnhance() >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
 			{
 				bMainCheck = true;
 			}
@@ -126,8 +126,8 @@ public class NHeroDetailMenuGui : NGuiBase
 						// A material must have the same grade and also be at the level cap and
 						// fully enhanced; one match is enough.
 						if( iCheck.GetCardGrade() == m_CardInst.GetCardGrade()
-								&& iCheck.Level >= (long)NConstantsCS.Restriction.MaxCardLevel
-								&& iCheck.GetCardEnhance() >= (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
+								&& iCheck.Level >= NConstantsCS.Restriction.MaxCardLevel
+								&& iCheck.GetCardEnhance() >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
 						{
 							bMaterialCheck = true;
 						}
@@ -227,7 +227,7 @@ public class NHeroDetailMenuGui : NGuiBase
 							if(NPanelItemInfoBaseGui.sm_Instance)
 								NPanelItemInfoBaseGui.sm_Instance.OnClick_Close();
 
-							NRtHeroManager.sm_RtInstance.m_SelectedDetailMenuIndex = (int)iIdx;
+							NRtHeroManager.sm_RtInstance.m_SelectedDetailMenuIndex = iIdx;
 						}						
 					}
 				}
@@ -278,7 +278,7 @@ public class NHeroDetailMenuGui : NGuiBase
 
 		// At max enhancement the hero is not sent to the enhance scene; a message is shown
 		// instead.
-		if( m_CardInst.GetCardEnhance() >= (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
+		if( m_CardInst.GetCardEnhance() >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL )
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Hero_Reinforce_Name"), NUtil.Localize("Message_Hero_Reinforce"), null);
 		}
@@ -306,13 +306,13 @@ public class NHeroDetailMenuGui : NGuiBase
 			return;
 		}
 		// 조건 안맞음 - 만렙이 아님
-		if(m_CardInst.Level < (long)NConstantsCS.Restriction.MaxCardLevel)
+		if(m_CardInst.Level < NConstantsCS.Restriction.MaxCardLevel)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Hero_Err_Level_30"), null);
 			return;
 		}
 		// 조건 안맞음 - 강화 5단계 미만
-		if(m_CardInst.GetCardEnhance() < (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
+		if(m_CardInst.GetCardEnhance() < NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Hero_Err_Enhant_5"), null);
 			return;
@@ -351,7 +351,7 @@ public class NHeroDetailMenuGui : NGuiBase
 		}
 
 		// 초월 가능한 레벨 보유하고 있는지 체크
-		if (m_CardInst.Level >= (long)NConstantsCS.ExpDefine.CARD_MAX_LEVEL )
+		if (m_CardInst.Level >= NConstantsCS.ExpDefine.CARD_MAX_LEVEL )
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Transcend_0001"), null);
 			return;
@@ -393,7 +393,7 @@ public class NHeroDetailMenuGui : NGuiBase
 	
 		// The ruby balance is checked before the confirm popup, so a player without enough rubies
 		// never sees it.
-		if( NUserInstance.CheckWealthBalance(WealthType.Ruby, (int)NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR, 2) == false )
+		if( NUserInstance.CheckWealthBalance(WealthType.Ruby, NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR, 2) == false )
 			return;
 
 		// 확인창
@@ -411,7 +411,7 @@ public class NHeroDetailMenuGui : NGuiBase
 					iPopupRef.m_strCaption = NUtil.Localize("Message_Hero_RandomLUChkr_Name");
 					iPopupRef.m_strBtnDesc = NUtil.Localize("Label_RandomLevel");
 					iPopupRef.m_strContent = NUtil.Localize("Message_Hero_RandomLUChkr");
-					iPopupRef.m_JewelPrice = (int)NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR;
+					iPopupRef.m_JewelPrice = NConstantsCS.CardRandLevelDefine.CARD_RANDLEVEL_RUBY_FACTOR;
 				}
 			}
 		}
@@ -489,14 +489,14 @@ public class NHeroDetailMenuGui : NGuiBase
 		}
 
 		// 만렙이 되지 않으면 안됨
-		if(m_CardInst.Level < (long)NConstantsCS.Restriction.MaxCardLevel)
+		if(m_CardInst.Level < NConstantsCS.Restriction.MaxCardLevel)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Reborn_Name"), NUtil.Localize("Message_Reborn_HeroLevel_Err"), null);
 			return;
 		}
 
 		// 강화5 되지 않으면 안됨
-		if(m_CardInst.GetCardEnhance() < (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
+		if(m_CardInst.GetCardEnhance() < NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Reborn_Name"), NUtil.Localize("Message_Reborn_HeroLevel_Err"), null);
 			return;

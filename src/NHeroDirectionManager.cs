@@ -129,7 +129,7 @@ public class NHeroDirectionManager : NManagerBase
 			// 대상 이펙트 재생
 			if( m_SpawnEffPrefab != null )
 			{
-				GameObject objEffect = (GameObject)GameObject.Instantiate( m_SpawnEffPrefab );
+				GameObject objEffect = GameObject.Instantiate( m_SpawnEffPrefab );
 				if( objEffect != null )
 				{
 					objEffect.transform.position = iPlayer.transform.position;

@@ -158,7 +158,7 @@ public class NHeroEnhanceGui : NGuiBase
 				{
 					// The clamp keeps the level from passing MAX_CARD_ENHANCE_LEVEL even when the
 					// target lies beyond it.
-					m_FromEnhance = Mathf.Clamp(m_FromEnhance + 1, 0, (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
+					m_FromEnhance = Mathf.Clamp(m_FromEnhance + 1, 0, NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
 					m_CurPos = 0.0f;
 					if (m_FromEnhance == NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
 						EvendUp = true;
@@ -176,7 +176,7 @@ public class NHeroEnhanceGui : NGuiBase
 				{
 					// The clamp's lower bound is m_ToEnhance, so a falling slider never drops
 					// below the target level.
-					m_FromEnhance = Mathf.Clamp(m_FromEnhance - 1, m_ToEnhance, (int)NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
+					m_FromEnhance = Mathf.Clamp(m_FromEnhance - 1, m_ToEnhance, NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL);
 					m_CurPos = 1;
 				}
 			}
@@ -324,8 +324,8 @@ public class NHeroEnhanceGui : NGuiBase
 
 		// Positions are levels plus fractions. Example: from 2 + 0.5 = 2.5 to 3 + 0.25 = 3.25 is a
 		// move of 0.75, so with m_SliderTime 1 the speed is 0.75 per second.
-		float LastPoint = (Convert.ToSingle(m_FromEnhance) + (float)m_CurPos);
-		float ToPoint = (Convert.ToSingle(m_ToEnhance) + (float)m_ToPos);
+		float LastPoint = (Convert.ToSingle(m_FromEnhance) + m_CurPos);
+		float ToPoint = (Convert.ToSingle(m_ToEnhance) + m_ToPos);
 
 		float MovePoint = (ToPoint - LastPoint);
 

@@ -87,7 +87,7 @@ public class NHeroSealPresentManager : NManagerBase
 		{
 			if(resMtrlObj != null && m_Player != null)
 			{
-				GameObject effCard = GameObject.Instantiate(resMtrlObj) as GameObject;
+				GameObject effCard = GameObject.Instantiate(resMtrlObj);
 				effCard.transform.position = m_Player.transform.position;
 			}
 		}

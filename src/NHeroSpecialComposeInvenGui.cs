@@ -402,7 +402,7 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 
 						// Counts owned instances of the card index; instances already placed in a
 						// deck are counted too.
-						List<NCardInstance> matInstList = NCardTroopInven.Instance().TroopDic.FindCardInstList((int)matInfo.index);
+						List<NCardInstance> matInstList = NCardTroopInven.Instance().TroopDic.FindCardInstList(matInfo.index);
 						if (matInstList == null || matInstList.Count < matInfo.count)
 						{
 							return false;

@@ -200,17 +200,17 @@ public class NInfiniteSelectManager : NManagerBase {
             switch(attribute) {
             // The angel effect slots are in fixed order: Fire, Water, Wind, Earth, Dark, Light. A
             // missing or short slot gives no effect.
-            case NAttribute.Fire:   if(m_AngelOpenPotalEff.Length > 0 && m_AngelOpenPotalEff[0] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[0]);} break;
-            case NAttribute.Water:  if(m_AngelOpenPotalEff.Length > 1 && m_AngelOpenPotalEff[1] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[1]);} break;
-            case NAttribute.Wind:   if(m_AngelOpenPotalEff.Length > 2 && m_AngelOpenPotalEff[2] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[2]);} break;
-            case NAttribute.Earth:  if(m_AngelOpenPotalEff.Length > 3 && m_AngelOpenPotalEff[3] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[3]);} break;
-            case NAttribute.Dark:   if(m_AngelOpenPotalEff.Length > 4 && m_AngelOpenPotalEff[4] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[4]);} break;
-            case NAttribute.Light:  if(m_AngelOpenPotalEff.Length > 5 && m_AngelOpenPotalEff[5] != null) {m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_AngelOpenPotalEff[5]);} break;
+            case NAttribute.Fire:   if(m_AngelOpenPotalEff.Length > 0 && m_AngelOpenPotalEff[0] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[0]);} break;
+            case NAttribute.Water:  if(m_AngelOpenPotalEff.Length > 1 && m_AngelOpenPotalEff[1] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[1]);} break;
+            case NAttribute.Wind:   if(m_AngelOpenPotalEff.Length > 2 && m_AngelOpenPotalEff[2] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[2]);} break;
+            case NAttribute.Earth:  if(m_AngelOpenPotalEff.Length > 3 && m_AngelOpenPotalEff[3] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[3]);} break;
+            case NAttribute.Dark:   if(m_AngelOpenPotalEff.Length > 4 && m_AngelOpenPotalEff[4] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[4]);} break;
+            case NAttribute.Light:  if(m_AngelOpenPotalEff.Length > 5 && m_AngelOpenPotalEff[5] != null) {m_OpenPotalEffect = GameObject.Instantiate(m_AngelOpenPotalEff[5]);} break;
             }
         }
         else {
             if(m_DragonOpenPotal != null) {
-                m_OpenPotalEffect = (GameObject)GameObject.Instantiate(m_DragonOpenPotal);
+                m_OpenPotalEffect = GameObject.Instantiate(m_DragonOpenPotal);
             }
         }
         return m_OpenPotalEffect;

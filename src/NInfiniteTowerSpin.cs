@@ -108,7 +108,7 @@ public class NInfiniteTowerSpin : MonoBehaviour {
         if(!string.IsNullOrEmpty(asset)) {
              GameObject obj = AssetLoader.LoadAsset<GameObject>( asset, true, GameLoad.CachingType.Mortality_LoadStep);
             if(obj != null) {
-                m_TowerInst = (GameObject)GameObject.Instantiate(obj);
+                m_TowerInst = GameObject.Instantiate(obj);
                 if(m_TowerObj != null) {
                     m_TowerInst.transform.parent = m_TowerObj.transform;
                     m_TowerInst.transform.localPosition = Vector3.zero;
@@ -125,7 +125,7 @@ public class NInfiniteTowerSpin : MonoBehaviour {
         if(!string.IsNullOrEmpty(asset)) {
             GameObject obj = AssetLoader.LoadAsset<GameObject>( asset, true, GameLoad.CachingType.Mortality_LoadStep);
             if(obj != null) {
-                m_DragonInst = (GameObject)GameObject.Instantiate(obj);
+                m_DragonInst = GameObject.Instantiate(obj);
                 if(m_DragonObj != null) {
                     m_DragonInst.transform.parent = m_DragonObj.transform;
                     m_DragonInst.transform.localPosition = Vector3.zero;

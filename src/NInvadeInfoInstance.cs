@@ -170,13 +170,13 @@ public class NInvadeInfoInstance
                         // copy. It is the slot plus a random number from 0 to 32766.
                         cardInstance.Card_Seq = (UInt64)(UnityEngine.Random.Range(0, Int16.MaxValue) + slot); //아무거나 넣어서,,, 복사본을 만듬
                         // Weapon slots start at deck slot 3, so slot 0 goes to position 3.
-                        cardInstance.SetDeckSlotPos(TroopType.Troop_Invade, troopsNo, (byte)((int)slot + 3));
+                        cardInstance.SetDeckSlotPos(TroopType.Troop_Invade, troopsNo, (byte)(slot + 3));
 
                         // 레벨
                         if (invadeWeapon != null)
                         {
-                            cardInstance.Level = (Int32)invadeWeapon.lv;
-                            cardInstance.SetEnchance((Int32)invadeWeapon.enhance);
+                            cardInstance.Level = invadeWeapon.lv;
+                            cardInstance.SetEnchance(invadeWeapon.enhance);
                         }
 
                         return cardInstance;

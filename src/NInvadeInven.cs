@@ -748,11 +748,11 @@ public class NInvadeInven : MonoBehaviour
     public int GetSearchPrice()
     {
         // 하루 무료 횟수가 있다고 한다 이젠 무료횟수가 없다고 한다.
-        int multiply = (int)1;
+        int multiply = 1;
 
         // Each search made today raises the price by one more base cost. The first search costs
         // 1×, the second 2×, and the price is capped at 3000.
-        multiply = (int)m_SearchCount + 1;
+        multiply = m_SearchCount + 1;
 
         int findGoldCnt = (int)NConstantsCS.InvadeDefine.MATCH_FIND_GOLD * multiply;
         if( findGoldCnt > 3000 )

@@ -48,7 +48,7 @@ public class NInvadeDefenceToolObjGui : NUpdateAbilityInfo {
         if (cardInstance != null) {
             var netWapon = NInvadeInven.sm_Instance.FindInvadeWeapon((uint)m_DefenceToolInstance.InvadeDefenceToolData.m_Index);
             if (netWapon != null) {
-                cardData = NInvadeInven.sm_Instance.FindCardData((int)m_DefenceToolInstance.InvadeDefenceToolData.m_Index, (int)netWapon.evolve + 1);
+                cardData = NInvadeInven.sm_Instance.FindCardData(m_DefenceToolInstance.InvadeDefenceToolData.m_Index, netWapon.evolve + 1);
                 if (cardData != null) {
                     // 스탯계산
                     if (m_Player != null) {

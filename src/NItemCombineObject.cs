@@ -178,7 +178,7 @@ public class NItemCombineObject : MonoBehaviour
 		}
 		else
 		{
-			UpdateGui( (NItemData)null );
+			UpdateGui( null );
 		}
 				
 		m_bPossible	= false;

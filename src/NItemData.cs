@@ -478,7 +478,7 @@ public class NItemData
     {
         // Rounds up, so any fractional result of factor times amp costs one more point. With a
         // factor of 100 and an amp of 1.25 this gives 125, and with an amp of 1.001 it gives 101.
-        uint convAmpValue = (uint)Mathf.CeilToInt((float)EnhancePointFactor(grade) * amp );
+        uint convAmpValue = (uint)Mathf.CeilToInt(EnhancePointFactor(grade) * amp );
 		return convAmpValue;
     }
 
@@ -519,7 +519,7 @@ public class NItemData
             return 0;
         // The integer division drops any partial level before clamping. With a factor of 100, 250
         // points gives level 2, and points past the maximum stay at MAX_ITEM_ENHANCE_LEVEL.
-        return (ushort) Mathf.Clamp((float) (point / factor), 0, NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
+        return (ushort) Mathf.Clamp(point / factor, 0, NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
 	}
 
 	/// <summary>

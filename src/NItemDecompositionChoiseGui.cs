@@ -169,7 +169,7 @@ public class NItemDecompositionChoiseGui : NGuiBase
     {
         // With too little gold the exchange dialog opens and calls this method again by name after
         // a ruby-to-gold exchange.
-        if (NUserInstance.CheckWealthBalance(WealthType.Gold, (int)m_GoldCost) == false)
+        if (NUserInstance.CheckWealthBalance(WealthType.Gold, m_GoldCost) == false)
         {
             // The cost is cast to uint; a negative total would wrap to a large value.
             NExchangeWealthDlg.OpenMessageBox(WealthType.Ruby, WealthType.Gold, (uint)m_GoldCost, this, "StartDecompositionByGold", null, string.Empty);

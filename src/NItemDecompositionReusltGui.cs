@@ -44,7 +44,7 @@ public class NItemDecompositionReusltGui : NGuiBase
 				NUpdateItemInfo item = FindItem((int)dataList[i].RewardIndex);
 				if(item != null && item.Item_Inst != null)
 				{
-					item.Item_Inst.m_ItemCount += (int)dataList[i].RewardCount;
+					item.Item_Inst.m_ItemCount += dataList[i].RewardCount;
 					item.ReflashItem();
 				}
 				else
@@ -54,7 +54,7 @@ public class NItemDecompositionReusltGui : NGuiBase
 					if(data != null)
 					{
 						NItemInstance itemInstance = new NItemInstance(data);
-						itemInstance.m_ItemCount = (int)dataList[i].RewardCount;
+						itemInstance.m_ItemCount = dataList[i].RewardCount;
 						// New items are gathered first and their slots built afterwards, so two
 						// rewards with the same index in one batch produce two slots.
 						newItemList.Add(itemInstance);

@@ -80,7 +80,7 @@ public class NItemEnhanceResultDlg : NGuiBase
 		{
 			for (int i = 0; i < itemInst.BaseInfo.buffs.Count; ++i)
 			{
-				NBuffData buff_data = NDataManager.sm_Instance.FindBuffData((int)itemInst.BaseInfo.buffs[i].buffIdx);
+				NBuffData buff_data = NDataManager.sm_Instance.FindBuffData(itemInst.BaseInfo.buffs[i].buffIdx);
 				if (buff_data == null)
 					continue;
 

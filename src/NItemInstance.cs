@@ -337,7 +337,7 @@ public class NItemInstance {
     {
         // The clamp has equal bounds, so the stored rand-amp byte never changes the result: this
         // always returns 1.0.
-        return UnityEngine.Mathf.Clamp((float)(byte)BaseInfo.item_rand_amp, 100f, 100f) * 0.01f;
+        return UnityEngine.Mathf.Clamp((byte)BaseInfo.item_rand_amp, 100f, 100f) * 0.01f;
     }
 
     public int GetItemEnhance()

@@ -110,7 +110,7 @@ public class NLoadingBlockGui : NGuiBase
 		if(sm_Instance != null && sm_Instance.m_Slider != null && sm_Instance.m_SliderMax > 0)
 		{
 			sm_Instance.m_SliderCount++;
-			sm_Instance.m_Slider.value = (float)sm_Instance.m_SliderCount / (float)sm_Instance.m_SliderMax;
+			sm_Instance.m_Slider.value = sm_Instance.m_SliderCount / (float)sm_Instance.m_SliderMax;
 		}
 	}
 }

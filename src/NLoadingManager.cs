@@ -627,7 +627,7 @@ public class NLoadingManager : NLoadingBase {
 
                 // The weapon card is the base index plus the evolve level clamped to 0 through
                 // INVADE_WEAPON_MAX_EVOLVE. For example, index 5000 with evolve 2 gives card 5002.
-                int searchCardIndex = (int)weapon.weapon_idx + Mathf.Clamp((int)weapon.evolve, 0, (int)NConstantsCS.InvadeDefine.INVADE_WEAPON_MAX_EVOLVE);
+                int searchCardIndex = (int)weapon.weapon_idx + Mathf.Clamp(weapon.evolve, 0, NConstantsCS.InvadeDefine.INVADE_WEAPON_MAX_EVOLVE);
 
                 NCardData cardData = NDataManager.sm_Instance.FindCardData(searchCardIndex);
                 if (cardData != null)

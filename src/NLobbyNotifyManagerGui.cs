@@ -389,7 +389,7 @@ public class NLobbyNotifyManagerGui : NGuiBase
         
         // Parented with unit scale and zero offset so the model sits at the frame's origin
         // whatever the prefab's own transform is.
-        GameObject live3D = GameObject.Instantiate(live3DPrefab) as GameObject;
+        GameObject live3D = GameObject.Instantiate(live3DPrefab);
         live3D.transform.parent = m_FrameObj.transform;
         live3D.transform.localScale = Vector3.one;
         live3D.transform.localPosition = Vector3.zero;

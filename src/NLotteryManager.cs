@@ -135,7 +135,7 @@ public class NLotteryManager : NManagerBase
                 {
                     avgPos += tempPos[i];
                 }
-                avgPos /= (float)tempPos.Count;
+                avgPos /= tempPos.Count;
             }
 
             if (null != m_MainCamera)
@@ -412,7 +412,7 @@ public class NLotteryManager : NManagerBase
         if (null == cardOpenEffPrefab) return;
 
         // The effect object is not parented or destroyed here; its lifetime depends on the prefab.
-        GameObject effObj = GameObject.Instantiate(cardOpenEffPrefab) as GameObject;
+        GameObject effObj = GameObject.Instantiate(cardOpenEffPrefab);
         if(null != effObj)
         {
             effObj.transform.localScale = m_CardOpenEffScale;

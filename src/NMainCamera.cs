@@ -274,7 +274,7 @@ public class NMainCamera : MonoBehaviour
 		if(m_Camera == null || NSession.sm_Session == null)	return;
 
 		// Zero in m_CurrentHeight gives an infinite or NaN aspect.
-		float rightToleranceRatio = (float)NConfigManager.m_CurrentWidth /
+		float rightToleranceRatio = NConfigManager.m_CurrentWidth /
 			(float)NConfigManager.m_CurrentHeight;
 
 		m_Camera.aspect = rightToleranceRatio;

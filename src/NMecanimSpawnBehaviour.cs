@@ -33,7 +33,7 @@ public class NMecanimSpawnBehaviour : StateMachineBehaviour
 			animator_parent = animator.transform.parent.gameObject;
 
 		if( m_SpawnPrefab != null )
-			m_SpawnObj = GameObject.Instantiate( m_SpawnPrefab ) as GameObject;
+			m_SpawnObj = GameObject.Instantiate( m_SpawnPrefab );
 
 		// Without a spawn root or an animator parent, the instantiated object stays unparented at
 		// its prefab position.

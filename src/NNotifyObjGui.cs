@@ -318,12 +318,12 @@ public class NNotifyObjGui : NGuiBase
 		// m_WgFrame is used unchecked; only m_TwPos is tested for null.
 		Vector3 from = m_WgFrame.transform.localPosition;
 		Vector3 to = m_WgFrame.transform.localPosition;
-		float fWidth = (float)m_WgFrame.width + 5.0f;
-		float fHeight = (float)m_WgFrame.height + 5.0f;
+		float fWidth = m_WgFrame.width + 5.0f;
+		float fHeight = m_WgFrame.height + 5.0f;
 		// sign_x is the row within a column of five and sign_y the column. With fewer than five
 		// slots, sign_y is always 0; slot 3 with a 100-high frame moves up 3*105 = 315.
-		float sign_x = (float)(m_Ordering % 5);
-		float sign_y = Mathf.Floor((float)(m_Ordering / 5));
+		float sign_x = m_Ordering % 5;
+		float sign_y = Mathf.Floor(m_Ordering / 5);
 
 		if (m_CloseStep)
 		{

@@ -316,7 +316,7 @@ public class NBuffData
     // Factor added on top of the base, not multiplied into it. With randAmp 0 and no upgrades it
     // is 1.0, so the getters below return double the base. Example: randAmp 0.1, Enhance 5,
     // amplification 2 gives 0.9 + 0.15 + 0.10 = 1.15.
-    return (1.0f - randAmp) + ((float)Enhance * 0.03f) + ((float)amplification * 0.05f);
+    return (1.0f - randAmp) + (Enhance * 0.03f) + (amplification * 0.05f);
   }
 
   public float GetSkillAmp(int skillLevel)

@@ -39,7 +39,7 @@ public class NPackageAttendanceConditionGui : MonoBehaviour
         SetGetButtonState(0);
         m_NetAttendenceInfo = NUserInstance.sm_Instance.FindAttendenceInfo(AttendanceIndex);
         // Days past the user's current day stay disabled.
-        if (m_NetAttendenceInfo != null && stepData.m_Day <= (int) m_NetAttendenceInfo.Day)
+        if (m_NetAttendenceInfo != null && stepData.m_Day <= m_NetAttendenceInfo.Day)
         {
             bool GetComplete = false;
             foreach (var item in NUserInstance.sm_Instance.m_AttendenceCheckList)
@@ -49,7 +49,7 @@ public class NPackageAttendanceConditionGui : MonoBehaviour
                     // Reset for each matching entry, so only an entry whose day equals this step
                     // counts; the break keeps a found match.
                     GetComplete = false;
-                    if (stepData.m_Day == (int)item.Day)
+                    if (stepData.m_Day == item.Day)
                     {
                         GetComplete = true;
                         SetGetButtonState(2);
@@ -58,7 +58,7 @@ public class NPackageAttendanceConditionGui : MonoBehaviour
                 }
             }
 
-            if ( (!GetComplete) && (stepData.m_Day == (int)m_NetAttendenceInfo.Attendence) )
+            if ( (!GetComplete) && (stepData.m_Day == m_NetAttendenceInfo.Attendence) )
             {
                 if (m_NetAttendenceInfo.TodayRewarded == false )
                 {

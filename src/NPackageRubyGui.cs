@@ -167,18 +167,18 @@ public class NPackageRubyGui : MonoBehaviour
 
                         if ( attendenceData != null )
                         {
-                            ushort currentID = (ushort)m_NetAttendenceInfo.Attendence;
+                            ushort currentID = m_NetAttendenceInfo.Attendence;
 
                             if ( m_NetAttendenceInfo.TodayRewarded == true )
                             {
                                 // After today's claim the next step is shown as the coming reward.
-                                currentID = (ushort) ( currentID + (ushort)1 );
+                                currentID = (ushort) ( currentID + 1 );
                             }
 
                             // Past the last step it wraps back to step 1 rather than showing
                             // nothing.
                             if( currentID > attendenceData.m_Step.Count )
-                                currentID = (ushort) 1;
+                                currentID = 1;
 
 
                             if ( attendenceData.m_Step.ContainsKey( currentID ) )

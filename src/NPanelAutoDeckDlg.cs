@@ -516,7 +516,7 @@ public class NPanelAutoDeckDlg : NGuiBase
                     // 알아서 배치 및 제외
                     for (int i = 0; i < deckList.Count; ++i)
                     {
-                        NCardInstance cardInst = deckList[i] as NCardInstance;
+                        NCardInstance cardInst = deckList[i];
                         if (cardInst == null) continue;
 
                         if (troopCardChangeList.Find(s => s.src_card_seq == cardInst.Card_Seq) == null)

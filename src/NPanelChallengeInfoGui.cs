@@ -148,7 +148,7 @@ public class NChallengeInfoGui : NGuiBase
 		{
 			// The rate divides by the total game count, not by wins plus losses, so 3 wins in 4
 			// games shows "75.0%".
-			float fWinningRate = (nWinCount != 0) && (nPlayCount != 0)	? (float)nWinCount / (float)nPlayCount : 0;
+			float fWinningRate = (nWinCount != 0) && (nPlayCount != 0)	? nWinCount / (float)nPlayCount : 0;
 
 			if (fWinningRate > 0f)
 			{

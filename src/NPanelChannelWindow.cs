@@ -46,7 +46,7 @@ public class NPanelChannelWindow : NGuiBase {
         if (NSession.sm_Session != null) {
             // Every community server carries MAX_ROOM channels, so the highest valid channel is
             // server count times MAX_ROOM.
-            int i_CommunityServerCount = NSession.sm_Session.m_CommunityServerList.Count * (int)RoomDefine.MAX_ROOM;
+            int i_CommunityServerCount = NSession.sm_Session.m_CommunityServerList.Count * RoomDefine.MAX_ROOM;
             // Channels are numbered from 1; zero and anything past the last server's last room are
             // rejected with a notice.
             if (i_Channel > i_CommunityServerCount || i_Channel <= 0) {
@@ -63,7 +63,7 @@ public class NPanelChannelWindow : NGuiBase {
             }
             // Channels are 1-based, so subtract 1 before dividing: with MAX_ROOM 100, channel 100
             // maps to server 0 and channel 101 to server 1.
-            int i_ServerIndex = ((int)i_Channel - 1) / (int)RoomDefine.MAX_ROOM;
+            int i_ServerIndex = ((int)i_Channel - 1) / RoomDefine.MAX_ROOM;
 
             if(NSession.sm_Session.m_ConnectServerIndex == i_ServerIndex) {
                 if(NetManager.sm_Instance != null) {
@@ -118,7 +118,7 @@ public class NPanelChannelWindow : NGuiBase {
         m_0.CenterOn(l_0);
 
         if (NSession.sm_Session != null) {
-            int i_CommunityServerCount = NSession.sm_Session.m_CommunityServerList.Count * (int)RoomDefine.MAX_ROOM;
+            int i_CommunityServerCount = NSession.sm_Session.m_CommunityServerList.Count * RoomDefine.MAX_ROOM;
             if(m_lbMaxChatRoom != null)
                 m_lbMaxChatRoom.text = string.Format(NUtil.Localize("Fomat_Chat_MaxChnnel"), i_CommunityServerCount);
         }

@@ -289,7 +289,7 @@ public class NPanelGuildCastleDlg : NGuiBase
 	// 길드 지원
     public void OnClick_GuildSupportGold()
     {
-        NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Common_ComingSoon"), (MonoBehaviour)null, string.Empty);
+        NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Common_ComingSoon"), null, string.Empty);
 	}
 
 	// 길드 전쟁

@@ -335,7 +335,7 @@ public class NPanelGuildCommonRewardDlg : NGuiBase
 			}
 			else
 			{
-                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_AttendReward"), (MonoBehaviour)null, string.Empty);
+                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_AttendReward"), null, string.Empty);
 			}
 			break;
 		case NGuildRewardType.CONTRIBUTIVENESS:
@@ -346,7 +346,7 @@ public class NPanelGuildCommonRewardDlg : NGuiBase
 			}
 			else
 			{
-                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_ContributivenessReward"), (MonoBehaviour)null, string.Empty);
+                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_ContributivenessReward"), null, string.Empty);
 			}
 			break;
 		case NGuildRewardType.TAX:
@@ -357,7 +357,7 @@ public class NPanelGuildCommonRewardDlg : NGuiBase
 			}
 			else
 			{
-                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_GuildTaxReward"), (MonoBehaviour)null, string.Empty);
+                NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Guild_Already_GuildTaxReward"), null, string.Empty);
 			}
 			break;
 		}

@@ -391,24 +391,24 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 		{
 			if (m_Slider_GatePoint != null)
 			{
-				m_Slider_GatePoint.value = (float)gatePoint / (float)maxGatePoint;
+				m_Slider_GatePoint.value = gatePoint / (float)maxGatePoint;
 			}
 			
 			if (m_Slider_GateEnhance != null)
 			{
-				m_Slider_GateEnhance.value = (float)(gatePoint + countEnhancePoint) / (float)maxGatePoint;
+				m_Slider_GateEnhance.value = (gatePoint + countEnhancePoint) / (float)maxGatePoint;
 			}
 			
 			if (m_TxGateAddPointPer != null)
 			{
-				m_TxGateAddPointPer.text = "+" + NUtil.RoundToStr((float)countEnhancePoint / (float)maxGatePoint * 100f, 2) + "%";
+				m_TxGateAddPointPer.text = "+" + NUtil.RoundToStr(countEnhancePoint / (float)maxGatePoint * 100f, 2) + "%";
 			}
 			
 			if (m_TxGateCurPointPer != null)
 			{
 				if (gatePoint > 0)
 				{
-					m_TxGateCurPointPer.text = NUtil.RoundToStr((float)gatePoint / (float)maxGatePoint * 100.0f, 2) + "%";
+					m_TxGateCurPointPer.text = NUtil.RoundToStr(gatePoint / (float)maxGatePoint * 100.0f, 2) + "%";
 				}
 				else
 				{

@@ -136,7 +136,7 @@ public class NPanelGuildLabAssistDlg : NGuiBase
                 int spendMinute = 0;
                 // Total duration is derived from the next level: with level 2, a multiplier of 10
                 // and a base of 30, the research lasts 3*10+30 = 60 minutes.
-                int labLevel = (int)m_GuildLabInfo.labLevel + 1;
+                int labLevel = m_GuildLabInfo.labLevel + 1;
                 if ((int)m_GuildLabInfo.labType == 0)
                 {
                     spendMinute = (labLevel * NConstantsCS.GuildDefine.CASTLE_DEVELOP_MUL_MIN) + NConstantsCS.GuildDefine.CASTLE_DEVELOP_BASE_MIN;

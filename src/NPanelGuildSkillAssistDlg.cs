@@ -150,7 +150,7 @@ public class NPanelGuildSkillAssistDlg : NGuiBase
 
                     // Elapsed fraction of the research; e.g. 30 minutes into a 120-minute research
                     // gives 0.25, clamped so clock skew cannot push it out of 0..1.
-                    double lapProgress = (diffTimer.TotalMinutes) / ((double)DevelopSkillMin);
+                    double lapProgress = (diffTimer.TotalMinutes) / DevelopSkillMin;
                     m_SlLapProgress.value = Mathf.Clamp((float)lapProgress, 0.0f, 1.0f);
                 }
             }

@@ -52,14 +52,14 @@ public class NPanelGuildTexDlg : NGuiBase
         {
             // The slider holds the rate as a fraction of TAX_RATIO_MAX; e.g. a rate of 5 with max
             // 20 puts it at 0.25.
-            m_TexSlider.value = Mathf.Clamp((float)texRatio / (float)NConstantsCS.GuildDefine.TAX_RATIO_MAX, 0.0f, 1.0f);
+            m_TexSlider.value = Mathf.Clamp(texRatio / (float)NConstantsCS.GuildDefine.TAX_RATIO_MAX, 0.0f, 1.0f);
         }
         
         // aaa% 형식으로 출력
         if (m_txTexCurrent != null)
         {
             int TexMax = NConstantsCS.GuildDefine.TAX_RATIO_MAX;
-            m_txTexCurrent.text = string.Format("{0}%", Mathf.Clamp(Mathf.FloorToInt((float)texRatio), 0, TexMax));
+            m_txTexCurrent.text = string.Format("{0}%", Mathf.Clamp(Mathf.FloorToInt(texRatio), 0, TexMax));
         }
 
         // 0 ~ n%

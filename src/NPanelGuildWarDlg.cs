@@ -112,8 +112,8 @@ public class NPanelGuildWarDlg : NGuiBase
 			if (apGuildWarInstance.NetGuildWarInfo != null && m_Mark != null)
 			{
 				System.Collections.Generic.List<int> layer_index_list = new System.Collections.Generic.List<int>();
-				layer_index_list.Add((int)apGuildWarInstance.NetGuildWarInfo.enemy_guild_mark_layer1);
-				layer_index_list.Add((int)apGuildWarInstance.NetGuildWarInfo.enemy_guild_mark_layer2);
+				layer_index_list.Add(apGuildWarInstance.NetGuildWarInfo.enemy_guild_mark_layer1);
+				layer_index_list.Add(apGuildWarInstance.NetGuildWarInfo.enemy_guild_mark_layer2);
 				m_Mark.InitGuildMark(layer_index_list.ToArray());
 			}
 

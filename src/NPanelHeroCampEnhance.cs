@@ -119,8 +119,8 @@ public class NPanelHeroCampEnhance : NGuiBase
         
         // Index 0 of each label array holds the current value and index 1 the value after the
         // enhance.
-        SetCampAbilityValue(m_CampType, (int)0, m_CampLevel); // 기본 값
-        SetCampAbilityValue(m_CampType, (int)1, m_CampLevel + (int)m_EnhanceNum); // 강화 후 값
+        SetCampAbilityValue(m_CampType, 0, m_CampLevel); // 기본 값
+        SetCampAbilityValue(m_CampType, 1, m_CampLevel + (int)m_EnhanceNum); // 강화 후 값
 
         m_txEnhanceNum.text = m_EnhanceNum.ToString();
 
@@ -164,16 +164,16 @@ public class NPanelHeroCampEnhance : NGuiBase
     /// </summary>
     public void EnhanceNumPlusMax()
     {
-        if ( NConstantsCS.Troops.maxLevel <= ( m_CampLevel + (long)m_EnhanceNum ) )
+        if ( NConstantsCS.Troops.maxLevel <= ( m_CampLevel + m_EnhanceNum ) )
         {
             return;
         }
-        m_EnhanceNum = (uint)NConstantsCS.Troops.maxLevel - (uint)(ushort)m_CampLevel;
+        m_EnhanceNum = NConstantsCS.Troops.maxLevel - (uint)(ushort)m_CampLevel;
         UpdateForcus();
     }
     public void EnhanceNumPlus()
     {
-        if ( NConstantsCS.Troops.maxLevel <= ( m_CampLevel + (long)m_EnhanceNum ) )
+        if ( NConstantsCS.Troops.maxLevel <= ( m_CampLevel + m_EnhanceNum ) )
         {
             return;
         }

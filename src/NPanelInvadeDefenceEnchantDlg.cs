@@ -278,7 +278,7 @@ public class NPanelInvadeDefenceEnchantDlg : NGuiBase
 
 		if (m_HeroCardInfoGuiObj)
 		{
-			NUpdateCardInstInfo updateCardInstInfo = m_HeroCardInfoGuiObj.GetComponent<NUpdateCardInstInfo>() as NUpdateCardInstInfo;
+			NUpdateCardInstInfo updateCardInstInfo = m_HeroCardInfoGuiObj.GetComponent<NUpdateCardInstInfo>();
 			if (updateCardInstInfo != null)
 			{
 				// cardInstance is null when the rebuild failed, so the card view then shows
@@ -418,7 +418,7 @@ public class NPanelInvadeDefenceEnchantDlg : NGuiBase
 
 			if (m_HeroCardInfoGuiObjAfter)
 			{
-				NUpdateCardInstInfo updateAfterCardInstInfo = m_HeroCardInfoGuiObjAfter.GetComponent<NUpdateCardInstInfo>() as NUpdateCardInstInfo;
+				NUpdateCardInstInfo updateAfterCardInstInfo = m_HeroCardInfoGuiObjAfter.GetComponent<NUpdateCardInstInfo>();
 				if (updateAfterCardInstInfo != null)
 				{
 					updateAfterCardInstInfo.Card_Inst = m_AfterPlayer.CardInst;
@@ -438,7 +438,7 @@ public class NPanelInvadeDefenceEnchantDlg : NGuiBase
 		{
 			if (m_BtnRuby != null)
 			{
-				UIButton btn = m_BtnRuby.GetComponent<UIButton>() as UIButton;
+				UIButton btn = m_BtnRuby.GetComponent<UIButton>();
 				if (btn != null)
 				{
 					if (stateNormal == true)
@@ -462,7 +462,7 @@ public class NPanelInvadeDefenceEnchantDlg : NGuiBase
 
 			if (m_BtnGold != null)
 			{
-				UIButton btn = m_BtnGold.GetComponent<UIButton>() as UIButton;
+				UIButton btn = m_BtnGold.GetComponent<UIButton>();
 				if (btn != null)
 				{
 					if (stateNormal == true)

@@ -167,7 +167,7 @@ public class NPanelInvadeGatheEnhanceDlg : NGuiBase
 		{
 			// Step n costs BASE_MINING_ENHANCE_GOLD × (current + 1 + n). For example, with base
 			// 100, current 2 and 3 steps: 300 + 400 + 500 = 1200.
-			goldAmount += (int)(NConstantsCS.InvadeDefine.BASE_MINING_ENHANCE_GOLD * (long)(NInvadeInven.sm_Instance.m_MineEnhance + 1 + nXX));
+			goldAmount += (int)(NConstantsCS.InvadeDefine.BASE_MINING_ENHANCE_GOLD * (NInvadeInven.sm_Instance.m_MineEnhance + 1 + nXX));
 		}
 		return goldAmount;
 	}

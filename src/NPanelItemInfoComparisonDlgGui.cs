@@ -634,7 +634,7 @@ public class NPanelItemInfoComparisonDlgGui : NPanelItemInfoBaseGui
 					GetBuff = false;
 					BuffIndex = 0;
 					// Option buffs whose index has no buff data are skipped.
-					NBuffData BuffData = NDataManager.sm_Instance.FindBuffData((int)itemInst.BaseInfo.buffs[i].buffIdx);
+					NBuffData BuffData = NDataManager.sm_Instance.FindBuffData(itemInst.BaseInfo.buffs[i].buffIdx);
 					if (BuffData != null)
 					{
 						switch (BuffData.GetBuffType())

@@ -265,11 +265,11 @@ public class NPanelItemInvenGui : NAddScrollViewItem
 				continue;
 
             if (m_FilterItemIndex.Count > 0
-                && System.Array.Find(m_FilterItemIndex.ToArray(), (System.Predicate<int>)(s => itemInst.ItemIndex == s)) == 0)
+                && System.Array.Find(m_FilterItemIndex.ToArray(), s => itemInst.ItemIndex == s) == 0)
                 continue;
 
             if (m_FilterMaterialKeyList != null && m_FilterMaterialKeyList.Length > 0 
-                && System.Array.Find(m_FilterMaterialKeyList, (System.Predicate<int>)(s => itemInst.ItemData.m_MaterialKey == (int)s)) == 0)
+                && System.Array.Find(m_FilterMaterialKeyList, s => itemInst.ItemData.m_MaterialKey == s) == 0)
                 continue;
 
             if (m_FilterItemEnhance >= 0

@@ -43,8 +43,8 @@ public class NPanelItemTradeProductInfoDlg : NGuiBase
 			// narrow count to ushort and index and enhance point to uint.
 			NItemInfo itemInfo = new NItemInfo();
 			itemInfo.item_seq = System.Convert.ToUInt64(m_TradeProductInfo.ItemInfo.item_seq);
-			itemInfo.item_index = (uint)(m_TradeProductInfo.ItemInfo.item_index);
-			itemInfo.item_enhance_point = (uint)(m_TradeProductInfo.ItemInfo.item_enhance_point);
+			itemInfo.item_index = m_TradeProductInfo.ItemInfo.item_index;
+			itemInfo.item_enhance_point = m_TradeProductInfo.ItemInfo.item_enhance_point;
 			itemInfo.item_count = (ushort)m_TradeProductInfo.ItemInfo.item_count;
 			
 			NItemInstance itemInst = new NItemInstance(itemInfo);

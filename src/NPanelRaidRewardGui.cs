@@ -40,8 +40,8 @@ public class NPanelRaidRewardGui : NPanelRewardGui
         {
             // The last point value is shown as the total and the current point value as the points
             // added in this raid.
-            totalPoint = (int)NStageInstance.sm_Instance.ResultGameData.Raid_LastPoint;
-            addPoint = (int)NStageInstance.sm_Instance.ResultGameData.Raid_CurPoint;
+            totalPoint = NStageInstance.sm_Instance.ResultGameData.Raid_LastPoint;
+            addPoint = NStageInstance.sm_Instance.ResultGameData.Raid_CurPoint;
 
             if (m_lbTotalPoint)
             {
@@ -63,7 +63,7 @@ public class NPanelRaidRewardGui : NPanelRewardGui
             }
 
             // A boss HP of 0 means the boss is defeated, and a notice opens on top of the results.
-            if ((int)NStageInstance.sm_Instance.ResultGameData.Raid_BossHp == 0)
+            if (NStageInstance.sm_Instance.ResultGameData.Raid_BossHp == 0)
             {
                 NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Raid_Boss_Suppress_Complete"), null, string.Empty);
             }

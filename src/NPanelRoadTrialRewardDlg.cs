@@ -234,7 +234,7 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
 
 		// Claiming is blocked once the current mail plus the reward entries would reach
 		// PostMaxCnt. In that case only the lobby button is shown.
-		if (NPostInven.sm_Instance.PostMap.Count + m_RewardList.Count >= (long)NConstantsCS.Restriction.PostMaxCnt)
+		if (NPostInven.sm_Instance.PostMap.Count + m_RewardList.Count >= NConstantsCS.Restriction.PostMaxCnt)
 		{
 			bReward = false;
 		}

@@ -214,7 +214,7 @@ public class NPanelSimpleRewardDirectGui : NGameRewardDirectGui
 
 				NItemInstance dummy = new NItemInstance(item_data);
 				// The count is cut to ushort; counts above 65535 wrap.
-				dummy.m_ItemCount = (ushort)reward_data.RewardCount;
+				dummy.m_ItemCount = reward_data.RewardCount;
 
 				GameObject itemObj = NGuiBase.AddChild(m_GridItem.gameObject, m_ItemPrefab, false);
 				NUpdateItemInfo updateItemInfo = itemObj.GetComponent<NUpdateItemInfo>();

@@ -169,7 +169,7 @@ public class NPostBoxGui : NGuiBase
 		if (NPostInven.sm_Instance != null) {
 			// Stops once the stored post count has reached the PostMaxCnt limit. For example, with
 			// a limit of 100 and 100 posts held, no further list request is made.
-			if( NPostInven.sm_Instance.PostMap.Count >= (long)NConstantsCS.Restriction.PostMaxCnt)
+			if( NPostInven.sm_Instance.PostMap.Count >= NConstantsCS.Restriction.PostMaxCnt)
 			{
 				yield break;
 			}

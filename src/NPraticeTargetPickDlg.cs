@@ -64,7 +64,7 @@ public class NPraticeTargetPickDlg : NAddScrollViewItem {
 				int deckSlotPos 	= card_inst.GetDeckSlotPos(TroopType.Troop_Base, select_troops_no);
 				// Slot positions start at 1, so slot 1 maps to m_SpawnTarget[0]. Slot 0 (unplaced)
 				// gives -1 and is skipped.
-				int troopsIndex 	= (int)deckSlotPos - 1;
+				int troopsIndex 	= deckSlotPos - 1;
 
 				if(troopsIndex >= 0 && troopsIndex < m_SpawnTarget.Length)
 				{

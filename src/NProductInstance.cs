@@ -14,7 +14,7 @@ public class NProductInstance
         _baseInfo = productInfo;
 
         // ProductData is null when the table has no entry for the ProductId.
-        _productData = NDataManager.sm_Instance.FindProductData((int)_baseInfo.ProductId);
+        _productData = NDataManager.sm_Instance.FindProductData(_baseInfo.ProductId);
     }
 
     public NProductInstance(NProductData productData)

@@ -644,7 +644,7 @@ public class NProjectile : MonoBehaviour
 		if(pre_projectile == null)
 			return null;
 
-		GameObject	projectile_obj = Instantiate(pre_projectile) as GameObject;
+		GameObject	projectile_obj = Instantiate(pre_projectile);
 
 		if(projectile_obj != null)
 		{

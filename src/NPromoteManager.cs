@@ -112,7 +112,7 @@ public class NPromoteManager : NManagerBase
         else
         {
             str = NUtil.Localize( "Message_HeroEvo_EvoChk" );
-            NYNMessageBox.OpenMessageBox( NUtil.Localize("Message_HeroEvo_EvoChk_Name"), str, (MonoBehaviour)this, "SendPacketHeroPromote" );
+            NYNMessageBox.OpenMessageBox( NUtil.Localize("Message_HeroEvo_EvoChk_Name"), str, this, "SendPacketHeroPromote" );
         }
     }
 
@@ -176,7 +176,7 @@ public class NPromoteManager : NManagerBase
 
         // Asks for as many keep tickets as the owner's transcendence value; a null result means
         // too few and no request is sent.
-        List<NetUseMaterial> materialList = NItemInven.sm_Instance.GetNetUseMaterials( NItemType.TranscendenceKeep, (int)NScenePromoteRootGui.sm_Instance.m_OwnerCard.m_CardTranscendence );
+        List<NetUseMaterial> materialList = NItemInven.sm_Instance.GetNetUseMaterials( NItemType.TranscendenceKeep, NScenePromoteRootGui.sm_Instance.m_OwnerCard.m_CardTranscendence );
         if (materialList != null)
             NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_CardPromote(NScenePromoteRootGui.sm_Instance.m_OwnerCard.m_CardGuid, NScenePromoteRootGui.sm_Instance.m_MaterialCard.Card_Inst.m_CardGuid, materialList));
         else

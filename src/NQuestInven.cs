@@ -74,7 +74,7 @@ public class NQuestInven : MonoBehaviour {
 			{
 				// Quests the server reports come first; each matching table row is removed from
 				// tempList so it is not added twice.
-				NetQuestInfo data = questList[i] as NetQuestInfo;
+				NetQuestInfo data = questList[i];
 				if(data == null)
 				{
 					continue;

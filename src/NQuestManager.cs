@@ -199,7 +199,7 @@ public class NQuestManager : NManagerBase {
 			return;
 		}
 		
-		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject obj = Instantiate(prefab);
 		
 		if(obj != null)
 		{

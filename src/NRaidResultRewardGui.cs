@@ -40,7 +40,7 @@ public class NRaidResultRewardGui : NAddScrollViewItem
                     Item = new NItemInstance(itemData);
 
                 if (Item != null)
-                    Item.m_ItemCount = (int)rewardList[i].RewardCount;
+                    Item.m_ItemCount = rewardList[i].RewardCount;
             }
             else
             {
@@ -49,7 +49,7 @@ public class NRaidResultRewardGui : NAddScrollViewItem
                     Item = new NItemInstance(itemData);
 
                 if (Item != null)
-                    Item.m_ItemCount = (int)rewardList[i].RewardCount;
+                    Item.m_ItemCount = rewardList[i].RewardCount;
             }
 
             if (Item != null)

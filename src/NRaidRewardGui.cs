@@ -101,7 +101,7 @@ public class NRaidRewardGui : NAddScrollViewItem
                             // Count is round(i*0.2, midpoint away from zero) + 1. For example, i=1
                             // gives 0.2, rounded to 0, so 1; i=3 gives 0.6, so 2; i=13 gives 2.6,
                             // so 4; i=50 gives 10, so 11.
-                            float RateScalesValue = (float)i * 0.2f;
+                            float RateScalesValue = i * 0.2f;
                             infoAmount.m_CountMin = System.Convert.ToInt32(System.Math.Round((double)(RateScalesValue), System.MidpointRounding.AwayFromZero)) + 1;
                             infoAmount.m_CountMax = System.Convert.ToInt32(System.Math.Round((double)(RateScalesValue), System.MidpointRounding.AwayFromZero)) + 1;
                             infoAmount.m_Reposit = NRewardReposit.ScalesInven;

@@ -431,11 +431,11 @@ public class NRealTurnAi : NAiBase
 			Vector3 tarDir = Vector3.zero;
 			if (aiStateInfo.m_MoveSignal == true && m_TargetList.Count > 0)
 			{
-				tarDir = ((MonoBehaviour)m_Player).transform.position - m_TargetList[0].transform.position;
+				tarDir = m_Player.transform.position - m_TargetList[0].transform.position;
 			}
 			else
 			{
-				tarDir = ((MonoBehaviour)m_Player).transform.position - aiStateInfo.m_TarMovePos;
+				tarDir = m_Player.transform.position - aiStateInfo.m_TarMovePos;
 			}
 			if (NUtil.IsVecZero(tarDir) == false)
 			{
@@ -512,12 +512,12 @@ public class NRealTurnAi : NAiBase
 				// 타겟이 회전해버린 경우도 체크
 				if (m_TargetList.Count > 0 && m_TargetList[0] != null)
 				{
-					Vector3 lookDir = m_TargetList[0].transform.position - ((MonoBehaviour)m_Player).transform.position;
+					Vector3 lookDir = m_TargetList[0].transform.position - m_Player.transform.position;
 					if (NUtil.EqualVec(lookDir, Vector3.zero, 0.01f) == false)
 					{
 						lookDir.y = 0.0f;
 						lookDir.Normalize();
-						float lookDot = Vector3.Dot(((MonoBehaviour)m_Player).transform.forward, lookDir);
+						float lookDot = Vector3.Dot(m_Player.transform.forward, lookDir);
 						// A dot product below 0.98, about 11 degrees off, turns the unit first.
 						// The skill starts on a later frame once rotation is done.
 						if (lookDot < 0.98f)
@@ -654,11 +654,11 @@ public class NRealTurnAi : NAiBase
 				// 리더는 처리방식이 조금 다름
 				if (aiStateInfo.m_MoveSignal == true && m_TargetList.Count > 0)
 				{
-					tarDir = ((MonoBehaviour)m_Player).transform.position - m_TargetList[0].transform.position;
+					tarDir = m_Player.transform.position - m_TargetList[0].transform.position;
 				}
 				else
 				{
-					tarDir = ((MonoBehaviour)m_Player).transform.position - aiStateInfo.m_TarMovePos;
+					tarDir = m_Player.transform.position - aiStateInfo.m_TarMovePos;
 				}
 				if (tarDir != Vector3.zero)
 				{
@@ -887,7 +887,7 @@ public class NRealTurnAi : NAiBase
 		if (aiStateInfo.m_MoveSignal == false && IsNavActive() == false)
 		{
 			// 너무 멀면 기다리기
-			float tarDist = (((MonoBehaviour)m_Player).transform.position - aiStateInfo.m_TarMovePos).magnitude;
+			float tarDist = (m_Player.transform.position - aiStateInfo.m_TarMovePos).magnitude;
 			// Nav can stop short. Beyond 0.5 from the target the move is restarted; within it the
 			// unit snaps to the final rotation.
 			if (tarDist > 0.5f)
@@ -957,7 +957,7 @@ public class NRealTurnAi : NAiBase
 		if (aiStateInfo.m_MoveSignal == false && IsNavActive() == false)
 		{
 			// 너무 멀면 기다리기
-			float tarDist = (((MonoBehaviour)m_Player).transform.position - aiStateInfo.m_TarMovePos).magnitude;
+			float tarDist = (m_Player.transform.position - aiStateInfo.m_TarMovePos).magnitude;
 			if (tarDist > 0.5f)
 			{
 				aiStateInfo.m_MoveSignal = true;

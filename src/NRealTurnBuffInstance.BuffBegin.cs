@@ -1278,7 +1278,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 						NPlayerModelInfo modelInfo = obj.GetComponent<NPlayerModelInfo>();
 						if(modelInfo != null)
 						{
-							m_BuffValue1 = Mathf.RoundToInt((float)modelInfo.m_CardIndex);
+							m_BuffValue1 = Mathf.RoundToInt(modelInfo.m_CardIndex);
 						}
 						break;
 					}
@@ -1290,7 +1290,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 					Mathf.RoundToInt((float)m_BuffData.m_BuffValue));
 				if(changeData != null)
 				{
-					m_BuffValue = Mathf.RoundToInt((float)changeData.m_CardIndex);
+					m_BuffValue = Mathf.RoundToInt(changeData.m_CardIndex);
 					m_Coroutine = m_Ability.m_Player.AppendModel(changeData, true);
 					
 					// 변경하기전 체력

@@ -603,7 +603,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance {
                     if(adDamage > 0) {
                         // The heal scales with stacks: ad times (stacks + 1) times the percent.
                         // For example, 100 ad with 2 stacks at 5 percent gives 15.
-                        int adPersent = Mathf.FloorToInt((float)adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
+                        int adPersent = Mathf.FloorToInt(adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
                         if(m_Ability.GetRecoverEnableState()) {
                             m_Ability.m_Player.TakeDamage(NVitalDealType.Recover, 0, -adPersent, m_CastPlayer, m_BySkillInst, true);
                             OnApplyBuff(this, m_Ability.gameObject, m_BuffData, adPersent, NVitalDealType.Recover);

@@ -478,7 +478,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 				int		filler		= Mathf.FloorToInt((adDamage + apDamage) * GetBuffPersent() * 0.01f);
 				// The lower clamp stops at 0. The upper bound is the current mana, so mana only
 				// goes down.
-				m_Ability.Mana			= (int)Mathf.Clamp(m_Ability.Mana - filler, 0, m_Ability.Mana);
+				m_Ability.Mana			= Mathf.Clamp(m_Ability.Mana - filler, 0, m_Ability.Mana);
 				NBuffInstance.OnApplyBuff(this, m_Ability.gameObject, m_BuffData, filler, GetDealType());
 			}
 			break;

@@ -63,7 +63,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         m_BuffValue = m_OverlapCount;
                         if (0 < m_OverlapCount)
                         {
-                            OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, string.Empty);
+                            OnApplyBuff(this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, string.Empty);
                         }
                     }
                 }
@@ -134,7 +134,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         m_BuffValue = m_OverlapCount;
                         if (0 < m_OverlapCount)
                         {
-                            OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, string.Empty);
+                            OnApplyBuff(this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, string.Empty);
                         }
                     }
                 }
@@ -240,7 +240,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     // Clears first, then reports with value 0, so the message follows the removal.
                     m_Ability.ClearFlagBuffInst(true);
-                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.Buff, string.Empty);
+                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.Buff, string.Empty);
                 }
                 break;
             // 버프 삭제 버프 발동 처리 시작.
@@ -254,7 +254,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                     if (m_Ability.ExistClearBuff())
                     {
                         m_Ability.ClearFlagBuffInst(true);
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.Buff, string.Empty);
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.Buff, string.Empty);
                     }
                 }
                 break;
@@ -303,7 +303,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 if (m_Ability.ExistGoodBuff())
                 {
                     m_Ability.ClearFlagBuffInstGood(this);
-                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.DeBuff, string.Empty);
+                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.DeBuff, string.Empty);
                 }
                 break;
 
@@ -360,7 +360,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         m_Ability.m_Player.m_Ai.SetAiState_None();
                         m_Ability.m_Player.m_Ai.AniState_Stun(true);
 
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.DeBuff, string.Empty);
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, NVitalDealType.DeBuff, string.Empty);
                         // 기절 이펙트
                         m_InitEffect = SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, m_Ability.m_Player.gameObject);
                     }
@@ -539,7 +539,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                             orBuffList[i].CoolTime = 0f;
                         }
                     }
-                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), "Devil_Ability");
+                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), "Devil_Ability");
                 }
                 break;
 
@@ -555,7 +555,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 
                     if (0 < m_OverlapCount)
                     {
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, m_OverlapCount, GetDealType(), "Devil_Ability");
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, m_OverlapCount, GetDealType(), "Devil_Ability");
                     }
                 }
                 break;
@@ -1043,7 +1043,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                                     SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, m_Ability.m_Player.gameObject);
 
                                     // 2025 Sender
-                                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
+                                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
                                 }
                             }
                         }
@@ -1092,7 +1092,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                                 SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, m_Ability.m_Player.gameObject);
 
                                 // 2025 Sender
-                                OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
+                                OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
                             }
                         }
                     }
@@ -1407,7 +1407,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                     NSkillPermission.SkillPermission_Success == m_Ability.m_Player.m_Ai.SkillPermission(m_BySkillInst.m_SkillData, false))
                 {
                     // E.g. 300 of 1000 HP gives 0.3, which triggers at a condition of 30 or more.
-                    float fCurHpRate = ((float)m_Ability.Hp / (float)m_Ability.GetTotalLifeMax(null));
+                    float fCurHpRate = (m_Ability.Hp / (float)m_Ability.GetTotalLifeMax(null));
                     if (fCurHpRate <= (float)m_BuffData.m_BuffCondition * 0.01f)
                     {
                         m_BuffActivate = true;
@@ -1416,7 +1416,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         m_ProcTime = 0f;
                         m_Duration = GetBuffTime();
                         m_InitEffect = SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_BeginBuffPath, null);
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), "Devil_Ability");
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), "Devil_Ability");
 
                         m_Ability.m_Player.m_SkillInven.OnSkill(m_BySkillInst.m_SkillData);
                     }
@@ -1445,7 +1445,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 
                     if (0 < m_OverlapCount)
                     {
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, m_OverlapCount, GetDealType(), "Devil_Ability");
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, m_OverlapCount, GetDealType(), "Devil_Ability");
                     }
                 }
                 break;
@@ -1497,7 +1497,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     m_Ability.ClearFlagBuffInst(true);
                     SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, null);
-                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty); // 25001 악마 각성은 따로 적용할 필요 없음.
+                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty); // 25001 악마 각성은 따로 적용할 필요 없음.
                 }
                 break;
             // 20151007 정화
@@ -1508,7 +1508,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     m_Ability.ClearFlagBuffInst(true);
                     SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, null);
-                    OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
+                    OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), string.Empty);
                 }
                 break;
 
@@ -1539,7 +1539,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         SpawnBuffEffect((int)m_BuffData.m_BuffTypeData.m_ActBuffPath, null);
 
                         m_Ability.ClearFlagBuffInst(true);
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, "Devil_Ability");
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, m_OverlapCount, NVitalDealType.Buff, "Devil_Ability");
                     }
                 }
                 break;
@@ -1573,7 +1573,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         NSkillPermission.SkillPermission_Success == m_Ability.m_Player.m_Ai.SkillPermission(m_BySkillInst.m_SkillData, false))
                     {
                         // Only Devil_Regeneration sends the Devil_Ability tag.
-                        OnApplyBuff((NBuffInstance)this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), (m_BuffData.m_BuffTypeData.m_BuffType == NBuffType.Devil_Regeneration) ? "Devil_Ability" : string.Empty);
+                        OnApplyBuff(this, m_Ability.gameObject, m_BuffData, 0, GetDealType(), (m_BuffData.m_BuffTypeData.m_BuffType == NBuffType.Devil_Regeneration) ? "Devil_Ability" : string.Empty);
                         m_Ability.m_Player.m_Ai.SetAiState_Skill(m_BySkillInst.m_SkillData);
                         m_Ability.m_Player.m_SkillInven.OnSkill(m_BySkillInst.m_SkillData);
                         m_Ability.AddBuffInstance(m_CastPlayer, m_Ability.m_Player, m_BuffData, m_BySkillInst, m_ByItemInst, Vector3.zero, true);

@@ -18,7 +18,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 				case NBuffType.IR_ManaRecycle:
 					{
 						//소모되는 마나의 n% 만큼 회복
-						int iRestoreValue = Mathf.FloorToInt( (float)m_Ability.m_Player.m_Ability.GetSpendMana( skillData ) * GetBuffPersent() * 0.01f );
+						int iRestoreValue = Mathf.FloorToInt( m_Ability.m_Player.m_Ability.GetSpendMana( skillData ) * GetBuffPersent() * 0.01f );
 						if( iRestoreValue > 0 )
 						{
 							// When recovery is blocked the amount is only reported through
@@ -172,7 +172,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 						{
 							// The damage is based on this buff's caster's maximum attack, not on
 							// the status that triggered it.
-							int iDamageValue = Mathf.FloorToInt( (float)m_CastPlayer.m_Ability.GetTotalAdMax( null ) * GetBuffPersent() * 0.01f );
+							int iDamageValue = Mathf.FloorToInt( m_CastPlayer.m_Ability.GetTotalAdMax( null ) * GetBuffPersent() * 0.01f );
 							if( iDamageValue > 0 )
 							{
 								m_Ability.m_Player.TakeDamage( GetDealType(), 0, iDamageValue, m_CastPlayer, m_BySkillInst, true );

@@ -128,14 +128,14 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     // Stack count plus one multiplies the percent before flooring. Example: 100
                     // ap, 2 overlaps, 5 percent gives 15 extra.
-                    newAdDamage += Mathf.FloorToInt((float)adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
-                    newApDamage += Mathf.FloorToInt((float)apDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
+                    newAdDamage += Mathf.FloorToInt(adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
+                    newApDamage += Mathf.FloorToInt(apDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f);
                 }
                 break;
             case NBuffType.OnHitDamageDecStack:
                 {
-                    newAdDamage = Mathf.Clamp(newAdDamage - Mathf.FloorToInt((float)adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f), 0, newAdDamage);
-                    newApDamage = Mathf.Clamp(newApDamage - Mathf.FloorToInt((float)apDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f), 0, newApDamage);
+                    newAdDamage = Mathf.Clamp(newAdDamage - Mathf.FloorToInt(adDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f), 0, newAdDamage);
+                    newApDamage = Mathf.Clamp(newApDamage - Mathf.FloorToInt(apDamage * (float)(m_OverlapCount + 1) * GetBuffPersent() * 0.01f), 0, newApDamage);
                 }
                 break;
             case NBuffType.Injury:

@@ -859,7 +859,7 @@ public class NRealTurnGameManager : NGameManager
                 m_BattleCageObj = null;
             }
 
-            m_BattleCageObj = (GameObject)Instantiate(m_BattleCagePrefab);
+            m_BattleCageObj = Instantiate(m_BattleCagePrefab);
             int index = NEnemyManager.sm_Instance.m_WaveIndex;
             // The cage sits halfway between the user spot at index+1 and the enemy spot at index,
             // and faces from user to enemy. For example, spots at z=0 and z=10 put the cage at

@@ -140,7 +140,7 @@ public class NRealTurnPickManager : NPickManagerBase
 						NTacticalSystemGui gui = NTacticalSystemGui.sm_Instance;
 						if (gui != null && gui.m_PickEnemyEff != null)
 						{
-							GameObject eff = Instantiate(gui.m_PickEnemyEff) as GameObject;
+							GameObject eff = Instantiate(gui.m_PickEnemyEff);
 							if (eff != null)
 							{
 								eff.transform.position = m_TargetConnect.EndPos;
@@ -258,7 +258,7 @@ public class NRealTurnPickManager : NPickManagerBase
                     // on the next move.
                     if (m_TargetConnect == null && m_TargetConnectPrefab != null)
                     {
-                        GameObject targetCon = Instantiate(m_TargetConnectPrefab) as GameObject;
+                        GameObject targetCon = Instantiate(m_TargetConnectPrefab);
                         if (targetCon != null)
                         {
                             m_TargetConnect = targetCon.GetComponent<NTargetConnect>();

@@ -140,52 +140,52 @@ public class NRealTurnPlayer : NPlayer
                 {
                     if (tarPlayerAttribute == NAttribute.Earth)   //피격자(타겟)이 땅일 경우 상성1참
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeRatio);
                     }
                     else if (tarPlayerAttribute == NAttribute.Water)   //피격자(타겟)이 물일 경우 상성1감
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeReDuceRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeReDuceRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeReDuceRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeReDuceRatio);
                     }
                 }break;
             case NAttribute.Water:
                 {
                     if (tarPlayerAttribute == NAttribute.Fire)   //피격자(타겟)이 불일 경우 상성1참
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeRatio);
                     }
                     else if (tarPlayerAttribute == NAttribute.Wind)   //피격자(타겟)이 바람일 경우 상성1감
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeReDuceRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeReDuceRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeReDuceRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeReDuceRatio);
                     }
                 }break;
             case NAttribute.Wind:
                 {
                     if (tarPlayerAttribute == NAttribute.Water)   //피격자(타겟)이 물일 경우 상성1참
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeRatio);
                     }
                     else if (tarPlayerAttribute == NAttribute.Earth)   //피격자(타겟)이 땅일 경우 상성1감
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeReDuceRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeReDuceRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeReDuceRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeReDuceRatio);
                     }
                 }break;
             case NAttribute.Earth:
                 {
                     if (tarPlayerAttribute == NAttribute.Wind)   //피격자(타겟)이 바람일 경우 상성1참
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeRatio);
                     }
                     else if (tarPlayerAttribute == NAttribute.Fire)   //피격자(타겟)이 불일 경우 상성1감
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * attributeReDuceRatio));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * attributeReDuceRatio));
+                        adDamage = Mathf.RoundToInt(adDamage * attributeReDuceRatio);
+                        apDamage = Mathf.RoundToInt(apDamage * attributeReDuceRatio);
                     }
                 }break;
             // Dark against Light, Light against Dark, and Super against any target add 0.2 to the
@@ -195,22 +195,22 @@ public class NRealTurnPlayer : NPlayer
                 {
                     if (tarPlayerAttribute == NAttribute.Light)   //피격자(타겟)이 빛일 경우 상성1참 
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f)));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f)));
+                        adDamage = Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f));
+                        apDamage = Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f));
                     }
                 }break;
             case NAttribute.Light:
                 {
                     if (tarPlayerAttribute == NAttribute.Dark)   //피격자(타겟)이 어둠일 경우 상성1참
                     {
-                        adDamage = (int)(Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f)));
-                        apDamage = (int)(Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f)));
+                        adDamage = Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f));
+                        apDamage = Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f));
                     }
                 }break;
             case NAttribute.Super:
                 {
-                    adDamage = (int)(Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f)));
-                    apDamage = (int)(Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f)));
+                    adDamage = Mathf.RoundToInt(adDamage * (attributeRatio + 0.2f));
+                    apDamage = Mathf.RoundToInt(apDamage * (attributeRatio + 0.2f));
                 }break;
         }
 

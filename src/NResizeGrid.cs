@@ -83,7 +83,7 @@ public class NResizeGridOnlyHeight : MonoBehaviour
 			// Puts the first row's center half a cell below the widget's top edge.
 			int LocPosY = (m_Widget.height / 2) - (int)(m_uiGrid.cellHeight / 2.0f);
 			Vector3 vLocPos = m_uiGrid.transform.localPosition;
-			m_uiGrid.transform.localPosition = new Vector3(vLocPos.x, (float)LocPosY, vLocPos.z);
+			m_uiGrid.transform.localPosition = new Vector3(vLocPos.x, LocPosY, vLocPos.z);
 		}
 
 		m_childList = m_uiGrid.GetChildList();
@@ -91,7 +91,7 @@ public class NResizeGridOnlyHeight : MonoBehaviour
 		foreach(Transform t in m_childList)
 		{
 			UIWidget childRect = t.GetComponent<UIWidget>();
-			childRect.SetRect(0.0f, 0.0f, (float)m_uiGrid.cellWidth, (float)m_uiGrid.cellHeight);
+			childRect.SetRect(0.0f, 0.0f, m_uiGrid.cellWidth, m_uiGrid.cellHeight);
 		}
 
 		m_uiGrid.Reposition();
@@ -186,7 +186,7 @@ public class NResizeGridOnlyWidth : MonoBehaviour
 			// Puts the first column's center half a cell in from the widget's left edge.
 			int LocPosX = -(m_Widget.width / 2) + (int)(m_uiGrid.cellWidth / 2.0f);
 			Vector3 vLocPos = m_uiGrid.transform.localPosition;
-			m_uiGrid.transform.localPosition = new Vector3((float)LocPosX, vLocPos.y, vLocPos.z);
+			m_uiGrid.transform.localPosition = new Vector3(LocPosX, vLocPos.y, vLocPos.z);
 		}
 		
 		m_childList = m_uiGrid.GetChildList();
@@ -194,7 +194,7 @@ public class NResizeGridOnlyWidth : MonoBehaviour
 		foreach(Transform t in m_childList)
 		{
 			UIWidget childRect = t.GetComponent<UIWidget>();
-			childRect.SetRect(0.0f, 0.0f, (float)m_uiGrid.cellWidth, (float)m_uiGrid.cellHeight);
+			childRect.SetRect(0.0f, 0.0f, m_uiGrid.cellWidth, m_uiGrid.cellHeight);
 		}
 
 		m_uiGrid.Reposition();

@@ -64,9 +64,9 @@ public class NResultGameData
 			if (reward == null || reward.RewardReposit != NRewardReposit.GoldInven)
 				continue;
 			if ((reward.RewardWay & NRewardWay.Clear) != 0)
-				clearGold += (int)reward.RewardCount;
+				clearGold += reward.RewardCount;
 			else
-				otherGold += (int)reward.RewardCount;
+				otherGold += reward.RewardCount;
 		}
 	}
 }

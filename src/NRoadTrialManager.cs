@@ -91,7 +91,7 @@ public class NRoadTrialManager : NManagerBase
 	{
 		if (null != m_CurGateEffPreFab)
 		{
-			return (GameObject)Instantiate(m_CurGateEffPreFab);
+			return Instantiate(m_CurGateEffPreFab);
 		}
 		return null;
 	}

@@ -127,12 +127,12 @@ public class NRtGuildManager : NGuildManager
             }
 
             // 로드
-            GameObject obj = AssetLoader.LoadAsset<GameObject>(m_GuildLobbyPathList[m_GuildLobbyIdx], true, GameLoad.CachingType.Mortality_LoadStep) as GameObject;
+            GameObject obj = AssetLoader.LoadAsset<GameObject>(m_GuildLobbyPathList[m_GuildLobbyIdx], true, GameLoad.CachingType.Mortality_LoadStep);
             // If the load or instantiate fails, the lobby stays null but the index is kept, so the
             // same level is not retried until the index changes.
             if (obj != null)
             {
-                GameObject subObj = Instantiate(obj) as GameObject;
+                GameObject subObj = Instantiate(obj);
                 if (subObj != null)
                     m_GuildLobby = subObj.GetComponent<NGuildLobby>();
             }

@@ -517,7 +517,7 @@ public class NRtHeroManager : NHeroManager
 	            return;
 	        }
 
-			GameObject go = (GameObject)GameObject.Instantiate (loaded);
+			GameObject go = GameObject.Instantiate (loaded);
 
 			if (go != null) 
 			{
@@ -543,7 +543,7 @@ public class NRtHeroManager : NHeroManager
 				return;
 			}
 			
-			GameObject go = (GameObject)GameObject.Instantiate (loaded);
+			GameObject go = GameObject.Instantiate (loaded);
 			
 			if (go != null)
 			{

@@ -312,7 +312,7 @@ public class NRtLobbyManager : NLobbyManager
 		if(NUserInstance.sm_Instance == null || NAttendanceDlg.sm_Instance != null || NPopupManager.sm_Instance == null)
 			return;
 
-		NUserInstance.AttendenceInstance kAttend = NUserInstance.sm_Instance.FindAttendence((byte)0);
+		NUserInstance.AttendenceInstance kAttend = NUserInstance.sm_Instance.FindAttendence(0);
 		if(kAttend != null && kAttend.NeedAttendenceCheck())
 			NPopupManager.sm_Instance.Add_Popup("bundle/gui/achievement/NAttendanceDlgPrefab.prefab", NSceneStage.SceneStage_Lobby, 0.2f);
 
@@ -486,7 +486,7 @@ public class NRtLobbyManager : NLobbyManager
 					if(child == null)
 						continue;
 					
-					GameObject burnObj = (GameObject)Instantiate(prefab);
+					GameObject burnObj = Instantiate(prefab);
 					burnObj.transform.position = child.position;
 					burnObj.transform.rotation = child.rotation;
 					

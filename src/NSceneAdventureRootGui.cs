@@ -495,7 +495,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 					GameObject advWorldMap = null;
 					GameObject findChapterMap = AssetLoader.LoadAsset<GameObject>(chapterPath, true, GameLoad.CachingType.Mortality_LoadStep);
 					if (findChapterMap != null)
-						advWorldMap = GameObject.Instantiate(findChapterMap) as GameObject;
+						advWorldMap = GameObject.Instantiate(findChapterMap);
 					if (advWorldMap != null)
 						m_AdvWorldMap = advWorldMap.GetComponent<NAdvWorldMap>();
 				}
@@ -569,7 +569,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
                                 // transform. For example, slot 3 of 10 with X range (0, 90) gives
                                 // 0 + 90 * 0.3 = 27. The transform position still supplies Y and
                                 // Z.
-                                float xPosRate = (float)slotId / (float)(m_AdvWorldMap.m_StageSlotList.Length);
+                                float xPosRate = slotId / (float)(m_AdvWorldMap.m_StageSlotList.Length);
                                 selectSlotPos.x = m_AdvWorldMap.m_X_MinMax.x + (m_AdvWorldMap.m_X_MinMax.y - m_AdvWorldMap.m_X_MinMax.x) * xPosRate;
                             }
                             else
@@ -760,7 +760,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 		{
 			// If totalCount is 0, the division gives NaN or infinity. The clamp result then
 			// depends on Mathf.Clamp.
-			float rate = Mathf.Clamp((float)totalClearStar / (float)totalCount, 0.0f, 1.0f);
+			float rate = Mathf.Clamp(totalClearStar / (float)totalCount, 0.0f, 1.0f);
 			m_TotalClearStarGauge.value = rate;
 		}
 
@@ -827,7 +827,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 		{
 			// The charge is treated as a percentage: 50 gives a gauge of 0.5, and values above 100
 			// show as full.
-			m_EpicSpawnGauge.value = Mathf.Clamp((float)epicSpawnCharge / 100.0f, 0.0f, 1.0f);
+			m_EpicSpawnGauge.value = Mathf.Clamp(epicSpawnCharge / 100.0f, 0.0f, 1.0f);
 		}
 		if (m_EpicSpawnPer != null)
 		{

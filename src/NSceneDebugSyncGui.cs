@@ -741,7 +741,7 @@ public class NSceneDebugSyncGui : MonoBehaviour
 
 				if (obj != null && objUser != null)
 				{
-					GameObject target_user = (GameObject)GameObject.Instantiate(obj);
+					GameObject target_user = GameObject.Instantiate(obj);
 					Transform tf_target_user = target_user.transform;
 					tf_target_user.parent = objUser.transform;
 					tf_target_user.localPosition = Vector3.zero;
@@ -764,7 +764,7 @@ public class NSceneDebugSyncGui : MonoBehaviour
 
 				if (obj != null && objEnemy != null)
 				{
-					GameObject target_enemy = (GameObject)GameObject.Instantiate(obj);
+					GameObject target_enemy = GameObject.Instantiate(obj);
 					Transform tf_target_enemy = target_enemy.transform;
 					tf_target_enemy.parent = objEnemy.transform;
 					tf_target_enemy.localPosition = Vector3.zero;
@@ -787,7 +787,7 @@ public class NSceneDebugSyncGui : MonoBehaviour
 		
 		foreach(var item in m_TestCardList)
 		{
-			GameObject obj = (GameObject)Instantiate(btnCharacter);
+			GameObject obj = Instantiate(btnCharacter);
 			if (obj != null)
 			{
 				AddItem(scrollview, gridCharacter, obj);

@@ -189,7 +189,7 @@ public class NSceneDevilCrystalRootGui : NSceneRootGuiBase
         }
         if ( prefab != null )
         {
-            GameObject go = ( GameObject )GameObject.Instantiate( prefab );
+            GameObject go = GameObject.Instantiate( prefab );
             if ( go != null )
             {
                 if ( m_EquipItemInfo != null ) { 
@@ -246,7 +246,7 @@ public class NSceneDevilCrystalRootGui : NSceneRootGuiBase
             }
             if ( prefab != null )
             {
-                m_LoopEffectInstance = ( GameObject )GameObject.Instantiate( prefab );
+                m_LoopEffectInstance = GameObject.Instantiate( prefab );
                 if ( m_LoopEffectInstance != null )
                 {
                     if ( m_EquipItemInfo != null ) { 

@@ -607,7 +607,7 @@ public class NSceneGameRootGui : NSceneRootGuiBase
             // uses a fixed maximum that later waves can pass.
             if (idx > 0 && maxCount > 0)
             {
-                float progress = (float)idx / (float)maxCount;
+                float progress = idx / (float)maxCount;
                 if (progress > 1f)
                 {
                     progress = 1f;

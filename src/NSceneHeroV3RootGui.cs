@@ -485,7 +485,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
             {
                 // Reference comparison: the detail model is spawned again only when it belongs to
                 // a different card instance.
-                if ((object)NRtHeroManager.sm_RtInstance.PlayerDetail.CardInst != (object)cardInst)
+                if (NRtHeroManager.sm_RtInstance.PlayerDetail.CardInst != cardInst)
                     NRtHeroManager.sm_RtInstance.SpawnPlayerDetail(cardInst);
             }
             else

@@ -86,7 +86,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
         // animation is running.
         NTowerData tower_data = null;
         if (NInfiniteInven.sm_Instance != null)
-            tower_data = NInfiniteInven.sm_Instance.TowerData as NTowerData;
+            tower_data = NInfiniteInven.sm_Instance.TowerData;
         if (tower_data == null)
             return;
 
@@ -172,7 +172,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
     {
         NTowerData tower_data = null;
         if (NInfiniteInven.sm_Instance != null)
-            tower_data = NInfiniteInven.sm_Instance.TowerData as NTowerData;
+            tower_data = NInfiniteInven.sm_Instance.TowerData;
         if (tower_data == null)
             return;
 
@@ -321,7 +321,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
                 if (tGuiObject == null)
                     continue;
 
-                NTowerEnterGui tGui = tGuiObject.GetComponent<NTowerEnterGui>() as NTowerEnterGui;
+                NTowerEnterGui tGui = tGuiObject.GetComponent<NTowerEnterGui>();
                 if (tGui == null)
                     continue;
 
@@ -413,7 +413,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
         {
             // Both prefabs are expected to carry NAngelTowerInfoDlg; the tower kind is told apart
             // only by m_IsAngelTower.
-            m_TowerInfoDlg = tInfoObj.GetComponent<NAngelTowerInfoDlg>() as NAngelTowerInfoDlg;
+            m_TowerInfoDlg = tInfoObj.GetComponent<NAngelTowerInfoDlg>();
             if (m_TowerInfoDlg != null)
             {
                 m_TowerInfoDlg.m_IsAngelTower = isAngelTower;

@@ -83,7 +83,7 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 		sm_Instance = this;
 		if (m_wgInfoBase != null && m_objInfoPrefab != null)
 		{
-			GameObject instItemInfo = (GameObject)NGUITools.AddChild(m_wgInfoBase, m_objInfoPrefab);
+			GameObject instItemInfo = NGUITools.AddChild(m_wgInfoBase, m_objInfoPrefab);
 			if (instItemInfo != null)
 			{
 				m_BaseItemInfo = instItemInfo.GetComponent<NUpdateItemInfo>();
@@ -94,7 +94,7 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 				m_MaterialItemInfos = new NUpdateItemInfo[m_wgMaterialItem.Length];
 				for (int i = 0; i < m_wgMaterialItem.Length; ++i)
 				{
-					GameObject instMatItemInfo = (GameObject)NGUITools.AddChild(m_wgMaterialItem[i], m_objInfoPrefab);
+					GameObject instMatItemInfo = NGUITools.AddChild(m_wgMaterialItem[i], m_objInfoPrefab);
 					if (instMatItemInfo != null)
 					{
 						m_MaterialItemInfos[i] = instMatItemInfo.GetComponent<NUpdateItemInfo>();
@@ -166,14 +166,14 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 				if(m_FromEnhance == m_ToEnhance && m_CurPos + fSlice >= m_ToPos)
 				{
 					m_CurPos = m_ToPos;
-					if (m_FromEnhance == (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL)
+					if (m_FromEnhance == NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL)
 						IsMaxEnhanceComplete = true;
 				}
 				else if(m_CurPos >= 1.0f)
 				{
-					m_FromEnhance = Mathf.Clamp((m_FromEnhance + 1), 0, (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
+					m_FromEnhance = Mathf.Clamp((m_FromEnhance + 1), 0, NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
 					m_CurPos = 0.0f;
-					if (m_FromEnhance == (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL)
+					if (m_FromEnhance == NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL)
 						IsMaxEnhanceComplete = true;
 				}
 			}
@@ -189,7 +189,7 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 				{
 					// Drops one level and restarts the bar full; the level never goes below
 					// m_ToEnhance.
-					m_FromEnhance = Mathf.Clamp((m_FromEnhance - 1), m_ToEnhance, (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
+					m_FromEnhance = Mathf.Clamp((m_FromEnhance - 1), m_ToEnhance, NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL);
 					m_CurPos = 1.0f;
 				}
 			}
@@ -550,7 +550,7 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 		Int32 iPointFactor = (Int32)NItemData.EnhancePointFactor((UInt16)m_BaseItemInfo.Item_Inst.GetItemGrade());
 
 		// Enhance 의 총 포인트
-		int iPointTotal = iPointFactor * (int)NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL;
+		int iPointTotal = iPointFactor * NConstantsCS.ItemEnhanceDefine.MAX_ITEM_ENHANCE_LEVEL;
 
 		if (basePoint > iPointTotal)
 			basePoint = iPointTotal;
@@ -559,9 +559,9 @@ public class NSceneItemEnhanceRootGui : NSceneRootGuiBase
 		int iAddPoint = Mathf.Clamp(GetTotalAddPoint(), 0, (iPointTotal - basePoint));
 
 		// Fraction within the current level. Example: base 250, factor 100 → 0.5 (50%).
-		float fEnhanceRatio = (float)(basePoint % iPointFactor) / (float)iPointFactor;
-		float fAddEnhanceRatio = ((float)(iAddPoint % iPointFactor) / (float)iPointFactor);
-		int iAddEnhanceLevel = (int)(iAddPoint / iPointFactor);
+		float fEnhanceRatio = basePoint % iPointFactor / (float)iPointFactor;
+		float fAddEnhanceRatio = (iAddPoint % iPointFactor / (float)iPointFactor);
+		int iAddEnhanceLevel = iAddPoint / iPointFactor;
 
 		// 아이템 현재 강화 레벨
 		int iItemEnhance = m_BaseItemInfo.Item_Inst.GetItemEnhance();

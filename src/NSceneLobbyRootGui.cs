@@ -190,7 +190,7 @@ public class NSceneLobbyRootGui : NSceneRootGuiBase
 		
 			bNew = false;
 			
-			switch((int)i)
+			switch(i)
 			{
 				case (int)NewMarkType.WebNotice:
 					bNew = NNoticeBoardInven.GetLatestStamp() > NConfigManager.latest_stamp;
@@ -1082,7 +1082,7 @@ public class NSceneLobbyRootGui : NSceneRootGuiBase
 	{
 		if(NLobbyManager.sm_Instance != null && NUserInstance.sm_Instance != null)
 		{
-			NetAttendenceInfo netAttendenceInfo = NUserInstance.sm_Instance.FindAttendenceInfo((byte)0);
+			NetAttendenceInfo netAttendenceInfo = NUserInstance.sm_Instance.FindAttendenceInfo(0);
 			
 			if(netAttendenceInfo != null)
 			{

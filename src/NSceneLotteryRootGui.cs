@@ -418,7 +418,7 @@ public class NSceneLotteryRootGui : NSceneRootGuiBase
                     // Percent discount rounded half away from zero. For example, a cost of 250 at
                     // 10% gives a discount of 25 and a sale price of 225, and a cost of 15 at 10%
                     // rounds 1.5 up to 2, giving 13.
-                    int discountedValue = (int)Math.Round(((float)m_CostValue * fEventValue / 100f), MidpointRounding.AwayFromZero);
+                    int discountedValue = (int)Math.Round((m_CostValue * fEventValue / 100f), MidpointRounding.AwayFromZero);
                     int salePrice = m_CostValue - discountedValue;
                     string sCost2 = NUtil.GetMoneyString(NEncoder.Int32ToStr(salePrice));
                     m_LbRetryCost.text = string.Format("[s]{0}[/s] {1}",

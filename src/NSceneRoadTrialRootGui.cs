@@ -64,7 +64,7 @@ public class NSceneRoadTrialRootGui : NSceneRootGuiBase
             GameObject objUICamera = GameObject.Find("UI Camera");
             if (objUICamera != null)
             {
-                m_fxViewport.sourceCamera = (Camera)objUICamera.GetComponent<Camera>();
+                m_fxViewport.sourceCamera = objUICamera.GetComponent<Camera>();
             }
         }
 

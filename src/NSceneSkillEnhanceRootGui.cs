@@ -268,15 +268,15 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 			if (this.m_SelectSkill.SkillInst.m_SkillType == NSKillInstType.Skill_Devil)
 			{
 				// Every cost is looked up for the next level, which is the current level + 1.
-				stoneCost = NSkillData.GetDevilSkillStoneCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+				stoneCost = NSkillData.GetDevilSkillStoneCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 			}
 			else if (this.m_SelectSkill.SkillInst.m_SkillType == NSKillInstType.Skill_Ultimate)
 			{
-				stoneCost = NSkillData.GetUltimateSkillStoneCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+				stoneCost = NSkillData.GetUltimateSkillStoneCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 			}
 			else
 			{
-				stoneCost = NSkillData.GetSkillStoneCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+				stoneCost = NSkillData.GetSkillStoneCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 			}
 			if (NItemInven.sm_Instance.GetHaveItemCount(stoneData.m_ItemIndex) < stoneCost)
 			{
@@ -300,15 +300,15 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 		// type. Both decide which cost table is used.
 		if (this.m_SelectSkill.m_SkillType == NSKillInstType.Skill_Devil)
 		{
-			goldCost = NSkillData.GetDevilSkillEnhanceGoldCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+			goldCost = NSkillData.GetDevilSkillEnhanceGoldCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 		}
 		else if (this.m_SelectSkill.SkillInst.m_SkillType == NSKillInstType.Skill_Ultimate)
 		{
-			goldCost = NSkillData.GetUltimateSkillEnhanceGoldCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+			goldCost = NSkillData.GetUltimateSkillEnhanceGoldCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 		}
 		else
 		{
-			goldCost = NSkillData.GetSkillEnhanceGoldCost((int)(this.m_SelectSkill.SkillInst.m_SkillLevel + 1));
+			goldCost = NSkillData.GetSkillEnhanceGoldCost(this.m_SelectSkill.SkillInst.m_SkillLevel + 1);
 		}
 		if (!NUserInstance.CheckWealthBalance(WealthType.Gold, goldCost))
 		{

@@ -105,7 +105,7 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 			return;
 
 		GameObject res = AssetLoader.LoadAsset<GameObject>(m_ChapterPathList[chapter - 1], true, GameLoad.CachingType.Mortality_LoadStep);
-		GameObject map = res != null ? Instantiate(res) as GameObject : null;
+		GameObject map = res != null ? Instantiate(res) : null;
 		m_StoryWorldMap = map != null ? map.GetComponent<NStoryWorldMap>() : null;
 		if (m_StoryWorldMap == null || m_StoryWorldMap.m_StorySlotList == null)
 			return;

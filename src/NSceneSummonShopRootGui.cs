@@ -541,7 +541,7 @@ public class NSceneSummonShopRootGui : NSceneRootGuiBase
 			
 			// 정상 가격 표시
 			NProductData productData;
-			productData = NDataManager.sm_Instance.FindProductData((int)productIndex);
+			productData = NDataManager.sm_Instance.FindProductData(productIndex);
 			if (productData != null)
 			{
 				int price = productData.GetJewelPrice(false);

@@ -60,7 +60,7 @@ public class NScreenFadeGui : MonoBehaviour
         {
 			GameObject screenFadeGuiObject = AssetLoader.LoadAsset<GameObject>( "Resources/Prefabs/UI/Etc/NScreenFadeGuiPreFab.prefab", true, GameLoad.CachingType.Immortality );
             if(screenFadeGuiObject == null ) return;
-            GameObject TempGameObject = Instantiate( screenFadeGuiObject ) as GameObject;
+            GameObject TempGameObject = Instantiate( screenFadeGuiObject );
             if(null != TempGameObject)
             {
                 NScreenFadeGui screenFadeGui = TempGameObject.GetComponent<NScreenFadeGui>();

@@ -118,9 +118,9 @@ public partial class NSession : MonoBehaviour
 					{
 						if(data.Value == null)
 							continue;
-						diNormal.Add(data.Value.card_index, (uint)data.Value.count);
+						diNormal.Add(data.Value.card_index, data.Value.count);
 						if(data.Value.card_class == 1)
-							diBoss.Add(data.Value.card_index, (uint)data.Value.count);
+							diBoss.Add(data.Value.card_index, data.Value.count);
 					}
 				}
 				#endregion
@@ -411,9 +411,9 @@ public partial class NSession : MonoBehaviour
 					{
 						if(data.Value == null)
 							continue;
-						diNormal.Add(data.Value.card_index, (uint)data.Value.count);
+						diNormal.Add(data.Value.card_index, data.Value.count);
 						if(data.Value.card_class == 1)
-							diBoss.Add(data.Value.card_index, (uint)data.Value.count);
+							diBoss.Add(data.Value.card_index, data.Value.count);
 					}
 				}
 				#endregion

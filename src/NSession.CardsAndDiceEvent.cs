@@ -176,8 +176,8 @@ public partial class NSession : MonoBehaviour
                     inst.CardData = NDataManager.sm_Instance.FindCardData(inst.BaseInfo.card_index);
 
                     inst.BaseInfo.card_exp = response.promote_card.card_exp;
-                    inst.BaseInfo.card_promotion = (byte)response.promote_card.card_promotion;
-                    inst.BaseInfo.card_transcendence = (byte)response.promote_card.card_transcendence;
+                    inst.BaseInfo.card_promotion = response.promote_card.card_promotion;
+                    inst.BaseInfo.card_transcendence = response.promote_card.card_transcendence;
                     inst.SetEnchancePoint((int)response.promote_card.card_enhance_point);
                     // The level depends on grade, exp and transcendence, so it must be computed
                     // after all three are set above.

@@ -341,8 +341,8 @@ public partial class NSession : MonoBehaviour
                     att.net.GetRewardedCnt = recvPacket.attendenceInfo.GetRewardedCnt;
                     att.CheckNow();
                     // Only the two 7-day attendances keep per-day check records.
-                    if ((long)data_index == NShopPackageInven.ATTENDENCE_7DAY_EVENT ||
-                        (long)data_index == NShopPackageInven.ATTENDENCE_7DAY_RUBY)
+                    if (data_index == NShopPackageInven.ATTENDENCE_7DAY_EVENT ||
+                        data_index == NShopPackageInven.ATTENDENCE_7DAY_RUBY)
                     {
                         // If today is not yet rewarded, the last day checked is the one before the
                         // current count. For example, Attendence 3 marks day 2. A count of 1 or
@@ -371,7 +371,7 @@ public partial class NSession : MonoBehaviour
                         {
                             // If today is rewarded, the current count is itself the checked day.
                             // The cast keeps only the low 8 bits of the count.
-                            byte day = (byte)att.net.Attendence;
+                            byte day = att.net.Attendence;
                             NetAttendenceCheckInfo attCheck = NUserInstance.sm_Instance.FindAttendenceCheckInfo(data_index, day);
                             if (attCheck == null)
                             {
@@ -757,7 +757,7 @@ public partial class NSession : MonoBehaviour
                 // 업적
                 if (NAchieveInven.sm_Instance != null)
                 {
-                    NAchieveInven.sm_Instance.UpdateAchieveCondition(NAchieveDetailType.Hero_Transcend, (uint)selectCard.m_CardIndex, 1);
+                    NAchieveInven.sm_Instance.UpdateAchieveCondition(NAchieveDetailType.Hero_Transcend, selectCard.m_CardIndex, 1);
                 }
             }
 

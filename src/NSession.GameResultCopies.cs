@@ -32,7 +32,7 @@ public partial class NSession : MonoBehaviour
 			packet.SendPacket.monster_kill = NGameManager.sm_GameManager.GetKillCount();
 			// The value 7 is passed as the creature index for the boss kill count. The adventure
 			// version passes Creature_Index.Boss1 instead.
-			packet.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((ushort)7);
+			packet.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount(7);
 		}
 
 		if (gameResult == NGameResult.CLEAR)
@@ -66,7 +66,7 @@ public partial class NSession : MonoBehaviour
 		{
 			if (gameResult != NGameResult.EXIT)
 			{
-				var recv = ((WebPacket.AdventureDungeonClear)packet).RecvPacket;
+				var recv = packet.RecvPacket;
 
 				// The result data is cleared on response, so the Success flag set before sending
 				// is written again here.
@@ -146,7 +146,7 @@ public partial class NSession : MonoBehaviour
 		{
 			if (gameResult != NGameResult.EXIT)
 			{
-				var recv = ((WebPacket.AdventureClear)packet).RecvPacket;
+				var recv = packet.RecvPacket;
 				
 				var nStageData = NStageInstance.sm_Instance.TryGameData.TryStageData;
 				// TryStageData is captured before the result data is cleared, because stage data
@@ -420,7 +420,7 @@ public partial class NSession : MonoBehaviour
 		{
 			if (gameResult != NGameResult.EXIT)
 			{
-				var recv = ((WebPacket.EventStageClear)packet).RecvPacket;
+				var recv = packet.RecvPacket;
 
 				NStageInstance.sm_Instance.ResultGameData.Clear();
 				NStageInstance.sm_Instance.ResultGameData.Success = gameResult == NGameResult.CLEAR ? true : false;
@@ -495,7 +495,7 @@ public partial class NSession : MonoBehaviour
 		{
 			if (gameResult != NGameResult.EXIT)
 			{
-				var recv = ((WebPacket.InfinityTowerClearGame)packet).RecvPacket;
+				var recv = packet.RecvPacket;
 				
 				NStageInstance.sm_Instance.ResultGameData.Clear(); 
 				NStageInstance.sm_Instance.ResultGameData.Success = gameResult == NGameResult.CLEAR ? true : false;
@@ -576,7 +576,7 @@ public partial class NSession : MonoBehaviour
 		{
 			if (gameResult != NGameResult.EXIT)
 			{
-				var recv = ((WebPacket.QuestStageClear)packet).RecvPacket;
+				var recv = packet.RecvPacket;
 
 				NStageInstance.sm_Instance.ResultGameData.Clear(); 
 				NStageInstance.sm_Instance.ResultGameData.Success = gameResult == NGameResult.CLEAR ? true : false;

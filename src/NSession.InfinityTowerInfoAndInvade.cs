@@ -624,7 +624,7 @@ public partial class NSession : MonoBehaviour
                 // missing from the list is not added.
                 foreach (NetInvadeWeapon netInvadeWeapon in NInvadeInven.sm_Instance.WeaponList)
                 {
-                    if((long)netInvadeWeapon.weapon_idx == invadeDefenceData.m_Index)
+                    if(netInvadeWeapon.weapon_idx == invadeDefenceData.m_Index)
                     {
                         netInvadeWeapon.lv = response.po_lv;
                         netInvadeWeapon.enhance = response.po_weapon_enhance;

@@ -796,7 +796,7 @@ public partial class NSession : MonoBehaviour
 					// 보상을 선택했다.
 					if (sender.SendPacket.sel_reward_index >= 0)
 					{
-						questInst.BaseInfo.selecte_reward_index = (int)sender.SendPacket.sel_reward_index;
+						questInst.BaseInfo.selecte_reward_index = sender.SendPacket.sel_reward_index;
 					}
 				}
 				NStageInstance.sm_Instance.ProcWaveLevelUp();

@@ -328,8 +328,8 @@ public partial class NSession : MonoBehaviour {
                         // The rate is current over max as a whole percent, rounded. Example: 340
                         // of 800 HP gives 42.5, which rounds to 42. The same value goes to the
                         // server and into the local card so later screens agree with it.
-                        cardInfo.cardHpRate = (byte)Mathf.RoundToInt((float)player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax() * 100.0f);
-                        cardInfo.cardMpRate = (byte)Mathf.RoundToInt((float)player.m_Ability.Mana / (float)player.m_Ability.GetTotalManaMax() * 100.0f);
+                        cardInfo.cardHpRate = (byte)Mathf.RoundToInt(player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax() * 100.0f);
+                        cardInfo.cardMpRate = (byte)Mathf.RoundToInt(player.m_Ability.Mana / (float)player.m_Ability.GetTotalManaMax() * 100.0f);
                         deckCard.BaseInfo.road_trial_hp_rate = cardInfo.cardHpRate;
                         deckCard.BaseInfo.road_trial_mp_rate = cardInfo.cardMpRate;
                     }
@@ -359,8 +359,8 @@ public partial class NSession : MonoBehaviour {
             NPlayer player = matchDeckPlayer.Find((NPlayer s) => s.CardInst.Card_Seq == deckCard.Card_Seq);
             if (player != null) {
                 if (gameResult != NGameResult.EXIT) {
-                    cardInfo.cardHpRate = (byte)Mathf.RoundToInt((float)player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax() * 100.0f);
-                    cardInfo.cardMpRate = (byte)Mathf.RoundToInt((float)player.m_Ability.Mana / (float)player.m_Ability.GetTotalManaMax() * 100.0f);
+                    cardInfo.cardHpRate = (byte)Mathf.RoundToInt(player.m_Ability.Hp / (float)player.m_Ability.GetTotalLifeMax() * 100.0f);
+                    cardInfo.cardMpRate = (byte)Mathf.RoundToInt(player.m_Ability.Mana / (float)player.m_Ability.GetTotalManaMax() * 100.0f);
                     deckCard.BaseInfo.road_trial_hp_rate = cardInfo.cardHpRate;
                     deckCard.BaseInfo.road_trial_mp_rate = cardInfo.cardMpRate;
                 }

@@ -576,7 +576,7 @@ public partial class NSession : MonoBehaviour
                         NCardInstance playerCardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(NSceneSkillEnhanceRootGui.sm_Instance.m_Player.CardInst.Card_Seq);
                         if (playerCardInst != null)
                         {
-                            playerCardInst.BaseInfo.SetSkillLevel((int)skillInst.m_SkillData.m_SkillIndex, (int)skillInst.m_SkillLevel);
+                            playerCardInst.BaseInfo.SetSkillLevel(skillInst.m_SkillData.m_SkillIndex, (int)skillInst.m_SkillLevel);
                             NSkillInstance playerSkillInst = playerCardInst.GetSkillInst(skillInst.m_SkillData);
                             if(playerSkillInst != null)
                                 playerSkillInst.m_SkillLevel = skillInst.m_SkillLevel;
@@ -656,7 +656,7 @@ public partial class NSession : MonoBehaviour
             NUserInstance.sm_Instance.Crystal = (uint)recvPacket.CrystalCount;
             // When the crystal balance meets this threshold, the stamina update time restarts from
             // the server-adjusted current time.
-            if (NUserInstance.CheckWealthBalance(WealthType.Crystal, (int)9))
+            if (NUserInstance.CheckWealthBalance(WealthType.Crystal, 9))
                 NUserInstance.sm_Instance.BaseInfo.stamina_update_time = DateTime.Now + sm_Session.m_ServerOffsetTime;
 
             if (NPanelTopMenu.sm_Instance)

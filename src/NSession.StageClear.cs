@@ -123,11 +123,11 @@ public partial class NSession : MonoBehaviour
 
                         // Dictionary.Add throws on a repeated card_index, so each kill counter
                         // entry must have a distinct card index.
-                        classKillCountDict.Add(kpv.Value.card_index, (uint)kpv.Value.count);
+                        classKillCountDict.Add(kpv.Value.card_index, kpv.Value.count);
 
                         if (kpv.Value.card_class == (byte)NGameConstants.eCharacterMonsterClass.CHARACTER_MONSTER_CLASS_MONSTER)
                         {
-                            monsterKillCountDict.Add(kpv.Value.card_index, (uint)kpv.Value.count);
+                            monsterKillCountDict.Add(kpv.Value.card_index, kpv.Value.count);
                         }
                     }
                 }

@@ -815,7 +815,7 @@ public partial class NSession : MonoBehaviour
 					// The spawn troop is reset so SetSpawnDeckList rebuilds instead of keeping the
 					// current list.
 					NHeroManager.sm_Instance.m_SpawnTroopsNo = NTroopsNo.TroopsNo_None;
-					NHeroManager.sm_Instance.SetSpawnDeckList(troops_no, (byte)0);
+					NHeroManager.sm_Instance.SetSpawnDeckList(troops_no, 0);
 
 					if (IsDirectDetail && NRtHeroManager.sm_RtInstance != null)
 					{

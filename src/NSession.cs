@@ -97,8 +97,8 @@ public partial class NSession : MonoBehaviour
 						session = AssetLoader.LoadAsset<GameObject>(NManagerBase.sm_BaseInstance.m_SessionPath);
 					if (session != null)
 					{
-						GameObject ins = Instantiate(session) as GameObject;
-						_instance = ins.AddComponent<NSession>() as NSession;
+						GameObject ins = Instantiate(session);
+						_instance = ins.AddComponent<NSession>();
 					}
 				}
 			}

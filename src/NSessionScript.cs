@@ -482,7 +482,7 @@ public partial class NSession : MonoBehaviour
                                 // the inventory stack. Example: 5 potions won onto a stack of 20
                                 // show as 5.
                                 NItemInstance itemInstance = new NItemInstance(tempItem);
-                                itemInstance.m_ItemCount = (int)item.RewardCount;
+                                itemInstance.m_ItemCount = item.RewardCount;
 
                                 if (NShopInven.sm_Instance != null)
                                     NShopInven.sm_Instance.m_TryShopItems.Add(itemInstance);

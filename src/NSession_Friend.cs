@@ -19,7 +19,7 @@ public partial class NSession : MonoBehaviour
 		// data is stored even when no dialog is open.
 		sendPacket.Send(delegate()
 		{
-			WebPacket.EventRoulette.Response recvPacket = (WebPacket.EventRoulette.Response)sendPacket.RecvPacket;
+			WebPacket.EventRoulette.Response recvPacket = sendPacket.RecvPacket;
 
 			if (NEventInven.sm_Instance != null)
 			{
@@ -421,7 +421,7 @@ public partial class NSession : MonoBehaviour
 
 		sendPacekt.Send(delegate()
 		{
-			WebPacket.FriendlyMatch.Response recvPacket = (WebPacket.FriendlyMatch.Response)sendPacekt.RecvPacket;
+			WebPacket.FriendlyMatch.Response recvPacket = sendPacekt.RecvPacket;
 
 			if (recvPacket.friendInfo != null)
             {

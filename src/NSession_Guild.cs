@@ -42,7 +42,7 @@ public partial class NSession : MonoBehaviour
 		}
 		sendPacket.Send(delegate()
 		{
-			WebPacket.GuildCreate.Response recvPacket = (WebPacket.GuildCreate.Response)sendPacket.RecvPacket;
+			WebPacket.GuildCreate.Response recvPacket = sendPacket.RecvPacket;
 
 			if (NUserInstance.sm_Instance != null)
 			{
@@ -132,7 +132,7 @@ public partial class NSession : MonoBehaviour
 		sendPacket.SendPacket.guild_seq = guild_seq;
 		sendPacket.Send(delegate()
 		{
-			WebPacket.GuildInfo.Response recvPacket = (WebPacket.GuildInfo.Response)sendPacket.RecvPacket;
+			WebPacket.GuildInfo.Response recvPacket = sendPacket.RecvPacket;
 
 			if( NGuildInven.sm_Instance != null && recvPacket.guild_info != null )
 				NGuildInven.sm_Instance.Push_GuildInfo( recvPacket.guild_info );
@@ -299,7 +299,7 @@ public partial class NSession : MonoBehaviour
 
 		sendPacket.Send(delegate()
 		{
-			WebPacket.GuildInfoEdit.Response recvPacket = (WebPacket.GuildInfoEdit.Response)sendPacket.RecvPacket;
+			WebPacket.GuildInfoEdit.Response recvPacket = sendPacket.RecvPacket;
 
 			if (guildInst != null)
 			{
@@ -336,7 +336,7 @@ public partial class NSession : MonoBehaviour
 		sendPacket.SendPacket.guild_seq = guild_seq;
 		sendPacket.Send(delegate()
 		{
-			WebPacket.GuildMemberList.Response recvPacket = (WebPacket.GuildMemberList.Response)sendPacket.RecvPacket;
+			WebPacket.GuildMemberList.Response recvPacket = sendPacket.RecvPacket;
 
 			if( NGuildInven.sm_Instance != null )
 				NGuildInven.sm_Instance.Push_GuildMembers(Convert.ToUInt64(sendPacket.SendPacket.guild_seq), recvPacket.guild_members.ToArray());

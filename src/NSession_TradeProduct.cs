@@ -38,7 +38,7 @@ public partial class NSession : MonoBehaviour
             NetTradeProductInfo tradeItemInfo = new NetTradeProductInfo();
             tradeItemInfo.ProductSeq = recvPacket.product_seq.ToString();
             tradeItemInfo.ProductPrice = (uint)itemPrice;
-            tradeItemInfo.SalesCompleted = (byte)0;
+            tradeItemInfo.SalesCompleted = 0;
 
             // The expiry is estimated from server time so the list can show it before the next
             // refresh. For example, a Day_3 listing made at 10:00 on day 1 expires at 10:00 on day
@@ -566,7 +566,7 @@ public partial class NSession : MonoBehaviour
         WebPacket.ItemLockOrUnLock sender = new WebPacket.ItemLockOrUnLock();
         sender.SendPacket.ItemSeq = Convert.ToUInt64(itemGuid);
         // Any nonzero byte means lock.
-        sender.SendPacket.IsLock = (itemLock == (byte)0 ? false : true);
+        sender.SendPacket.IsLock = (itemLock == 0 ? false : true);
 
         sender.Send(delegate
         {
@@ -583,7 +583,7 @@ public partial class NSession : MonoBehaviour
 
                         if (itemData != null)
                         {
-                            itemData.IsLock = (itemLock == (byte)0 ? false : true);
+                            itemData.IsLock = (itemLock == 0 ? false : true);
                         }
                     }
 
@@ -600,7 +600,7 @@ public partial class NSession : MonoBehaviour
                         {                            
                             // The grid keeps its own item instance, which may be separate from the
                             // inventory one, so the lock is set on it too before the grid redraws.
-                            TempItemGui.Item_Inst.IsLock = (itemLock == (byte)0 ? false : true);
+                            TempItemGui.Item_Inst.IsLock = (itemLock == 0 ? false : true);
                             TempItemGui.ReflashItem();
                         }
                     }

@@ -621,7 +621,7 @@ public class NShopPackageInven : MonoBehaviour
             foreach(KeyValuePair<ushort, NAttendanceData.NAttendanceStepData> iter in attendanceData.m_Step)
             {
                 // idx is computed but never read.
-                int idx = (int)iter.Key - 1;
+                int idx = iter.Key - 1;
 
                 // Counts matching check records for each step, so duplicate records for the same
                 // day raise checkCount past the step count.

@@ -349,7 +349,7 @@ public class NSkillData
 
 		// The level is clamped to 1 through the maximum skill level for everything shown after
 		// this point.
-		skillLevel = Mathf.Clamp(skillLevel, 1, (int)NConstantsCS.SkillDefine.MAX_SKILL_LEVEL);
+		skillLevel = Mathf.Clamp(skillLevel, 1, NConstantsCS.SkillDefine.MAX_SKILL_LEVEL);
 
 		if(m_SkillDescType != NSkillDescType.None)
 		{
@@ -593,7 +593,7 @@ public class NSkillData
 	/// </summary>
 	public int GetDamage(int skillLevel)
 	{
-		skillLevel = Mathf.Clamp(skillLevel-1, 0, (int)skillLevel);
+		skillLevel = Mathf.Clamp(skillLevel-1, 0, skillLevel);
 		
 		return Mathf.FloorToInt((int)m_Damage *
 		                        (1.0f + (skillLevel) * 0.1f));
@@ -641,7 +641,7 @@ public class NSkillData
 	/// </summary>
 	private float GetSelfBuffMax(int skillLevel)
 	{
-		skillLevel = Mathf.Clamp(skillLevel-1, 0, (int)skillLevel);
+		skillLevel = Mathf.Clamp(skillLevel-1, 0, skillLevel);
 		
 		if(m_SelfBuffData != null && m_SelfBuffData.m_BuffTypeData != null)
 			return m_SelfBuffData.m_BuffTypeData.m_BuffMaxValue *  (1.0f + (skillLevel) * 0.1f);
@@ -651,7 +651,7 @@ public class NSkillData
 
 	private float GetTarBuffMax(int skillLevel)
 	{
-		skillLevel = Mathf.Clamp(skillLevel-1, 0, (int)skillLevel);
+		skillLevel = Mathf.Clamp(skillLevel-1, 0, skillLevel);
 		if(m_TarBuffData != null && m_TarBuffData.m_BuffTypeData != null)
 			return m_TarBuffData.m_BuffTypeData.m_BuffMaxValue *  (1.0f + (skillLevel) * 0.1f);
 

@@ -245,18 +245,18 @@ public class NSkillEnhanceInfo : NGuiBase
 			{
 				if (this.m_SkillType == NSKillInstType.Skill_Devil)
 				{
-					this.m_GoldCost = NSkillData.GetDevilSkillEnhanceGoldCost((int)(this.m_SkillInst.SkillLevel + 1));
-					stoneCost = NSkillData.GetDevilSkillStoneCost((int)(this.m_SkillInst.SkillLevel + 1));
+					this.m_GoldCost = NSkillData.GetDevilSkillEnhanceGoldCost(this.m_SkillInst.SkillLevel + 1);
+					stoneCost = NSkillData.GetDevilSkillStoneCost(this.m_SkillInst.SkillLevel + 1);
 				}
 				else if (this.m_SkillInst.m_SkillType == NSKillInstType.Skill_Ultimate)
 				{
-					this.m_GoldCost = NSkillData.GetUltimateSkillEnhanceGoldCost((int)(this.m_SkillInst.SkillLevel + 1));
-					stoneCost = NSkillData.GetUltimateSkillStoneCost((int)(this.m_SkillInst.SkillLevel + 1));
+					this.m_GoldCost = NSkillData.GetUltimateSkillEnhanceGoldCost(this.m_SkillInst.SkillLevel + 1);
+					stoneCost = NSkillData.GetUltimateSkillStoneCost(this.m_SkillInst.SkillLevel + 1);
 				}
 				else
 				{
-					this.m_GoldCost = NSkillData.GetSkillEnhanceGoldCost((int)(this.m_SkillInst.SkillLevel + 1));
-					stoneCost = NSkillData.GetSkillStoneCost((int)(this.m_SkillInst.SkillLevel + 1));
+					this.m_GoldCost = NSkillData.GetSkillEnhanceGoldCost(this.m_SkillInst.SkillLevel + 1);
+					stoneCost = NSkillData.GetSkillStoneCost(this.m_SkillInst.SkillLevel + 1);
 				}
 			}
 			// The cost cover is hidden only below the cap and when enough stones are held.
@@ -331,7 +331,7 @@ public class NSkillEnhanceInfo : NGuiBase
 		if (this.m_SkillInst != null)
 		{
 			this.m_possibleLevel = 0;
-			for (int i = 0; i < (int)(this.m_SkillInst.m_SkillLevel + 1); i++)
+			for (int i = 0; i < this.m_SkillInst.m_SkillLevel + 1; i++)
 			{
 				this.m_possibleLevel = 4 * i;
 			}

@@ -446,7 +446,7 @@ public class NSkillInven : MonoBehaviour
 				if(m_ActiveSkillInstList[i] != null && m_ActiveSkillInstList[i].m_SkillData == skillData) {
 					// Assumes the active slot enum values are consecutive from Skill_Active1; a
 					// third entry added by AppendSkill would map past Skill_Active2.
-					return ((NSKillInstType)(NSKillInstType.Skill_Active1 + i));
+					return NSKillInstType.Skill_Active1 + i;
 				}
 			}
 		}

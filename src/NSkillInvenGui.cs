@@ -70,7 +70,7 @@ public class NSkillInvenGui : MonoBehaviour
                 }
 
                 // 방탑에서는 강화팝업 출력
-                NSKillInstType skillslot = (NSKillInstType)skillIndex;
+                NSKillInstType skillslot = skillIndex;
                 NSkillInstance skillInfo = m_Player.CardInst.GetSkillInst(skillslot);
                 if (skillInfo != null)
                 {
@@ -100,7 +100,7 @@ public class NSkillInvenGui : MonoBehaviour
                 }
                 break;
             case NSceneStage.SceneStage_Lottery:
-                NSKillInstType invokeSkillslot = (NSKillInstType)skillIndex;
+                NSKillInstType invokeSkillslot = skillIndex;
                 NSkillInstance innvokeSkillInfo = m_Player.CardInst.GetSkillInst(invokeSkillslot);
                 if (innvokeSkillInfo != null)
                 {
@@ -153,7 +153,7 @@ public class NSkillInvenGui : MonoBehaviour
                 break;
             default:
                 // Unlike the upgrade and lottery stages, an empty slot here shows no notice.
-                NSkillInstance skillInfoDefault = m_Player.CardInst.GetSkillInst((NSKillInstType)skillIndex);
+                NSkillInstance skillInfoDefault = m_Player.CardInst.GetSkillInst(skillIndex);
                 if (skillInfoDefault != null)
                 {
                     NTooltip.CloseToolTip();

@@ -336,7 +336,7 @@ public class NSmartPickManager : NPickManagerBase
 
                     if (EffPerfab != null)
                     {
-                        GameObject NewEff = (GameObject)GameObject.Instantiate(EffPerfab);
+                        GameObject NewEff = GameObject.Instantiate(EffPerfab);
                         if (NewEff != null)
                         {
                             NewEff.transform.position = m_TargetConnect.EndPos;
@@ -425,7 +425,7 @@ public class NSmartPickManager : NPickManagerBase
 
                     if (EffPerfab != null)
                     {
-                        GameObject NewEff = (GameObject)GameObject.Instantiate(EffPerfab);
+                        GameObject NewEff = GameObject.Instantiate(EffPerfab);
                         if (NewEff != null)
                         {
                             NewEff.transform.position = m_TargetConnect.EndPos;
@@ -651,7 +651,7 @@ public class NSmartPickManager : NPickManagerBase
                                 m_MainCamera.SetNextCameraState(NCameraState.CameraState_Chase);
                             }
 
-                            GameObject NewEffect = (GameObject)GameObject.Instantiate(EffPrefab);
+                            GameObject NewEffect = GameObject.Instantiate(EffPrefab);
                             if (NewEffect != null)
                             {
                                 m_TargetConnect = NewEffect.GetComponent<NTargetConnect>();

@@ -110,7 +110,7 @@ public class NSpecialComposeUseMaterialGui : NGuiBase
 					{
 						// One grid entry per owned card matching the slot's index, marked selected
 						// if its sequence is already in the slot.
-						GameObject goInst = NGuiBase.AddChild(m_Grid.gameObject, m_objCard.gameObject, false) as GameObject;
+						GameObject goInst = NGuiBase.AddChild(m_Grid.gameObject, m_objCard.gameObject, false);
 						if(goInst != null)
 						{
 							goInst.SetActive(true);
@@ -161,7 +161,7 @@ public class NSpecialComposeUseMaterialGui : NGuiBase
 				{
 					foreach( NItemInstance item in itemList ) 
 					{
-						GameObject goInst = NGuiBase.AddChild(m_Grid.gameObject, m_objItem.gameObject, false) as GameObject;
+						GameObject goInst = NGuiBase.AddChild(m_Grid.gameObject, m_objItem.gameObject, false);
 						if(goInst != null)
 						{
 							goInst.SetActive(true);

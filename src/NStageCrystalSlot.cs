@@ -109,7 +109,7 @@ public class NStageCrystalSlot : MonoBehaviour
             float rate = (float)chargeRate / 100;
             // Rounds to the nearest charge point over the gaps between points: with 5 points and
             // 60% charge, 4 * 0.6 + 0.5 = 2.9, which gives 2.
-            int effectCount = (int)(((float)(m_ChargePointList.Length - 1) * rate) + 0.5f);
+            int effectCount = (int)(((m_ChargePointList.Length - 1) * rate) + 0.5f);
 
             if (m_ThunderLine == null)
                 return;
@@ -240,7 +240,7 @@ public class NStageCrystalSlot : MonoBehaviour
 					{
 						// The effect object is stored on the shared root GUI, so only the last Try
 						// slot updated is tracked there.
-						NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj = (GameObject)Object.Instantiate(NSceneAdventureRootGui.sm_Instance.m_AdvSlotBossEff);
+						NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj = Object.Instantiate(NSceneAdventureRootGui.sm_Instance.m_AdvSlotBossEff);
 						if (NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj != null)
 						{
 							NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj.transform.parent = transform;

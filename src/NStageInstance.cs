@@ -1365,7 +1365,7 @@ public class NStageInstance : MonoBehaviour
 				UnityEngine.GameObject objLevelUp= AssetLoader.LoadAsset<GameObject>("bundle/shape/effect/sceneEff/fx_levelUp.prefab", true, GameLoad.CachingType.Mortality_LoadStep);
 				if (objLevelUp != null)
 				{
-					UnityEngine.GameObject objRet = (UnityEngine.GameObject)Instantiate(objLevelUp);
+					UnityEngine.GameObject objRet = Instantiate(objLevelUp);
 					if (objRet != null)
 					{
 						NPlayerStateInfo player = NDeckManager.sm_Instance.FindPlayerStateInfo(cardInst.Card_Seq);

@@ -276,7 +276,7 @@ public class NStageSlot : MonoBehaviour
 			{
 				// Try instantiates a fresh effect on each update and keeps it in the shared
 				// m_AdvSlotEffObj field, which then points at the newest copy.
-				NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj = Instantiate(NSceneAdventureRootGui.sm_Instance.m_AdvSlotEff) as GameObject;
+				NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj = Instantiate(NSceneAdventureRootGui.sm_Instance.m_AdvSlotEff);
 				if(NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj != null)
 				{
 					NSceneAdventureRootGui.sm_Instance.m_AdvSlotEffObj.transform.parent = transform;

@@ -170,7 +170,7 @@ public class NStageSlotGui : MonoBehaviour
 			// negative values show an empty bar.
 			if(occupation > 0)
 			{
-				sliderValue = (float)occupation/100.0f;
+				sliderValue = occupation/100.0f;
 			}
 			m_OccupationSlider.value = sliderValue;
 		}

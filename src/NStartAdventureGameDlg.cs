@@ -482,7 +482,7 @@ public class NStartAdventureGameDlg : NGuiBase
 					
 					// add
 					if (troopCount > 0)
-						tempPower = (int)(tempPower / troopCount);
+						tempPower = tempPower / troopCount;
 
 					enemyPower += tempPower;
 				}	// if (spawnTroopList != null)
@@ -490,7 +490,7 @@ public class NStartAdventureGameDlg : NGuiBase
 
 			// 설문조사 1.08
 			if (stageData.m_SpawnWaveTroopList.Count > 0)
-				enemyPower = (int)(enemyPower / stageData.m_SpawnWaveTroopList.Count);
+				enemyPower = enemyPower / stageData.m_SpawnWaveTroopList.Count;
 
 			// add
 			if (stageData.m_SpawnWaveTroopList.Count > 0)
@@ -534,7 +534,7 @@ public class NStartAdventureGameDlg : NGuiBase
 			epic = true;
 		}
 
-		string combatState = NUtil.Localize(string.Format("Combat_LevelOfDifficulty_{0}", (int)compareResult));
+		string combatState = NUtil.Localize(string.Format("Combat_LevelOfDifficulty_{0}", compareResult));
 		if (epic==false)
 		{
 			if (m_lbDeckTotalPower_Adv)
@@ -601,7 +601,7 @@ public class NStartAdventureGameDlg : NGuiBase
 				if (m_CrystalChargeSlider != null && epic)
 				{
 					float value = 0f;
-					value = (float)createCompletePercent / 100.0f;
+					value = createCompletePercent / 100.0f;
 					m_CrystalChargeSlider.value = value;
 				}
 			}

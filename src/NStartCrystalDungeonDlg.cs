@@ -87,7 +87,7 @@ public class NStartCrystalDungeonDlg : NGuiBase
             if (m_CrystalCharge != null)
                 m_CrystalCharge.text = string.Format("{0}%", chargePoint);
             if (m_CrystalChargeSlider != null)
-                m_CrystalChargeSlider.value = (float)chargePoint / 100.0f;
+                m_CrystalChargeSlider.value = chargePoint / 100.0f;
         }
 
         NStageData           stageData = null;

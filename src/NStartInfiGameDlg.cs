@@ -190,7 +190,7 @@ public class NStartInfiGameDlg : NGuiBase
 
     public void OnChange_Troop(int TroopNo)
     {
-        int index = Mathf.Clamp((int)(TroopNo - 1), 0, TroopNo);
+        int index = Mathf.Clamp(TroopNo - 1, 0, TroopNo);
 
         if (index < m_TogglesDeckSelect.Length && m_TogglesDeckSelect[index] != null)
         {
@@ -213,13 +213,13 @@ public class NStartInfiGameDlg : NGuiBase
                 return;
             }
 
-            m_SelectTroop = (NTroopsNo)trp;
+            m_SelectTroop = trp;
 
             bool isSend = false;
             if(NCardTroopInven.sm_Instance != null)
             {
                 m_SelectTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_Base, m_SelectTroop);
-                NCardTroopInven.sm_Instance.SelectedTroopsNo = (NTroopsNo)trp;
+                NCardTroopInven.sm_Instance.SelectedTroopsNo = trp;
                 isSend = NCardTroopInven.sm_Instance.Request_TroopsInfo(TroopType.Troop_Base);
             }
 

@@ -168,7 +168,7 @@ public class NStorySlot : MonoBehaviour
 
                 if (NSceneStoryRootGui.sm_Instance != null && NSceneStoryRootGui.sm_Instance.m_StorySlotEff != null)
                 {
-                    NSceneStoryRootGui.sm_Instance.m_StorySlotEffObj = Instantiate(NSceneStoryRootGui.sm_Instance.m_StorySlotEff) as GameObject;
+                    NSceneStoryRootGui.sm_Instance.m_StorySlotEffObj = Instantiate(NSceneStoryRootGui.sm_Instance.m_StorySlotEff);
                     if (NSceneStoryRootGui.sm_Instance.m_StorySlotEffObj != null)
                     {
                         NSceneStoryRootGui.sm_Instance.m_StorySlotEffObj.transform.parent = transform;

@@ -39,7 +39,7 @@ public class NSurvivalInfoGui : MonoBehaviour {
         // One card icon is created under each widget slot and hidden until a deck card fills it.
         if (m_wgtIcon != null && m_objIcon) {
             for (int di = 0; di < m_wgtIcon.Length; di++) {
-                GameObject card_prefab = NGuiBase.AddChild(m_wgtIcon[di], m_objIcon, false) as GameObject;
+                GameObject card_prefab = NGuiBase.AddChild(m_wgtIcon[di], m_objIcon, false);
                 if (card_prefab != null) {
                     NUpdateCardInstInfo card_info = card_prefab.GetComponent<NUpdateCardInstInfo>();
                     if (card_info != null) {

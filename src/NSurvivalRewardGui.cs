@@ -54,7 +54,7 @@ public class NSurvivalRewardGui : NAddScrollViewItem
                 if (instItem != null)
                 {
                     // RewardCount is cast to int, so a count above int.MaxValue would not fit.
-                    instItem.m_ItemCount = (int)rewards[i].RewardCount;
+                    instItem.m_ItemCount = rewards[i].RewardCount;
                 }
             }
             else
@@ -67,7 +67,7 @@ public class NSurvivalRewardGui : NAddScrollViewItem
 
                 if (instItem != null)
                 {
-                    instItem.m_ItemCount = (int)rewards[i].RewardCount;
+                    instItem.m_ItemCount = rewards[i].RewardCount;
                 }
             }
             

@@ -81,7 +81,7 @@ public class NSurvivalRewardObjectGui : MonoBehaviour
             }
         }
 
-        if(m_Point as UILabel)
+        if(m_Point)
         {
             string strPoint = string.Empty;
 
@@ -111,12 +111,12 @@ public class NSurvivalRewardObjectGui : MonoBehaviour
             m_RankPointTable.Reposition();
         }
 
-        if(m_RewardRuby as UILabel)
+        if(m_RewardRuby)
         {
             m_RewardRuby.text = string.Format(NUtil.Localize("FormatChallengeRewardRuby"), ruby);
         }
         
-        if(m_RewardDiamond as UILabel)
+        if(m_RewardDiamond)
         {
             m_RewardDiamond.text = string.Format(NUtil.Localize("FormatChallengeRewardDia"), diamond);
         }

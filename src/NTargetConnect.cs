@@ -149,7 +149,7 @@ public class NTargetConnect : MonoBehaviour
 				m_EndPointdEff = null;
 			}
 			
-			m_EndPointdEff = GameObject.Instantiate(endpeffobj) as GameObject;
+			m_EndPointdEff = GameObject.Instantiate(endpeffobj);
 			m_EndPointdEff.transform.parent = m_EndPointdObj.transform;
 			// Only X and Z use m_EndScale, so the marker widens on the ground without getting
 			// taller.

@@ -4,7 +4,7 @@ public class NTowerEnterGui : NGuiAttachment
 {
     public TweenAlpha m_TwClose;
     protected bool m_IsAngelTower = false;
-    protected int m_Floor = (int)0;
+    protected int m_Floor = 0;
     public bool IsAngelTower
     {
         // Setting this does not redraw; the new tower type shows only on the next Floor set,

@@ -236,7 +236,7 @@ public class NTutoEle_ToSchool : NTutoElementGui
 			// 오늘 포인트 받지 않았으면 포인트 받아주기
 			if(NUserInstance.sm_Instance)
 			{
-				NUserInstance.AttendenceInstance attandence = NUserInstance.sm_Instance.FindAttendence((byte)0);
+				NUserInstance.AttendenceInstance attandence = NUserInstance.sm_Instance.FindAttendence(0);
 				if(attandence.net.TodayRewarded == false)
 				{
 					// 오늘 포인트 받아주자.

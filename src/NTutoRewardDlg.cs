@@ -180,7 +180,7 @@ public class NTutoRewardDlg : NGuiBase
 				if (tuto_reward_item != null)
 				{
 					NItemInstance reward_inst = new NItemInstance(tuto_reward_item);
-					reward_inst.m_ItemCount = (int)tutorial_clear_reward_data.RewardCount;
+					reward_inst.m_ItemCount = tutorial_clear_reward_data.RewardCount;
 				}
 			}
 		}

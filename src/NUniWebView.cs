@@ -145,7 +145,7 @@ public class NUniWebView : NAnchorFrame
             yield break;
         }
 
-		NCallbackWebviewAnchor widget = this.GetComponent<NCallbackWebviewAnchor>() as NCallbackWebviewAnchor;
+		NCallbackWebviewAnchor widget = this.GetComponent<NCallbackWebviewAnchor>();
 		if (widget != null && widget.gameObject != null && widget.gameObject.activeSelf && Application.isPlaying)
 		{
 			UICamera cam = UICamera.FindCameraForLayer(widget.gameObject.layer);

@@ -458,7 +458,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				int num5 = num3 - num2;
 				// Zero or negative progress, or a zero-width step, shows an empty bar instead of
 				// dividing by zero or going negative.
-				float num6 = (num4 > 0 && num5 > 0) ? ((float)num4 / (float)num5) : 0f;
+				float num6 = (num4 > 0 && num5 > 0) ? (num4 / (float)num5) : 0f;
 				// At the top enhance level there is no next step, so the bar is forced full.
 				if (cardEnhance >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
 				{
@@ -655,7 +655,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				if (num11 > 0)
 				{
 					int num12 = cardLevelExp - num10;
-					value3 = (float)num11 / (float)num12;
+					value3 = num11 / (float)num12;
 				}
 			}
 			else
@@ -872,11 +872,11 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		{
 			if (this.m_HpBar != null)
 			{
-				this.m_HpBar.fillAmount = Mathf.Clamp((float)((byte)this.mCardInst.BaseInfo.road_trial_hp_rate) / 100f, 0f, 1f);
+				this.m_HpBar.fillAmount = Mathf.Clamp((byte)this.mCardInst.BaseInfo.road_trial_hp_rate / 100f, 0f, 1f);
 			}
 			if (this.m_ManaBar != null)
 			{
-				this.m_ManaBar.fillAmount = Mathf.Clamp((float)((byte)this.mCardInst.BaseInfo.road_trial_mp_rate) / 100f, 0f, 1f);
+				this.m_ManaBar.fillAmount = Mathf.Clamp((byte)this.mCardInst.BaseInfo.road_trial_mp_rate / 100f, 0f, 1f);
 			}
 		}
 		// An empty hp bar turns on the disabled cover. Nothing here turns it off again;

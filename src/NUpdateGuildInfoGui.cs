@@ -227,7 +227,7 @@ public class NUpdateGuildInfoGui : NGuiBase
             // Unsigned subtraction; if nextExp equals curExp the division yields infinity or NaN.
             uint maxExp = nextExp - curExp;
             uint curGuildExp = (uint)_BaseInfo.guild_exp - curExp;
-            percent = (float)curGuildExp / (float)maxExp;
+            percent = curGuildExp / (float)maxExp;
         }
 
         // The slider gets the raw value; only the percent label below is clamped to 0–100.

@@ -389,7 +389,7 @@ public class NUpdateItemInfo : MonoBehaviour
 
 		if (m_spItemGrade)
 		{
-			m_spItemGrade.spriteName = mItemData.GetItemGrade((int)mItemData.m_ItemGrade, mItemData.m_ItemType);
+			m_spItemGrade.spriteName = mItemData.GetItemGrade(mItemData.m_ItemGrade, mItemData.m_ItemType);
 		}
 
 		// 장비 아이템 선택 상태 Update.
@@ -554,7 +554,7 @@ public class NUpdateItemInfo : MonoBehaviour
 						NItemOptDescGui newAmpOption = newAmp.GetComponent<NItemOptDescGui>();
 						if (newAmpOption != null)
 						{
-							NBuffData buff = NDataManager.sm_Instance.FindBuffData((int)mItemInst.BaseInfo.buffs[i].buffIdx);
+							NBuffData buff = NDataManager.sm_Instance.FindBuffData(mItemInst.BaseInfo.buffs[i].buffIdx);
 							StartCoroutine(newAmpOption.UpdateItemOptDescGuiCo(buff, randAmp, 0, Convert.ToInt32(mItemInst.BaseInfo.item_amp_point), 1));
 						}
 					}

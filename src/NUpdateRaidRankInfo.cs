@@ -61,7 +61,7 @@ public class NUpdateRaidRankInfo : MonoBehaviour
                     // happens.
                     if (info.damage < nMaxHP)
                     {
-                        float score = ((float)info.damage / (float)nMaxHP) * 100f;
+                        float score = (info.damage / (float)nMaxHP) * 100f;
 
                         m_lbScore.text = string.Format("{0:F2}%", score);
                     }

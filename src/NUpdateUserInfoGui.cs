@@ -66,7 +66,7 @@ public class NUpdateUserInfoGui : MonoBehaviour {
             if (progress > 0)
             {
                 int need = (nextExp - zeroExp);
-                ratio = (float)progress / (float)need;
+                ratio = progress / (float)need;
             }
             m_SliderCastlePoint.value = ratio;
         }
@@ -97,7 +97,7 @@ public class NUpdateUserInfoGui : MonoBehaviour {
                 if (progress > 0)
                 {
                     int need = (nextExp - zeroExp);
-                    ratio = (float)progress / (float)need;
+                    ratio = progress / (float)need;
                 }
                 m_SliderUserLevel.value = ratio;
 

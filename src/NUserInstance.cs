@@ -1198,7 +1198,7 @@ public class NUserInstance : MonoBehaviour
             }
           }
         }
-        iRealtimeCnt = (uint)(iRealtimeCnt + cAchieveInst.Count);
+        iRealtimeCnt = iRealtimeCnt + cAchieveInst.Count;
 
         if (iRealtimeCnt >= 50)
         {
@@ -1276,7 +1276,7 @@ public class NUserInstance : MonoBehaviour
             }
           }
         }
-        iRealtimeCnt = (uint)(iRealtimeCnt + cAchieveInst.Count);
+        iRealtimeCnt = iRealtimeCnt + cAchieveInst.Count;
 
         if (iRealtimeCnt > 50)
         {
@@ -2241,12 +2241,12 @@ public class NUserInstance : MonoBehaviour
 
     if (pPlayer != null)
     {
-      totalHp = (float)pPlayer.m_Ability.GetTotalLifeMax();
+      totalHp = pPlayer.m_Ability.GetTotalLifeMax();
     }
 
     if(ePlayer != null)
     {
-      eTotalHp = (float)ePlayer.m_Ability.GetTotalLifeMax();
+      eTotalHp = ePlayer.m_Ability.GetTotalLifeMax();
     }
 
     while (totalHp > 0f)
@@ -2279,7 +2279,7 @@ public class NUserInstance : MonoBehaviour
       float curETotalHp = 0f;
       if (ePlayer != null)
       {
-        curETotalHp = (float)ePlayer.m_Ability.Hp;
+        curETotalHp = ePlayer.m_Ability.Hp;
       }
 
       procTime += Time.deltaTime;
@@ -2527,7 +2527,7 @@ public class NUserInstance : MonoBehaviour
       {
         if (m_WorldSaveDataList[i]!= null && m_WorldSaveDataList[i].type == saveData)
         {
-          val = (int)m_WorldSaveDataList[i].data;
+          val = m_WorldSaveDataList[i].data;
           break;
         }
       }
@@ -2592,7 +2592,7 @@ public class NUserInstance : MonoBehaviour
       {
         if (m_StorySaveDataList[i] != null && m_StorySaveDataList[i].type == saveData)
         {
-          val = (int)m_StorySaveDataList[i].data;
+          val = m_StorySaveDataList[i].data;
           break;
         }
       }
@@ -2862,7 +2862,7 @@ public class NUserInstance : MonoBehaviour
 
   public void Check_UpdateAttendence()
   {
-    AttendenceInstance inst = FindAttendence((byte)0);
+    AttendenceInstance inst = FindAttendence(0);
     if (inst == null || inst.net == null)
       return;
 

@@ -896,7 +896,7 @@ public class NUtil
     {
         if (my > 0 && enemy > 0)
         {
-            float val = (my - enemy) / ((float)enemy / 100.0f);
+            float val = (my - enemy) / (enemy / 100.0f);
             if (val < -30.0f)
             {
                 return 4;

@@ -369,7 +369,7 @@ public class NetManager : MonoBehaviour
 	{
 		if (m_isConnect)
 		{
-			m_c2sProxy.RequestChannelChange(Nettention.Proud.HostID.HostID_Server, Nettention.Proud.RmiContext.ReliableSend, (long)channel);
+			m_c2sProxy.RequestChannelChange(Nettention.Proud.HostID.HostID_Server, Nettention.Proud.RmiContext.ReliableSend, channel);
 		}
 	}
 
@@ -404,8 +404,8 @@ public class NetManager : MonoBehaviour
 				if(selectChannel == 0)
 				{
 					// 자동 채널 배정일 경우 접속한 서버에 속한 채널 리스트 방에만 들어가도록 설정
-					int min = NSession.sm_Session.m_ConnectServerIndex * (int)RoomDefine.MAX_ROOM + 1;
-					int max = (NSession.sm_Session.m_ConnectServerIndex + 1) * (int)RoomDefine.MAX_ROOM;
+					int min = NSession.sm_Session.m_ConnectServerIndex * RoomDefine.MAX_ROOM + 1;
+					int max = (NSession.sm_Session.m_ConnectServerIndex + 1) * RoomDefine.MAX_ROOM;
 					System.Random rand = new System.Random();
 					// System.Random.Next excludes its upper bound, so the block's last channel is
 					// never picked automatically; with min 11 and max 20 the result is 11..19.
@@ -632,7 +632,7 @@ public class NetManager : MonoBehaviour
 				// Reverse of the channel block layout used at logon: channel c belongs to server
 				// (c-1)/MAX_ROOM, so with MAX_ROOM 10 channel 20 gives index 1 and channel 21
 				// gives index 2.
-				int Index = ((int)NSession.sm_Session.SelectChannel - 1) / (int)RoomDefine.MAX_ROOM;
+				int Index = ((int)NSession.sm_Session.SelectChannel - 1) / RoomDefine.MAX_ROOM;
 				// An index past the end of the list leaves the previous server address in place
 				// rather than throwing.
 				if(Index < NSession.sm_Session.m_CommunityServerList.Count)

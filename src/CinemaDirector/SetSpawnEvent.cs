@@ -58,7 +58,7 @@ namespace CinemaDirector
         }
         public virtual void SpawnPrefab(GameObject parentObj,GameObject actor)
         {
-            GameObject spawnObj = GameObject.Instantiate(m_SpawnPrefab) as GameObject;
+            GameObject spawnObj = GameObject.Instantiate(m_SpawnPrefab);
             if (spawnObj == null) return;
             if (parentObj != null)
             {

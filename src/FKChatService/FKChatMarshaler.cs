@@ -15,7 +15,7 @@ namespace FKChatService
 			// The enum is sent as its int value. For example, a code whose value is 3 goes on the
 			// wire as the int 3.
 			int localValue = (int)ret;
-			msg.Write((int)localValue); 
+			msg.Write(localValue); 
 		}
 
 		public static void Read(Message msg, out ChatResultCode ret)
