@@ -214,40 +214,40 @@ public class NChatWindowGui : NGuiBase
         }
 
         // Types not listed here, including Guild, fall back to 0 and are shown in the tip group.
-        int num = 0;
+        int groupIndex = 0;
         switch((NChatType)data.chat_type)
         {
             case NChatType.GainItem:
             case NChatType.GainCard:
                 {
-                    num = ((int)NChatGroup.Takes);
+                    groupIndex = ((int)NChatGroup.Takes);
                 }
                 break;
 
             case NChatType.Tip:
             case NChatType.Notice:
                 {
-                    num = ((int)NChatGroup.Tip);
+                    groupIndex = ((int)NChatGroup.Tip);
                 }
                 break;
 
             case NChatType.Normal:
                 {
-                    num = ((int)NChatGroup.Chat);
+                    groupIndex = ((int)NChatGroup.Chat);
                 }
                 break;
         }
 
         // Only active panels receive the entry; inactive ones rebuild from the manager's history
         // when they are next shown.
-        if(m_ShotChatGuis != null && num < m_ShotChatGuis.Length && m_ShotChatGuis[num] != null && m_ShotChatGuis[num].gameObject.activeSelf == true)
+        if(m_ShotChatGuis != null && groupIndex < m_ShotChatGuis.Length && m_ShotChatGuis[groupIndex] != null && m_ShotChatGuis[groupIndex].gameObject.activeSelf == true)
         {
-            m_ShotChatGuis[num].Add_Chat(data);
+            m_ShotChatGuis[groupIndex].Add_Chat(data);
         }
 
-        if(m_ExpandChatGuis != null && num < m_ExpandChatGuis.Length && m_ExpandChatGuis[num] != null && m_ExpandChatGuis[num].gameObject.activeSelf == true)
+        if(m_ExpandChatGuis != null && groupIndex < m_ExpandChatGuis.Length && m_ExpandChatGuis[groupIndex] != null && m_ExpandChatGuis[groupIndex].gameObject.activeSelf == true)
         {
-            m_ExpandChatGuis[num].Add_Chat(data);
+            m_ExpandChatGuis[groupIndex].Add_Chat(data);
         }
     }
 
@@ -258,16 +258,16 @@ public class NChatWindowGui : NGuiBase
             return;
         }
 
-        int num = ((int)NChatGroup.Guild);
+        int guildIndex = ((int)NChatGroup.Guild);
 
-        if(m_ShotChatGuis != null && num < m_ShotChatGuis.Length && m_ShotChatGuis[num] != null && m_ShotChatGuis[num].gameObject.activeSelf == true)
+        if(m_ShotChatGuis != null && guildIndex < m_ShotChatGuis.Length && m_ShotChatGuis[guildIndex] != null && m_ShotChatGuis[guildIndex].gameObject.activeSelf == true)
         {
-            m_ShotChatGuis[num].Add_Chat(data);
+            m_ShotChatGuis[guildIndex].Add_Chat(data);
         }
 
-        if(m_ExpandChatGuis != null && num < m_ExpandChatGuis.Length && m_ExpandChatGuis[num] != null && m_ExpandChatGuis[num].gameObject.activeSelf == true)
+        if(m_ExpandChatGuis != null && guildIndex < m_ExpandChatGuis.Length && m_ExpandChatGuis[guildIndex] != null && m_ExpandChatGuis[guildIndex].gameObject.activeSelf == true)
         {
-            m_ExpandChatGuis[num].Add_Chat(data);
+            m_ExpandChatGuis[guildIndex].Add_Chat(data);
         }
     }
 
@@ -333,36 +333,36 @@ public class NChatWindowGui : NGuiBase
                     // matching group.
                     m_ExpandIndex = ((int)NChatGroup.Guild);
 
-                    int num = ((int)NChatGroup.Chat);
-                    if(num < m_ExpandChatGuis.Length)
+                    int chatIndex = ((int)NChatGroup.Chat);
+                    if(chatIndex < m_ExpandChatGuis.Length)
                     {
-                        m_ExpandChatGuis[num].gameObject.SetActive(false);
-                        m_ExpandChatGuis[num].UnActiveAll();
+                        m_ExpandChatGuis[chatIndex].gameObject.SetActive(false);
+                        m_ExpandChatGuis[chatIndex].UnActiveAll();
                     }
 
-                    int num2 = (int)NChatGroup.Guild;
-                    if(num2 < m_ExpandChatGuis.Length)
+                    int guildIndex = (int)NChatGroup.Guild;
+                    if(guildIndex < m_ExpandChatGuis.Length)
                     {
-                        m_ExpandChatGuis[num2].gameObject.SetActive(true);
-                        m_ExpandChatGuis[num2].UpdateGui();
+                        m_ExpandChatGuis[guildIndex].gameObject.SetActive(true);
+                        m_ExpandChatGuis[guildIndex].UpdateGui();
                     }
                 }
                 else
                 {
                     m_ExpandIndex = ((int)NChatGroup.Chat);
 
-                    int num3 = ((int)NChatGroup.Chat);
-                    if(num3 < m_ExpandChatGuis.Length)
+                    int chatIndex = ((int)NChatGroup.Chat);
+                    if(chatIndex < m_ExpandChatGuis.Length)
                     {
-                        m_ExpandChatGuis[num3].gameObject.SetActive(true);
-                        m_ExpandChatGuis[num3].UpdateGui();
+                        m_ExpandChatGuis[chatIndex].gameObject.SetActive(true);
+                        m_ExpandChatGuis[chatIndex].UpdateGui();
                     }
 
-                    int num4 = ((int)NChatGroup.Guild);
-                    if(num4 < m_ExpandChatGuis.Length)
+                    int guildIndex = ((int)NChatGroup.Guild);
+                    if(guildIndex < m_ExpandChatGuis.Length)
                     {
-                        m_ExpandChatGuis[num4].gameObject.SetActive(false);
-                        m_ExpandChatGuis[num4].UnActiveAll();
+                        m_ExpandChatGuis[guildIndex].gameObject.SetActive(false);
+                        m_ExpandChatGuis[guildIndex].UnActiveAll();
                     }
                 }
             }
@@ -371,34 +371,34 @@ public class NChatWindowGui : NGuiBase
         {
             if(IsGuildChat())
             {
-                int num = ((int)NChatGroup.Chat);
-                if(num < m_ShotChatGuis.Length)
+                int chatIndex = ((int)NChatGroup.Chat);
+                if(chatIndex < m_ShotChatGuis.Length)
                 {
-                    m_ShotChatGuis[num].gameObject.SetActive(false);
-                    m_ShotChatGuis[num].UnActiveAll();
+                    m_ShotChatGuis[chatIndex].gameObject.SetActive(false);
+                    m_ShotChatGuis[chatIndex].UnActiveAll();
                 }
 
-                int num2 = (int)NChatGroup.Guild;
-                if(num2 < m_ShotChatGuis.Length)
+                int guildIndex = (int)NChatGroup.Guild;
+                if(guildIndex < m_ShotChatGuis.Length)
                 {
-                    m_ShotChatGuis[num2].gameObject.SetActive(true);
-                    m_ShotChatGuis[num2].UpdateGui();
+                    m_ShotChatGuis[guildIndex].gameObject.SetActive(true);
+                    m_ShotChatGuis[guildIndex].UpdateGui();
                 }
             }
             else
             {
-                int num3 = ((int)NChatGroup.Chat);
-                if(num3 < m_ShotChatGuis.Length)
+                int chatIndex = ((int)NChatGroup.Chat);
+                if(chatIndex < m_ShotChatGuis.Length)
                 {
-                    m_ShotChatGuis[num3].gameObject.SetActive(true);
-                    m_ShotChatGuis[num3].UpdateGui();
+                    m_ShotChatGuis[chatIndex].gameObject.SetActive(true);
+                    m_ShotChatGuis[chatIndex].UpdateGui();
                 }
 
-                int num4 = ((int)NChatGroup.Guild);
-                if(num4 < m_ShotChatGuis.Length)
+                int guildIndex = ((int)NChatGroup.Guild);
+                if(guildIndex < m_ShotChatGuis.Length)
                 {
-                    m_ShotChatGuis[num4].gameObject.SetActive(false);
-                    m_ShotChatGuis[num4].UnActiveAll();
+                    m_ShotChatGuis[guildIndex].gameObject.SetActive(false);
+                    m_ShotChatGuis[guildIndex].UnActiveAll();
                 }
             }
         }

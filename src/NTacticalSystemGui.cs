@@ -602,12 +602,12 @@ public class NTacticalSystemGui : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Central state change. tacticalMode2 keeps the previous mode so the right caption can slide
+	/// Central state change. prevMode keeps the previous mode so the right caption can slide
 	/// out and the next one slide in.
 	/// </summary>
 	public void SetTacticalMode(NTacticalSystemGui.NTacticalMode tacticalMode)
 	{
-		NTacticalSystemGui.NTacticalMode tacticalMode2 = this.m_TacticalMode;
+		NTacticalSystemGui.NTacticalMode prevMode = this.m_TacticalMode;
 		if (this.m_MainCamera == null)
 		{
 			this.FindMainCamera();
@@ -649,34 +649,34 @@ public class NTacticalSystemGui : MonoBehaviour
 			// BattleBegin.
 			if (this.m_MainCamera != null && NGameManager.sm_GameManager != null && NEnemyManager.sm_Instance != null)
 			{
-				List<GameObject> list = new List<GameObject>();
+				List<GameObject> chaseList = new List<GameObject>();
 				if (NGameManager.sm_GameManager != null)
 				{
 					if (NDeckManager.sm_Instance != null)
 					{
-						foreach (NPlayerStateInfo current in NDeckManager.sm_Instance.m_PlayerList)
+						foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 						{
-							if (current != null && !current.m_Death)
+							if (heroInfo != null && !heroInfo.m_Death)
 							{
-								if (!(current.m_Player == null))
+								if (!(heroInfo.m_Player == null))
 								{
-									list.Add(current.m_Player.gameObject);
+									chaseList.Add(heroInfo.m_Player.gameObject);
 								}
 							}
 						}
 					}
 					if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin && NEnemyManager.sm_Instance != null)
 					{
-						foreach (NPlayerStateInfo current2 in NEnemyManager.sm_Instance.m_PlayerList)
+						foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 						{
-							if (current2 != null && !current2.m_Death && !(current2.m_Player == null))
+							if (enemyInfo != null && !enemyInfo.m_Death && !(enemyInfo.m_Player == null))
 							{
-								list.Add(current2.m_Player.gameObject);
+								chaseList.Add(enemyInfo.m_Player.gameObject);
 							}
 						}
 					}
 				}
-				this.m_MainCamera.SetChaseList(list);
+				this.m_MainCamera.SetChaseList(chaseList);
 				this.m_MainCamera.m_AddCameraSpeed = this.m_AddCamSpeed;
 				if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin)
 				{
@@ -705,19 +705,19 @@ public class NTacticalSystemGui : MonoBehaviour
 			{
 				NGameManager.sm_GameManager.ClearFadeScene();
 			}
-			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hero)
+			if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Hero)
 			{
 				this.ShowSelectHeroCaptionObj(false, 0f);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Action)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Action)
 			{
 				this.ShowSelectActionCaptionObj(false, 0f);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Target)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Target)
 			{
 				this.ShowSelectTargetCaptionObj(false, 0f);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Move || tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hold)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Move || prevMode == NTacticalSystemGui.NTacticalMode.Select_Hold)
 			{
 				this.ShowSelectPositionCaptionObj(false, 0f);
 			}
@@ -739,16 +739,16 @@ public class NTacticalSystemGui : MonoBehaviour
 				return;
 			}
 			NSession.TimeScale = this.m_CommandModeTimeScale;
-			List<GameObject> list2 = new List<GameObject>();
+			List<GameObject> heroList = new List<GameObject>();
 			if (NDeckManager.sm_Instance != null)
 			{
-				foreach (NPlayerStateInfo current3 in NDeckManager.sm_Instance.m_PlayerList)
+				foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
-					if (!(current3.m_Player == null))
+					if (!(heroInfo.m_Player == null))
 					{
-						if (!current3.m_Death)
+						if (!heroInfo.m_Death)
 						{
-							list2.Add(current3.m_Player.gameObject);
+							heroList.Add(heroInfo.m_Player.gameObject);
 						}
 					}
 				}
@@ -781,7 +781,7 @@ public class NTacticalSystemGui : MonoBehaviour
 			{
 				// The camera pose and safe area are saved only when entering from None. Going back
 				// to Hero from a deeper mode must not overwrite the pose restored on close.
-				if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_None)
+				if (prevMode == NTacticalSystemGui.NTacticalMode.Select_None)
 				{
 					// If the camera is in the middle of a move, its start pose is saved, because
 					// the current transform is a transient position.
@@ -798,37 +798,37 @@ public class NTacticalSystemGui : MonoBehaviour
 					this.m_LastCamSafe = this.m_MainCamera.m_ScreenSafeArea;
 					this.m_MainCamera.m_ScreenSafeArea = this.m_TacticalCamSafe;
 				}
-				this.m_MainCamera.SetChaseList(list2);
-				Bounds elementsBounds2 = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
-				Vector3 vector = elementsBounds2.center + this.m_CamOffset;
-				float num = this.m_MainCamera.GetChaseDistance(elementsBounds2) + this.m_CamAddDistance;
+				this.m_MainCamera.SetChaseList(heroList);
+				Bounds elementsBounds = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
+				Vector3 camTarget = elementsBounds.center + this.m_CamOffset;
+				float chaseDistance = this.m_MainCamera.GetChaseDistance(elementsBounds) + this.m_CamAddDistance;
 				Vector3 orbitRotation = this.m_OrbitRotation;
 				orbitRotation.y += this.m_MainCamera.GetBaseViewDirectionYaw();
 				// Orbit offset: m_OrbitRotation rotated by the current view yaw, applied to the
 				// back vector and pushed out by the chase distance plus m_CamAddDistance.
-				Vector3 vector2 = Quaternion.Euler(orbitRotation) * Vector3.back;
+				Vector3 orbitDir = Quaternion.Euler(orbitRotation) * Vector3.back;
 				this.m_MainCamera.m_AddCameraSpeed = this.m_AddCamSpeed;
 				this.m_MainCamera.SetCameraChase(false, false, false);
-				this.m_MainCamera.SetCameraMove(vector + vector2 * num, vector, false, 0f);
+				this.m_MainCamera.SetCameraMove(camTarget + orbitDir * chaseDistance, camTarget, false, 0f);
 				this.m_MainCamera.SetNextCameraState(NCameraState.CameraState_Chase);
 				this.m_MainCamera.BaseViewDirection = this.m_MainCamera.CamMoveDestPos - this.m_MainCamera.CamTarMoveDestPos;
 			}
 			if (NGameManager.sm_GameManager != null)
 			{
-				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, list2);
+				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, heroList);
 			}
-			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Action)
+			if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Action)
 			{
 				this.ShowSelectActionCaptionObj(false, 0f);
 				this.ShowSelectHeroCaptionObj(true, this.m_ShowSelectDelayTime);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Target)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Target)
 			{
 				this.ShowSelectPositionCaptionObj(false, 0f);
 				this.ShowSelectTargetCaptionObj(false, 0f);
 				this.ShowSelectHeroCaptionObj(true, this.m_ShowSelectDelayTime);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Move || tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hold)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Move || prevMode == NTacticalSystemGui.NTacticalMode.Select_Hold)
 			{
 				this.ShowSelectPositionCaptionObj(false, 0f);
 				this.ShowSelectHeroCaptionObj(true, this.m_ShowSelectDelayTime);
@@ -843,27 +843,27 @@ public class NTacticalSystemGui : MonoBehaviour
 			this.ClearTacticalSelectGuiList();
 			if (NGameManager.sm_GameManager != null && this.m_TacticalSelectPrefab != null)
 			{
-				foreach (GameObject current4 in list2)
+				foreach (GameObject heroObj in heroList)
 				{
-					if (!(current4 == null))
+					if (!(heroObj == null))
 					{
-						GameObject gameObject = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalSelectPrefab, false);
-						if (gameObject != null)
+						GameObject selectGuiObj = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalSelectPrefab, false);
+						if (selectGuiObj != null)
 						{
-							NTacticalSelectGui component = gameObject.GetComponent<NTacticalSelectGui>();
-							if (component != null)
+							NTacticalSelectGui selectGui = selectGuiObj.GetComponent<NTacticalSelectGui>();
+							if (selectGui != null)
 							{
-								component.InitTacticalSelectGui(current4);
-								this.m_TacticalSelectGuiList.Add(component);
+								selectGui.InitTacticalSelectGui(heroObj);
+								this.m_TacticalSelectGuiList.Add(selectGui);
 							}
 						}
 					}
 				}
 			}
 			this.ClearPlayerHighlighter();
-			this.SetPlayerHighlighter(list2, this.m_SelectHeroColor);
-			this.UpdateTacticalReserveGui(list2);
-			this.UpdateTargetConnect(list2);
+			this.SetPlayerHighlighter(heroList, this.m_SelectHeroColor);
+			this.UpdateTacticalReserveGui(heroList);
+			this.UpdateTargetConnect(heroList);
 			// Hero selection always starts with no hero and no skill chosen.
 			this.m_SelectedPlayer = null;
 			this.m_SelectedSkill = null;
@@ -885,31 +885,31 @@ public class NTacticalSystemGui : MonoBehaviour
 				return;
 			}
 			NSession.TimeScale = this.m_CommandModeTimeScale;
-			List<GameObject> list2 = new List<GameObject>();
-			list2.Add(this.m_SelectedPlayer.gameObject);
-			List<GameObject> list3 = new List<GameObject>();
+			List<GameObject> selectedList = new List<GameObject>();
+			selectedList.Add(this.m_SelectedPlayer.gameObject);
+			List<GameObject> enemyList = new List<GameObject>();
 			if (NEnemyManager.sm_Instance != null)
 			{
-				foreach (NPlayerStateInfo current5 in NEnemyManager.sm_Instance.m_PlayerList)
+				foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 				{
-					if (!(current5.m_Player == null))
+					if (!(enemyInfo.m_Player == null))
 					{
-						if (!current5.m_Death)
+						if (!enemyInfo.m_Death)
 						{
-							list3.Add(current5.m_Player.gameObject);
+							enemyList.Add(enemyInfo.m_Player.gameObject);
 						}
 					}
 				}
 			}
 			// All living enemies are faded while the action menu is shown.
-			this.SetDisappear(list3);
+			this.SetDisappear(enemyList);
 			this.ShowTacticalSelectGuiList(false);
 			this.ClearTacticalReserveGuiList(this.m_SelectedPlayer.gameObject);
 			this.ClearPlayerHighlighter();
 			this.ClearRangeAttack();
 			// The deck gauge is re-shown only when not arriving from hero selection, where it is
 			// already visible.
-			if (NDeckManager.sm_Instance && tacticalMode2 != NTacticalSystemGui.NTacticalMode.Select_Hero)
+			if (NDeckManager.sm_Instance && prevMode != NTacticalSystemGui.NTacticalMode.Select_Hero)
 			{
 				NDeckManager.sm_Instance.ShowDeckGauge(true);
 			}
@@ -927,7 +927,7 @@ public class NTacticalSystemGui : MonoBehaviour
 			}
 			else if (this.m_MainCamera != null && this.m_SelectedPlayer != null)
 			{
-				if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_None)
+				if (prevMode == NTacticalSystemGui.NTacticalMode.Select_None)
 				{
 					if (this.m_MainCamera.CameraState == NCameraState.CameraState_Move)
 					{
@@ -942,16 +942,16 @@ public class NTacticalSystemGui : MonoBehaviour
 					this.m_LastCamSafe = this.m_MainCamera.m_ScreenSafeArea;
 					this.m_MainCamera.m_ScreenSafeArea = this.m_TacticalCamSafe;
 				}
-				this.m_MainCamera.SetChaseList(list2);
-				Bounds elementsBounds3 = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
-				Vector3 vector3 = elementsBounds3.center + this.m_CamOffset;
-				float num2 = this.m_MainCamera.GetChaseDistance(elementsBounds3) + this.m_CamAddDistance;
-				Vector3 orbitRotation2 = this.m_OrbitRotation;
-				orbitRotation2.y += this.m_MainCamera.GetBaseViewDirectionYaw();
-				Vector3 vector4 = Quaternion.Euler(orbitRotation2) * Vector3.back;
+				this.m_MainCamera.SetChaseList(selectedList);
+				Bounds elementsBounds = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
+				Vector3 camTarget = elementsBounds.center + this.m_CamOffset;
+				float chaseDistance = this.m_MainCamera.GetChaseDistance(elementsBounds) + this.m_CamAddDistance;
+				Vector3 orbitRotation = this.m_OrbitRotation;
+				orbitRotation.y += this.m_MainCamera.GetBaseViewDirectionYaw();
+				Vector3 orbitDir = Quaternion.Euler(orbitRotation) * Vector3.back;
 				this.m_MainCamera.m_AddCameraSpeed = this.m_AddCamSpeedAction;
 				this.m_MainCamera.SetCameraChase(false, false, false);
-				this.m_MainCamera.SetCameraMove(vector3 + vector4 * num2, vector3, false, 0f);
+				this.m_MainCamera.SetCameraMove(camTarget + orbitDir * chaseDistance, camTarget, false, 0f);
 				this.m_MainCamera.SetNextCameraState(NCameraState.CameraState_Chase);
 			}
 			// The rim colour is set after the highlighter was cleared above, so this hero keeps
@@ -959,19 +959,19 @@ public class NTacticalSystemGui : MonoBehaviour
 			this.m_SelectedPlayer.SetRimColor(this.m_SelectHeroColor, false);
 			if (NGameManager.sm_GameManager != null)
 			{
-				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, list2);
+				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, selectedList);
 			}
-			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hero)
+			if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Hero)
 			{
 				this.ShowSelectHeroCaptionObj(false, 0f);
 				this.ShowSelectActionCaptionObj(true, this.m_ShowSelectDelayTime);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Target)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Target)
 			{
 				this.ShowSelectTargetCaptionObj(false, 0f);
 				this.ShowSelectActionCaptionObj(true, this.m_ShowSelectDelayTime);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Move || tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hold)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Move || prevMode == NTacticalSystemGui.NTacticalMode.Select_Hold)
 			{
 				this.ShowSelectPositionCaptionObj(false, 0f);
 				this.ShowSelectActionCaptionObj(true, this.m_ShowSelectDelayTime);
@@ -983,14 +983,14 @@ public class NTacticalSystemGui : MonoBehaviour
 			this.ClearTacticalCommandGuiList();
 			if (NGameManager.sm_GameManager != null && this.m_TacticalCommandPrefab != null)
 			{
-				GameObject gameObject2 = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalCommandPrefab, false);
-				if (gameObject2 != null)
+				GameObject commandGuiObj = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalCommandPrefab, false);
+				if (commandGuiObj != null)
 				{
-					NTacticalCommandGui component2 = gameObject2.GetComponent<NTacticalCommandGui>();
-					if (component2 != null)
+					NTacticalCommandGui commandGui = commandGuiObj.GetComponent<NTacticalCommandGui>();
+					if (commandGui != null)
 					{
-						component2.SetPlayer(this.m_SelectedPlayer);
-						this.m_TacticalCommandGuiList.Add(component2);
+						commandGui.SetPlayer(this.m_SelectedPlayer);
+						this.m_TacticalCommandGuiList.Add(commandGui);
 					}
 				}
 			}
@@ -1010,34 +1010,34 @@ public class NTacticalSystemGui : MonoBehaviour
 			this.UpdateTacticalActionDescGui(this.m_SelectedPlayer, this.m_SelectedSkill);
 			// The hero's previous order line is removed while a new target is being chosen.
 			this.ClearTargetConnectInfoList(this.m_SelectedPlayer);
-			foreach (NTacticalCommandGui current6 in this.m_TacticalCommandGuiList)
+			foreach (NTacticalCommandGui commandGui in this.m_TacticalCommandGuiList)
 			{
-				if (current6 != null && current6.m_CommandFrame != null)
+				if (commandGui != null && commandGui.m_CommandFrame != null)
 				{
 					// The command frames are hidden instead of destroyed.
 					// ClearTacticalCommandGuiList later destroys hidden frames at once.
-					current6.m_CommandFrame.SetActive(false);
+					commandGui.m_CommandFrame.SetActive(false);
 				}
 			}
-			List<GameObject> list2 = new List<GameObject>();
+			List<GameObject> targetList = new List<GameObject>();
 			switch (this.m_SelectedSkill.m_ApplyType)
 			{
 			case NApplyType.None:
 				break;
 			case NApplyType.Self:
-				list2.Add(this.m_SelectedPlayer.gameObject);
+				targetList.Add(this.m_SelectedPlayer.gameObject);
 				break;
 			case NApplyType.Team:
 			case NApplyType.TeamAll:
 				if (NDeckManager.sm_Instance != null)
 				{
-					foreach (NPlayerStateInfo current7 in NDeckManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current7.m_Player == null))
+						if (!(heroInfo.m_Player == null))
 						{
-							if (!current7.m_Death)
+							if (!heroInfo.m_Death)
 							{
-								list2.Add(current7.m_Player.gameObject);
+								targetList.Add(heroInfo.m_Player.gameObject);
 							}
 						}
 					}
@@ -1047,13 +1047,13 @@ public class NTacticalSystemGui : MonoBehaviour
 			case NApplyType.EnemyAll:
 				if (NEnemyManager.sm_Instance != null && NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin)
 				{
-					foreach (NPlayerStateInfo current8 in NEnemyManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current8.m_Player == null))
+						if (!(enemyInfo.m_Player == null))
 						{
-							if (!current8.m_Death)
+							if (!enemyInfo.m_Death)
 							{
-								list2.Add(current8.m_Player.gameObject);
+								targetList.Add(enemyInfo.m_Player.gameObject);
 							}
 						}
 					}
@@ -1062,26 +1062,26 @@ public class NTacticalSystemGui : MonoBehaviour
 			case NApplyType.All:
 				if (NDeckManager.sm_Instance != null)
 				{
-					foreach (NPlayerStateInfo current9 in NDeckManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current9.m_Player == null))
+						if (!(heroInfo.m_Player == null))
 						{
-							if (!current9.m_Death)
+							if (!heroInfo.m_Death)
 							{
-								list2.Add(current9.m_Player.gameObject);
+								targetList.Add(heroInfo.m_Player.gameObject);
 							}
 						}
 					}
 				}
 				if (NEnemyManager.sm_Instance != null && NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin)
 				{
-					foreach (NPlayerStateInfo current10 in NEnemyManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current10.m_Player == null))
+						if (!(enemyInfo.m_Player == null))
 						{
-							if (!current10.m_Death)
+							if (!enemyInfo.m_Death)
 							{
-								list2.Add(current10.m_Player.gameObject);
+								targetList.Add(enemyInfo.m_Player.gameObject);
 							}
 						}
 					}
@@ -1090,26 +1090,26 @@ public class NTacticalSystemGui : MonoBehaviour
 			case NApplyType.AllExcept:
 				if (NDeckManager.sm_Instance != null)
 				{
-					foreach (NPlayerStateInfo current11 in NDeckManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current11.m_Player == null))
+						if (!(heroInfo.m_Player == null))
 						{
-							if (!current11.m_Death && current11.m_Player != this.m_SelectedPlayer)
+							if (!heroInfo.m_Death && heroInfo.m_Player != this.m_SelectedPlayer)
 							{
-								list2.Add(current11.m_Player.gameObject);
+								targetList.Add(heroInfo.m_Player.gameObject);
 							}
 						}
 					}
 				}
 				if (NEnemyManager.sm_Instance != null && NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin)
 				{
-					foreach (NPlayerStateInfo current12 in NEnemyManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current12.m_Player == null))
+						if (!(enemyInfo.m_Player == null))
 						{
-							if (!current12.m_Death && current12.m_Player != this.m_SelectedPlayer)
+							if (!enemyInfo.m_Death && enemyInfo.m_Player != this.m_SelectedPlayer)
 							{
-								list2.Add(current12.m_Player.gameObject);
+								targetList.Add(enemyInfo.m_Player.gameObject);
 							}
 						}
 					}
@@ -1118,13 +1118,13 @@ public class NTacticalSystemGui : MonoBehaviour
 			case NApplyType.TeamDeath:
 				if (NDeckManager.sm_Instance != null)
 				{
-					foreach (NPlayerStateInfo current13 in NDeckManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current13.m_Player == null))
+						if (!(heroInfo.m_Player == null))
 						{
-							if (current13.m_Death)
+							if (heroInfo.m_Death)
 							{
-								list2.Add(current13.m_Player.gameObject);
+								targetList.Add(heroInfo.m_Player.gameObject);
 							}
 						}
 					}
@@ -1133,11 +1133,11 @@ public class NTacticalSystemGui : MonoBehaviour
 			case NApplyType.TeamDeathAny:
 				if (NDeckManager.sm_Instance != null)
 				{
-					foreach (NPlayerStateInfo current17 in NDeckManager.sm_Instance.m_PlayerList)
+					foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 					{
-						if (!(current17.m_Player == null))
+						if (!(heroInfo.m_Player == null))
 						{
-							list2.Add(current17.m_Player.gameObject);
+							targetList.Add(heroInfo.m_Player.gameObject);
 						}
 					}
 				}
@@ -1145,7 +1145,7 @@ public class NTacticalSystemGui : MonoBehaviour
 			}
 			// When no valid target exists, the mode falls back to the action menu with a message.
 			// An apply type of None continues with an empty list.
-			if (list2.Count == 0 && this.m_SelectedSkill.m_ApplyType != NApplyType.None)
+			if (targetList.Count == 0 && this.m_SelectedSkill.m_ApplyType != NApplyType.None)
 			{
 				if (NGameManager.sm_GameManager)
 				{
@@ -1161,24 +1161,24 @@ public class NTacticalSystemGui : MonoBehaviour
 			}
 			if (NGameManager.sm_GameManager != null)
 			{
-				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, list2);
+				NGameManager.sm_GameManager.SetFadeScene(0f, this.m_FadeTime, this.m_FadeTime, this.m_LightFactor, targetList);
 			}
 			if (this.m_MainCamera != null && this.m_SelectedPlayer != null)
 			{
-				this.m_MainCamera.SetChaseList(list2);
+				this.m_MainCamera.SetChaseList(targetList);
 				// The caster is added to the chase bounds even when it is not one of the targets.
 				this.m_MainCamera.AddChaseObj(this.m_SelectedPlayer.gameObject);
-				Bounds elementsBounds4 = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
-				Vector3 vector5 = elementsBounds4.center + this.m_CamOffset;
-				float num3 = this.m_MainCamera.GetChaseDistance(elementsBounds4) + this.m_CamAddDistance;
-				Vector3 orbitRotation3 = this.m_OrbitRotation;
-				orbitRotation3.y += this.m_MainCamera.GetBaseViewDirectionYaw();
-				Vector3 vector6 = Quaternion.Euler(orbitRotation3) * Vector3.back;
+				Bounds elementsBounds = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
+				Vector3 camTarget = elementsBounds.center + this.m_CamOffset;
+				float chaseDistance = this.m_MainCamera.GetChaseDistance(elementsBounds) + this.m_CamAddDistance;
+				Vector3 orbitRotation = this.m_OrbitRotation;
+				orbitRotation.y += this.m_MainCamera.GetBaseViewDirectionYaw();
+				Vector3 orbitDir = Quaternion.Euler(orbitRotation) * Vector3.back;
 				this.m_MainCamera.m_AddCameraSpeed = this.m_AddCamSpeed;
 				this.m_MainCamera.SetCameraChase(true, false, false);
 				// The eye is placed from the caster's position, while the look target is the
 				// centre of all candidates.
-				this.m_MainCamera.SetCameraMove(this.m_SelectedPlayer.transform.position + vector6 * num3, vector5, true, 0f);
+				this.m_MainCamera.SetCameraMove(this.m_SelectedPlayer.transform.position + orbitDir * chaseDistance, camTarget, true, 0f);
 				this.m_MainCamera.SetNextCameraState(NCameraState.CameraState_Chase);
 			}
 			this.ClearTacticalSelectGuiList();
@@ -1186,43 +1186,43 @@ public class NTacticalSystemGui : MonoBehaviour
 			// show the range circle instead.
 			if (this.m_SelectedSkill != null && this.m_SelectedSkill.m_TargetingType != NTargetingType.ProjectileSpot && this.m_SelectedSkill.m_TargetingType != NTargetingType.ExplosionSpot && this.m_SelectedSkill.m_TargetingType != NTargetingType.MeleeSpot && NGameManager.sm_GameManager != null && this.m_TacticalSelectPrefab != null)
 			{
-				foreach (GameObject current14 in list2)
+				foreach (GameObject targetObj in targetList)
 				{
-					if (!(current14 == null))
+					if (!(targetObj == null))
 					{
-						GameObject gameObject3 = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalSelectPrefab, false);
-						if (gameObject3 != null)
+						GameObject selectGuiObj = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalSelectPrefab, false);
+						if (selectGuiObj != null)
 						{
-							NTacticalSelectGui component3 = gameObject3.GetComponent<NTacticalSelectGui>();
-							if (component3 != null)
+							NTacticalSelectGui selectGui = selectGuiObj.GetComponent<NTacticalSelectGui>();
+							if (selectGui != null)
 							{
-								component3.InitTacticalSelectGui(current14);
-								this.m_TacticalSelectGuiList.Add(component3);
+								selectGui.InitTacticalSelectGui(targetObj);
+								this.m_TacticalSelectGuiList.Add(selectGui);
 							}
 						}
 					}
 				}
 			}
 			this.SetRangeAttack(this.m_SelectedPlayer, this.m_SelectedSkill);
-			List<GameObject> list4 = new List<GameObject>();
+			List<GameObject> fadeList = new List<GameObject>();
 			if (NDeckManager.sm_Instance)
 			{
-				NDeckManager.sm_Instance.SetPlayerObjectList(ref list4, true, list2);
+				NDeckManager.sm_Instance.SetPlayerObjectList(ref fadeList, true, targetList);
 			}
 			if (NEnemyManager.sm_Instance)
 			{
-				NEnemyManager.sm_Instance.SetPlayerObjectList(ref list4, true, list2);
+				NEnemyManager.sm_Instance.SetPlayerObjectList(ref fadeList, true, targetList);
 			}
 			// The caster is removed from the fade list so it stays visible among the faded
 			// non-targets.
-			list4.Remove(this.m_SelectedPlayer.gameObject);
-			this.SetDisappear(list4);
+			fadeList.Remove(this.m_SelectedPlayer.gameObject);
+			this.SetDisappear(fadeList);
 			this.ClearPlayerHighlighter();
 			if (this.m_SelectedSkill != null && this.m_SelectedSkill.m_TargetingType != NTargetingType.ProjectileSpot && this.m_SelectedSkill.m_TargetingType != NTargetingType.ExplosionSpot && this.m_SelectedSkill.m_TargetingType != NTargetingType.MeleeSpot)
 			{
-				this.SetPlayerHighlighter(list2);
+				this.SetPlayerHighlighter(targetList);
 			}
-			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Action)
+			if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Action)
 			{
 				this.ShowSelectActionCaptionObj(false, 0f);
 				if (this.m_SelectedSkill != null && (this.m_SelectedSkill.m_TargetingType == NTargetingType.ProjectileSpot || this.m_SelectedSkill.m_TargetingType == NTargetingType.ExplosionSpot || this.m_SelectedSkill.m_TargetingType == NTargetingType.MeleeSpot))
@@ -1248,51 +1248,51 @@ public class NTacticalSystemGui : MonoBehaviour
 			this.ClearTargetConnectInfoList(this.m_SelectedPlayer);
 			if (this.m_MainCamera != null)
 			{
-				List<GameObject> list2 = new List<GameObject>();
+				List<GameObject> chaseList = new List<GameObject>();
 				if (NGameManager.sm_GameManager != null)
 				{
 					if (NDeckManager.sm_Instance != null)
 					{
-						foreach (NPlayerStateInfo current15 in NDeckManager.sm_Instance.m_PlayerList)
+						foreach (NPlayerStateInfo heroInfo in NDeckManager.sm_Instance.m_PlayerList)
 						{
-							if (current15 != null && !current15.m_Death)
+							if (heroInfo != null && !heroInfo.m_Death)
 							{
-								if (!(current15.m_Player == null))
+								if (!(heroInfo.m_Player == null))
 								{
-									list2.Add(current15.m_Player.gameObject);
+									chaseList.Add(heroInfo.m_Player.gameObject);
 								}
 							}
 						}
 					}
 					if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin && NEnemyManager.sm_Instance != null)
 					{
-						foreach (NPlayerStateInfo current16 in NEnemyManager.sm_Instance.m_PlayerList)
+						foreach (NPlayerStateInfo enemyInfo in NEnemyManager.sm_Instance.m_PlayerList)
 						{
-							if (current16 != null && !current16.m_Death && !(current16.m_Player == null))
+							if (enemyInfo != null && !enemyInfo.m_Death && !(enemyInfo.m_Player == null))
 							{
-								list2.Add(current16.m_Player.gameObject);
+								chaseList.Add(enemyInfo.m_Player.gameObject);
 							}
 						}
 					}
 				}
-				this.m_MainCamera.SetChaseList(list2);
-				Bounds elementsBounds5 = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
-				Vector3 vector7 = elementsBounds5.center + this.m_CamOffset;
-				float num4 = this.m_MainCamera.GetChaseDistance(elementsBounds5) + this.m_CamAddDistance;
-				Vector3 orbitRotation4 = this.m_OrbitRotation;
-				orbitRotation4.y += this.m_MainCamera.GetBaseViewDirectionYaw();
-				Vector3 vector8 = Quaternion.Euler(orbitRotation4) * Vector3.back;
+				this.m_MainCamera.SetChaseList(chaseList);
+				Bounds elementsBounds = this.m_MainCamera.GetElementsBounds(this.m_MainCamera.ChaseList);
+				Vector3 camTarget = elementsBounds.center + this.m_CamOffset;
+				float chaseDistance = this.m_MainCamera.GetChaseDistance(elementsBounds) + this.m_CamAddDistance;
+				Vector3 orbitRotation = this.m_OrbitRotation;
+				orbitRotation.y += this.m_MainCamera.GetBaseViewDirectionYaw();
+				Vector3 orbitDir = Quaternion.Euler(orbitRotation) * Vector3.back;
 				this.m_MainCamera.m_AddCameraSpeed = this.m_AddCamSpeedAction;
 				this.m_MainCamera.SetCameraChase(false, false, false);
-				this.m_MainCamera.SetCameraMove(vector7 + vector8 * num4, vector7, false, 0f);
+				this.m_MainCamera.SetCameraMove(camTarget + orbitDir * chaseDistance, camTarget, false, 0f);
 				this.m_MainCamera.SetNextCameraState(NCameraState.CameraState_Chase);
 			}
-			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Action)
+			if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Action)
 			{
 				this.ShowSelectActionCaptionObj(false, 0f);
 				this.ShowSelectPositionCaptionObj(true, this.m_ShowSelectDelayTime);
 			}
-			else if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_Hero)
+			else if (prevMode == NTacticalSystemGui.NTacticalMode.Select_Hero)
 			{
 				this.ShowSelectHeroCaptionObj(false, 0f);
 				this.ShowSelectPositionCaptionObj(true, this.m_ShowSelectDelayTime);
@@ -1430,23 +1430,23 @@ public class NTacticalSystemGui : MonoBehaviour
 	/// </summary>
 	private void AddTacticalReserveGui(GameObject deckObj)
 	{
-		NPlayer component = deckObj.GetComponent<NPlayer>();
-		if (component == null || component.m_Ai == null)
+		NPlayer player = deckObj.GetComponent<NPlayer>();
+		if (player == null || player.m_Ai == null)
 		{
 			return;
 		}
-		if (component.m_Ai.AiState != NAiState.AiState_Move && component.m_Ai.SkillReserveInfoList.Count == 0)
+		if (player.m_Ai.AiState != NAiState.AiState_Move && player.m_Ai.SkillReserveInfoList.Count == 0)
 		{
 			return;
 		}
-		GameObject gameObject = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalReservePrefab, false);
-		if (gameObject != null)
+		GameObject reserveGuiObj = NGuiBase.AddChild(NGameManager.sm_GameManager.m_UiCam.gameObject, this.m_TacticalReservePrefab, false);
+		if (reserveGuiObj != null)
 		{
-			NTacticalReserveGui component2 = gameObject.GetComponent<NTacticalReserveGui>();
-			if (component2 != null)
+			NTacticalReserveGui reserveGui = reserveGuiObj.GetComponent<NTacticalReserveGui>();
+			if (reserveGui != null)
 			{
-				component2.InitTacticalReserve(component);
-				this.m_TacticalReserveGuiList.Add(component2);
+				reserveGui.InitTacticalReserve(player);
+				this.m_TacticalReserveGuiList.Add(reserveGui);
 			}
 		}
 	}
@@ -1469,51 +1469,51 @@ public class NTacticalSystemGui : MonoBehaviour
 
 	private void UpdateTargetConnect(List<GameObject> deckObjList)
 	{
-		foreach (GameObject current in deckObjList)
+		foreach (GameObject deckObj in deckObjList)
 		{
-			if (!(current == null))
+			if (!(deckObj == null))
 			{
-				NPlayer component = current.GetComponent<NPlayer>();
-				if (!(component == null))
+				NPlayer player = deckObj.GetComponent<NPlayer>();
+				if (!(player == null))
 				{
-					if (!(component.m_Ai == null))
+					if (!(player.m_Ai == null))
 					{
-						NTacticalSystemGui.NTargetConnectInfo nTargetConnectInfo = this.FindTargetConnectInfoList(component);
+						NTacticalSystemGui.NTargetConnectInfo nTargetConnectInfo = this.FindTargetConnectInfoList(player);
 						// A unit that already has an order line keeps it. No second line is added.
 						if (nTargetConnectInfo == null)
 						{
 							// A moving unit gets a move line to its move target. If no move info
 							// exists, the line points to the unit's own position.
-							if (component.m_Ai.AiState == NAiState.AiState_Move)
+							if (player.m_Ai.AiState == NAiState.AiState_Move)
 							{
-								Vector3 position = component.transform.position;
-								NAiBase.NAiStateInfo aiStateInfo = component.m_Ai.GetAiStateInfo(NAiState.AiState_Move);
+								Vector3 position = player.transform.position;
+								NAiBase.NAiStateInfo aiStateInfo = player.m_Ai.GetAiStateInfo(NAiState.AiState_Move);
 								if (aiStateInfo != null)
 								{
 									position = aiStateInfo.m_TarMovePos;
 								}
-								this.AddTargetConnect(component, null, null, position);
+								this.AddTargetConnect(player, null, null, position);
 							}
 							else
 							{
-								foreach (NAiBase.NSkillReserveInfo current2 in component.m_Ai.SkillReserveInfoList)
+								foreach (NAiBase.NSkillReserveInfo reserveInfo in player.m_Ai.SkillReserveInfoList)
 								{
-									if (current2 != null)
+									if (reserveInfo != null)
 									{
-										if (current2.m_ReserveSkillData.m_ApplyType != NApplyType.Self)
+										if (reserveInfo.m_ReserveSkillData.m_ApplyType != NApplyType.Self)
 										{
 											// No line is drawn for Self skills, nor for TeamAll
 											// and EnemyAll skills unless they aim at a spot.
-											if ((current2.m_ReserveSkillData.m_ApplyType != NApplyType.TeamAll && current2.m_ReserveSkillData.m_ApplyType != NApplyType.EnemyAll) || current2.m_ReserveSkillData.m_TargetingType == NTargetingType.ExplosionSpot || current2.m_ReserveSkillData.m_TargetingType == NTargetingType.ProjectileSpot || current2.m_ReserveSkillData.m_TargetingType == NTargetingType.MeleeSpot)
+											if ((reserveInfo.m_ReserveSkillData.m_ApplyType != NApplyType.TeamAll && reserveInfo.m_ReserveSkillData.m_ApplyType != NApplyType.EnemyAll) || reserveInfo.m_ReserveSkillData.m_TargetingType == NTargetingType.ExplosionSpot || reserveInfo.m_ReserveSkillData.m_TargetingType == NTargetingType.ProjectileSpot || reserveInfo.m_ReserveSkillData.m_TargetingType == NTargetingType.MeleeSpot)
 											{
 												// A queued target object takes priority over the
 												// stored spot.
-												Vector3 vector = current2.m_TarPos;
-												if (current2.ReserveTargetObj != null)
+												Vector3 targetPos = reserveInfo.m_TarPos;
+												if (reserveInfo.ReserveTargetObj != null)
 												{
-													vector = current2.ReserveTargetObj.transform.position;
+													targetPos = reserveInfo.ReserveTargetObj.transform.position;
 												}
-												this.AddTargetConnect(component, current2.ReserveTargetObj, current2.m_ReserveSkillData, vector);
+												this.AddTargetConnect(player, reserveInfo.ReserveTargetObj, reserveInfo.m_ReserveSkillData, targetPos);
 											}
 										}
 									}
@@ -1858,20 +1858,20 @@ public class NTacticalSystemGui : MonoBehaviour
 			return;
 		}
 		nPlayer.m_Ai.ReserveSkill(nSkillData, tarPlayer, tarMove, skillSpot, nPlayer.transform.rotation);
-		GameObject gameObject = this.m_PickSkillEff;
+		GameObject markerPrefab = this.m_PickSkillEff;
 		// Base skills use the enemy pick marker. Other skills use the skill marker.
 		if (nSkillData != null && nSkillData.m_SkillType == NSkillType.Base)
 		{
-			gameObject = this.m_PickEnemyEff;
+			markerPrefab = this.m_PickEnemyEff;
 		}
-		if (gameObject != null)
+		if (markerPrefab != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-			if (gameObject2 != null)
+			GameObject marker = UnityEngine.Object.Instantiate<GameObject>(markerPrefab);
+			if (marker != null)
 			{
 				// The marker is lifted slightly above the spot so it draws over the ground.
-				gameObject2.transform.position = skillSpot + new Vector3(0f, 0.01f, 0f);
-				NZeroTimeUpdater nZeroTimeUpdater = gameObject2.AddComponent<NZeroTimeUpdater>();
+				marker.transform.position = skillSpot + new Vector3(0f, 0.01f, 0f);
+				NZeroTimeUpdater nZeroTimeUpdater = marker.AddComponent<NZeroTimeUpdater>();
 				if (nZeroTimeUpdater)
 				{
 					nZeroTimeUpdater.m_ForceActive = true;

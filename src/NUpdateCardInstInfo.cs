@@ -415,56 +415,56 @@ public class NUpdateCardInstInfo : MonoBehaviour
 			{
 				this.m_IsMyCard = true;
 			}
-			bool flag = false;
-			string value = string.Empty;
+			bool showTeamMark = false;
+			string teamText = string.Empty;
 			if (this.mCardInst.BaseInfo.InTroopCheck())
 			{
-				flag = true;
-				value = NUtil.Localize("SendingDeck");
+				showTeamMark = true;
+				teamText = NUtil.Localize("SendingDeck");
 			}
-			int num = (int)this.mCardInst.BaseInfo.GetTroopNo(TroopType.Troop_Guild);
-			if (num > 0)
+			int guildTroopNo = (int)this.mCardInst.BaseInfo.GetTroopNo(TroopType.Troop_Guild);
+			if (guildTroopNo > 0)
 			{
-				flag = true;
-				value = NUtil.Localize("SendingTroopsDisposition");
+				showTeamMark = true;
+				teamText = NUtil.Localize("SendingTroopsDisposition");
 			}
 			if (this.mCardInst.IsSendTroop)
 			{
-				flag = true;
-				value = NUtil.Localize("SendingToop");
+				showTeamMark = true;
+				teamText = NUtil.Localize("SendingToop");
 			}
 			if (this.mCardInst.IsSendTraining)
 			{
-				flag = true;
-				value = NUtil.Localize("SendingTraining");
+				showTeamMark = true;
+				teamText = NUtil.Localize("SendingTraining");
 			}
 			if (this.spTeamMark != null)
 			{
-				this.spTeamMark.gameObject.SetActive(flag);
+				this.spTeamMark.gameObject.SetActive(showTeamMark);
 			}
 			if (this.TxTeam)
 			{
-				this.TxTeam.text = value;
+				this.TxTeam.text = teamText;
 			}
 			if (this.m_SliderEnhance)
 			{
 				int cardEnhance = this.mCardInst.GetCardEnhance();
-				int num2 = (int)NItemData.Enhance2EnhancePoint((ushort)this.mCardInst.GetCardGrade(), (ushort)cardEnhance);
-				int num3 = (int)NItemData.Enhance2EnhancePoint((ushort)this.mCardInst.GetCardGrade(), (ushort)(cardEnhance + 1));
+				int stepStartPoint = (int)NItemData.Enhance2EnhancePoint((ushort)this.mCardInst.GetCardGrade(), (ushort)cardEnhance);
+				int nextStepPoint = (int)NItemData.Enhance2EnhancePoint((ushort)this.mCardInst.GetCardGrade(), (ushort)(cardEnhance + 1));
 				// Enhance bar fill is the points earned inside the current enhance step over the
 				// width of that step. Example: step starts at 100 points, next at 160, card has
 				// 130, so the bar shows 30/60 = 0.5.
-				int num4 = System.Convert.ToInt32((uint)this.mCardInst.BaseInfo.card_enhance_point) - num2;
-				int num5 = num3 - num2;
+				int pointInStep = System.Convert.ToInt32((uint)this.mCardInst.BaseInfo.card_enhance_point) - stepStartPoint;
+				int stepWidth = nextStepPoint - stepStartPoint;
 				// Zero or negative progress, or a zero-width step, shows an empty bar instead of
 				// dividing by zero or going negative.
-				float num6 = (num4 > 0 && num5 > 0) ? (num4 / (float)num5) : 0f;
+				float enhanceFill = (pointInStep > 0 && stepWidth > 0) ? (pointInStep / (float)stepWidth) : 0f;
 				// At the top enhance level there is no next step, so the bar is forced full.
 				if (cardEnhance >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
 				{
-					num6 = 1f;
+					enhanceFill = 1f;
 				}
-				this.m_SliderEnhance.value = num6;
+				this.m_SliderEnhance.value = enhanceFill;
 			}
 			if (this.SpCardLock)
 			{
@@ -504,7 +504,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		if (this.TxName)
 		{
-			string text = this.mCardData.GetCardNameNS();
+			string cardName = this.mCardData.GetCardNameNS();
 			if (NSession.sm_Session != null)
 			{
 				if (NSession.sm_Session.SessionAction == NSessionAction.SessionAction_GuildCastleEdit || NSession.sm_Session.SessionAction == NSessionAction.SessionAction_GuildWatch)
@@ -516,17 +516,17 @@ public class NUpdateCardInstInfo : MonoBehaviour
 					}
 					if (netGuildMemberInfo != null)
 					{
-						text = string.Format("{0}의 {1}", netGuildMemberInfo.user_nickname, this.mCardData.GetCardNameNS());
+						cardName = string.Format("{0}의 {1}", netGuildMemberInfo.user_nickname, this.mCardData.GetCardNameNS());
 					}
 				}
 			}
-			this.TxName.text = text;
+			this.TxName.text = cardName;
 			this.TxName.color = this.mCardData.GetCardGradeColor();
 		}
 		if (this.TxLevel && this.mCardInst != null)
 		{
-			string value2 = NEncoder.Int32ToStr(this.mCardInst.Level);
-			this.TxLevel.text = string.Format("Lv.{0}", value2);
+			string levelText = NEncoder.Int32ToStr(this.mCardInst.Level);
+			this.TxLevel.text = string.Format("Lv.{0}", levelText);
 		}
 		if (this.TxMaxLevel && this.mCardInst != null)
 		{
@@ -567,8 +567,8 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		if (this.SpAttributeIcon)
 		{
-			string spriteName2 = string.Format("elemental_{0}", this.mCardData.m_Attribute);
-			this.SpAttributeIcon.spriteName = spriteName2;
+			string iconSpriteName = string.Format("elemental_{0}", this.mCardData.m_Attribute);
+			this.SpAttributeIcon.spriteName = iconSpriteName;
 			if (this.mCardData != null && this.mCardData.m_Attribute != NAttribute.None)
 			{
 				this.SpAttributeIcon.gameObject.SetActive(true);
@@ -603,14 +603,14 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		if (this.TxEnchant && this.mCardInst != null)
 		{
-			int cardEnhance2 = this.mCardInst.GetCardEnhance();
-			if (this.mCardInst != null && cardEnhance2 > 0)
+			int cardEnhance = this.mCardInst.GetCardEnhance();
+			if (this.mCardInst != null && cardEnhance > 0)
 			{
 				this.TxEnchant.gameObject.SetActive(true);
-				this.TxEnchant.text = "+" + cardEnhance2.ToString();
+				this.TxEnchant.text = "+" + cardEnhance.ToString();
 			}
 		}
-		int num7 = this.mCardData.m_InitGrade;
+		int initGrade = this.mCardData.m_InitGrade;
 		if (this.GrGrad != null)
 		{
 			for (int i = 0; i < this.GrGrad.transform.childCount; i++)
@@ -618,7 +618,7 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				bool active = false;
 				// One grade mark per initial grade, up to the number of child marks under the
 				// grid.
-				if (i < num7)
+				if (i < initGrade)
 				{
 					active = true;
 				}
@@ -628,57 +628,57 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		if (this.m_lbGrade != null)
 		{
-			this.m_lbGrade.text = string.Format("X {0}", num7);
+			this.m_lbGrade.text = string.Format("X {0}", initGrade);
 		}
 		if (this.mCardInst != null)
 		{
-			int num8 = NDataManager.GetCardLevel(this.mCardInst.GetCardGrade(), (uint)this.mCardInst.BaseInfo.card_exp, (byte)this.mCardInst.BaseInfo.card_transcendence);
+			int cardLevel = NDataManager.GetCardLevel(this.mCardInst.GetCardGrade(), (uint)this.mCardInst.BaseInfo.card_exp, (byte)this.mCardInst.BaseInfo.card_transcendence);
 			// Level cap grows with transcendence. Example: with a base cap of 60 and 5 extra
 			// levels per transcendence, a card transcended twice caps at 70.
-			int num9 = (int)NConstantsCS.Restriction.MaxCardLevel + this.mCardInst.m_CardTranscendence * NConstantsCS.CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL;
-			float value3;
-			if (num8 < num9)
+			int levelCap = (int)NConstantsCS.Restriction.MaxCardLevel + this.mCardInst.m_CardTranscendence * NConstantsCS.CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL;
+			float expFill;
+			if (cardLevel < levelCap)
 			{
-				int num10 = 0;
+				int levelFloorExp = 0;
 				// Level 1 counts from zero experience, so the table is only read for the floor of
 				// higher levels.
-				if (num8 > 1)
+				if (cardLevel > 1)
 				{
-					num10 = NDataManager.GetCardLevelExp(num8, this.mCardInst.GetCardGrade());
+					levelFloorExp = NDataManager.GetCardLevelExp(cardLevel, this.mCardInst.GetCardGrade());
 				}
-				int cardLevelExp = NDataManager.GetCardLevelExp(num8 + 1, this.mCardInst.GetCardGrade());
+				int cardLevelExp = NDataManager.GetCardLevelExp(cardLevel + 1, this.mCardInst.GetCardGrade());
 				// Experience bar fill is the experience earned inside the current level over that
 				// level's width. Example: level floor 1000, next level at 1500, card has 1250, so
 				// the bar shows 250/500 = 0.5.
-				int num11 = System.Convert.ToInt32((uint)this.mCardInst.BaseInfo.card_exp) - num10;
-				value3 = 0f;
-				if (num11 > 0)
+				int expInLevel = System.Convert.ToInt32((uint)this.mCardInst.BaseInfo.card_exp) - levelFloorExp;
+				expFill = 0f;
+				if (expInLevel > 0)
 				{
-					int num12 = cardLevelExp - num10;
-					value3 = num11 / (float)num12;
+					int levelWidth = cardLevelExp - levelFloorExp;
+					expFill = expInLevel / (float)levelWidth;
 				}
 			}
 			else
 			{
-				value3 = 1f;
+				expFill = 1f;
 			}
 			if (this.m_SliderExp != null)
 			{
-				this.m_SliderExp.value = value3;
+				this.m_SliderExp.value = expFill;
 			}
 			if (this.m_txExpPercent != null)
 			{
-				if (num8 >= num9)
+				if (cardLevel >= levelCap)
 				{
 					this.m_txExpPercent.text = "Max";
 				}
-				else if (value3 >= 1f)
+				else if (expFill >= 1f)
 				{
 					this.m_txExpPercent.text = string.Format("{0}%", 0);
 				}
 				else
 				{
-					this.m_txExpPercent.text = string.Format("{0}%", Mathf.FloorToInt(value3 * 100f));
+					this.m_txExpPercent.text = string.Format("{0}%", Mathf.FloorToInt(expFill * 100f));
 				}
 			}
 		}
@@ -699,13 +699,13 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				this.m_lbEnhanceAmp.text = string.Format(NUtil.Localize("Format_EnhanceAMP"), this.Card_Data.m_EnhanceAmp);
 			}
 		}
-		bool flag2 = this.m_IsExist;
+		bool isExist = this.m_IsExist;
 		// In the road-trial deck, a card with zero hp is drawn as absent whatever m_IsExist says.
 		if (NSession.sm_Session != null && NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_RoadTrialDeck && this.mCardInst != null && this.mCardInst.BaseInfo != null && (byte)this.mCardInst.BaseInfo.road_trial_hp_rate == 0)
 		{
-			flag2 = false;
+			isExist = false;
 		}
-		this.SetExistCard(flag2);
+		this.SetExistCard(isExist);
 		if (NSession.sm_Session != null && (NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_RoadTrial || NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_RoadTrialDeck))
 		{
 			this.SetShowHpMana(true);
@@ -740,12 +740,12 @@ public class NUpdateCardInstInfo : MonoBehaviour
 			break;
 		case TroopType.Troop_Base:
 		{
-			NTroopsNo ntroopsNo = NTroopsNo.TroopsNo_None;
+			NTroopsNo troopNo = NTroopsNo.TroopsNo_None;
 			if (this.Card_Inst != null)
 			{
-				ntroopsNo = this.Card_Inst.GetTroopNo(troopType, (NTroopsNo)NConfigManager.LastDeck);
+				troopNo = this.Card_Inst.GetTroopNo(troopType, (NTroopsNo)NConfigManager.LastDeck);
 			}
-			if (ntroopsNo != NTroopsNo.TroopsNo_None)
+			if (troopNo != NTroopsNo.TroopsNo_None)
 			{
 				active = true;
 			}
@@ -753,11 +753,11 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		case TroopType.Troop_RoadTrial:
 		{
-			NTroopsNo ntroopsNo2 = NTroopsNo.TroopsNo_None;
+			NTroopsNo troopNo = NTroopsNo.TroopsNo_None;
 			if (this.Card_Inst != null)
 			{
-				ntroopsNo2 = this.Card_Inst.GetTroopNo(troopType);
-				if (ntroopsNo2 != NTroopsNo.TroopsNo_None)
+				troopNo = this.Card_Inst.GetTroopNo(troopType);
+				if (troopNo != NTroopsNo.TroopsNo_None)
 				{
 					active = ((byte)this.Card_Inst.BaseInfo.road_trial_hp_rate > 0);
 				}
@@ -766,12 +766,12 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		}
 		default:
 		{
-			NTroopsNo ntroopsNo3 = NTroopsNo.TroopsNo_None;
+			NTroopsNo troopNo = NTroopsNo.TroopsNo_None;
 			if (this.Card_Inst != null)
 			{
-				ntroopsNo3 = this.Card_Inst.GetTroopNo(troopType);
+				troopNo = this.Card_Inst.GetTroopNo(troopType);
 			}
-			if (ntroopsNo3 != NTroopsNo.TroopsNo_None)
+			if (troopNo != NTroopsNo.TroopsNo_None)
 			{
 				active = true;
 			}
@@ -1165,10 +1165,10 @@ public class NUpdateCardInstInfo : MonoBehaviour
 						{
 							// The same card can appear in the deck list too, so the copy there is
 							// marked to match.
-							NUpdateCardInstInfo nupdateCardInstInfo = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
-							if (nupdateCardInstInfo != null && nupdateCardInstInfo != this)
+							NUpdateCardInstInfo deckCardGui = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
+							if (deckCardGui != null && deckCardGui != this)
 							{
-								nupdateCardInstInfo.SetSelected(true);
+								deckCardGui.SetSelected(true);
 							}
 						}
 						this.SetSelected(true);
@@ -1208,10 +1208,10 @@ public class NUpdateCardInstInfo : MonoBehaviour
 							{
 								if (NHeroDeckInvenGui.sm_Instance)
 								{
-									NUpdateCardInstInfo nupdateCardInstInfo2 = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
-									if (nupdateCardInstInfo2 != null && nupdateCardInstInfo2 != this)
+									NUpdateCardInstInfo deckCardGui = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
+									if (deckCardGui != null && deckCardGui != this)
 									{
-										nupdateCardInstInfo2.SetSelected(false);
+										deckCardGui.SetSelected(false);
 									}
 								}
 								this.SetSelected(false);
@@ -1221,10 +1221,10 @@ public class NUpdateCardInstInfo : MonoBehaviour
 						{
 							if (NHeroDeckInvenGui.sm_Instance)
 							{
-								NUpdateCardInstInfo nupdateCardInstInfo3 = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
-								if (nupdateCardInstInfo3 != null && nupdateCardInstInfo3 != this)
+								NUpdateCardInstInfo deckCardGui = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
+								if (deckCardGui != null && deckCardGui != this)
 								{
-									nupdateCardInstInfo3.SetSelected(true);
+									deckCardGui.SetSelected(true);
 								}
 							}
 							this.SetSelected(true);
@@ -1249,13 +1249,13 @@ public class NUpdateCardInstInfo : MonoBehaviour
 						NPanelGuildGateManagementDlg.sm_Instance.ClearGuildTroopIn();
 						if (NPanelGuildHeroDetailDlg.sm_Instance == null && NGuildManager.sm_Instance != null)
 						{
-							GameObject gameObject = NGuildManager.sm_Instance.PushDialog("bundle/gui/guild/NPanelGuildHeroDetailDlg.prefab", GameLoad.CachingType.Mortality_LoadStep);
-							if (gameObject != null)
+							GameObject dlgObj = NGuildManager.sm_Instance.PushDialog("bundle/gui/guild/NPanelGuildHeroDetailDlg.prefab", GameLoad.CachingType.Mortality_LoadStep);
+							if (dlgObj != null)
 							{
-								NPanelGuildHeroDetailDlg component = gameObject.GetComponent<NPanelGuildHeroDetailDlg>();
-								if (component != null)
+								NPanelGuildHeroDetailDlg heroDetailDlg = dlgObj.GetComponent<NPanelGuildHeroDetailDlg>();
+								if (heroDetailDlg != null)
 								{
-									component.CardInst = cardInstance;
+									heroDetailDlg.CardInst = cardInstance;
 								}
 							}
 						}
@@ -1373,20 +1373,20 @@ public class NUpdateCardInstInfo : MonoBehaviour
 						this.SetSelected(this.m_Selected);
 						// Look the card up in the material list before adding it, so the same card
 						// is never added twice.
-						int num = NSession.sm_Session.m_SelectCardInstList.FindIndex((NCardInstance s) => s.CardGuid == this.mCardInst.CardGuid);
-						if (this.m_Selected && num < 0)
+						int selectIndex = NSession.sm_Session.m_SelectCardInstList.FindIndex((NCardInstance s) => s.CardGuid == this.mCardInst.CardGuid);
+						if (this.m_Selected && selectIndex < 0)
 						{
-							bool flag = false;
+							bool canAdd = false;
 							if (NHeroEnhanceGui.sm_Instance != null)
 							{
-								flag = NHeroEnhanceGui.sm_Instance.m_EnhancePosiible;
+								canAdd = NHeroEnhanceGui.sm_Instance.m_EnhancePosiible;
 							}
 							// At the material limit, the toggle is undone and a message is shown.
 							if (NSession.sm_Session.m_SelectCardInstList.Count >= NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_METERIAL_CNT)
 							{
-								flag = false;
+								canAdd = false;
 							}
-							if (!flag)
+							if (!canAdd)
 							{
 								NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Hero_SellSelectErr_Name"), NUtil.Localize("Message_Hero_SellSelectErr"), null, string.Empty);
 								this.m_Selected = false;
@@ -1752,11 +1752,11 @@ public class NUpdateCardInstInfo : MonoBehaviour
 				}
 				if (NInvadeManager.sm_Instance != null)
 				{
-					GameObject gameObject2 = NInvadeManager.sm_Instance.PushDialog("bundle/gui/invade/NPanelInvadeTroopDlg.prefab", GameLoad.CachingType.Mortality_LoadStep);
-					if (gameObject2 != null)
+					GameObject dlgObj = NInvadeManager.sm_Instance.PushDialog("bundle/gui/invade/NPanelInvadeTroopDlg.prefab", GameLoad.CachingType.Mortality_LoadStep);
+					if (dlgObj != null)
 					{
-						NPanelInvadeTroopDlg component2 = gameObject2.GetComponent<NPanelInvadeTroopDlg>();
-						component2.InitInvadeTroop(this.mCardInst);
+						NPanelInvadeTroopDlg troopDlg = dlgObj.GetComponent<NPanelInvadeTroopDlg>();
+						troopDlg.InitInvadeTroop(this.mCardInst);
 					}
 				}
 				return;
@@ -1924,10 +1924,10 @@ public class NUpdateCardInstInfo : MonoBehaviour
 		{
 			if (NHeroDeckInvenGui.sm_Instance)
 			{
-				NUpdateCardInstInfo nupdateCardInstInfo = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
-				if (nupdateCardInstInfo != null && nupdateCardInstInfo != this)
+				NUpdateCardInstInfo deckCardGui = NHeroDeckInvenGui.sm_Instance.FindCharCardGuiByGuid(cardInstance.Card_Seq);
+				if (deckCardGui != null && deckCardGui != this)
 				{
-					nupdateCardInstInfo.SetSelected(false);
+					deckCardGui.SetSelected(false);
 				}
 			}
 			this.SetSelected(false);

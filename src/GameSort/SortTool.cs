@@ -27,35 +27,35 @@ namespace GameSort
 			{
 				return -1;
 			}
-			double num = 0.0;
-			double num2 = 0.0;
+			double key1 = 0.0;
+			double key2 = 0.0;
 			switch (SortTool.sm_MemberSort)
 			{
 			case NGuildMemberSort.Authority:
 				// Authority ranks Master 5, SubMaster 4, everyone else 0, so ordinary members tie
 				// and fall through to nickname.
-				num = (m1.guild_member_grade != NGuildGrade.Master) ? ((m1.guild_member_grade == NGuildGrade.SubMaster) ? 4 : 0) : 5;
-				num2 = (m2.guild_member_grade != NGuildGrade.Master) ? ((m2.guild_member_grade == NGuildGrade.SubMaster) ? 4 : 0) : 5;
+				key1 = (m1.guild_member_grade != NGuildGrade.Master) ? ((m1.guild_member_grade == NGuildGrade.SubMaster) ? 4 : 0) : 5;
+				key2 = (m2.guild_member_grade != NGuildGrade.Master) ? ((m2.guild_member_grade == NGuildGrade.SubMaster) ? 4 : 0) : 5;
 				break;
 			case NGuildMemberSort.BattlePoint:
-				num = m1.battle_point;
-				num2 = m2.battle_point;
+				key1 = m1.battle_point;
+				key2 = m2.battle_point;
 				break;
 			case NGuildMemberSort.Contribution:
-				num = m1.contributiveness;
-				num2 = m2.contributiveness;
+				key1 = m1.contributiveness;
+				key2 = m2.contributiveness;
 				break;
 			case NGuildMemberSort.Tax:
-				num = m1.tax;
-				num2 = m2.tax;
+				key1 = m1.tax;
+				key2 = m2.tax;
 				break;
 			}
-			if (num > num2)
+			if (key1 > key2)
 			{
 				// High order puts larger values first.
 				return (!SortTool.sm_MemberSortHigh) ? 1 : -1;
 			}
-			if (num < num2)
+			if (key1 < key2)
 			{
 				return (!SortTool.sm_MemberSortHigh) ? -1 : 1;
 			}
@@ -84,12 +84,12 @@ namespace GameSort
 			}
 			// The nickname tie break also flips with the direction, so high order is alphabetical
 			// and low is reversed.
-			int num3 = string.Compare(m1.user_nickname, m2.user_nickname);
+			int nameOrder = string.Compare(m1.user_nickname, m2.user_nickname);
 			if (!SortTool.sm_MemberSortHigh)
 			{
-				num3 *= -1;
+				nameOrder *= -1;
 			}
-			return num3;
+			return nameOrder;
 		}
 
         public static string GetFilterString(FilterType eType )
