@@ -110,8 +110,7 @@ public class NCardData
 			Debug.Log("NConstants.sm_Instance.NPlayerPrefab is null.");
 			return null;
 		}
-		GameObject playerObject = UnityEngine.Object.Instantiate( NConstants.sm_Instance.NPlayerPrefab );
-		return playerObject;
+		return UnityEngine.Object.Instantiate( NConstants.sm_Instance.NPlayerPrefab );
 	}
 
 	public UIAtlas GetCardAtlas()

@@ -576,16 +576,12 @@ public partial class NDataManager : MonoBehaviour
      ***************/
     public static int GetPriceDevilContract(int grade)
     {
-        int nPrice = grade* NConstantsCS.ItemDevilCrystalDefine.DEVIL_CONTRACT_GOLD_FACTOR;
-
-        return nPrice;
+        return grade* NConstantsCS.ItemDevilCrystalDefine.DEVIL_CONTRACT_GOLD_FACTOR;
     }
 
     public static int GetPriceDevilUnContract(int grade)
     {
-        int nPrice = grade * NConstantsCS.ItemDevilCrystalDefine.DEVIL_UNCONTRACT_DIAMOND_FACTOR;
-
-        return nPrice;
+        return grade * NConstantsCS.ItemDevilCrystalDefine.DEVIL_UNCONTRACT_DIAMOND_FACTOR;
     }
     /***************
      *  영웅 강화   *  
@@ -646,9 +642,7 @@ public partial class NDataManager : MonoBehaviour
         double rawValue = point * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_GOLD_FACTOR / (0.8 + 0.2 * grade);
         
         // 1의 자리에서 반올림한다.
-        int PriceGold = System.Convert.ToInt32(Math.Round(rawValue / 10.0, 0, MidpointRounding.AwayFromZero) * 10.0);
-
-        return PriceGold;
+        return System.Convert.ToInt32(Math.Round(rawValue / 10.0, 0, MidpointRounding.AwayFromZero) * 10.0);
     }
 
     /****************
@@ -680,9 +674,7 @@ public partial class NDataManager : MonoBehaviour
                           NConstantsCS.CardComposeDefine.CARD_COMPOSE_FACTOR_2 + NConstantsCS.CardComposeDefine.CARD_COMPOSE_FACTOR_3);
 
         // 1000의 자리에서 반올림한다.
-        int Price = System.Convert.ToInt32(Math.Round(rawValue / 10000.0, 0, MidpointRounding.AwayFromZero) * 10000.0);
-
-        return Price;
+        return System.Convert.ToInt32(Math.Round(rawValue / 10000.0, 0, MidpointRounding.AwayFromZero) * 10000.0);
     }
 
     public static int GetPriceSpecialCardComposeGold(int grade)
@@ -691,9 +683,7 @@ public partial class NDataManager : MonoBehaviour
                           NConstantsCS.CardSpecialComposeDefine.CARD_SPECIAL_COMPOSE_FACTOR_2 + NConstantsCS.CardSpecialComposeDefine.CARD_SPECIAL_COMPOSE_FACTOR_3);
 
         // 1000의 자리에서 반올림한다.
-        int Price = System.Convert.ToInt32(Math.Round(rawValue / 10000.0, 0, MidpointRounding.AwayFromZero) * 10000.0);
-
-        return Price;
+        return System.Convert.ToInt32(Math.Round(rawValue / 10000.0, 0, MidpointRounding.AwayFromZero) * 10000.0);
     }
 
     public static int GetPriceComposeRetry()

@@ -2754,8 +2754,7 @@ public class NPlayer : MonoBehaviour {
 	{
 		if(m_CardInstance != null)
 		{
-			byte atSlotIdx = m_CardInstance.GetDeckSlotPos(TroopType.Troop_Base);
-			return atSlotIdx;
+			return m_CardInstance.GetDeckSlotPos(TroopType.Troop_Base);
 		}
 		
 		return 0;

@@ -496,8 +496,7 @@ public class NUtil
         // Throws if num is not an integer. "1234567" gives "1,234,567", with the separator
         // following the current culture.
         string retStr = string.Format("{0:#,0}", long.Parse(num));
-        string text = string.Format("{0}", retStr);
-        return text;
+        return string.Format("{0}", retStr);
     }
 
     //1,000 -> 1000
