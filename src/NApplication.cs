@@ -666,7 +666,7 @@ public class NApplication : MonoBehaviour {
 		{
 			using(AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-				if (NPermissionInterface.checkSelfPermission("android.permission.READ_PHONE_STATE") == 0)
+				if (NPermissionInterface.checkSelfPermission("android.permission.READ_PHONE_STATE") == NNativeAndroidPermissionStatus.PERMISSION_GRANTED)
 				{
 					AndroidJavaClass contextJavaClass = new AndroidJavaClass(JavaClassContext);
 					string serviceString = contextJavaClass.GetStatic<string>("TELEPHONY_SERVICE");

@@ -146,7 +146,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 				continue;
 
 			// Only skills whose type value is 0 are considered for auto use.
-			if (skillInstance.m_SkillData.m_SkillType != 0)
+			if (skillInstance.m_SkillData.m_SkillType != NSkillType.Use)
 				continue;
 
 			if (IsUltimateSkill(skillInstance.m_SkillData))

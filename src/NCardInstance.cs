@@ -338,7 +338,7 @@ public class NCardInstance : IComparable<NCardInstance>
 				if (troop_info == null) { continue; }
 				// Entries with no troop type or troop number are skipped, as are duplicates
 				// matched on both keys. Existing entries are never removed or overwritten.
-				if ((byte)troop_info.troop_type == 0 || troop_info.troop_no == 0) { continue; }
+				if ((byte)troop_info.troop_type == 0 || troop_info.troop_no == NTroopsNo.TroopsNo_None) { continue; }
 				if (BaseInfo.card_troop_info.Find( s => ((s.troop_type == troop_info.troop_type) && (s.troop_no == troop_info.troop_no))) != null )
 				{
 					continue;

@@ -119,7 +119,7 @@ public class NInvadeInven : MonoBehaviour
 		}
 
 		// 티어 넘버링 
-        tier_sprite = ((int)tier_num_spr != 0 && (int)tier_num_spr < 6) ? tier_num_spr.ToString() : string.Empty;
+        tier_sprite = (tier_num_spr != TierSprite.None && tier_num_spr < TierSprite.Max) ? tier_num_spr.ToString() : string.Empty;
     }
     		
 

@@ -158,7 +158,7 @@ public class NLobbyLoading : NLoadingBase
         {
             NTroopsNo _lastTroopsNo = (NTroopsNo)NConfigManager.LastDeck;
             // A saved last deck of 0 falls back to the first troop.
-            if ((int)_lastTroopsNo == 0)
+            if (_lastTroopsNo == NTroopsNo.TroopsNo_None)
                 _lastTroopsNo = NTroopsNo.TroopsNo_1;
 
             NCardInstance[] _deckCardArray = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardArray(TroopType.Troop_Base, _lastTroopsNo);

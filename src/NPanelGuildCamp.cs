@@ -177,7 +177,7 @@ public class NPanelGuildCamp : NGuiBase
 			if(NGuildInven.sm_Instance.MyGuildInst != null && NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst != null)
 			{
 				NFormationType type = NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst.GetDeckCampType((NGuildGate)NConfigManager.LastGuildGate);
-				if((int)type == 0)
+				if(type == NFormationType.FormationType_None)
 				{
 					type = NFormationType.FormationType_32;
 				}

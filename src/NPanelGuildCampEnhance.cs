@@ -59,7 +59,7 @@ public class NPanelGuildCampEnhance : NGuiBase
 		NFormationType type = m_CampType;
 		// Only the name and focus marker use the FormationType_32 fallback; the stat rows below
 		// still use m_CampType as given.
-		if((int)type == 0)
+		if(type == NFormationType.FormationType_None)
 		{
 			type = NFormationType.FormationType_32;
 		}

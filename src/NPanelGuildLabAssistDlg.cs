@@ -137,7 +137,7 @@ public class NPanelGuildLabAssistDlg : NGuiBase
                 // Total duration is derived from the next level: with level 2, a multiplier of 10
                 // and a base of 30, the research lasts 3*10+30 = 60 minutes.
                 int labLevel = m_GuildLabInfo.labLevel + 1;
-                if ((int)m_GuildLabInfo.labType == 0)
+                if (m_GuildLabInfo.labType == NGuildLaboratory.Castle)
                 {
                     spendMinute = (labLevel * NConstantsCS.GuildDefine.CASTLE_DEVELOP_MUL_MIN) + NConstantsCS.GuildDefine.CASTLE_DEVELOP_BASE_MIN;
                 }

@@ -567,7 +567,7 @@ public class NPanelGuildManagementDlg : NGuiBase
 		// Any War_State other than 0 blocks disbanding, whatever the member's grade.
 		if ( null != NGuildInven.sm_Instance &&
 			 null != NGuildInven.sm_Instance.MyGuildInst &&
-			 0 != (int)NGuildInven.sm_Instance.MyGuildInst.War_State )
+			 NGuildWarState.None != NGuildInven.sm_Instance.MyGuildInst.War_State )
 		{
 			NOkMessageBox.OpenMessageBox( NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_GuildWarIsNotClosure"), null, string.Empty ); 
 			return;

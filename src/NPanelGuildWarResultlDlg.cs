@@ -132,7 +132,7 @@ public class NPanelGuildWarResultlDlg : NGuiBase
 				string nextTierPoint = "-";
 				// Tier values at 26 or above show "-". Otherwise this is the LP gap to the next
 				// tier, floored at 0. Example: 1200 needed with 950 held gives 250.
-				if((int)m_GuildInfo.GuildTire < 26)
+				if(m_GuildInfo.GuildTire < Tier.Champion)
 				{
 					Tier nextTier = m_GuildInfo.GuildTire + 1;
 					int guildTierPoint = (int)m_GuildInfo.GuildTirePoint;

@@ -171,7 +171,7 @@ public class NPanelItemInvenGui : NAddScrollViewItem
         {
             // Walks enum values 0 to 63 by number, so values that are not named in NItemType are
             // still added. A type numbered 64 or higher is never shown.
-            for(var i = NItemType.None; (int)i < 64; ++i)
+            for(var i = NItemType.None; i < NItemType.Max; ++i)
             {
                 filterItemList.Add(i);
             }

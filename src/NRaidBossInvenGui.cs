@@ -143,7 +143,7 @@ public class NRaidBossInvenGui : NAddScrollViewItem
 
         bool isEnd = false;
         // Any value other than RT_PROGRESS counts as the finished tab.
-        if( (int)Type != 0 )
+        if( Type != RaidToggleType.RT_PROGRESS )
             isEnd = true;
 
         UpdateRaidCount( isEnd );

@@ -166,7 +166,7 @@ public class NRaidDetailInfo : MonoBehaviour
             m_lbUserScore.text =  string.Format( NUtil.Localize("Format_Point"), NUtil.GetMoneyString(m_Detailinfo.Damage.ToString()));
 
         // Attribute 0 leaves the sprite showing whatever it showed before.
-        if ( m_spAttribute && (int)m_SelectBoss.RaidInfoData.m_Attribute != 0)
+        if ( m_spAttribute && m_SelectBoss.RaidInfoData.m_Attribute != NAttribute.None)
         {
             m_spAttribute.spriteName = string.Format("elemental_{0}", m_SelectBoss.RaidInfoData.m_Attribute.ToString() );
             m_spAttribute.gameObject.SetActive(true);

@@ -159,7 +159,7 @@ public class NSceneDetailRootGui : NSceneRootGuiBase
 			case NSessionAction.SessionAction_GuildCastleEdit:
 				{
 					if (m_LocalSideBtnContainer != null) { m_LocalSideBtnContainer.SetActive(false); }
-					bool bRe = (cardInst.BaseInfo.GetTroopNo(stageTroopType)!=0)?true:false;
+					bool bRe = (cardInst.BaseInfo.GetTroopNo(stageTroopType)!=NTroopsNo.TroopsNo_None)?true:false;
 					if(m_TroopInObj!=null)
 						m_TroopInObj.SetActive(!bRe);
 					if(m_TroopOutObj!=null)
@@ -171,7 +171,7 @@ public class NSceneDetailRootGui : NSceneRootGuiBase
 			case NSessionAction.SessionAction_InvadeDeckEdit:
 				{
 					if (m_LocalSideBtnContainer != null) { m_LocalSideBtnContainer.SetActive(true); }
-					bool bRe = (cardInst.BaseInfo.GetTroopNo(TroopType.Troop_Invade)!=0)?true:false;
+					bool bRe = (cardInst.BaseInfo.GetTroopNo(TroopType.Troop_Invade)!=NTroopsNo.TroopsNo_None)?true:false;
 					if(m_TroopInObj!=null)
 						m_TroopInObj.SetActive(!bRe);
 					if(m_TroopOutObj!=null)
@@ -195,7 +195,7 @@ public class NSceneDetailRootGui : NSceneRootGuiBase
             default:
 				{
 					if (m_LocalSideBtnContainer != null) { m_LocalSideBtnContainer.SetActive(true); }
-					bool bRe = (cardInst.BaseInfo.GetTroopNo(stageTroopType)!=0)?true:false;
+					bool bRe = (cardInst.BaseInfo.GetTroopNo(stageTroopType)!=NTroopsNo.TroopsNo_None)?true:false;
 					if(m_TroopInObj!=null)
 						m_TroopInObj.SetActive(!bRe);
 					if(m_TroopOutObj!=null)

@@ -142,7 +142,7 @@ public class NSceneInvadeRootGui : NSceneRootGuiBase
 		}
 
 		int index = (int)NSceneInvadeRootGui.LeftToggleReservation;
-		if ((int)NSceneInvadeRootGui.LeftToggleReservation != 0)
+		if (NSceneInvadeRootGui.LeftToggleReservation != NSceneInvadeRootGui.ToggleEnum.Info)
 		{
 			NSceneInvadeRootGui.LeftToggleReservation = NSceneInvadeRootGui.ToggleEnum.Info;
 		}

@@ -284,7 +284,7 @@ public partial class NSession : MonoBehaviour
 
 						if(worldData != null && NNotifyInven.sm_Instance != null)
 						{
-							if((int)ClearStageData.m_LevelOfDifficulty == 0)
+							if(ClearStageData.m_LevelOfDifficulty == NLevelOfDifficulty.Easy)
 							{
 								NNotifyInven.sm_Instance.AddNotify(NNotifyInven.NNotifyType.ClearAdv_Easy, worldData.GetWorldName());
 							}

@@ -734,7 +734,7 @@ public partial class NSession : MonoBehaviour
 
             // Local state changes only when ret_code is 0; any other code leaves the card as it
             // was.
-            if (response.ret_code == 0)
+            if (response.ret_code == WebResultCode.SUCCESS)
             {
                 NCardInstance inst = null;
 

@@ -225,7 +225,7 @@ public partial class NSession : MonoBehaviour
                         {
                             // Easy is tested by its raw value 0, while Normal and Epic use enum
                             // members; any other difficulty gets no notice.
-                            if ((int)TryStageData.m_LevelOfDifficulty == 0)
+                            if (TryStageData.m_LevelOfDifficulty == NLevelOfDifficulty.Easy)
                             {
                                 NNotifyInven.sm_Instance.AddNotify(NNotifyInven.NNotifyType.ClearAdv_Easy, clearWorldData.GetWorldName());
                             }

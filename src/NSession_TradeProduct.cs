@@ -574,7 +574,7 @@ public partial class NSession : MonoBehaviour
             {
                 // Only ret_code 0 changes local state. On any other code nothing is updated and no
                 // message is shown.
-                if (recvPacket.ret_code == 0)    // 처리 성공
+                if (recvPacket.ret_code == WebResultCode.SUCCESS)    // 처리 성공
                 {
                     // 아이템 컨테이너 데이터 갱신 처리
                     if (NItemInven.sm_Instance != null)

@@ -202,12 +202,12 @@ public class NStartInfiGameDlg : NGuiBase
 
             NTroopsNo trp = (NTroopsNo)TroopNo;
 
-            if(trp == 0)
+            if(trp == NTroopsNo.TroopsNo_None)
             {
                 trp = NTroopsNo.TroopsNo_1;
             }
             // Only troops 1 to 3 are accepted; a zero troop falls back to troop 1.
-            if ((int)trp > 3)
+            if (trp > NTroopsNo.TroopsNo_3)
             {
                 Debug.Log("OnChange_Troop::troopIdxs(" + TroopNo.ToString() + ") over limit.");
                 return;
@@ -337,7 +337,7 @@ public class NStartInfiGameDlg : NGuiBase
     {
         // 캠프 찍기
         NFormationType CampType = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_Base, this.m_SelectTroop);
-        if ((int)CampType == 0)
+        if (CampType == NFormationType.FormationType_None)
             CampType = NFormationType.FormationType_32;
         int CampLevel = NUserInstance.sm_Instance.GetCampTypeLevel(CampType);
         if (CampLevel <= 0)

@@ -98,12 +98,12 @@ public class NSurvivalRankerListGui : MonoBehaviour
         {
             // Falls back first to the player's own tier group, then to Brons if that is also
             // unset.
-            if (m_LastGroup == 0)
+            if (m_LastGroup == TierGroup.None)
             {
                 m_LastGroup = NSurvivalInven.sm_Instance.m_DeathTempleInfo.SurvivalTierGroup;
             }
 
-            if (m_LastGroup == 0)
+            if (m_LastGroup == TierGroup.None)
             {
                 m_LastGroup = TierGroup.Brons;
             }

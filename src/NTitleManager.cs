@@ -83,7 +83,7 @@ public class NTitleManager : NManagerBase
 
         // Sign-in is held back until the terms dialog is accepted when consent is missing and the
         // country code casts to 0; NUserTermsDlg.OnClick_Ok then calls StartPlatformSignIn.
-        if (NConfigManager.UserTerms == 0 && (int)NApplication.GetCountryCode() == 0)
+        if (NConfigManager.UserTerms == 0 && NApplication.GetCountryCode() == CountryCode.KR)
         {
             if (string.IsNullOrEmpty(m_UserTermsDlgPath) == false)
             {

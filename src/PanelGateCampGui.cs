@@ -52,7 +52,7 @@ public class NPanelGateCampGui : NGuiBase
 
 				// Slot i marks formation value i+1, so m_Forcus[0] lights for value 1; a None (0)
 				// type lights nothing.
-				bool bActive = ((int)type != 0 && (int)type == i+1) ? true : false;
+				bool bActive = (type != NFormationType.FormationType_None && (int)type == i+1) ? true : false;
 				fc.SetActive(bActive);
 			}
 		}

@@ -163,7 +163,7 @@ namespace GameSort
                     {
                         // Etc takes every type value from None up to 63 except the ones the named
                         // filters cover, so None is included and types at 64 or above are missed.
-                        for( NItemType itemType = NItemType.None; (int)itemType < 64; ++itemType )
+                        for( NItemType itemType = NItemType.None; itemType < NItemType.Max; ++itemType )
                         {
                             if( false == (
                                   itemType == NItemType.Weapon
