@@ -761,9 +761,8 @@ public partial class NSession : MonoBehaviour
 
 		sender.Send(() =>
 		{
-			// On CLEAR the callback returns at once, so only failures change state here. The CLEAR
-			// branch below is never reached.
-			if (gameResult == NGameResult.CLEAR) {
+			// An exit changes no state here.
+			if (gameResult == NGameResult.EXIT) {
 				return;
 			}
 

@@ -202,4 +202,23 @@ public class AdventureTests
 			Assert.True(NQuestInven.sm_Instance.FindQuestInst(1, 13).QuestLock);
 		}
 	}
+
+	[Fact]
+	public void QuestStageClearAppliesTheClearRewards()
+	{
+		using (GameServerFake server = Start())
+		{
+			NStageInstance stage = Frames.Spawn<NStageInstance>();
+			Frames.Spawn<NDeckManager>();
+			server.On("QuestStageClear", req => new
+			{
+				game_result = new { reward_data_list = new[] { new { RewardWay = (int)NRewardWay.Clear, RewardReposit = (int)NRewardReposit.GoldInven, RewardCount = 300, FinalCount = 1300 } } },
+			});
+
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_QuestStageClear(0f, NGameResult.CLEAR, -1));
+			Frames.RunUntil(() => stage.ResultGameData.baseInfo != null, 10);
+
+			Assert.Equal(1300, NUserInstance.sm_Instance.Gold);
+		}
+	}
 }
