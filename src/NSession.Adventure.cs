@@ -376,7 +376,7 @@ public partial class NSession : MonoBehaviour
 					{
 						sender.SendPacket.lives_deck.Add( (ulong)playerInfo.m_Player.CardInst.BaseInfo.card_seq );
 					}
-					else
+					else if(playerInfo.m_Player != null && playerInfo.m_Player.CardInst != null && playerInfo.m_Player.CardInst.BaseInfo != null)
 					{
 						sender.SendPacket.death_deck.Add( (ulong)playerInfo.m_Player.CardInst.BaseInfo.card_seq );
 					}

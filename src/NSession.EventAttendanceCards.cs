@@ -66,15 +66,13 @@ public partial class NSession : MonoBehaviour
 
             foreach (NPlayerStateInfo stateInfo in NDeckManager.sm_Instance.m_PlayerList)
             {
-                // Every slot in NDeckManager.m_PlayerList goes into exactly one list. Only a card
-                // that is present, has a positive Card_Seq and BaseInfo, and is in the Live state
-                // counts as living. Any other slot goes to death_deck. The else branch still reads
-                // m_Player.CardInst.BaseInfo, so a slot without a player or card would throw
-                // there.
+                // Only a card that is present, has a positive Card_Seq and BaseInfo, and is in the
+                // Live state counts as living. Any other card with BaseInfo goes to death_deck; a
+                // slot without a player, card or BaseInfo goes to neither.
                 if (stateInfo.m_Player != null && stateInfo.m_Player.CardInst != null && stateInfo.m_Player.CardInst.Card_Seq > 0 && stateInfo.m_Player.CardInst.BaseInfo != null
                     && stateInfo.m_Player.m_PlayerState == NPlayerState.Live)
                     packet.SendPacket.lives_deck.Add((ulong)stateInfo.m_Player.CardInst.BaseInfo.card_seq);
-                else
+                else if (stateInfo.m_Player != null && stateInfo.m_Player.CardInst != null && stateInfo.m_Player.CardInst.BaseInfo != null)
                     packet.SendPacket.death_deck.Add((ulong)stateInfo.m_Player.CardInst.BaseInfo.card_seq);
             }
         }

@@ -221,4 +221,20 @@ public class AdventureTests
 			Assert.Equal(1300, NUserInstance.sm_Instance.Gold);
 		}
 	}
+
+	[Fact]
+	public void EventStageClearIsSentWithAnEmptyDeckSlot()
+	{
+		using (GameServerFake server = Start())
+		{
+			NStageInstance stage = Frames.Spawn<NStageInstance>();
+			stage.TryGameData.TryStageData = new NStageData { m_StageIndex = 9001, m_GameMode = NGameMode.Event };
+			Frames.Spawn<NDeckManager>().m_PlayerList.Add(new NPlayerStateInfo());
+
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_EventClear(0f, NGameResult.CLEAR));
+			Frames.RunUntil(() => server.Request("EventStageClear") != null, 10);
+
+			Assert.Empty(server.Request("EventStageClear")["death_deck"]);
+		}
+	}
 }
