@@ -73,12 +73,11 @@ public class NTroopDic
 
     public void SetDirtyFlag(bool dirtyFlag)
     {
-        // The dirtyFlag argument is not read; every card's DirtyFlag is set to false.
         foreach (List<NCardInstance> troopInst in m_TroopInfoList)
         {
             foreach (NCardInstance cardInst in troopInst)
             {
-                cardInst.DirtyFlag = false;
+                cardInst.DirtyFlag = dirtyFlag;
             }
         }
     }

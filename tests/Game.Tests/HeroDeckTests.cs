@@ -76,6 +76,25 @@ public class HeroDeckTests
 		}
 	}
 
+	// Marking the roster dirty lets the next placement take the server's card info.
+	[Fact]
+	public void DirtyRosterTakesTheCardInfoOfTheNextPlacement()
+	{
+		using (GameServerFake server = HeroWorld.Start())
+		{
+			HeroWorld.Data(101, 3);
+			NCardInstance card = HeroWorld.Own(11, 101);
+			card.DirtyFlag = false;
+
+			HeroWorld.Dic.SetDirtyFlag(true);
+			NetCardInfo net = HeroWorld.Net(11, 101);
+			net.card_exp = 99;
+			HeroWorld.Dic.PlacementCard(net);
+
+			Assert.Equal(99u, (uint)card.BaseInfo.card_exp);
+		}
+	}
+
 	// A card already in the roster takes the deck slot the reply gives it.
 	[Fact]
 	public void TroopsInfoPlacesAnOwnedCardIntoTheDeck()
