@@ -129,10 +129,12 @@ public class NTroopDic
             NCardInstance findedCardInst = FindCardInst(netCardInfo.card_seq);
             if (findedCardInst != null)
             {
-                // BaseInfo is replaced from the packet only for cards flagged dirty. Other known
-                // cards keep their current BaseInfo and only rebuild their troop data from it.
+                // BaseInfo is replaced from the packet only for cards flagged dirty, after they are
+                // withdrawn from the troops of the old BaseInfo. Other known cards keep their
+                // current BaseInfo and only rebuild their troop data from it.
                 if (findedCardInst.DirtyFlag == true)
                 {
+                    Withdraw(findedCardInst);
                     findedCardInst.BaseInfo = NCardInfo.ConverToNCardInfo(netCardInfo);
                 }
                 findedCardInst.UpdateTroopInfo(findedCardInst.BaseInfo);
@@ -142,8 +144,8 @@ public class NTroopDic
                 findedCardInst = new NCardInstance(NCardInfo.ConverToNCardInfo(netCardInfo));
             }
             // Runs for known cards too. TroopJoin skips any troop that already holds this serial,
-            // so repeated placement does not duplicate, but troops the card has left are not
-            // cleared here.
+            // so repeated placement does not duplicate, but troops a card that is not dirty has
+            // left are not cleared here.
             TroopJoin(findedCardInst);
         }
     }

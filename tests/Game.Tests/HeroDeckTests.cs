@@ -95,6 +95,22 @@ public class HeroDeckTests
 		}
 	}
 
+	// A dirty card the server moves to another deck leaves its old one.
+	[Fact]
+	public void DirtyCardMovedToAnotherDeckLeavesTheOldDeck()
+	{
+		using (GameServerFake server = HeroWorld.Start())
+		{
+			HeroWorld.Data(101, 3);
+			NCardInstance card = HeroWorld.Own(11, 101, HeroWorld.Slot(NTroopsNo.TroopsNo_1, 2));
+
+			HeroWorld.Dic.PlacementCard(HeroWorld.Net(11, 101, HeroWorld.Slot(NTroopsNo.TroopsNo_2, 1)));
+
+			Assert.DoesNotContain(card, HeroWorld.Dic.GetTroopInfoList(NTroopsNo.TroopsNo_1));
+			Assert.Contains(card, HeroWorld.Dic.GetTroopInfoList(NTroopsNo.TroopsNo_2));
+		}
+	}
+
 	// A card already in the roster takes the deck slot the reply gives it.
 	[Fact]
 	public void TroopsInfoPlacesAnOwnedCardIntoTheDeck()
