@@ -237,18 +237,18 @@ public partial class NSession : MonoBehaviour
 			// TroopDic re-indexes it under its new slot.
 			NCardTroopInven.sm_Instance.TroopDic.Withdraw(cardInst);      // 영웅들 목록에서 치우고
 
-			// An existing ranked entry is reused. Otherwise a new one is made, then filled in and
-			// appended.
+			// An existing ranked entry is reused. Otherwise a new one is made and appended; either
+			// is then filled in.
 			NetCardTroopInfo cardTroopInfo = cardInst.BaseInfo.FindCardTroopInfo(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1);
 			if (cardTroopInfo == null)
 			{
 				cardTroopInfo = new NetCardTroopInfo();
+				cardInst.BaseInfo.card_troop_info.Add(cardTroopInfo);
 			}
 			cardTroopInfo.troop_type = TroopType.Troop_Pvp;
 			cardTroopInfo.troop_no = NTroopsNo.TroopsNo_1;
 			cardTroopInfo.troop_slot = (byte)posInTroops;
 
-			cardInst.BaseInfo.card_troop_info.Add(cardTroopInfo);
 			// 동시에 두곳에서 배치될수는 없다.
 			NCardInstance otherCard = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, (byte)posInTroops);
 			if (otherCard != null)

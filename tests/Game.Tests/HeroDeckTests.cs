@@ -111,6 +111,23 @@ public class HeroDeckTests
 		}
 	}
 
+	// A card already in the ranked deck moved to another slot keeps one ranked entry.
+	[Fact]
+	public void RankedDeckCardMovedToAnotherSlotKeepsOneEntry()
+	{
+		using (GameServerFake server = HeroWorld.Start())
+		{
+			HeroWorld.Data(101, 3);
+			NCardInstance card = HeroWorld.Own(11, 101, HeroWorld.Slot(NTroopsNo.TroopsNo_1, 2, TroopType.Troop_Pvp));
+			NSession.sm_Session.SelectCardGuid = "11";
+
+			HeroWorld.Run(NSession.sm_Session.Process_PvpDeckIn(3));
+			Frames.RunUntil(() => card.GetDeckSlotPos(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1) == 3);
+
+			Assert.Single(card.BaseInfo.card_troop_info);
+		}
+	}
+
 	// A card already in the roster takes the deck slot the reply gives it.
 	[Fact]
 	public void TroopsInfoPlacesAnOwnedCardIntoTheDeck()
