@@ -133,9 +133,9 @@ public class NAdventureWorldMapDlg : NGuiBase
                     if (chapterData == null)
                         continue;
 
-					// The first chapter always counts as reached. After that, chapters count while
-					// each one is cleared, and the first uncleared chapter stops the search.
-					if (i == 0 || NUserInstance.sm_Instance.IsClearChapter(chapterData.m_ChapterIndex, difficulty, stageDepth))
+					// The first chapter always counts as reached. After that, a chapter counts when the
+					// one before it is cleared, and the first one not reached stops the search.
+					if (i == 0 || NUserInstance.sm_Instance.IsClearChapter(worldData.m_ChapterList[i - 1].m_ChapterIndex, difficulty, stageDepth))
 					{
 						matchedChapter = chapterData.m_ChapterIndex;
 					}
@@ -144,9 +144,9 @@ public class NAdventureWorldMapDlg : NGuiBase
 				}
             }
 
-            // Shows a wait message when no chapter was reached, or when the world is locked and
-            // the user type is below QA.
-            if (matchedChapter == 0 ||
+            // Shows a wait message when the selected chapter is beyond the last one reached, or when
+            // the world is locked and the user type is below QA.
+            if (selectedChapter > matchedChapter ||
                 (worldData.m_LockWorkd == true && NUserInstance.sm_Instance.m_UserType < UserType.QA))
             {
                 NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Wait"), null, string.Empty);

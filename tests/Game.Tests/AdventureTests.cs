@@ -237,4 +237,25 @@ public class AdventureTests
 			Assert.Empty(server.Request("EventStageClear")["death_deck"]);
 		}
 	}
+
+	[Fact]
+	public void WorldMapRefusesAChapterBeyondTheLastReached()
+	{
+		using (GameServerFake server = Start())
+		{
+			DialogShell.Open();
+			Frames.LoadTables();
+			Frames.PrefabFiles("bundle/gui/adventure/NAdventureWorld1Dlg");
+			NUserInstance.sm_Instance.LastAdvWorld = (int)NAdvStageDepth.World1;
+			NUserInstance.sm_Instance.LastChapter = 1;
+			Frames.Spawn<NSceneAdventureRootGui>();
+			NAdventureWorldMapDlg map = Frames.Spawn<NAdventureWorldMapDlg>();
+			map.m_SelectWorld = NAdvStageDepth.World1;
+
+			map.OnClick_MoveChapter(2);	// chapter 1 not cleared: chapter 2 not reached
+
+			Assert.Equal("Message_Wait", DialogShell.Text(NOkMessageBox.sm_OkMessageBox));
+			Assert.Equal(1, NUserInstance.sm_Instance.LastChapter);
+		}
+	}
 }
