@@ -3,7 +3,7 @@ using UnityEngine;
 public class NGuildRankObjGui : NGuildSRObjectGui
 {
     /// <summary>
-    /// Never assigned here, so the shown rank stays at 0 unless set elsewhere in this class.
+    /// Taken from the row's guild info on each update.
     /// </summary>
     private int m_GuildRank = 0;
 
@@ -16,6 +16,8 @@ public class NGuildRankObjGui : NGuildSRObjectGui
 
     public override void UpdateGuildSRObjGui()
     {
+        if (m_GuildInfo != null)
+            m_GuildRank = (int)m_GuildInfo.rank;
         if (m_TxGuildRank != null)
         {
             m_TxGuildRank.text = string.Format(NUtil.Localize("Format_Rankings"), m_GuildRank);
