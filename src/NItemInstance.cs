@@ -352,7 +352,7 @@ public class NItemInstance {
     public void SetEnchancePoint(int enhance)
     {
         _Enhance = enhance;
-        BaseInfo.item_enhance_point = (uint)NDataManager.GetItemEnhancePoint(GetItemGrade(), _Enhance);
+        BaseInfo.item_enhance_point = NItemData.Enhance2EnhancePoint((ushort)GetItemGrade(), (ushort)_Enhance);
     }
 
     public void SetEnchancePoint(int grade, int enhancePoint)

@@ -99,6 +99,19 @@ public class ItemGrowthTests
 	}
 
 	[Fact]
+	public void DevilCrystalLevelSetKeepsItsLevelWhenItsPointsAreReadBack()
+	{
+		Frames.Reset();
+		Frames.Spawn<NDataManager>();
+		Row(7001, NItemType.DevilCrystal, grade: 2);
+		NItemInstance crystal = new NItemInstance(new NItemInfo { item_seq = 1, item_index = 7001 });
+
+		crystal.SetEnchancePoint(4);
+
+		Assert.Equal(4, new NItemInstance(crystal.BaseInfo).GetItemEnhance());
+	}
+
+	[Fact]
 	public void AmplifyUsesProtectionOnlyWhenItFails()
 	{
 		using (GameServerFake server = Start())
