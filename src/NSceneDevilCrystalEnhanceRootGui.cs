@@ -245,7 +245,7 @@ public class NSceneDevilCrystalEnhanceRootGui : NSceneRootGuiBase
 		{
 			string strLevel = string.Empty;
 			// Cost and next level are shown only up to MAX_SKILL_LEVEL; e.g. enhance 3 shows next
-			// Lv.4 and 30000 gold.
+			// Lv.4 and 13500 gold.
 			if (skillData != null && enhance <= NConstantsCS.SkillDefine.MAX_SKILL_LEVEL)
 			{
 				strLevel = string.Format(NUtil.Localize("Lv.{0}"), enhance + 1);
@@ -266,9 +266,8 @@ public class NSceneDevilCrystalEnhanceRootGui : NSceneRootGuiBase
 			string strNeedGold = string.Empty;
 			if (skillData != null && enhance <= NConstantsCS.SkillDefine.MAX_SKILL_LEVEL)
 			{
-				// This label shows enhance * 10000, while the balance check in OnClick_Enhance
-				// uses enhance * 4500.
-				strNeedGold = string.Format("{0}", enhance * 10000);
+				// The same cost as the balance check in OnClick_Enhance.
+				strNeedGold = string.Format("{0}", enhance * 4500);
 			}
 			else
 			{

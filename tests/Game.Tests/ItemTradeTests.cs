@@ -165,6 +165,35 @@ public class ItemTradeTests
 	}
 
 	[Fact]
+	public void CrystalEnhanceRefusesGoldOneShortOfTheShownCost()
+	{
+		using (GameServerFake server = Start())
+		{
+			Row(700, NItemType.DevilCrystal, 1);
+			NDataManager.sm_Instance.DATA_ITEM_MAP[700].m_SkillDataId = 700;
+			Arena.Table<NSkillData>("m_SkillDataMap")[700] = new NSkillData { m_SkillIndex = 700 };
+			NItemInstance crystal = Item(6, 700);
+			NItemInstance material = Item(7, 700);
+			NItemInven.sm_Instance.AddItemInst(crystal);
+			NItemInven.sm_Instance.AddItemInst(material);
+			Frames.Spawn<NDevilCrystalEnhanceManager>().m_ItemInstance = crystal;
+			NSceneDevilCrystalEnhanceRootGui gui = Frames.Spawn<NSceneDevilCrystalEnhanceRootGui>();
+			gui.m_Owner = Frames.Spawn<NUpdateItemInfo>();
+			gui.m_NeedGoldLabel = Frames.Spawn<UILabel>();
+			NUpdateItemInfo pick = Frames.Spawn<NUpdateItemInfo>();
+			pick.Item_Inst = material;
+
+			gui.UpdateGui();
+			Assert.True(gui.SetMat(pick));
+			NUserInstance.sm_Instance.Gold = int.Parse(gui.m_NeedGoldLabel.text) - 1;
+			gui.OnClick_Enhance();
+
+			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
+			Assert.Null(server.Request("ItemDevilEnhance"));
+		}
+	}
+
+	[Fact]
 	public void RuneMaterialsMustShareOneGradeAndRouletteGoesStageByStage()
 	{
 		Frames.Reset();
