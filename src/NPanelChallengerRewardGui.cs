@@ -162,9 +162,8 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 			}
 		}
 
-		// This dereferences NChallengeInven.sm_Instance with no null check, unlike the lookup
-		// above.
-		uint	SuccessiveWinCnt		= NChallengeInven.sm_Instance.m_PvpInfo.m_SuccessiveWinCount;
+		// The streak stays 0 when the inventory is missing, as lastLP does above.
+		uint	SuccessiveWinCnt		= NChallengeInven.sm_Instance!=null ? NChallengeInven.sm_Instance.m_PvpInfo.m_SuccessiveWinCount : 0;
 
 		if(m_PvpSerialWin!=null) m_PvpSerialWin.text = string.Format("{0}", SuccessiveWinCnt);
 

@@ -155,6 +155,27 @@ public class BattleViewTests
 		Assert.Equal("100([00FF00FF]+0)", gui.m_HonorPoint.text);
 	}
 
+	// no challenge inventory: the result screen shows a streak of 0 and goes on to the honor gain
+	[Fact]
+	public void AResultWithNoChallengeInventoryStillShowsTheStreakAndHonor()
+	{
+		Frames.Reset();
+		Frames.Spawn<NConstants>();
+		Frames.Spawn<NDataManager>();
+		Frames.Spawn<NSession>();
+		Frames.Spawn<NUserInstance>().Honor = 100;
+		Frames.Spawn<NStageInstance>().TryGameData.TryStageData = new NStageData { m_StageIndex = 5007, m_GameMode = NGameMode.PvPFriend };
+		Frames.Spawn<NRealTurnGameManager>().OnGameExitGame();
+		Frames.Spawn<NAudioManager>();
+
+		Frames.PrefabFiles("bundle/gui/challenge/NPanelChallengeRewardGuiPreFab");
+		GameObject panel = (GameObject)Object.Instantiate(Resources.Load("bundle/gui/challenge/NPanelChallengeRewardGuiPreFab", typeof(GameObject)));
+		EngineLoop.RunFrame();
+		NPanelChallengerRewardGui gui = panel.GetComponent<NPanelChallengerRewardGui>();
+		Assert.Equal("0", gui.m_PvpSerialWin.text);
+		Assert.Equal("100([00FF00FF]+0)", gui.m_HonorPoint.text);
+	}
+
 	[Fact]
 	public void TheChallengeScreensRewardTableListsEachTabsRewards()
 	{
