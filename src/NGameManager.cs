@@ -2304,13 +2304,12 @@ public class NGameManager : NManagerBase
 		ushort card_class = (ushort)GetClassPlayer(stateinfo.m_Player);
 
 		KillInfo killinfo = null;
-		// Entries are looked up by both card index and class. The dictionary itself is keyed by
-		// card index.
+		// Entries are looked up by card index, the dictionary's key; a card keeps the class of its
+		// first recorded kill.
 		foreach(var kill in m_kill_counter)
 		{
 			if(kill.Value == null) continue;
 			if(kill.Value.card_index != card_index) continue;
-			if(kill.Value.card_class != card_class) continue;
 
 			killinfo = kill.Value;
 			break;

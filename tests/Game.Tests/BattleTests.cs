@@ -214,6 +214,32 @@ public class BattleTests
 		Assert.Equal(100, NInvadeInven.GetInvadeProgress(true));
 	}
 
+	// The same monster card, a normal foe in the first wave and the boss of the second, counts both kills.
+	[Fact]
+	public void AKillOfACardKilledBeforeInAnotherClassAddsToTheKillCount()
+	{
+		Arena.Start();
+		NSession session = Frames.Spawn<NSession>();
+		NRealTurnGameManager game = Frames.Spawn<NRealTurnGameManager>();
+		NRealTurnEnemyManager enemies = Frames.Spawn<NRealTurnEnemyManager>();
+		NRealTurnPlayer hero = Arena.Unit(1, NTeamFlag.User, 100, 0);
+		NRealTurnPlayer imp = Arena.Unit(2, NTeamFlag.Enemy, 0, 0), impBoss = Arena.Unit(2, NTeamFlag.Enemy, 0, 0);
+		enemies.m_PlayerList.Add(new NPlayerStateInfo { m_Player = imp });
+		enemies.m_PlayerList.Add(new NPlayerStateInfo { m_Player = impBoss });
+		Arena.Table<NTroopData>("m_TroopDataMap")[10] = new NTroopData { m_TroopIndex = 10, m_CardListId0 = 2 };
+		Arena.Table<NTroopData>("m_TroopDataMap")[20] = new NTroopData { m_TroopIndex = 20, m_CardListId0 = 2, m_ClassListId0 = (int)NMonsterManager.MONSTER_TYPE.Boss };
+		session.SetRandTroop(0, 10);
+		session.SetRandTroop(1, 20);
+		game.m_GameState = NGameState.NGameState_BattleBegin;
+		NSkillInstance smash = Arena.Skill(NDamageType.Ad, 5000, 0f);
+
+		hero.ApplySkill(imp, smash, Vector3.zero);
+		enemies.m_WaveIndex = 1;
+		hero.ApplySkill(impBoss, smash, Vector3.zero);
+
+		Assert.Equal(2, game.GetKillCount());
+	}
+
 	[Fact]
 	public void ACastSkillCoolsDownOverTimeAndDeathResetsCooldowns()
 	{
