@@ -56,9 +56,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
             case NBuffType.IA_BlockCritical:
                 if (m_BuffActivate == false)
                 {
-                    // skillInst is used here without a null check, so this case needs a skill on
-                    // every call where an attacker is present.
-                    if (attPlayer != null && attPlayer.m_Ai.IsCriticalSkill(skillInst.m_SkillData))
+                    if (attPlayer != null && skillInst != null && attPlayer.m_Ai.IsCriticalSkill(skillInst.m_SkillData))
                     {
                         // Takes the buff percent of the physical part away; the amount blocked is
                         // what gets reported.
@@ -141,7 +139,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
             case NBuffType.Injury:
                 {
                     // 시전자 공격력의 %의 피해
-                    if (m_CastPlayer != null && skillInst.m_SkillData.m_SkillType == NSkillType.Base)
+                    if (m_CastPlayer != null && skillInst != null && skillInst.m_SkillData != null && skillInst.m_SkillData.m_SkillType == NSkillType.Base)
                         newApDamage += Mathf.FloorToInt(m_CastPlayer.m_Ability.GetTotalAdMax() * GetBuffPersent() * 0.01f);
                 }
                 break;

@@ -240,6 +240,23 @@ public class BattleTests
 		Assert.Equal(2, game.GetKillCount());
 	}
 
+	// A bleed laid with no skill (as buffs often are) ticks on a holder guarded against critical hits.
+	[Fact]
+	public void ABleedWithNoSkillHurtsAHolderWithCriticalBlock()
+	{
+		Arena.Start();
+		NRealTurnPlayer caster = Arena.Unit(1, NTeamFlag.User, 100, 0);
+		NRealTurnPlayer holder = Arena.Unit(2, NTeamFlag.Enemy, 0, 0);
+		holder.m_Ability.AddBuffInstance(holder, holder, Arena.Buff(610, NBuffType.IA_BlockCritical, 50f), null);
+		NBuffData bleed = Arena.Buff(611, NBuffType.IH_DeepBleed, 0f);
+		bleed.m_BuffPersent = 100;
+		holder.m_Ability.AddBuffInstance(caster, holder, bleed, null, null, default(Vector3), true);
+
+		holder.transform.position = new Vector3(0f, 0f, 2f);
+		Frames.RunUntil(() => holder.m_Ability.Hp < 1000, 2);
+		Assert.Equal(900, holder.m_Ability.Hp);
+	}
+
 	[Fact]
 	public void ACastSkillCoolsDownOverTimeAndDeathResetsCooldowns()
 	{
