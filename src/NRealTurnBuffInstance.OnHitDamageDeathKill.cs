@@ -93,13 +93,13 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 				// the current wave, and enemy fighters use the deck spot at wave index minus one.
 				if (m_Ability.m_Player.GetTeamFlag() == NTeamFlag.User)
 				{
-					enemylManager		= NDeckManager.sm_Instance;
+					enemylManager		= NEnemyManager.sm_Instance;
 					spotPos				= NEnemyManager.sm_Instance.GetSpotPos(NEnemyManager.sm_Instance.m_WaveIndex);
 					spotRot				= NEnemyManager.sm_Instance.GetSpotRot(NEnemyManager.sm_Instance.m_WaveIndex);
 				}
 				else
 				{
-					enemylManager		= NEnemyManager.sm_Instance;
+					enemylManager		= NDeckManager.sm_Instance;
 					spotPos				= NDeckManager.sm_Instance.GetSpotPos(NEnemyManager.sm_Instance.m_WaveIndex - 1);
 					spotRot				= NDeckManager.sm_Instance.GetSpotRot(NEnemyManager.sm_Instance.m_WaveIndex - 1);
 				}

@@ -257,6 +257,31 @@ public class BattleTests
 		Assert.Equal(900, holder.m_Ability.Hp);
 	}
 
+	// A hero with the rune gate, hit by a skill, jumps to the foe nearest the enemy spot.
+	[Fact]
+	public void AHeroWithTheRuneGateHitByASkillJumpsBesideAFoe()
+	{
+		Arena.Start();
+		Frames.Spawn<NRealTurnGameManager>();
+		NRealTurnDeckManager deck = Frames.Spawn<NRealTurnDeckManager>();
+		NRealTurnEnemyManager enemies = Frames.Spawn<NRealTurnEnemyManager>();
+		NRealTurnPlayer hero = Arena.Unit(1, NTeamFlag.User, 0, 0), ally = Arena.Unit(2, NTeamFlag.User, 0, 0);
+		NRealTurnPlayer foe = Arena.Unit(3, NTeamFlag.Enemy, 100, 0);
+		// The prefab's navigation part, which moves the unit.
+		hero.m_Ai.m_Navi = hero.gameObject.AddComponent<NNaviBase>();
+		hero.m_Ai.m_Navi.m_NavMeshAgent = hero.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+		hero.transform.position = new Vector3(0f, 0f, 5f);
+		ally.transform.position = new Vector3(1f, 0f, 0f);
+		foe.transform.position = new Vector3(0f, 0f, 20f);
+		deck.m_PlayerList.Add(new NPlayerStateInfo { m_Player = hero });
+		deck.m_PlayerList.Add(new NPlayerStateInfo { m_Player = ally });
+		enemies.m_PlayerList.Add(new NPlayerStateInfo { m_Player = foe });
+		hero.m_Ability.AddBuffInstance(hero, hero, Arena.Buff(620, NBuffType.RuneGate, 0f), null);
+
+		hero.TakeDamage(NVitalDealType.ApDamage, 0, 100, foe, Arena.Skill(NDamageType.Ap, 100, 0f));
+		Assert.Equal(new Vector3(0f, 0f, 21f), hero.transform.position);
+	}
+
 	[Fact]
 	public void ACastSkillCoolsDownOverTimeAndDeathResetsCooldowns()
 	{
