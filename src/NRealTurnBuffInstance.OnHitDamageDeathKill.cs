@@ -344,7 +344,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 					default:
 						if (finalDamega + finalHeal > 0)
 						{
-							attPlayer.TakeDamage(GetDealType(), finalDamega, 0, attPlayer, m_BySkillInst);
+							attPlayer.TakeDamage(GetDealType(), finalHeal, 0, attPlayer, m_BySkillInst);
 						}
 						break;
 					}

@@ -282,6 +282,21 @@ public class BattleTests
 		Assert.Equal(new Vector3(0f, 0f, 21f), hero.transform.position);
 	}
 
+	// A counter attack laid by a magic skill strikes back with its share of the hit taken.
+	[Fact]
+	public void ACounterAttackFromAMagicSkillStrikesBackWithItsBonus()
+	{
+		Arena.Start();
+		NRealTurnPlayer holder = Arena.Unit(1, NTeamFlag.User, 0, 0), foe = Arena.Unit(2, NTeamFlag.Enemy, 0, 0);
+		NBuffData counter = Arena.Buff(630, NBuffType.CounterAttack, 50f);
+		counter.m_BuffCondition = 100;
+		holder.m_Ability.AddBuffInstance(holder, holder, counter, Arena.Skill(NDamageType.Ap, 0, 0f));
+
+		holder.TakeDamage(NVitalDealType.AdDamage, 200, 0, foe, Arena.Skill(NDamageType.Ad, 200, 0f));
+		Assert.Equal(800, holder.m_Ability.Hp);
+		Assert.Equal(900, foe.m_Ability.Hp);
+	}
+
 	[Fact]
 	public void ACastSkillCoolsDownOverTimeAndDeathResetsCooldowns()
 	{
