@@ -344,7 +344,7 @@ public class NPickManagerBase : MonoBehaviour
         }
 
         // 이전 위치에서의 크기(Clamp 되어있음)
-        float orgSize = Mathf.Min(Mathf.Abs(maxPosX - minPosX), 1.0f, NGUITools.screenSize.x) * Mathf.Min(Mathf.Abs(maxPosY - minPosY), 1.0f, NGUITools.screenSize.y);
+        float orgSize = Mathf.Clamp(Mathf.Abs(maxPosX - minPosX), 1.0f, NGUITools.screenSize.x) * Mathf.Clamp(Mathf.Abs(maxPosY - minPosY), 1.0f, NGUITools.screenSize.y);
 
         // 새 위치의 최소, 최대
         if (minPosX > newScreenPos.x){ minPosX = newScreenPos.x; }
@@ -353,7 +353,7 @@ public class NPickManagerBase : MonoBehaviour
         if (maxPosY < newScreenPos.y){ maxPosY = newScreenPos.y; }
 
         // 새 위치의 크기(Clamp되어있음)
-        float newSize = Mathf.Min(Mathf.Abs(maxPosX - minPosX), 1.0f, NGUITools.screenSize.x) * Mathf.Min(Mathf.Abs(maxPosY - minPosY), 1.0f, NGUITools.screenSize.y);
+        float newSize = Mathf.Clamp(Mathf.Abs(maxPosX - minPosX), 1.0f, NGUITools.screenSize.x) * Mathf.Clamp(Mathf.Abs(maxPosY - minPosY), 1.0f, NGUITools.screenSize.y);
 
         if(mainCam)
             mainCam.SetCameraZoom((newSize - orgSize) * -1.0f);
