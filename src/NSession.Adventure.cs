@@ -614,6 +614,7 @@ public partial class NSession : MonoBehaviour
 	public IEnumerator Process_AdventureOccupationInfo(int world, int chater)
 	{
 		WebPacket.AdventureCrystalInfo sender = new WebPacket.AdventureCrystalInfo();
+		sender.SendPacket.chapter_index = chater;
 		sender.Send
 		(
 			() =>

@@ -125,6 +125,21 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void OccupationInfoAsksForTheChapterItStoresTheAnswerUnder()
+	{
+		using (GameServerFake server = Start())
+		{
+			Frames.Spawn<NTempleInven>();
+			server.On("AdventureCrystalInfo", req => new { last_stage_index = 202 });
+
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_AdventureOccupationInfo(1, 2));
+			Frames.RunUntil(() => NTempleInven.sm_Instance.ExistOccupationInfo(2));
+
+			Assert.Equal(2, (int)server.Request("AdventureCrystalInfo")["chapter_index"]);
+		}
+	}
+
+	[Fact]
 	public void CrystalDungeonStartSpendsTheChargeAndPlaysTheStageTheServerPicked()
 	{
 		using (GameServerFake server = Start())
